@@ -1,0 +1,157 @@
+public class RelationGUIDragEvent {
+    public RelationGUIDragEvent() {
+    }
+    /// <summary>
+    /// Routes a dropped item to the window whose id is given. A null item does nothing. When a
+    /// target accepts the drop, the item's drag state is cleared; windows that give no result (126,
+    /// 1801) never clear it.
+    /// </summary>
+    public void HandleRelationGUIDragEvent(int guiID, Props moveProps, UnityEngine.Vector2 mouseposition) {
+        Props _moveProps = moveProps;
+        if (_moveProps == null)
+            return;
+
+        // Id 15 is the full-screen container. Most targets are children of it, so those cases
+        // return when it is absent.
+        FullScreenGUI fsgui = (FullScreenGUI)Control.guiManager.FindGUI(15);
+
+        switch (guiID) {
+            // Id -1 resets both stack slot positions to 0.
+            case -1:
+                Control.packageManager.StackSWeiZhi = 0;
+                Control.packageManager.StackTWeiZhi = 0;
+                break;
+            case 115:
+                if (fsgui == null)
+                    return;
+                PlayerEquipGUI gui = (PlayerEquipGUI)fsgui.GetGUIByID(115);
+                if (gui != null && gui.ReceiveDragProps(_moveProps, mouseposition)) {
+                    Control.packageManager.SetPropsDrag(_moveProps.id, false);
+                }
+
+                break;
+            // Found as a top-level window, so it works without the container.
+            case 126:
+                GeneralSystemGUI generalGUI = (GeneralSystemGUI)Control.guiManager.FindGUI(126);
+                if (generalGUI != null) {
+                    generalGUI.ReceiveDragProps(_moveProps, mouseposition);
+                }
+                break;
+            case 159:
+                if (fsgui == null)
+                    return;
+                PropsComposeGUI propsComposeGUI = (PropsComposeGUI)fsgui.GetGUIByID(159);
+                if (propsComposeGUI != null && propsComposeGUI.ReceiveDragProps(_moveProps, mouseposition)) {
+                    Control.packageManager.SetPropsDrag(_moveProps.id, false);
+                }
+                break;
+            case 164:
+                if (fsgui == null)
+                    return;
+                EquipStrengthenGUI strengthenGUI = (EquipStrengthenGUI)fsgui.GetGUIByID(164);
+                if (strengthenGUI != null && strengthenGUI.ReceiveDragProps(_moveProps, mouseposition)) {
+                    Control.packageManager.SetPropsDrag(_moveProps.id, false);
+                }
+                break;
+            case 162:
+                if (fsgui == null)
+                    return;
+                EquipInsertStonesGUI insertStonesGUI = (EquipInsertStonesGUI)fsgui.GetGUIByID(162);
+                if (insertStonesGUI != null && insertStonesGUI.ReceiveDragProps(_moveProps, mouseposition)) {
+                    Control.packageManager.SetPropsDrag(_moveProps.id, false);
+                }
+                break;
+            case 163:
+                if (fsgui == null)
+                    return;
+                EquipRemoveStonesGUI removeStonesGUI = (EquipRemoveStonesGUI)fsgui.GetGUIByID(163);
+                if (removeStonesGUI != null && removeStonesGUI.ReceiveDragProps(_moveProps, mouseposition)) {
+                    Control.packageManager.SetPropsDrag(_moveProps.id, false);
+                }
+                break;
+            case 160:
+                if (fsgui == null)
+                    return;
+                EquipAttrConvertGUI attrConvertGUI = (EquipAttrConvertGUI)fsgui.GetGUIByID(160);
+                if (attrConvertGUI != null && attrConvertGUI.ReceiveDragProps(_moveProps, mouseposition)) {
+                    Control.packageManager.SetPropsDrag(_moveProps.id, false);
+                }
+                break;
+            case 168:
+                if (fsgui == null)
+                    return;
+                EquipAttrResetGUI attrResetGUI = (EquipAttrResetGUI)fsgui.GetGUIByID(168);
+                if (attrResetGUI != null && attrResetGUI.ReceiveDragProps(_moveProps, mouseposition)) {
+                    Control.packageManager.SetPropsDrag(_moveProps.id, false);
+                }
+                break;
+            case 169:
+                if (fsgui == null)
+                    return;
+                EquipBreakGUI breakGUI = (EquipBreakGUI)fsgui.GetGUIByID(169);
+                if (breakGUI != null && breakGUI.ReceiveDragProps(_moveProps, mouseposition)) {
+                    Control.packageManager.SetPropsDrag(_moveProps.id, false);
+                }
+                break;
+            case 202:
+                if (fsgui == null)
+                    return;
+                PlayerBusinessGUI businessGUI = (PlayerBusinessGUI)fsgui.GetGUIByID(202);
+                if (businessGUI != null && businessGUI.ReceiveDragProps(_moveProps, mouseposition)) {
+                    Control.packageManager.SetPropsDrag(_moveProps.id, false);
+                }
+                break;
+            //此处为拍卖所
+            case 203:
+                // The auction, skill, 1801 and wing windows are looked up at the top level, not
+                // through the container.
+                AuctionMainGUI auctionMainGUI = (AuctionMainGUI)Control.guiManager.FindGUI(203);
+                if (auctionMainGUI != null && auctionMainGUI.ReceiveDragProps(_moveProps, mouseposition)) {
+                    Control.packageManager.SetPropsDrag(_moveProps.id, false);
+                }
+                break;
+            case 167:
+                GeneralSkillGUI generalSkillGUI = (GeneralSkillGUI)Control.guiManager.FindGUI(167);
+                if (generalSkillGUI != null && generalSkillGUI.ReceiveDragProps(_moveProps, mouseposition)) {
+                    Control.packageManager.SetPropsDrag(_moveProps.id, false);
+                }
+                break;
+            case 1801:
+                AlphardSystemGUI alphardSystemGUI = (AlphardSystemGUI)Control.guiManager.FindGUI(1801);
+                if (alphardSystemGUI != null) {
+                    alphardSystemGUI.ReceiveDragProps(_moveProps, mouseposition);
+                }
+                break;
+            case 170:
+                if (fsgui == null)
+                    return;
+                CrystalComposeGUI crystalComposeGUI = (CrystalComposeGUI)fsgui.GetGUIByID(170);
+                if (crystalComposeGUI != null && crystalComposeGUI.ReceiveDragProps(_moveProps, mouseposition)) {
+                    Control.packageManager.SetPropsDrag(_moveProps.id, false);
+                }
+                break;
+            case 171:
+                if (fsgui == null)
+                    return;
+                FashionComposeGUI fashionComposeGUI = (FashionComposeGUI)fsgui.GetGUIByID(171);
+                if (fashionComposeGUI != null && fashionComposeGUI.ReceiveDragProps(_moveProps, mouseposition)) {
+                    Control.packageManager.SetPropsDrag(_moveProps.id, false);
+                }
+                break;
+            case 2001:
+                WingMainGUI wingMainGUI = (WingMainGUI)Control.guiManager.FindGUI(2001);
+                if (wingMainGUI != null && wingMainGUI.ReceiveDragProps(_moveProps, mouseposition)) {
+                    Control.packageManager.SetPropsDrag(_moveProps.id, false);
+                }
+                break;
+            case 172:
+                if (fsgui == null)
+                    return;
+                EquipGoldPlatedGUI equipGoldPlatedGUI = (EquipGoldPlatedGUI)fsgui.GetGUIByID(172);
+                if (equipGoldPlatedGUI != null && equipGoldPlatedGUI.ReceiveDragProps(_moveProps, mouseposition)) {
+                    Control.packageManager.SetPropsDrag(_moveProps.id, false);
+                }
+                break;
+        }
+    }
+}
