@@ -615,7 +615,7 @@ using UnityEngine;
 				allActorScript.Add( PlayerManager.player.id, playerState);
 				allActor.Add( PlayerManager.player.id, player );
 				player.transform.eulerAngles = new Vector3 (syncState.dir.x, syncState.dir.y, syncState.dir.z);
-				PlayerTransform.playerTransform = player.transform;
+				PlayerManager.playerPos = player.transform;
 			}
 		}
 
@@ -1876,7 +1876,7 @@ using UnityEngine;
 		/// Reply state 0 queues moves for the listed actors, and state -1 queues destroys for them.
 		/// In both cases the two floats are the x and z of the end position.
 		/// </summary>
-		public void HandleRoleSceneMoveSync(bool isReq, int roleID, byte daemon, Message reMsg)
+		public void HandleRoleSceneMoveSync(bool isReq, int roleID, byte daemon, Message reMsg = null)
 		{
 			if (isReq )
 			{
@@ -1933,7 +1933,7 @@ using UnityEngine;
 			}
 		}
 
-		public void HandleRoleFubenMoveSync(bool isReq, long role, Message reMsg)
+		public void HandleRoleFubenMoveSync(bool isReq, long role, Message reMsg = null)
 		{
 			if (isReq)
 			{

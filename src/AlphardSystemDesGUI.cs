@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Games.Events;
 
 // alphard 系统说明
 public class AlphardSystemDesGUI : IGUI

@@ -122,6 +122,11 @@ public class AlphardSystemGUI : IGUI
     private float fFlashingStartTime = 0f;
     //闪烁时间
     private float fFlashingTime = 4f;
+    // Tabs of selStrings that SetSelectGrid can open on.
+    public enum ALPHARD_DETAIL
+    {
+        LEVLE_UP_DETAIL = 1,
+    }
     //引导流程
     public enum EnumAlphardGuidStep
     {

@@ -729,7 +729,7 @@ public class AlphardSystemManager
     /// <param name="isReq">是否请求</param>
     /// <param name="holyType">圣兽类型</param>
     /// <param name="reMsg">接受消息</param>
-    public void CallSpirit(bool isReq, int holyType, Message reMsg)
+    public void CallSpirit(bool isReq, int holyType, Message reMsg = null)
     {
         if (isReq)
         {
@@ -869,7 +869,7 @@ public class AlphardSystemManager
     /// <param name="isReq">是否请求</param>
     /// <param name="holyType">圣兽类型</param>
     /// <param name="reMsg">接受消息</param>
-    public void ClearCallCooling(bool isReq, int holyType, Message reMsg)
+    public void ClearCallCooling(bool isReq, int holyType, Message reMsg = null)
     {
         if (isReq)
         {
@@ -941,7 +941,7 @@ public class AlphardSystemManager
     /// <param name="moveWeiZhi">属性精灵位置</param>
     /// <param name="targetWeiZhi">拾取精灵位置</param>
     /// <param name="reMsg">接受消息</param>
-    public void SwallowSpiritOneByOne(bool isReq, int holyType, int moveWeiZhi, int targetWeiZhi, Message reMsg)
+    public void SwallowSpiritOneByOne(bool isReq, int holyType, int moveWeiZhi, int targetWeiZhi, Message reMsg = null)
     {
         if (isReq)
         {
@@ -987,7 +987,7 @@ public class AlphardSystemManager
     /// <param name="isReq">是否请求</param>
     /// <param name="holyType">圣兽类型</param>
     /// <param name="reMsg">接受消息</param>
-    public void SwallowSpiritOnkey(bool isReq, int holyType, Message reMsg)
+    public void SwallowSpiritOnkey(bool isReq, int holyType, Message reMsg = null)
     {
         if (isReq)
         {
@@ -1046,7 +1046,7 @@ public class AlphardSystemManager
     /// <param name="lputonGuid">更换的精灵guid</param>
     /// <param name="iFrom">所更换精灵来源（1背包，2拾取栏，3精灵栏）</param>
     /// <param name="reMsg">接受消息</param>
-    public void ChangeEquipSpirit(bool isReq, int holyType, int position, long lputonGuid, int iFrom, Message reMsg)
+    public void ChangeEquipSpirit(bool isReq, int holyType, int position, long lputonGuid, int iFrom, Message reMsg = null)
     {
         if (isReq)
         {
@@ -1152,7 +1152,7 @@ public class AlphardSystemManager
     /// <param name="iFrom">1背包，2拾取栏，3精灵，4圣兽自动吞噬装备栏精灵</param>
     /// <param name="guid">吞噬精灵guid</param>
     /// <param name="reMsg">接受消息</param>
-    public void FeedSpirit(bool isReq, int holyType, int position, int iFrom, long guid, Message reMsg)
+    public void FeedSpirit(bool isReq, int holyType, int position, int iFrom, long guid, Message reMsg = null)
     {
         if (isReq)
         {
@@ -1258,7 +1258,7 @@ public class AlphardSystemManager
     /// <param name="guid">使用精灵guid</param>
     /// <param name="num">使用精灵个数</param>
     /// <param name="reMsg">接受消息</param>
-    public void FeedHolyBeast(bool isReq, int holyType, long guid, int num, Message reMsg)
+    public void FeedHolyBeast(bool isReq, int holyType, long guid, int num, Message reMsg = null)
     {
         if (isReq)
         {
@@ -1354,7 +1354,7 @@ public class AlphardSystemManager
     /// <param name="isReq">是否请求</param>
     /// <param name="iType">修炼类型(0 普通修炼   1 高级修炼   2 五行点修炼)</param>
     /// <param name="reMsg">接受消息</param>
-    public void WuXingGrow(bool isReq, int iType, Message reMsg)
+    public void WuXingGrow(bool isReq, int iType, Message reMsg = null)
     {
         if (isReq)
         {
@@ -1540,7 +1540,7 @@ public class AlphardSystemManager
     /// </summary>
     /// <param name="isReq">是否请求</param>
     /// <param name="reMsg">接受消息</param>
-    public void SaveGrow(bool isReq, Message reMsg)
+    public void SaveGrow(bool isReq, Message reMsg = null)
     {
         if (isReq)
         {

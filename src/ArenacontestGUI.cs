@@ -81,7 +81,7 @@ public class ArenacontestManager
 		}
 	}
 	
-	public void HandleApplyArenacontest(bool isReq, Message reMsg)
+	public void HandleApplyArenacontest(bool isReq, Message reMsg = null)
 	{
 		if (isReq)
 		{
@@ -113,7 +113,7 @@ public class ArenacontestManager
 		}
 	}	
 	
-	public void HandleExitArenacontestGUI(bool isReq, Message reMsg)
+	public void HandleExitArenacontestGUI(bool isReq, Message reMsg = null)
 	{
 		if (isReq)
 		{
@@ -125,7 +125,7 @@ public class ArenacontestManager
 		}
 	}	
 	
-	public void HandleExitWaitQueue(bool isReq, Message reMsg)
+	public void HandleExitWaitQueue(bool isReq, Message reMsg = null)
 	{
 		if (isReq)
 		{
@@ -138,7 +138,7 @@ public class ArenacontestManager
 	/// pos is sent as a single byte and selects which slot's champion to challenge; it is only read
 	/// on the request path.
 	/// </summary>
-	public void HandleChallengeChampion(bool isReq, byte pos, Message reMsg)
+	public void HandleChallengeChampion(bool isReq, byte pos, Message reMsg = null)
 	{
 		if (isReq)
 		{

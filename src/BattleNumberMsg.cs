@@ -11,7 +11,7 @@ public class BattleNumberMsg : PromptMsg {
 		fStartTime = Time.time;
 		iValue = value;
 
-		state = (int) EPromptMsgState.EDisplay;
+		state = PromptMsg.STATE_DRAW;
 		fDuration = 0.25f;
 		msgType = EMsgType.ECombat;
 
@@ -27,23 +27,23 @@ public class BattleNumberMsg : PromptMsg {
 	public void ModifyValue(int value) {
 		if (iValue != value) {
 			iValue = value;
-			state = (int) EPromptMsgState.EActive;
+			state = PromptMsg.STATE_DELAY_END;
 		}
 	}
 
 	public override int Action() {
 		switch (state) {
-			case (int) EPromptMsgState.EDelay:
+			case PromptMsg.STATE_DELAY:
 				fDelay -= Time.deltaTime;
 				if (fDelay <= Time.deltaTime) {
-					state = (int) EPromptMsgState.EActive;
+					state = PromptMsg.STATE_DELAY_END;
 				}
 				break;
-			case (int) EPromptMsgState.EActive:
+			case PromptMsg.STATE_DELAY_END:
 				fStartTime = Time.time;
-				state = (int) EPromptMsgState.EDisplay;
+				state = PromptMsg.STATE_DRAW;
 				break;
-			case (int) EPromptMsgState.EDisplay:
+			case PromptMsg.STATE_DRAW:
 				float t = Time.time - fStartTime;
 
 				if (t <= fDuration) {
@@ -52,7 +52,7 @@ public class BattleNumberMsg : PromptMsg {
 					}
 				}
 				else {
-					state = (int) EPromptMsgState.ERemove;
+					state = PromptMsg.STATE_OVER;
 				}
 				break;
 			default:
@@ -67,7 +67,7 @@ public class BattleNumberMsg : PromptMsg {
 			return;
 		}
 
-		if (state != (int) EPromptMsgState.EDisplay && state != (int) EPromptMsgState.ERemove) {
+		if (state != PromptMsg.STATE_DRAW && state != PromptMsg.STATE_OVER) {
 			return;
 		}
 
@@ -95,7 +95,7 @@ public class BattleNumberMsg : PromptMsg {
 		rPos.y = nameRect.y - rPos.height;
 		fStartY = rPos.y;
 		if (rPos.y <= 0 || rPos.x <= 0 || rPos.width == 0 || rPos.height == 0) {
-			state = (int) EPromptMsgState.EClose;
+			state = PromptMsg.STATE_OVER;
 		}
 
 		return rPos;

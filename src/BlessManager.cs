@@ -121,7 +121,7 @@ public class BlessManager
         get { return blessPoint; }
     }
 
-    public static void InitBless(bool isReq, Message msg)
+    public static void InitBless(bool isReq, Message msg = null)
     {
         if (isReq)
         {
@@ -185,7 +185,7 @@ public class BlessManager
     //==============
     //祈禳
     //=========================
-    public static void Pray(bool isReq, byte type, Message msg)
+    public static void Pray(bool isReq, byte type, Message msg = null)
     {
         if (isReq)
         {
@@ -279,7 +279,7 @@ public class BlessManager
     //====================
     //得到祝福
     //===================================
-    public static void GetBlessing(bool isReq, Message msg) 
+    public static void GetBlessing(bool isReq, Message msg = null) 
     {
         if (isReq)
         {
@@ -321,7 +321,7 @@ public class BlessManager
     //===================
     //购买祈禳次数
     //=====================
-    public static void BuyPrayCount(bool isReq, Message msg)
+    public static void BuyPrayCount(bool isReq, Message msg = null)
     {
         if (isReq)
         {            
@@ -364,7 +364,7 @@ public class BlessManager
         }
     }
 
-    public static void OneKeyPray(bool isReq, byte level, Message msg)
+    public static void OneKeyPray(bool isReq, byte level, Message msg = null)
     {
         if (isReq)
         {

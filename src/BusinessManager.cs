@@ -238,7 +238,7 @@ public class BusinessManager
 	/// </summary>
 	/// <param name="guid"> 和需要发送到服务器的物品的（唯一）身份有关 </param>
 	/// <param name="reMsg"> 用于向控制器返回数据</param>
-	public void BuyFromNPC(bool isReq, int iBianHao, int iFenShu, long guid, Message reMsg)
+	public void BuyFromNPC(bool isReq, int iBianHao, int iFenShu, long guid, Message reMsg = null)
 	{
 		if (isReq)
 		{
@@ -1443,7 +1443,7 @@ public class BusinessManager
 	/// <summary>
 	/// 购买
 	/// </summary>
-	public void BuyFromAuction(bool isReq, long guid, Message reMsg)
+	public void BuyFromAuction(bool isReq, long guid, Message reMsg = null)
 	{
 		if (isReq)
 		{
@@ -1841,7 +1841,7 @@ public class BusinessManager
 	/// <summary>
 	/// 向商城购买物品
 	/// </summary>
-	public void BuyFromStore(bool isReq, int iBianHao, int iFenShu, Message reMsg)
+	public void BuyFromStore(bool isReq, int iBianHao, int iFenShu, Message reMsg = null)
 	{
 		if (isReq)
 		{
@@ -1917,7 +1917,7 @@ public class BusinessManager
                     // bundle times 3 bundles gives 15.
                     int iOperateNumnumber = Control.packageManager.SelectProps.BizAttr.iPerNum * iBuyNum;
 
-					ChatSystemManager.HandleLoaclMessage("您在商城购买了 x " + iOperateNumnumber + "（若背包已满，物品将放入临时的购物篮中）", props, 7, ChatMessageChannel.SHOPPING);
+					ChatSystemManager.HandleLoaclMessage("您在商城购买了 x " + iOperateNumnumber + "（若背包已满，物品将放入临时的购物篮中）", props, 7, ChatMessageChannel.EMSGTYPE_SYSTEM);
 					if (storeBusinessGUI != null)
 					{
 						storeBusinessGUI.UpdatePropsOfFlyInfo(false, iErrorCode, iErrorData, isFlyFlag, iBuyNum, true);

@@ -3,6 +3,14 @@ using UnityEngine;
 using System.Collections.Generic;
 
 public class CSBattleActivity {
+	// state: 1 open for matching, 2 under way, 0 over, 3 not open yet (the "敬请期待" tip).
+	public const byte STATE_ENDED = 0;
+	public const byte STATE_AVAIABLE = 1;
+	public const byte STATE_MATCHING = 2;
+	public const byte STATE_CLOSED = 3;
+	// type 0 is the free match that CSBattleConfigGUI sets up.
+	public const byte PVP = 0;
+
 	private static Dictionary<byte, string> state_tips = new Dictionary<byte, string>() { { 0, string.Empty }
 		, { 1, string.Empty }, { 2, string.Empty }, { 3, "敬请期待" } };
 

@@ -182,7 +182,7 @@ public class CSBattleConfigGUI : IGUI
             // Team mode shows three slots per side and solo shows one. Slots are centred on the
             // single-slot layout: with width w and three slots, pos_x = (w - 3w) / 2 = -w, so the
             // slots sit at -w, 0 and +w.
-            int num = CSBattleManager.PlayerTeamMode == CSBattleMode.OnAndTwo ? 3 : 1;
+            int num = CSBattleManager.PlayerTeamMode == CSBattleMode.Team ? 3 : 1;
             float num_width = this.guiRes.rects[46].width * num;
             float pos_x = (this.guiRes.rects[46].width - num_width) * 0.5f;
             for(int i = 0;i < num;i++){//己方玩家
@@ -659,10 +659,10 @@ public class CSBattleConfigGUI : IGUI
                 Control.guiManager.CloseGUI(this);
                 break;
             case 1://创建一个人模式邀战
-                CSBattleManager.CreateTeam(true,(byte)CSBattleMode.Self);
+                CSBattleManager.CreateTeam(true,(byte)CSBattleMode.Personal);
                 break;
             case 2:
-                CSBattleManager.CreateTeam(true,(byte)CSBattleMode.OnAndTwo);
+                CSBattleManager.CreateTeam(true,(byte)CSBattleMode.Team);
                 break;
             case 3:
                 if(CSBattleManager.PlayerTeamID == -1){
@@ -702,7 +702,7 @@ public class CSBattleConfigGUI : IGUI
             case 10://离开队伍
                 // Only team mode asks for confirmation, and the captain is warned that leaving
                 // disbands the team. Solo mode leaves at once.
-                if(CSBattleManager.PlayerTeamMode == CSBattleMode.OnAndTwo){
+                if(CSBattleManager.PlayerTeamMode == CSBattleMode.Team){
                     desc = ViewBlock.ColorText("您确定离开队伍?",CommonText.textColors[0]) + (CSBattleManager.PlayerIsTeamCaptain ? ViewBlock.ColorText("\n注意:你当前是队长,离开将解散队伍!",CommonText.textColors[4]) : string.Empty);
                     Control.guiManager.OpenGUI(new QuestionGUI(desc,new LeaveCSBattleTeamEvent()));
                 }

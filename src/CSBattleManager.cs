@@ -339,7 +339,7 @@ public static class CSBattleManager {
     /// The report list is replaced, not merged, on each successful reply. Winners are read before
     /// losers, and each list is prefixed by its own short count.
     /// </summary>
-    public static void GetBattleReports(bool isReq, byte activity_type, Message msg) {
+    public static void GetBattleReports(bool isReq, byte activity_type, Message msg = null) {
         if (isReq) {
             msg = new Message(MessageType.PLAYERCROSSSERVERBATTLEREPORTREQ);
             msg.PutByte(activity_type);
@@ -432,7 +432,7 @@ public static class CSBattleManager {
     /// server rank list and then reads the player's own score and rank. Type 2 hands the rest of
     /// the message to ChooseLimitTowerGUI. Any other type leaves the payload unread.
     /// </summary>
-    public static void GetBattleRanks(bool isReq, short type, Message msg) { 
+    public static void GetBattleRanks(bool isReq, short type, Message msg = null) { 
         if (isReq) {
             msg = new Message(MessageType.PLAYERCROSSSERVERRANKREQ);
             msg.PutShort(type);
@@ -480,7 +480,7 @@ public static class CSBattleManager {
     /// Rewards per type are fetched once and cached. A request is skipped while its field is
     /// non-null, and Reset sets them back to null to force a refetch.
     /// </summary>
-    public static void GetActivityRewards(bool isReq, byte type, Message msg) {
+    public static void GetActivityRewards(bool isReq, byte type, Message msg = null) {
         if (isReq) { 
             if (type == 0 && free_match_rewards != null) {
                 return;
@@ -552,7 +552,7 @@ public static class CSBattleManager {
     /// The rule text is stored on the activity of the echoed type. If the list has not loaded yet,
     /// a stub entry with only type and rule is added, and the later list load fills in the rest.
     /// </summary>
-    public static void GetActivityRule(bool isReq, byte activity_type, Message msg) {
+    public static void GetActivityRule(bool isReq, byte activity_type, Message msg = null) {
         if (isReq) {
             msg = new Message(MessageType.GETACTIVITYRULEREQ);
             msg.PutByte(activity_type);
@@ -587,7 +587,7 @@ public static class CSBattleManager {
     /// Creating a team makes the local player its only member and its captain. The team id from the
     /// reply becomes the "in a team" marker used by the other guards.
     /// </summary>
-    public static void CreateTeam(bool isReq, byte mode, Message msg) {
+    public static void CreateTeam(bool isReq, byte mode, Message msg = null) {
         if (isReq) {
             //check!
             if (!PlayerManager.isInScene
@@ -799,7 +799,7 @@ public static class CSBattleManager {
     /// A captain who also owns an invitation room asks to leave the room first, so the room-leave
     /// request goes out before the team-leave request.
     /// </summary>
-    public static void LeaveTeam(bool isReq, Message msg) {
+    public static void LeaveTeam(bool isReq = true, Message msg = null) {
         if (isReq) {
             if (player_is_team_captain
                && is_room_master) { 
@@ -937,7 +937,7 @@ public static class CSBattleManager {
     /// Only the captain may open a room, and only when not already in one. The funds check is only
     /// an early local filter, and the server repeats it as -4.
     /// </summary>
-    public static void CreateInvivationRoom(bool isReq, Message msg) { 
+    public static void CreateInvivationRoom(bool isReq = true, Message msg = null) { 
         if (isReq) {
             CSBattlePlayer me = player_battle_team.Find(delegate(CSBattlePlayer p) {
                 return p.id == PlayerManager.player.id;
@@ -1000,7 +1000,7 @@ public static class CSBattleManager {
     /// On success the player's team enters the room as the guest. The reply carries the room id and
     /// the host team, which is stored as the enemy.
     /// </summary>
-    public static void JoinInvitationRoom(bool isReq, int room_id, Message msg) {
+    public static void JoinInvitationRoom(bool isReq, int room_id, Message msg = null) {
         if (isReq) {
             if (!PlayerManager.isInScene
                 || GuildManager.IsJoinedGuildActivity) {
@@ -1062,7 +1062,7 @@ public static class CSBattleManager {
     /// The reply goes to both teams in the room. team_id names who left, and a room_id other than
     /// the current room is ignored.
     /// </summary>
-    public static void LeaveInvitationRoom(bool isReq, Message msg) { 
+    public static void LeaveInvitationRoom(bool isReq = true, Message msg = null) { 
         if (isReq) { 
             if (curr_invitation_room_id == -1) {
                 Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, "当前未在邀战房间中", Color.red, false));
@@ -1124,7 +1124,7 @@ public static class CSBattleManager {
     /// With no room this queues for random matching. Inside a room only the room master may start,
     /// and only once an opponent is present. Only the captain may do either.
     /// </summary>
-    public static void StartMatch(bool isReq, Message msg) {
+    public static void StartMatch(bool isReq, Message msg = null) {
         if (isReq) {
             if (player_battle_team_id == -1) {
                 Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, "数据缺失,无法加入战斗", Color.green, false));
@@ -1194,7 +1194,7 @@ public static class CSBattleManager {
     /// Cancelling applies only to queue matching. A player in a room returns silently, and a
     /// confirmed battle cannot be stopped.
     /// </summary>
-    public static void LeaveMatchingList(bool isReq, Message msg) {
+    public static void LeaveMatchingList(bool isReq, Message msg = null) {
         if (isReq) {
             if (curr_invitation_room_id != -1) {
                 return;
@@ -1330,7 +1330,7 @@ public static class CSBattleManager {
     /// Bet parameters per match type are cached like the rewards. A request is skipped while its
     /// field is non-null.
     /// </summary>
-    public static void GetMatchBetData(bool isReq, byte match_type, Message msg) {
+    public static void GetMatchBetData(bool isReq, byte match_type, Message msg = null) {
         if (isReq) {
             if (match_type == 1 && personal_match_bet_data != null) {
                 return;
@@ -1505,7 +1505,7 @@ public static class CSBattleManager {
     /// Bets with no target (-1) or a non-positive amount are refused locally. The server allows one
     /// bet per player and match type (-4).
     /// </summary>
-    public static void BetMatch(bool isReq, byte match_type, int object_id, byte bet_type, int bet_num, Message msg) {
+    public static void BetMatch(bool isReq, byte match_type, int object_id, byte bet_type, int bet_num, Message msg = null) {
         if (isReq) {
             if (object_id == -1) {
                 Control.guiManager.OpenGUI(new TipsInfoGUI(1, 3, "请正确选择竞猜目标!", false));

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public class CSBattleReport {
-	public CSBattleMode team_mode = CSBattleMode.CBM_INDIVIDUAL;
+	public CSBattleMode team_mode = CSBattleMode.Personal;
 	public int winners_server_id = -1;
 	public List<CSBattlePlayer> winners = new List<CSBattlePlayer>();
 	public int losers_server_id = -1;
@@ -13,7 +13,7 @@ public class CSBattleReport {
 	}
 
 	public string CalcReportContent() {
-		string team_mode_string = (team_mode == CSBattleMode.CBM_TEAM) ? ViewBlock.ColorText("[组队战]", Color.cyan) : ViewBlock.ColorText("[个人战]", Color.green);
+		string team_mode_string = (team_mode == CSBattleMode.Team) ? ViewBlock.ColorText("[组队战]", Color.cyan) : ViewBlock.ColorText("[个人战]", Color.green);
 		ServerInfo winners_si = MessageHandler.serverList.GetServerByID(winners_server_id);
 		string winners_server_string = (winners_si != null) ? ViewBlock.ColorText("[" + winners_si.name + "]", Color.yellow) : ViewBlock.ColorText("[未知服务器]", Color.red);
 

@@ -31,7 +31,7 @@ public class CallSpiritCoolTimeEvent : EventTimer
                 if (Control.guiManager.FindGUI(1801) == null)
                 {
                     string strMessage = string.Format("圣兽【{0}】准备就绪，可再次召唤精灵！", AlphardSystemManager.aHolyBeast[i].strName);
-                    ChatSystemManager.HandleLoaclMessage(strMessage, ChatMessageChannel.CHAT_MESSAGE_SYSTEM, false);
+                    ChatSystemManager.HandleLoaclMessage(strMessage, ChatMessageChannel.EMSGTYPE_SYSTEM, false);
                     
                     Control.fightGUI.HandleSingleTwinkler(FightGUI.Func.xingxiu);
                 }

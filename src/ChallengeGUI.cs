@@ -1,6 +1,4 @@
 using UnityEngine;
-using Engine;
-using Engine.Utility;
 
 /// <summary>
 /// Arena panel showing remaining attempts, soul points and rank, up to five opponent cards, up to
@@ -330,7 +328,7 @@ public class ChallengeGUI : IGUI
     {
         string cost = string.Empty;
         cost = ViewBlock.ColorText(string.Empty + costCount + PackageManager.strEnumReward[costType], Color.white);
-        if (costType == (byte)EnumReward.ingot && costCount > PlayerManager.player.iYinPiao && PlayerManager.player.iYinPiao <= costCount)
+        if (costType == (byte)PlayerManager.EnumPlayerValue.JinYuanBao && costCount > PlayerManager.player.iYinPiao && PlayerManager.player.iYinPiao <= costCount)
         {
             cost += ViewBlock.ColorText("(<color=red>银元宝不足将消耗等值金元宝</color>)", Color.yellow);
         }
@@ -343,7 +341,7 @@ public class ChallengeGUI : IGUI
     /// </summary>
     public static bool CheckCost(byte costType, int costCount,string extra = "无法购买!")
     {
-        if (costType == (byte)EnumReward.ingot)
+        if (costType == (byte)PlayerManager.EnumPlayerValue.JinYuanBao)
         {
             int totalNum = PlayerManager.player.iIngot + PlayerManager.player.iYinPiao;
             if (totalNum < costCount)
@@ -353,12 +351,12 @@ public class ChallengeGUI : IGUI
                 if (PlayerManager.player.GetValue(costType) > 0)
                 {
                     Control.guiManager.OpenGUI(new TipsInfoGUI(TipsInfoGUI.TipsLocation.center, TipsInfoGUI.TipsType.Tips
-                    , string.Format("您的{0}和{1}总和不足{2} ,{3}", PackageManager.strEnumReward[(int)EnumReward.ingot], PackageManager.strEnumReward[(int)EnumReward.yinPiao], costCount, extra), Color.red, false));
+                    , string.Format("您的{0}和{1}总和不足{2} ,{3}", PackageManager.strEnumReward[(int)PlayerManager.EnumPlayerValue.JinYuanBao], PackageManager.strEnumReward[(int)PlayerManager.EnumPlayerValue.YinYuanBao], costCount, extra), Color.red, false));
                 }
                 else
                 {
                     Control.guiManager.OpenGUI(new TipsInfoGUI(TipsInfoGUI.TipsLocation.center, TipsInfoGUI.TipsType.Tips
-                   , string.Format("您的{0}不足{1} ,{2}", PackageManager.strEnumReward[(int)EnumReward.yinPiao], costCount, extra), Color.red, false));
+                   , string.Format("您的{0}不足{1} ,{2}", PackageManager.strEnumReward[(int)PlayerManager.EnumPlayerValue.YinYuanBao], costCount, extra), Color.red, false));
                 }
                     return false;
             }

@@ -166,7 +166,7 @@ public class ChallengeManager
     /// Each exchange uses two calls. With isReq set, a request is built and sent; otherwise msg
     /// holds the reply, and a status other than success stops reading after a tip is shown.
     /// </summary>
-    public static void GetChallengeData(bool isReq, Message msg)
+    public static void GetChallengeData(bool isReq, Message msg = null)
     {
         if (isReq)
         {
@@ -256,7 +256,7 @@ public class ChallengeManager
         }
     }
 
-    public static void StartChallenge(bool isReq, long defenderID, Message msg)
+    public static void StartChallenge(bool isReq, long defenderID, Message msg = null)
     {
         if (isReq)
         {
@@ -316,7 +316,7 @@ public class ChallengeManager
 
         // If the ready GUI is already open, only its time is updated, so a repeated sync does not
         // open a second copy.
-        FightReadyGUI fightReadyGUI = (FightReadyGUI)Control.guiManager.FindGUI((int)GUIType.FIGHT_READY);
+        FightReadyGUI fightReadyGUI = (FightReadyGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_FightReadyGUI);
         if (fightReadyGUI != null)
         {
             fightReadyGUI.SetReadyTime(readyTime);
@@ -414,7 +414,7 @@ public class ChallengeManager
         }
     }
 
-    public static void BuyChallengeNum(bool isReq, int boudleNum, Message msg)
+    public static void BuyChallengeNum(bool isReq, int boudleNum, Message msg = null)
     {
         if (isReq)
         {
@@ -576,7 +576,7 @@ public class ChallengeManager
                 if (challengeRewards.iFlag == 1)
                 {
                     Control.fightGUI.HandleMultiTwinkler(FightGUI.Func.jiangli, true);
-                    ChatSystemManager.HandleLoaclMessage("您在挑战活动中获得奖励,赶快去奖励界面中领奖吧!", ChatMessageChannel.WORLD);
+                    ChatSystemManager.HandleLoaclMessage("您在挑战活动中获得奖励,赶快去奖励界面中领奖吧!", ChatMessageChannel.EMSGTYPE_WORLD);
                 }
                 challengeRewards.iChallengeRank = challengeRank;
             }
@@ -624,8 +624,8 @@ public class ChallengeManager
                 challengeRewards.iFlag = 0;
                 challengeRewards.AddValueToPlayer(0, "挑战排名奖励");
                 string str = challengeRewards.TipsForOneLine();
-                ChatSystemManager.HandleLoaclMessage("获得挑战奖励：" + str, ChatMessageChannel.SYSTEM);
-                RewardMainGUI rewardGUI = (RewardMainGUI)Control.guiManager.FindGUI((int)GUIType.REWARD_MAIN);
+                ChatSystemManager.HandleLoaclMessage("获得挑战奖励：" + str, ChatMessageChannel.EMSGTYPE_SYSTEM);
+                RewardMainGUI rewardGUI = (RewardMainGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_RewardMainGUI);
                 if (rewardGUI != null)
                     rewardGUI.FlyGetReward();
                 Control.fightGUI.HandleMultiTwinkler(FightGUI.Func.jiangli, false);

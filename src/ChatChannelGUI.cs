@@ -1,5 +1,4 @@
 using UnityEngine;
-using Engine.Utility;
 
 /// <summary>
 /// Popup that lists the chat channels the player may send on; clicking one makes it the static

@@ -916,7 +916,7 @@ public class DropData : BaseObject
     }
 }
 
-public class Event
+public class SceneEvent
 {
     public int id;
     public int type;
@@ -926,7 +926,7 @@ public class Event
     public static int NOT_SHOW = 1;
     public static int SHOW = 2;
 
-    public Event() : base()
+    public SceneEvent() : base()
     {
         return;
     }

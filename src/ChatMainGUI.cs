@@ -301,7 +301,7 @@ public class ChatMainGUI : IGUI
             if (cutStr.Length != ChatSystemGUI.InputContent.Length)
             {
                 // 输入字符数超出限制
-                Control.guiManager.OpenGUI(new TipsInfoGUI(TipsInfoType.Normal, TipsInfo.Info_1, "输入字符数超出限制,截断超出部分"));
+                Control.guiManager.OpenGUI(new TipsInfoGUI(TipsInfoGUI.TYPE_STRING, TipsInfo.Info_1, "输入字符数超出限制,截断超出部分"));
             }
             ChatSystemGUI.InputContent = cutStr;
             // The keyboard is released once its text has been read, so the same result is not
@@ -529,7 +529,7 @@ public class ChatMainGUI : IGUI
                             if (record_time <= 0.5f)
                             {
                                 // 录制时间过短
-                                Control.guiManager.OpenGUI(new TipsInfoGUI(TipsInfoType.Normal, TipsInfo.Info_2, "录音时间过短"));
+                                Control.guiManager.OpenGUI(new TipsInfoGUI(TipsInfoGUI.TYPE_STRING, TipsInfo.Info_2, "录音时间过短"));
                             }
 
                             // The clip is compressed at 8000 and then decompressed. The replaced
@@ -660,7 +660,7 @@ public class ChatMainGUI : IGUI
                     if (Control.packageManager.GetPropsNumByID(activity.cost_prop_id, 1) < 1)
                     {
                         string tips_content = ViewBlock.ColorText("发送消息需要消耗", CommonText.textColors[9]) + cost_str;
-                        Control.guiManager.OpenGUI(new TipsInfoGUI(TipsInfoType.Normal, TipsInfo.Info_3, tips_content, Color.white));
+                        Control.guiManager.OpenGUI(new TipsInfoGUI(TipsInfoGUI.TYPE_STRING, TipsInfo.Info_3, tips_content, Color.white));
                     }
                     else
                     {

@@ -15,7 +15,7 @@ public class ChatMessage {
 
 	public ChatMessage() {
 		recvTime = -1;
-		channel = (short) ChatType.EWorld;
+		channel = (short) ChatMessageChannel.EMSGTYPE_WORLD;
 		senderName = string.Empty;
 		senderID = -1;
 		senderServerID = -1;

@@ -295,7 +295,7 @@ public static class ChatSystemManager
         chatMessage.channel = msg.GetShort();
         // Every channel except server notify is forced to system before the tag scan. A message
         // with no recognised tag therefore always shows as a system message.
-        if (chatMessage.channel != (short)ChatMessageChannel.EMSGTYPE_SERVERNOTIFY)
+        if (chatMessage.channel != (short)ChatMessageChannel.EMSGTYPE_NOTICE)
         {
             chatMessage.channel = (short)ChatMessageChannel.EMSGTYPE_SYSTEM;
         }
@@ -346,7 +346,7 @@ public static class ChatSystemManager
         ChatSystemGUI.AddMessage(msg);
     }
 
-    public static bool SendChatMessage(bool isReq, string sMessage, ChatMessageChannel channel, long targetID, string targetName, Message msg, bool record_last = true)
+    public static bool SendChatMessage(bool isReq, string sMessage, ChatMessageChannel channel, long targetID = -1, string targetName = null, Message msg = null, bool record_last = true)
     {
         if (isReq)
         {
@@ -541,19 +541,19 @@ public static class ChatSystemManager
                 }
             }
   
-            if (Time.time - ChatSystemManager.LastSendTime[ChatMessageChannel.EMSGTYPE_CROSS_SERVER] > ChatSystemManager.SendMsgCD[ChatMessageChannel.EMSGTYPE_CROSS_SERVER])
-                ChatSystemManager.LastSentCount[ChatMessageChannel.EMSGTYPE_CROSS_SERVER] = 0;
+            if (Time.time - ChatSystemManager.LastSendTime[ChatMessageChannel.EMSGTYPE_CS] > ChatSystemManager.SendMsgCD[ChatMessageChannel.EMSGTYPE_CS])
+                ChatSystemManager.LastSentCount[ChatMessageChannel.EMSGTYPE_CS] = 0;
 
             msg = new Message(3006);
             msg.PutString(sMessage);
             msg.Send();
 
-            if (ChatSystemManager.LastSentCount[ChatMessageChannel.EMSGTYPE_CROSS_SERVER] == 0)
-                ChatSystemManager.LastSendTime[ChatMessageChannel.EMSGTYPE_CROSS_SERVER] = Time.time;
+            if (ChatSystemManager.LastSentCount[ChatMessageChannel.EMSGTYPE_CS] == 0)
+                ChatSystemManager.LastSendTime[ChatMessageChannel.EMSGTYPE_CS] = Time.time;
 
             // Unlike SendChatMessage, this path always records the last sent content.
             ChatSystemManager.LastSentContent = sMessage;
-            ChatSystemManager.LastSentCount[ChatMessageChannel.EMSGTYPE_CROSS_SERVER]++;
+            ChatSystemManager.LastSentCount[ChatMessageChannel.EMSGTYPE_CS]++;
         }
         else
         {
@@ -593,7 +593,7 @@ public static class ChatSystemManager
             }
                 
             ChatMessage chatMessage = new ChatMessage();
-            chatMessage.channel = (short)ChatMessageChannel.EMSGTYPE_CROSS_SERVER;
+            chatMessage.channel = (short)ChatMessageChannel.EMSGTYPE_CS;
             // Our own cross-server echo is stamped with the last server ID from the local server
             // list, because the reply does not carry one.
             chatMessage.senderServerID = MessageHandler.serverList.LastServerID();
@@ -637,7 +637,7 @@ public static class ChatSystemManager
     public static void HandleCSMessage(Message msg)
     {
         ChatMessage chatMessage = new ChatMessage();
-        chatMessage.channel = (short)ChatMessageChannel.EMSGTYPE_CROSS_SERVER;
+        chatMessage.channel = (short)ChatMessageChannel.EMSGTYPE_CS;
         chatMessage.senderID = msg.GetLong();
         chatMessage.senderName = msg.GetString();
         chatMessage.senderServerID = msg.GetInt();
@@ -652,79 +652,79 @@ public static class ChatSystemManager
     public static Dictionary<ChatMessageChannel, float> LastSendTime = new Dictionary<ChatMessageChannel, float>()
     {
         {ChatMessageChannel.EMSGTYPE_ALL, -30f},
-        {ChatMessageChannel.EMSGTYPE_NEARBY, -30f},
+        {ChatMessageChannel.EMSGTYPE_NATIVE, -30f},
         {ChatMessageChannel.EMSGTYPE_TEAM, -30f},
         {ChatMessageChannel.EMSGTYPE_GUILD, -30f},
         {ChatMessageChannel.EMSGTYPE_WORLD, -30f},
         {ChatMessageChannel.EMSGTYPE_SYSTEM, -30f},
         {ChatMessageChannel.EMSGTYPE_PRIVATE, -30f},
         {ChatMessageChannel.EMSGTYPE_GLOBAL, -30f},
-        {ChatMessageChannel.EMSGTYPE_CROSS_SERVER, -30f},
+        {ChatMessageChannel.EMSGTYPE_CS, -30f},
         {ChatMessageChannel.EMSGTYPE_ACTIVITY, -30f},
-        {ChatMessageChannel.EMSGTYPE_SERVERNOTIFY, -30f}
+        {ChatMessageChannel.EMSGTYPE_NOTICE, -30f}
     };
 
     public static Dictionary<ChatMessageChannel, int> LastSentCount = new Dictionary<ChatMessageChannel, int>()
     {
         {ChatMessageChannel.EMSGTYPE_ALL, 0},
-        {ChatMessageChannel.EMSGTYPE_NEARBY, 0},
+        {ChatMessageChannel.EMSGTYPE_NATIVE, 0},
         {ChatMessageChannel.EMSGTYPE_TEAM, 0},
         {ChatMessageChannel.EMSGTYPE_GUILD, 0},
         {ChatMessageChannel.EMSGTYPE_WORLD, 0},
         {ChatMessageChannel.EMSGTYPE_SYSTEM, 0},
         {ChatMessageChannel.EMSGTYPE_PRIVATE, 0},
         {ChatMessageChannel.EMSGTYPE_GLOBAL, 0},
-		{ChatMessageChannel.EMSGTYPE_CROSS_SERVER, 0},
+		{ChatMessageChannel.EMSGTYPE_CS, 0},
 		{ChatMessageChannel.EMSGTYPE_ACTIVITY, 0},
-		{ChatMessageChannel.EMSGTYPE_SERVERNOTIFY, 0}
+		{ChatMessageChannel.EMSGTYPE_NOTICE, 0}
     };
 
     public static Dictionary<ChatMessageChannel, int> SendCountLimit = new Dictionary<ChatMessageChannel, int>()
     {
         {ChatMessageChannel.EMSGTYPE_ALL, 0},
-        {ChatMessageChannel.EMSGTYPE_NEARBY, 1},
+        {ChatMessageChannel.EMSGTYPE_NATIVE, 1},
         {ChatMessageChannel.EMSGTYPE_TEAM, 1},
         {ChatMessageChannel.EMSGTYPE_GUILD, 1},
         {ChatMessageChannel.EMSGTYPE_WORLD, 1},
         {ChatMessageChannel.EMSGTYPE_SYSTEM, 0},
         {ChatMessageChannel.EMSGTYPE_PRIVATE, 1},
         {ChatMessageChannel.EMSGTYPE_GLOBAL, 0},
-		{ChatMessageChannel.EMSGTYPE_CROSS_SERVER, 1},
+		{ChatMessageChannel.EMSGTYPE_CS, 1},
 		{ChatMessageChannel.EMSGTYPE_ACTIVITY, 1},
-		{ChatMessageChannel.EMSGTYPE_SERVERNOTIFY, 0}
+		{ChatMessageChannel.EMSGTYPE_NOTICE, 0}
     };
 
     public static Dictionary<ChatMessageChannel, float> SendMsgCD = new Dictionary<ChatMessageChannel, float>()
     {
         {ChatMessageChannel.EMSGTYPE_ALL, 0f},
-        {ChatMessageChannel.EMSGTYPE_NEARBY, 5f},
+        {ChatMessageChannel.EMSGTYPE_NATIVE, 5f},
         {ChatMessageChannel.EMSGTYPE_TEAM, 1f},
         {ChatMessageChannel.EMSGTYPE_GUILD, 1f},
         {ChatMessageChannel.EMSGTYPE_WORLD, 20f},
         {ChatMessageChannel.EMSGTYPE_SYSTEM, 0f},
         {ChatMessageChannel.EMSGTYPE_PRIVATE, 1f},
         {ChatMessageChannel.EMSGTYPE_GLOBAL, 0f},
-		{ChatMessageChannel.EMSGTYPE_CROSS_SERVER, 20f},
+		{ChatMessageChannel.EMSGTYPE_CS, 20f},
 		{ChatMessageChannel.EMSGTYPE_ACTIVITY, 5f},
-		{ChatMessageChannel.EMSGTYPE_SERVERNOTIFY, 0f}
+		{ChatMessageChannel.EMSGTYPE_NOTICE, 0f}
     };
 
     public static Dictionary<ChatMessageChannel, int> MsgViewCountLimit = new Dictionary<ChatMessageChannel, int>()
     {
         {ChatMessageChannel.EMSGTYPE_ALL, 200},
-        {ChatMessageChannel.EMSGTYPE_NEARBY, 100},
+        {ChatMessageChannel.EMSGTYPE_NATIVE, 100},
         {ChatMessageChannel.EMSGTYPE_TEAM, 100},
         {ChatMessageChannel.EMSGTYPE_GUILD, 100},
         {ChatMessageChannel.EMSGTYPE_WORLD, 100},
         {ChatMessageChannel.EMSGTYPE_SYSTEM, 200},
         {ChatMessageChannel.EMSGTYPE_PRIVATE, 100},
         {ChatMessageChannel.EMSGTYPE_GLOBAL, 100},
-		{ChatMessageChannel.EMSGTYPE_CROSS_SERVER, 100},
+		{ChatMessageChannel.EMSGTYPE_CS, 100},
 		{ChatMessageChannel.EMSGTYPE_ACTIVITY,100},
-		{ChatMessageChannel.EMSGTYPE_SERVERNOTIFY, 200}
+		{ChatMessageChannel.EMSGTYPE_NOTICE, 200}
     };
 
-    public static void GetChatBaseParam(bool isReq, Message msg)
+    public static void GetChatBaseParam(bool isReq, Message msg = null)
     {
         if (isReq)
         {
@@ -888,7 +888,7 @@ public static class ChatSystemManager
         }
     }
 
-    public static void SendActivityMsg(bool isReq, int msg_id, Message msg)
+    public static void SendActivityMsg(bool isReq, int msg_id, Message msg = null)
     {
         if (isReq)
         {

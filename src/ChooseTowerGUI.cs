@@ -135,7 +135,7 @@ public class ChooseTowerGUI : IGUI
     {
         guiData = new GuiData();
         guiData.isShow = false;
-        guiData.id = (int)EGUIWindow.UI_CHOOSE_RIAL;
+        guiData.id = (int)GUIDef.GUI_ChooseTowerGUI;
         guiData.isSingleUI = true;
 
         guiRes = new GUIResource("ChooseTowerGUI");

@@ -17,6 +17,9 @@ public class CommonText {
     /// </summary>
     public static Color[] textColors;      //文字基础颜色，字体黄色，灰色，白色，绿色，蓝色，紫色，橙色，黄色，粉色，红色
     public static string[] strTextColors;
+    // Style indexes: names and values in white, their labels in the brown of slot 12.
+    public const int STYLE_COMMON_PLAYERNAME = 2;
+    public const int STYLE_TIME = 12;
 
     public static GUIStyle[] str14leftStyles;
     public static GUIStyle[] str14middleStyles;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using MXML;
 
 public class Config
 {
@@ -260,6 +259,13 @@ public class Config
 	public static int LAYER_FACILITY = 18;
     public static int LAYER_CROP = 19;
 	public static int LAYER_MODELUI = 31;
+
+	public const string TAG_EVENT = "Event";
+	public const string TAG_MAINCAMERA = "MainCamera";
+	// Method names on FadeInOut, sent to the main camera.
+	public const string FADE_IN = "FadeIn";
+	public const string FADE_OUT = "FadeOut";
+	public const string PLAYER_MAIN_NAME = "MainPlayer";
 
 	public static int AUTOFIGHT_PLAYER_HP = 50;
 	public static int AUTOFIGHT_PLAYER_MP = 50;

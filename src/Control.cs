@@ -31,6 +31,131 @@ public class Control : MonoBehaviour
     public static int LOADTYPE_ACTOR = 3;
     public static int LOADTYPE_CREATE_ACTOR = 4;
 
+    /// <summary>
+    /// FightGUI events: a feature button raises its FightGUI.Func value, the other main-screen
+    /// buttons raise the numbers FightGUI draws them with.
+    /// </summary>
+    public enum EventType
+    {
+        mEVENT_ACTIVITY = (int)FightGUI.Func.huodong,
+        EVENT_BILL = (int)FightGUI.Func.jiangli,
+        EVENT_HUANSHENG_SKILL = (int)FightGUI.Func.jineng,
+        EVENT_HUANSHENG_BAG = (int)FightGUI.Func.zhuangbei,
+        EVENT_SHIFT_NPC = (int)FightGUI.Func.npc,
+        EVENT_BATTLE = (int)FightGUI.Func.fuben,
+        EVENT_STORE = (int)FightGUI.Func.shangcheng,
+        EVENT_PURCHASEAUCTION = (int)FightGUI.Func.jishou,
+        EVENT_FRIEND = (int)FightGUI.Func.shejiao,
+        EVENT_GENERALGROUP = (int)FightGUI.Func.wujiang,
+        EVENT_PLAYER_YUANSHENKONG = (int)FightGUI.Func.yuanshen,
+        EVENT_PLAYER_PET = (int)FightGUI.Func.shouhu,
+        EVENT_TASK = (int)FightGUI.Func.renwu,
+        EVENT_BACKPACK = (int)FightGUI.Func.beibao,
+        EVENT_RANKBOARD = (int)FightGUI.Func.paixing,
+        EVENT_SETUP = (int)FightGUI.Func.xitong,
+        EVENT_GUILD = (int)FightGUI.Func.juntuan,
+        EVENT_PLAYER_WING = (int)FightGUI.Func.jiangxingZhiyi,
+        EVENT_SOUL_JEWEL = (int)FightGUI.Func.zhenhunShenyu,
+        EVENT_SOUL_LINEN = (int)FightGUI.Func.zhanying,
+        EVENT_CHAT = (int)FightGUI.Func.liaotian,
+        EVENT_CHAT_PHRASE = (int)FightGUI.Func.kuaijieyu,
+        EVENT_CHALLENGE = (int)FightGUI.Func.tiaozhan,
+        EVENT_BAG = (int)FightGUI.Func.jinnang,
+        EVENT_PRAY = (int)FightGUI.Func.qirang,
+        EVENT_DEFENSETOWER = (int)FightGUI.Func.tafang,
+        EVENT_LUCK_YOU_GO = (int)FightGUI.Func.dati,
+        EVENT_CRAZY_HET = (int)FightGUI.Func.wujinta,
+        EVENT_SCENE_JJC = (int)FightGUI.Func.jingji,
+        EVENT_SMALLASS = (int)FightGUI.Func.xiaozhushou,
+        EVENT_CROCK = (int)FightGUI.Func.qixingtai,
+        EVENT_PENETRATEARM = (int)FightGUI.Func.duobaoqibing,
+        EVENT_ONEYUANBUY = (int)FightGUI.Func.yaoqianshu,
+        EVENT_ARENA = (int)FightGUI.Func.leitai,
+        EVENT_WORSHIP = (int)FightGUI.Func.jisi,
+        EVENT_GUILD_MATCH = (int)FightGUI.Func.longzhenghudou,
+        EVENT_LIMITTOWER = (int)FightGUI.Func.jixianta,
+        EVENT_DAILY_LOGIN = (int)FightGUI.Func.xianmoshilian,
+        EVENT_MEUN_STAR = (int)FightGUI.Func.xingxiu,
+        EVENT_QUICKBUY_EQUIP_QIANGHUA = (int)FightGUI.Func.zhuangbeiqianghua,
+        EVENT_QUICKBUY_UPLEVELWEAPON = (int)FightGUI.Func.wuqishangren,
+        EVENT_QUICKBUY_SHIELD = (int)FightGUI.Func.fangjushangren,
+        EVENT_QUICKBUY_HELM = (int)FightGUI.Func.shoushishangren,
+        EVENT_CONTINUE_LOGIN = (int)FightGUI.Func.lianxudenglu,
+        EVENT_QINGGIFT = (int)FightGUI.Func.vipjiangli,
+        EVENT_SIGNGIFT = (int)FightGUI.Func.baifangjiangli,
+        EVENT_BONUSGIFT = (int)FightGUI.Func.meirijiangli,
+        EVENT_MOUNT_GUI = (int)FightGUI.Func.zuoqi,
+        EVENT_MEUN_HOME = (int)FightGUI.Func.jiayuan,
+        EVENT_MEUN_SHOP = (int)FightGUI.Func.jiayuan_shangcheng,
+        EVENT_MEUN_STORAGE = (int)FightGUI.Func.jiayuan_cangku,
+        EVENT_MEUN_FARMLAND = (int)FightGUI.Func.jiayuan_nongtian,
+        EVENT_MEUN_FISHPOND = (int)FightGUI.Func.jiayuan_yutang,
+        EVENT_MEUN_RECHARGE = (int)FightGUI.Func.chongzhijiangli,
+        EVENT_MEUN_7DAYREWD = (int)FightGUI.Func.tianjiecifu,
+        EVENT_CS_BATTLE = (int)FightGUI.Func.kuafu,
+        EVENT_MEUN_ANIMAL = (int)FightGUI.Func.chongwuguanliyuan,
+        EVENT_MEUN_FIRSTRECHAGGE = (int)FightGUI.Func.shouchong,
+        EVENT_MEUN_WEAPONFORGE = (int)FightGUI.Func.shenbing,
+
+        EVENT_ATTCKPLAYER = 101,
+        EVENT_USE_XIAOXIONG = (int)FightGUI.Func.PlayerInfo,
+        EVENT_RAISE_ZHANLI = (int)FightGUI.Func.Zhanli_top_left_icon,
+        EVENT_AUTOTASK = 104,
+        EVENT_SHIFT = 105,
+        EVENT_YONGSHI = 106,
+        EVENT_USETILI_MEDICINE = 108,
+        EVENT_MENU_SOCILE = 109,
+        EVENT_SHIFT_PET_AU = 110,
+        EVENT_QUICK_USE_HP = 111,
+        EVENT_QUICK_USE_MP = 112,
+        EVENT_MEUN_FIND_MOSTER = 113,
+        EVENT_MENU_APP = 114,
+        EVENT_CLOSEPLAYERMOSTERLING = 115,
+        EVENT_CARD_SETING = 116,
+        MENU_OPEN_PET = 117,
+        MENU_CLOSE_PET = 118,
+        EVENT_MENU_SCENE_JJC = 119,
+        EVENT_MENU_SCENE_MAP = 120,
+        EVENT_DOWNPATAPP = 121,
+        EVENT_MEUN_ALLRELIVEAPP = 122,
+        EVENT_COORDINATED = 124,
+
+        EVENT_COMMAND_ATTACK = 201,
+        EVENT_GONGJI = 202,
+        EVENT_XIEXIA = 203,
+        EVENT_WING_PHANTASM = 204,
+        EVENT_FESTIVAL_ACTIVITY = 206,
+
+        // A PlayerMenuGUI entry, handled by GameMenuItem.
+        EVENT_SPECTATOR_FOLLOW = GameMenuItem.MENUITEM_SHIFT_PERSPECTIVE,
+    }
+
+    /// <summary>
+    /// PropsInfoGUI events; the Open* entries are menu codes that GameMenuItem.Call handles.
+    /// </summary>
+    public enum WindowAction
+    {
+        Close = 1,
+        ShowCompareStonesDes = 2,
+        ShowMainStonesDes = 3,
+        ShowCompareSkillsDes = 4,
+        ShowMainSkillsDes = 5,
+        DressAutoGeneral = 6,
+
+        OpenStreng = GameMenuItem.MENUITEM_STRENG_GUI,
+        OpenConvert = GameMenuItem.MENUITEM_CONVERT_GUI,
+        OpenInsert = GameMenuItem.MENUITEM_INSERT_GUI,
+        OpenRemove = GameMenuItem.MENUITEM_REMOVE_GUI,
+        OpenComposeStones = GameMenuItem.MENUITEM_COMPOSE_GUI,
+        OpenUpLevel = GameMenuItem.MENUITEM_LEVELUP_EQUIP,
+        OpenResetProps = GameMenuItem.MENUITEM_RESET_ATTR_GUI,
+        OpenBreakUpProps = GameMenuItem.MENUITEM_BREAK_EQUIP_GUI,
+        OpenSpiritLevelUp = GameMenuItem.MENUITEM_LEVELUP_SPIRIT_GUI,
+        OpenComposeCrystal = GameMenuItem.MENUITEM_COMPOSE_CRYSTAL_GUI,
+        OpenComposeFashion = GameMenuItem.MENUITEM_COMPOSE_FASHION_GUI,
+        OpenPropsGoldPlated = GameMenuItem.MENUITEM_GOLD_PLATED_GUI,
+    }
+
     public static NetManager netManager;
     public static MessageQueue messageQueue;
     public static MessageHandler messageHandler;
@@ -596,7 +721,7 @@ public class Control : MonoBehaviour
         // no guide is active, and when no exit or loading window is already open.
         if (Application.platform == RuntimePlatform.Android && Input.GetKeyDown(KeyCode.Escape)
           && gameStatus != STATUS_UPDATEVER && gameStatus != STATUS_CHECKVER && inputManager.GetState()&& guideManager.GetState() == false
-          && guiManager.FindGUI((int)GUI_TYPE.EXITGAMEQUESTION) == null && guiManager.FindGUI((int)GUI_TYPE.LOADINGGUI) == null)
+          && guiManager.FindGUI((int)GUIDef.GUI_QuestionGUI) == null && guiManager.FindGUI((int)GUIDef.GUI_ProgressBarGUI) == null)
         {
             // 只允许控制在安装（玩到这里已经安装一半），登录界面和选服界面之前，退出游戏
             if ((gameStatus != STATUS_LOGO) || (gameStatus == STATUS_LOGO && Config.CHANNEL_PAY == Config.CHANNEL_QQ))

@@ -31,7 +31,7 @@ public class DailyAnswerManager
 
 
     //初始化答题数据
-    public void InitPlayerAnswer(bool isReq, Message reMsg)
+    public void InitPlayerAnswer(bool isReq = true, Message reMsg = null)
     {
         // When isReq is true this only sends the request, and reMsg is ignored. The reply comes
         // back through a second call with isReq set to false.
@@ -72,7 +72,7 @@ public class DailyAnswerManager
                 // nothing.
                 if (strTip != null)
                 {
-                    Control.guiManager.OpenGUI(new TipsInfoGUI((int)ELayer.Cue, 2, strTip, CommonText.textColors[(int)ETextColor.否定打击色], false));
+                    Control.guiManager.OpenGUI(new TipsInfoGUI((int)TipsInfoGUI.TYPE_STRING, 2, strTip, CommonText.textColors[(int)ETextColor.否定打击色], false));
                 }
             }
         }
@@ -96,7 +96,7 @@ public class DailyAnswerManager
                 short result = reMsg.GetShort();
                 // This lookup may return null if the quiz window is closed, so every use below is
                 // guarded.
-                DailyAnswerGUI dailyAnswerGui = (DailyAnswerGUI)Control.guiManager.FindGUI((int)GUIID.DailyAnswerGUI);
+                DailyAnswerGUI dailyAnswerGui = (DailyAnswerGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_DailyAnswerGUI);
                 switch (result)
                 {
                     case 0:
@@ -138,7 +138,7 @@ public class DailyAnswerManager
                 }
                 if (strTip != null)
                 {
-                    Control.guiManager.OpenGUI(new TipsInfoGUI((int)ELayer.Cue, 2, strTip, CommonText.textColors[(int)ETextColor.否定打击色], false));
+                    Control.guiManager.OpenGUI(new TipsInfoGUI((int)TipsInfoGUI.TYPE_STRING, 2, strTip, CommonText.textColors[(int)ETextColor.否定打击色], false));
                 }
             }
         }
@@ -163,7 +163,7 @@ public class DailyAnswerManager
             {
                 string strTip = null;
                 short result = reMsg.GetShort();
-                DailyAnswerGUI dailyAnswerGui = (DailyAnswerGUI)Control.guiManager.FindGUI((int)GUIID.DailyAnswerGUI);
+                DailyAnswerGUI dailyAnswerGui = (DailyAnswerGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_DailyAnswerGUI);
                 switch (result)
                 {
                     case 0:
@@ -273,7 +273,7 @@ public class DailyAnswerManager
                 }
                 if (strTip != null)
                 {
-                    Control.guiManager.OpenGUI(new TipsInfoGUI((int)ELayer.Cue, 2, strTip, CommonText.textColors[(int)ETextColor.否定打击色], false));
+                    Control.guiManager.OpenGUI(new TipsInfoGUI((int)TipsInfoGUI.TYPE_STRING, 2, strTip, CommonText.textColors[(int)ETextColor.否定打击色], false));
                 }
             }
         }

@@ -269,7 +269,7 @@ public class DailyLoginManager
                         // The helper opens on its own only when the player is in a scene, no guide
                         // is active, and the helper is not already open. This avoids stacking a
                         // second copy.
-                        if (PlayerManager.isInScene && !Control.guideManager.GetState() && Control.guiManager.FindGUI((int)GUIType.HELPER_MAIN_GUI) == null)
+                        if (PlayerManager.isInScene && !Control.guideManager.GetState() && Control.guiManager.FindGUI((int)GUIDef.GUI_HelperMainGUI) == null)
                         {
                             HelperMainGUI helperGUI = new HelperMainGUI(1);
                             Control.guiManager.OpenGUI(helperGUI);
@@ -369,7 +369,7 @@ public class DailyLoginManager
                         // block credits it.
                         extraAward.AddValueToPlayer(0, "每日签到奖励");
                         string tipStr = extraAward.TipsForOneLine();
-                        ChatSystemManager.HandleLoaclMessage(string.Format("获得{0}奖励：{1}", vipLevelStr, tipStr), ChatMessageChannel.CHANNEL_ID_OTHERS);
+                        ChatSystemManager.HandleLoaclMessage(string.Format("获得{0}奖励：{1}", vipLevelStr, tipStr), ChatMessageChannel.EMSGTYPE_SYSTEM);
 
                         Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, "签到成功，获得额外奖励！", CommonText.textColors[10], false));
                     }
@@ -438,13 +438,13 @@ public class DailyLoginManager
                                 aMonthLoginRewards[i].AddValueToPlayer(0, "月累计签到奖励");
 
                                 string tipStr = aMonthLoginRewards[i].TipsForOneLine();
-                                ChatSystemManager.HandleLoaclMessage(string.Format("获得{0}天签到奖励：{1}", aMonthLoginRewards[i].iLoginDays, tipStr), ChatMessageChannel.CHANNEL_ID_OTHERS);
+                                ChatSystemManager.HandleLoaclMessage(string.Format("获得{0}天签到奖励：{1}", aMonthLoginRewards[i].iLoginDays, tipStr), ChatMessageChannel.EMSGTYPE_SYSTEM);
                                 break;
                             }
                         }
                     }
 
-                    HelperMainGUI helperGUI = (HelperMainGUI)Control.guiManager.FindGUI((int)GUIType.HELPER_MAIN_GUI);
+                    HelperMainGUI helperGUI = (HelperMainGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_HelperMainGUI);
                     if (helperGUI != null)
                     {
                         // Type 0 marks a month reward in the helper animation, and type 1 marks a
@@ -510,13 +510,13 @@ public class DailyLoginManager
                                 aDailyLoginRewards[i].AddValueToPlayer(0, String.Format("连续登录{0}天奖励", iDay));
 
                                 string tipStr = aDailyLoginRewards[i].TipsForOneLine();
-                                ChatSystemManager.HandleLoaclMessage(string.Format("获得连续登录{0}天奖励：{1}", aDailyLoginRewards[i].iLoginDays,tipStr), ChatMessageChannel.CHANNEL_ID_OTHERS);
+                                ChatSystemManager.HandleLoaclMessage(string.Format("获得连续登录{0}天奖励：{1}", aDailyLoginRewards[i].iLoginDays,tipStr), ChatMessageChannel.EMSGTYPE_SYSTEM);
                                 break;
                             }
                         }
                     }
 
-                    HelperMainGUI helperGUI = (HelperMainGUI)Control.guiManager.FindGUI((int)GUIType.HELPER_MAIN_GUI);
+                    HelperMainGUI helperGUI = (HelperMainGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_HelperMainGUI);
                     if (helperGUI != null)
                     {
                         helperGUI.helperDailySignGUI.FlyGetRewardString(1, iDay);
@@ -581,13 +581,13 @@ public class DailyLoginManager
 							aSevenDayRewards[i].AddValueToPlayer(0, String.Format("天界赐福，第{0}天奖励", iDay));
 							
 							string tipStr = aSevenDayRewards[i].TipsForOneLine();
-							ChatSystemManager.HandleLoaclMessage(string.Format("获得天界赐福，第{0}天奖励：{1}", aSevenDayRewards[i].iCreatRoleDays,tipStr), ChatMessageChannel.CHANNEL_ID_OTHERS);
+							ChatSystemManager.HandleLoaclMessage(string.Format("获得天界赐福，第{0}天奖励：{1}", aSevenDayRewards[i].iCreatRoleDays,tipStr), ChatMessageChannel.EMSGTYPE_SYSTEM);
 							break;
 						}
 					}
 				}
 				
-				SevenDayRewardGUI goodGiftGUI = (SevenDayRewardGUI)Control.guiManager.FindGUI((int)GUIType.SEVEN_DAY_REWARD_GUI);
+				SevenDayRewardGUI goodGiftGUI = (SevenDayRewardGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_SevenDayRewardGUI);
 				if (goodGiftGUI != null)
 				{
 					goodGiftGUI.FlyGetRewardString(iDay);
@@ -691,7 +691,7 @@ public class DailyLoginManager
                             rewardTypes[i] = reMsg.GetByte();
                         }
 
-                        RewardMainGUI reawardMainGUI = (RewardMainGUI)Control.guiManager.FindGUI((int)GUIType.REWARD_MAIN_GUI);
+                        RewardMainGUI reawardMainGUI = (RewardMainGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_RewardMainGUI);
                         if (reawardMainGUI != null)
                         {
                             reawardMainGUI.rewardActivityGUI.FlyGetRewardString(rewardNames, rewardQualitys, rewardTypes);
@@ -812,14 +812,14 @@ public class DailyLoginManager
             // server number changes.
             Config.SavePostVersion(iPostXuHao);
         }
-        else if(PlayerManager.player.iLevel > 5 && CheckIfNeedFlashing(iCurDay) && Control.guiManager.FindGUI((int)GUIType.HELPER_MAIN_GUI) == null)
+        else if(PlayerManager.player.iLevel > 5 && CheckIfNeedFlashing(iCurDay) && Control.guiManager.FindGUI((int)GUIDef.GUI_HelperMainGUI) == null)
         {
             HelperMainGUI helperGUI = new HelperMainGUI(1);
             Control.guiManager.OpenGUI(helperGUI);
         }
     }
 
-    public void InitTrials(bool isReq, Message reMsg)
+    public void InitTrials(bool isReq = true, Message reMsg = null)
     {
         if (isReq)
         {
@@ -1119,7 +1119,7 @@ public class DailyLoginManager
                     // invite rewards remain claimable.
                     Control.fightGUI.HandleMultiTwinkler(FightGUI.Func.jiangli, false, 1);
 
-                    RewardMainGUI rewardMainGUI = (RewardMainGUI)Control.guiManager.FindGUI((int)GUIType.REWARD_MAIN_GUI);
+                    RewardMainGUI rewardMainGUI = (RewardMainGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_RewardMainGUI);
                     if (rewardMainGUI != null)
                     {
                         rewardMainGUI.FlyGetReward();
@@ -1152,7 +1152,7 @@ public class DailyLoginManager
     /// On success, the reward named by the returned id is applied locally. -6 shows its own dialog
     /// instead of a tip, so errMsg stays null for it.
     /// </summary>
-    public void InputInviteCode(bool isReq, string strCode, Message reMsg)
+    public void InputInviteCode(bool isReq, string strCode, Message reMsg = null)
     {
         if (isReq)
         {
@@ -1180,7 +1180,7 @@ public class DailyLoginManager
                                 aInviteReward[i].AddValueToPlayer(0, "邀请奖励");
 
                                 string tipStr = aInviteReward[i].TipsForOneLine();
-                                ChatSystemManager.HandleLoaclMessage(string.Format("获得邀请奖励：{0}", tipStr), ChatMessageChannel.CHANNEL_ID_OTHERS);
+                                ChatSystemManager.HandleLoaclMessage(string.Format("获得邀请奖励：{0}", tipStr), ChatMessageChannel.EMSGTYPE_SYSTEM);
                                 break;
                             }
                         }

@@ -148,7 +148,7 @@ public class DeviceInterface
     {
         // Only the four listed pay channels forward this call. On any other channel it does
         // nothing.
-        if (Config.CHANNEL_PAY == Config.CHANNEL_SELTENOR_FT || Config.CHANNEL_PAY == Config.CHANNEL_SELTENOR_KOREA || Config.CHANNEL_PAY == Config.CHANNEL_SELTENOR || Config.CHANNEL_PAY == Config.CHANNEL_QUALERO)
+        if (Config.CHANNEL_PAY == Config.CHANNEL_KUNLUN_FT || Config.CHANNEL_PAY == Config.CHANNEL_KUNLUN_KOREA || Config.CHANNEL_PAY == Config.CHANNEL_KUNLUN || Config.CHANNEL_PAY == Config.CHANNEL_QUWAN)
         {
             AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
@@ -220,7 +220,7 @@ public class DeviceInterface
 
     public static void FBPlugins(string serverid, string roleid,string ext)
     {
-        if (Config.CHANNEL_PAY != Config.CHANNEL_SELTENOR_FT)
+        if (Config.CHANNEL_PAY != Config.CHANNEL_KUNLUN_FT)
             return;
 
         AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
@@ -230,7 +230,7 @@ public class DeviceInterface
 
     public static void ShowAD(int type, string ext)
     {
-        if (Config.CHANNEL_PAY != Config.CHANNEL_SELTENOR_FT)
+        if (Config.CHANNEL_PAY != Config.CHANNEL_KUNLUN_FT)
             return;
 
         AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
@@ -241,7 +241,7 @@ public class DeviceInterface
     public static void EventCount(string eventid, string ext)
     {
         // Only the two listed pay channels send events. On any other channel it does nothing.
-        if (Config.CHANNEL_PAY == Config.CHANNEL_SELTENOR_FT || Config.CHANNEL_PAY == Config.CHANNEL_SELTENOR_KOREA)
+        if (Config.CHANNEL_PAY == Config.CHANNEL_KUNLUN_FT || Config.CHANNEL_PAY == Config.CHANNEL_KUNLUN_KOREA)
         {
             AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");

@@ -29,7 +29,7 @@ public class EnterFieldGUI : IGUI
     {
         gdata = new GuiData();		//GUI的控件以及控件的数据
         gdata.isShow = false;		//是否展现GUI
-        gdata.id = (int)EnumGUIviewName.EGUIN_EnterField;			//GUI的ID
+        gdata.id = (int)GUIDef.GUI_EnterFieldGUI;			//GUI的ID
 
         guiRes = new GUIResource("EnterFieldGUI", true, -1, -1);
 
@@ -163,12 +163,12 @@ public class EnterFieldGUI : IGUI
         
         if (eventType == 100)
         {
-            Control.guiManager.CloseGUI(EnumGUI.EnterField);
+            Control.guiManager.CloseGUI(GUIDef.GUI_EnterFieldGUI);
         }
         else if (eventType == 0)
         {
             Control.audioManager.PlayUISound("ui/sg_yx_jinru", false);
-            Control.guiManager.CloseGUI(EnumGUI.EnterField);
+            Control.guiManager.CloseGUI(GUIDef.GUI_EnterFieldGUI);
             // The window is closed before the field load begins; the two entry buttons differ only
             // in the third argument, 0 or 1.
             Control.sceneManager.HandleLoginField(true, iTargetSceneID, 0, null);
@@ -176,7 +176,7 @@ public class EnterFieldGUI : IGUI
         else if (eventType == 1)
         {
             Control.audioManager.PlayUISound("ui/sg_yx_jinru", false);
-            Control.guiManager.CloseGUI(EnumGUI.EnterField);
+            Control.guiManager.CloseGUI(GUIDef.GUI_EnterFieldGUI);
             Control.sceneManager.HandleLoginField(true, iTargetSceneID, 1, null);
         }      
         else if (eventType == 3)

@@ -57,7 +57,7 @@ public class EquipInsertStonesGUI : IGUI
 	{
 		this.gdata = new GuiData();
 		this.gdata.isShow = false;
-		this.gdata.id = GUIType.INSERTSTONE;
+		this.gdata.id = GUIDef.GUI_EquipInsertStonesGUI;
 		
 		//读取界面资源
 		this.guiRes = new GUIResource("EquipInsertStonesGUI",true,this.startpositionX,this.startpositionY);
@@ -335,12 +335,12 @@ public class EquipInsertStonesGUI : IGUI
 		Control.audioManager.PlayUISound("ui/sg_yx_dianji",false);
 		
 		//事件处理
-		Control.guiManager.CloseGUI(GUIType.TIPS_INFO_PROPS);//关掉展示界面
+		Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);//关掉展示界面
 		// Closing puts the equipment page back in the full-screen left pane and resets the package
 		// filter to show all.
 		if(eventType == GUIEventType.BUTTON_CLOSE){
 			//返回装备页
-			FullScreenGUI _fullGUI = (FullScreenGUI)Control.guiManager.FindGUI(GUIType.FULL_SCREEN);
+			FullScreenGUI _fullGUI = (FullScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_FullScreenGUI);
 			if(_fullGUI!=null)
 			{
 				PlayerEquipGUI _gui = new PlayerEquipGUI(0,0);

@@ -44,7 +44,7 @@ public class EquipLevelUpGUI : IGUI
 	{
 		this.gdata = new GuiData();
 		this.gdata.isShow = false;
-		this.gdata.id = GUIType.EQUIPLEVELUP;
+		this.gdata.id = GUIDef.GUI_EquipLevelUpGUI;
 		//读取界面资源
 		this.guiRes = new GUIResource("EquipLevelUpGUI",true,0,0);
 		//其他位置
@@ -233,7 +233,7 @@ public class EquipLevelUpGUI : IGUI
 		
 		//事件处理
 		if(eventType == EVENT_CLOSE){
-			Control.guiManager.CloseGUI(GUIType.EQUIPLEVELUP);
+			Control.guiManager.CloseGUI(GUIDef.GUI_EquipLevelUpGUI);
 		}else if(eventType == EVENT_GET_MATERIAL){
 			//材料副本id检测
 			if(this.curShowFormula.aMaterials[this.iSelectIndex].iFubenId <=0)

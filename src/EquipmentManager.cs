@@ -200,7 +200,7 @@ public class EquipmentManager
 	/// <param name='reMsg'>
 	/// Re message.
 	/// </param>
-	public void ChangeFashionDress(bool isReq, byte bType, int iWeiZhi, Message reMsg)
+	public void ChangeFashionDress(bool isReq, byte bType, int iWeiZhi, Message reMsg = null)
 	{
 		if(isReq)
 		{
@@ -494,7 +494,7 @@ public class EquipmentManager
 	/// <param name='iSecondEquipWeiZhi'>
 	/// 副装备位置
 	/// </param>
-	public void ConvertEquipmentAttr(bool isReq, int iFirstEquipWeiZhi, int iSecondEquipWeiZhi, Message reMsg)
+	public void ConvertEquipmentAttr(bool isReq, int iFirstEquipWeiZhi, int iSecondEquipWeiZhi, Message reMsg = null)
 	{
 		if(isReq)
 		{
@@ -596,7 +596,7 @@ public class EquipmentManager
 	/// <param name='aStones'>
 	/// 主装备的宝石包裹位置数据
 	/// </param>
-	public void InsertStones(bool isReq, long guid, List<int> aHoles, List<int> aStones, Message reMsg)
+	public void InsertStones(bool isReq, long guid, List<int> aHoles, List<int> aStones, Message reMsg = null)
 	{
 		if(isReq)
 		{
@@ -754,7 +754,7 @@ public class EquipmentManager
 		}
 	}
 	
-	public void LevelUpEquipment(bool isReq, long guid, Message reMsg)
+	public void LevelUpEquipment(bool isReq, long guid, Message reMsg = null)
 	{
 		if(isReq)
 		{
@@ -866,7 +866,7 @@ public class EquipmentManager
 	/// <param name='iEquipID'>
 	/// 升级装备Tid
 	/// </param>
-	public void InitEquipmentLevelUpData(bool isReq, int iEquipID, Message reMsg)
+	public void InitEquipmentLevelUpData(bool isReq, int iEquipID, Message reMsg = null)
 	{
 		if(isReq)
 		{
@@ -1552,7 +1552,7 @@ public class EquipmentManager
 	/// <param name='reMsg'>
 	/// Re message.
 	/// </param>
-	public void LevelUpFashionDress(bool isReq, long guid1, long guid2, long guid3, Message reMsg)
+	public void LevelUpFashionDress(bool isReq, long guid1, long guid2, long guid3, Message reMsg = null)
 	{
 		if(isReq)
 		{
@@ -1707,7 +1707,7 @@ public class EquipmentManager
 	/// <param name='reMsg'>
 	/// Re message.
 	/// </param>
-	public void ResetEquipmentAttr(bool isReq, long guid, Message reMsg)
+	public void ResetEquipmentAttr(bool isReq, long guid, Message reMsg = null)
 	{
 		if(isReq)
 		{

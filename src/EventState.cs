@@ -4,7 +4,7 @@ using UnityEngine;
 public class EventState : MonoBehaviour
 {
 	bool isActived = false;
-	public Event events;
+	public SceneEvent events;
 	void Awake(){
 	}
 	void Start(){

@@ -198,7 +198,7 @@ public class FeteManager {
     /// Request and reply share this method: isReq true sends and marks the message type as sending,
     /// and isReq false parses msg, which must then be non-null.
     /// </summary>
-    public void Init(bool isReq, Message msg) {
+    public void Init(bool isReq = true, Message msg = null) {
         if (isReq) {
             Message ms = new Message((short)MT.ADV_LIBAO);
             ms.Send();
@@ -237,7 +237,7 @@ public class FeteManager {
         }
     }
 
-    public void GetActiviteInfo(bool isReq, Message msg) {
+    public void GetActiviteInfo(bool isReq = true, Message msg = null) {
         if (isReq) {
             Message ms = new Message((short)MT.ADV_LIBAO_ACTIVITE_INFO);
             ms.Send();
@@ -280,7 +280,7 @@ public class FeteManager {
                 // After a successful take, has_jie is set locally so the UI reflects it without
                 // waiting for GetActiviteInfo.
                 has_jie = 1;
-                FeteReceiveGUI fmGUI = (FeteReceiveGUI)Control.guiManager.FindGUI(GUIWindowsID.ID_FETE_RECEIVE);
+                FeteReceiveGUI fmGUI = (FeteReceiveGUI)Control.guiManager.FindGUI(GUIDef.GUI_FeteReceiveGUI);
                 if (fmGUI != null) {
                     fmGUI.FlyGetRewardString("你已领取圣香！");
                 }
@@ -302,7 +302,7 @@ public class FeteManager {
         }
     }
 
-    public void JiaoTask(bool isReq, byte yuanbao, Message msg) {
+    public void JiaoTask(bool isReq = true, byte yuanbao = 0, Message msg = null) {
         if (isReq) {
             // The flag is stored at request time because the reply does not repeat it; JiaoTask
             // reads it later to decide whether to deduct wanchengXuqiuYuanbao.
@@ -336,7 +336,7 @@ public class FeteManager {
                     // YinYuanBao by 20.
                     Control.playerManager.AddOrReducePlayerValue(PlayerManager.EnumPlayerValue.YinYuanBao, -wanchengXuqiuYuanbao, AddReduceType.ShengDanJi);
                 }
-                FeteSubmitGUI fsGUI = (FeteSubmitGUI)Control.guiManager.FindGUI(GUIWindowsID.ID_FETE_SUBMIT);
+                FeteSubmitGUI fsGUI = (FeteSubmitGUI)Control.guiManager.FindGUI(GUIDef.GUI_FeteSubmitGUI);
                 if (fsGUI != null && fsGUI.fsdGUI != null) {
                     fsGUI.fsdGUI.FlyGetRewardString("获得虔诚 X " + qianchengValue);
                 }
@@ -360,7 +360,7 @@ public class FeteManager {
         }
     }
 
-    public void CheckShengtanInfo(bool isReq, Message msg) {
+    public void CheckShengtanInfo(bool isReq = true, Message msg = null) {
         if (isReq) {
             Message ms = new Message((short)MT.ADV_LIBAO_CHECK_ANIMATE);
             ms.Send();
@@ -450,7 +450,7 @@ public class FeteManager {
                 // The devotion cost is applied as a negative delta. For example, xiaohao_gongxian
                 // 50 reduces iQianCheng by 50 at the same time as tili is added.
                 Control.playerManager.AddOrReducePlayerValue(PlayerManager.EnumPlayerValue.iQianCheng, -lb.xiaohao_gongxian, AddReduceType.Libao);
-                FeteSubmitGUI fsGUI = (FeteSubmitGUI)Control.guiManager.FindGUI(GUIWindowsID.ID_FETE_SUBMIT);
+                FeteSubmitGUI fsGUI = (FeteSubmitGUI)Control.guiManager.FindGUI(GUIDef.GUI_FeteSubmitGUI);
                 if (fsGUI != null && fsGUI.fsgpGUI != null) {
                     fsGUI.fsgpGUI.FlyGetRewardString(string.Format("获得体力 X {0}\n扣除虔诚 X {1}", lb.tili, lb.xiaohao_gongxian));
                 }

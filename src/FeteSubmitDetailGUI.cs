@@ -1,5 +1,4 @@
 using System;
-using GameData;
 using UnityEngine;
 
 //声望祭祀界面
@@ -35,7 +34,7 @@ public class FeteSubmitDetailGUI : IGUI
 	public void Init()
 	{
 		gdata = new GuiData();
-		gdata.id = (int)GUIEnum.FETESUBMITDETAIL;
+		gdata.id = (int)GUIDef.GUI_FeteSubmitDetailGUI;
 		guiRes = new GUIResource( "FeteSubmitDetailGUI", true, 0, 0 );
 
 		gdata.x = (int)guiRes.ox;

@@ -1,5 +1,4 @@
 using System;
-using GameData;
 using UnityEngine;
 
 //声望祭祀界面
@@ -157,7 +156,7 @@ public class FeteSubmitGUI : IGUI
 	{
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = (int)GUIEnum.FETESUBMIT;
+		gdata.id = (int)GUIDef.GUI_FeteSubmitGUI;
 		guiRes = new GUIResource( "FeteSubmitGUI", true, -1, -1 );
 
 		gdata.x = (int)guiRes.ox;
@@ -267,11 +266,11 @@ public class FeteSubmitGUI : IGUI
 		if ( !gdata.isFocus || !Control.inputManager.GetState() )
 			return;
 
-		// The MARK GUI is closed on every accepted event, before the close or switch is handled.
-		Control.guiManager.CloseGUI( (int)GUIEnum.MARK );
+		// The tips window is closed on every accepted event, before the close or switch is handled.
+		Control.guiManager.CloseGUI( (int)GUIDef.GUI_TipsInfoGUI );
 		if ( eventType == ( int )EventTypeEnum.CLOSE )
 		{
-			Control.guiManager.CloseGUI( (int)GUIEnum.FETESUBMIT );
+			Control.guiManager.CloseGUI( (int)GUIDef.GUI_FeteSubmitGUI );
 		}
 		if ( eventType == ( int )EventTypeEnum.SWICH )
 		{

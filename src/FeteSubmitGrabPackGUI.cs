@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Proto;
-using ClientDataModel;
 
 /// <summary>
 /// 体力礼包
@@ -54,7 +52,7 @@ public class FeteSubmitGrabPackGUI : IGUI
 	public void Init()
 	{
 		gdata = new GuiData();
-		gdata.id = (int)EnumGUI.FeteSubmitGrabPackGUI;
+		gdata.id = (int)GUIDef.GUI_FeteSubmitGrabPackGUI;
         guiRes = new GUIResource("FeteSubmitGrabPackGUI", true, 0, 0);
 		gdata.x = (int)guiRes.ox;
 		gdata.y = (int)guiRes.oy;

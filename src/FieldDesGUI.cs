@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Proto;
-using ClientDataModel;
 
 /// <summary>
 /// Static help window for the field events; it has no state beyond its resources.
@@ -19,7 +17,7 @@ public class FieldDesGUI : IGUI
 	{
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = (int)EnumGUI.FieldDesGUI;
+		gdata.id = (int)GUIDef.GUI_FieldDesGUI;
 		guiRes = new GUIResource ("FieldDesGUI", true, -1, -1);
 		gdata.width = guiRes.width;
 		gdata.height = guiRes.height;
@@ -130,7 +128,7 @@ public class FieldDesGUI : IGUI
 		
 		if (eventType == (int)EnumFieldStatus.FIELD_CLOSE)
 		{
-			Control.guiManager.CloseGUI ((int)EnumGUI.FieldDesGUI);
+			Control.guiManager.CloseGUI ((int)GUIDef.GUI_FieldDesGUI);
 		}
 	}
 

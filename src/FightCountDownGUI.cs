@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Proto;
-using ClientDataModel;
 
 /// <summary>
 /// guiType 1 is a plain countdown, type 2 a team PVP invite with accept and reject; reaching zero
@@ -44,7 +42,7 @@ public class FightCountDownGUI : IGUI
 	public void Init ()
 	{
 		gdata = new GuiData();
-		gdata.id = (int)EnumGUI.FightCountDownGUI;
+		gdata.id = (int)GUIDef.GUI_FightCountDownGUI;
 		guiRes = new GUIResource("FightCountDownGUI", true, -1, -1);
 		gdata.x = (int)guiRes.ox;
 		gdata.y = (int)guiRes.oy;

@@ -15,7 +15,7 @@ public partial class FightGUI : MonoBehaviour
 		gdata.isShow = false;
 		gdata.x = 0;
 		gdata.y = 0;
-		gdata.id = EUIType.FIGHT;
+		gdata.id = GUIDef.GUI_FightGUI;
 
 		Texture2D hData;
 		Texture2D pData;

@@ -940,7 +940,7 @@ public partial class FightGUI : MonoBehaviour
                 if (OpenModule(Func.shouchong))
                 {
                     Control.guiManager.CloseAllGUI();
-                    Control.rechargeAwardsManager.Init(gifttype: 1);
+                    Control.rechargeAwardsManager.Init(flag: 1);
                 }
                 break;
             }

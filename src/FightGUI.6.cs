@@ -195,7 +195,7 @@ public partial class FightGUI : MonoBehaviour
     {
 
         // This is drawn only in guild territory scenes.
-        if (Control.sceneManager.bigType != (int)scene.SceneManager.ScenceType.guild_demesne) return;
+        if (Control.sceneManager.bigType != (int)BigType.GUILD_DEMESNE_BATTLE) return;
         // The battle counts are collected at most once per second instead of every OnGUI pass. The
         // timer field is updated only after CollectInfo returns.
         if (Time.time - last_collect_battle_time > 1f)

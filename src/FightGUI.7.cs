@@ -52,12 +52,12 @@ public partial class FightGUI: MonoBehaviour {
 				Graphics.DrawFlashTexture(playerHPMPRects[1],texZhanLiIcon);
 				if(GUI.Button(playerHPMPRects[1], string.Empty, CommonStyle.circleEmptyButtonStyle)){
 					SceneManager.isTouchGUIButton = true;
-					if(Control.taskManager.IsBtnEnableClick()){ GUIEvent(FightGUI.Func.Zhanli_top_left_icon); }
+					if(Control.taskManager.IsBtnEnableClick()){ GUIEvent((int)FightGUI.Func.Zhanli_top_left_icon); }
 				}
 			}
 			else if(GUI.Button(playerHPMPRects[1], string.Empty, menuStyle)){
 				SceneManager.isTouchGUIButton = true;
-				if(Control.taskManager.IsBtnEnableClick()){ GUIEvent(FightGUI.Func.PlayerInfo); }
+				if(Control.taskManager.IsBtnEnableClick()){ GUIEvent((int)FightGUI.Func.PlayerInfo); }
 			}
 		}
 		
@@ -282,7 +282,7 @@ public partial class FightGUI: MonoBehaviour {
 		foreach(BtnItem btnItem in allBtns.Values){
 			// Buttons above the player's level are left out of all areas.
 			if(btnItem.level <= PlayerManager.player.iLevel){
-				if(btnItem.showArea == FightGUI.ShowArea.top_right){
+				if(btnItem.showArea == FightGUI.ShowArea.topRight){
 					topRightArea.Add(btnItem);
 				}else if(btnItem.showArea == FightGUI.ShowArea.right){
 					rightArea.Add(btnItem);

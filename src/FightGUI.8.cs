@@ -172,7 +172,9 @@ public partial class FightGUI : MonoBehaviour
 		chongwuguanliyuan = 67,
 		fubentasklistbtn = 68,
 		shouchong = 69,
-		shenbing = 70
+		shenbing = 70,
+		PlayerInfo = 102,
+		Zhanli_top_left_icon = 103
 	}
 
 	public enum ShowArea

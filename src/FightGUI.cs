@@ -83,12 +83,12 @@ public partial class FightGUI : MonoBehaviour
     /// Each entry matches the label at the same index in normalActionName, so both arrays must keep
     /// the same order and length.
     /// </summary>
-    int[] normalActionEvent = { (int)PetAIType.PetAITypeFolow, (int)PetAIType.PetAITypeFighting };
+    int[] normalActionEvent = { (int)EPetAiType.Follow, (int)EPetAiType.Stay };
     /// <summary>
     /// Each entry matches the label at the same index in fubenActionName, so both arrays must keep
     /// the same order and length.
     /// </summary>
-    int[] fubenActionEvent = { (int)PetAIType.PetAITypeFubenCommand1, (int)PetAIType.PetAITypeFubenCommand2, (int)PetAIType.PetAITypeFubenCommand3 };
+    int[] fubenActionEvent = { (int)EPetAiType.Brave, (int)EPetAiType.Timid, (int)EPetAiType.Flyness };
 
 	//装X系统变量
 	Color guiColorStore = GUI.color;

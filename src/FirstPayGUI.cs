@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using CodeStage.AntiCheat.ObscuredTypes;
-using mytools;
 
 /// <summary>
 /// Screen for the first-purchase activity. Init must run before Draw or Action, and Close releases
@@ -39,7 +37,7 @@ public class FirstPayGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = (int)WindowID.WindowID_FirstPayGUI;
+        gdata.id = (int)GUIDef.GUI_FirstPayGUI;
 
         guiRes = new GUIResource("FirstPayGUI");
         gdata.x = (int)guiRes.ox;

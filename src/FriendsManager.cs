@@ -58,7 +58,7 @@ public static class FriendsManager
     /// parses the server's reply from reMsg. Types 3 and 4 also keep a local most-recent-last
     /// buffer capped at 20 ids.
     /// </summary>
-    public static void AddSociality(bool isReq, string targetName, int targetID, byte socialityType, Message reMsg)
+    public static void AddSociality(bool isReq, string targetName, int targetID, byte socialityType, Message reMsg = null)
     {
         if (isReq)
         {
@@ -336,7 +336,7 @@ public static class FriendsManager
     /// the type and amount last received in GetBlessList. Example: openViewCostType 2 and
     /// openViewCost 50 subtract 50 of reward kind 2.
     /// </summary>
-    public static void EnableBlessView(bool isReq, Message msg)
+    public static void EnableBlessView(bool isReq, Message msg = null)
     {
         if (isReq)
         {
@@ -379,7 +379,7 @@ public static class FriendsManager
     /// and the lookup result is dereferenced without a null check, so it assumes blessList still
     /// holds that player.
     /// </summary>
-    public static void FeedbackBless(bool isReq, int targetID, Message msg)
+    public static void FeedbackBless(bool isReq, int targetID, Message msg = null)
     {
         if (isReq)
         {
@@ -444,7 +444,7 @@ public static class FriendsManager
     /// The request clears the view flag and pending points first, so the UI shows nothing stale
     /// while waiting. The reply replaces blessList entirely.
     /// </summary>
-    public static void GetBlessList(bool isReq, Message msg)
+    public static void GetBlessList(bool isReq, Message msg = null)
     {
         if (isReq)
         {
@@ -523,7 +523,7 @@ public static class FriendsManager
     /// entry with the same player id so overlapping pages do not duplicate. socialsCount is
     /// recomputed from the list only when a page comes back empty.
     /// </summary>
-    public static void GetSociality(bool isReq, byte page, byte countPerpage, byte socialityType, Message reMsg)
+    public static void GetSociality(bool isReq, byte page, byte countPerpage, byte socialityType, Message reMsg = null)
     {
         if (isReq)
         {
@@ -593,7 +593,7 @@ public static class FriendsManager
     /// is derived as the sum of slots 1 to 4, e.g. 10 friends, 2 blocked, 5 chats and 3 teammates
     /// give 20.
     /// </summary>
-    public static void GetSocialityCount(bool isReq, Message reMsg)
+    public static void GetSocialityCount(bool isReq, Message reMsg = null)
     {
         if (isReq)
         {
@@ -658,7 +658,7 @@ public static class FriendsManager
     /// The request is skipped while needToGetInviteData is false, so invite costs are fetched once
     /// per session until Reset.
     /// </summary>
-    public static void HandleGetAiTeamInfo(bool isReq, Message msg)
+    public static void HandleGetAiTeamInfo(bool isReq, Message msg = null)
     {
         if (isReq)
         {
@@ -738,7 +738,7 @@ public static class FriendsManager
     /// On success the amount credited is gotBlessPoint from the last GetBlessList reply, then
     /// zeroed so a second success cannot credit it twice.
     /// </summary>
-    public static void ReceiveBless(bool isReq, Message msg)
+    public static void ReceiveBless(bool isReq, Message msg = null)
     {
         if (isReq)
         {
@@ -840,7 +840,7 @@ public static class FriendsManager
     /// Requests are blocked locally once leftBlessCount reaches zero; the reply then updates the
     /// remaining count from the server.
     /// </summary>
-    public static void SendBless(bool isReq, int targetID, Message msg)
+    public static void SendBless(bool isReq, int targetID, Message msg = null)
     {
         if (isReq)
         {

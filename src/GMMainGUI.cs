@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using belsara.define;
-using belsara.util;
 
 public class GMMainGUI : IGUI
 {

@@ -186,7 +186,7 @@ public class GUIManager : MonoBehaviour
 	{
 		// The tips window is never stored in allGUI and never counted in guiShowCount; it is drawn
 		// separately in OnGUI while isShowTipsInfoGUI is set.
-		if(gui.GetGUIData().id == Constant.GUIID_TIPSINFOGUI)//如果是提示界面，则特殊处理
+		if(gui.GetGUIData().id == GUIDef.GUI_TipsInfoGUI)//如果是提示界面，则特殊处理
 		{
 			tipsInfoGUI = gui;
 			tipsInfoGUI.Open();
@@ -216,9 +216,9 @@ public class GUIManager : MonoBehaviour
 				{
 					continue;
 				}
-				if(curdata.id == Constant.GUIID_TIPSINFOGUI)
+				if(curdata.id == GUIDef.GUI_TipsInfoGUI)
 				{
-					CloseGUI(Constant.GUIID_TIPSINFOGUI);
+					CloseGUI(GUIDef.GUI_TipsInfoGUI);
 					continue;
 				}
 				
@@ -455,7 +455,7 @@ public class GUIManager : MonoBehaviour
 	/// </param>
 	public void CloseGUI(int id)
 	{
-		if(id==Constant.GUIID_TIPSINFOGUI)
+		if(id==GUIDef.GUI_TipsInfoGUI)
 		{
 			isShowTipsInfoGUI = false;
 			if(tipsInfoGUI!=null)
@@ -751,20 +751,20 @@ public class GUIManager : MonoBehaviour
 	/// </summary>
 	private IGUI GetGUIFromID(int id, int parm)
 	{
-		// Ids not listed here, and GUIID_VIPGUI, give null, and the queued open is then skipped.
+		// Ids not listed here, and GUI_RewardVIPGUI, give null, and the queued open is then skipped.
 		// Some cases return a shared Instance() rather than a new window.
 		switch(id)
 		{
-			case Constant.GUIID_CREATEROLEGUI:
+			case GUIDef.GUI_CreateRoleGUI:
 				return new CreateRoleGUI();
-			case Constant.GUIID_PackageGUI:	//背包
+			case GUIDef.GUI_PackageGUI:	//背包
 				return new PackageGUI(0,0);
-			case Constant.GUIID_SERVERSELECTGUI:
+			case GUIDef.GUI_ServerSelectGUI:
 				return new ServerSelectGUI();
-			case Constant.GUIID_BINDINGACCOUNTGUI:
+			case GUIDef.GUI_BindingAccountGUI:
 				return new BindingAccountGUI();
 				
-			case Constant.GUIID_WareHouseGUI: //仓库
+			case GUIDef.GUI_WareHouseGUI: //仓库
 			{
 				WareHouseGUI wareHouseGUI = new WareHouseGUI(0,0);
 				PackageGUI packageGUI = new PackageGUI(true);
@@ -774,57 +774,57 @@ public class GUIManager : MonoBehaviour
 				return full;
 			}	
 			
-			case Constant.GUIID_NPCBUSINESS: //购买的新的
+			case GUIDef.GUI_NPCBusinessGUI: //购买的新的
 			{
 				NPCBusinessGUI npcbusiness = new NPCBusinessGUI();
 				return npcbusiness;
 			}	
 			
-			case Constant.GUIID_AuctionMainGUI: //拍卖
+			case GUIDef.GUI_AuctionMainGUI: //拍卖
 			{
 				AuctionMainGUI auction = new AuctionMainGUI();
 				return auction;
 			}	
-			case Constant.GUIID_STOREBUSINESS:
+			case GUIDef.GUI_StoreBusinessGUI:
 			{
 				StoreBusinessGUI storeBusinessGUI = new StoreBusinessGUI(false);
 				return storeBusinessGUI;
 			}
-			case Constant.GUIID_VIPGUI:
+			case GUIDef.GUI_RewardVIPGUI:
 			{
 				return null;
 			}
 			
-			case Constant.GUIID_RECOMMENDGUI:  //推荐
+			case GUIDef.GUI_RecommendGUI:  //推荐
 			{
 				RecommendGUI recommendGUI = new RecommendGUI();
 				return recommendGUI;
 			}
-			case Constant.GUIID_WorldmapGUI:  //世界地图/副本
+			case GUIDef.GUI_WorldmapGUI:  //世界地图/副本
 			{
 				WorldmapGUI gui = new WorldmapGUI();
 				return gui;
 			}	
-			case Constant.GUIID_ChooseTrialsGUI:  //英雄试练
+			case GUIDef.GUI_ChooseTrialsGUI:  //英雄试练
 				return ChooseTrialsGUI.Instance();
 				
-			case Constant.GUIID_NPCMaidanGUI: //马棚
+			case GUIDef.GUI_NPCMaidanGUI: //马棚
 				return NPCMaidanGUI.Instance();
 
-			case Constant.GUIID_ShowImageGUI: //显示图片
+			case GUIDef.GUI_ShowImageGUI: //显示图片
 			{
 				ShowImageGUI gui = new ShowImageGUI(parm);
 				return gui;
 			}
-			case Constant.GUIID_PET_FU_BEN_GUI:
+			case GUIDef.GUI_PetFubenGUI:
 				return PetFubenGUI.Instance();
-			case Constant.GUIID_MODFIY_NAME_POST_GUI:
+			case GUIDef.GUI_ModifyNamePostGUI:
 				return new ModifyNamePostGUI();
-            case Constant.GUIID_FETERECEIVEGUI:
+            case GUIDef.GUI_FeteReceiveGUI:
                 return new FeteReceiveGUI();
-            case Constant.GUIID_FETESUBMITGUI:
+            case GUIDef.GUI_FeteSubmitGUI:
                 return new FeteSubmitGUI(0, 0);
-            case Constant.GUIID_MentorshipRegisterGUI:
+            case GUIDef.GUI_MentorshipRegisterGUI:
                 return MentorshipRegisterGUI.Instance();
 			default:
 				break;
@@ -869,7 +869,7 @@ public class GUIManager : MonoBehaviour
 				{
 					// When stacked on another window, the arms-equip window hides the fight UI
 					// whatever its size.
-					if(guiShowCount > 1 && tempCurrentGUI.GetGUIData().id == Constant.GUIID_ARMS_EQUIPE_GUI)
+					if(guiShowCount > 1 && tempCurrentGUI.GetGUIData().id == GUIDef.GUI_PlayerEquipGUI)
 					{
 						Control.fightGUI.GetGUIData().isShow = false;
 					}
@@ -977,7 +977,7 @@ public class GUIManager : MonoBehaviour
 			SetJoySticksInvisible(guiId);
 			
 			// 兽人副本结算界面
-			if(guiId == Constant.GUIID_BeastIronBalanceGUI)
+			if(guiId == GUIDef.GUI_CompleteLimitTowerGUI)
 			{
 				// Lowers the frame rate while this result window is open; the close path sets it
 				// back to Config.frameRate.
@@ -990,14 +990,14 @@ public class GUIManager : MonoBehaviour
 	private void SetJoySticksInvisible(int id)
 	{
 		//战斗状态打开下列界面则隐藏操纵杆
-		if(id == Constant.GUIID_ARMS_EQUIPE_GUI
+		if(id == GUIDef.GUI_PlayerEquipGUI
 			|| id == 9
 			|| id == 113
 			|| id == 1401
 			|| id == 1301
 			|| id == 751
 			|| id == 505
-			|| id == Constant.GUIID_BINDINGACCOUNTGUI
+			|| id == GUIDef.GUI_BindingAccountGUI
 			|| id == 114
 			|| id == 1303
 			|| id == 1302
@@ -1005,7 +1005,7 @@ public class GUIManager : MonoBehaviour
 			|| id == 759
 			|| id == 1907
 			|| id == 1604
-			|| id == Constant.GUIID_FETESUBMITGUI) 
+			|| id == GUIDef.GUI_FeteSubmitGUI) 
 		{
 			if(InputManager.joySticks != null)
 			{
@@ -1024,7 +1024,7 @@ public class GUIManager : MonoBehaviour
 		{
 			return true;
 		}
-		if(type == Constant.GUIID_TIPSINFOGUI)
+		if(type == GUIDef.GUI_TipsInfoGUI)
 		{
 			return true;
 		}
@@ -1059,7 +1059,7 @@ public class GUIManager : MonoBehaviour
 	//摄像机刷新
 	private void SetOperational(int type)
 	{
-		if(type == Constant.GUIID_TIPSINFOGUI
+		if(type == GUIDef.GUI_TipsInfoGUI
 			|| type == 954
 			|| type == 22
 			|| type == 459
@@ -1079,7 +1079,7 @@ public class GUIManager : MonoBehaviour
 	{
 		currentGUIFilterEventType = eventtype;
 		
-		if(guitype == Constant.GUIID_FIGHTGUI)
+		if(guitype == GUIDef.GUI_FightGUI)
 		{
 			GuiData data = Control.fightGUI.GetGUIData();
 			data.filterEvent = eventtype;
@@ -1094,7 +1094,7 @@ public class GUIManager : MonoBehaviour
 				GuiData data = gui.GetGUIData();
 				// A full-screen pair takes the filter on its left and right panels, and only when
 				// the left panel exists.
-				if(data.id == Constant.GUIID_FULLSCREENGUI)//全屏界面 就设置左边面板
+				if(data.id == GUIDef.GUI_FullScreenGUI)//全屏界面 就设置左边面板
 				{
 					FullScreenGUI fullgui = (FullScreenGUI)gui;
 					IGUI leftgui = fullgui.GetLeftGUI();
@@ -1122,7 +1122,7 @@ public class GUIManager : MonoBehaviour
 	private void SetFilterData(IGUI gui)
 	{
 		GuiData guidata = gui.GetGUIData();
-		if(guidata.id == Constant.GUIID_FULLSCREENGUI)
+		if(guidata.id == GUIDef.GUI_FullScreenGUI)
 		{
 			FullScreenGUI fullgui = (FullScreenGUI)gui;
 			IGUI leftgui = fullgui.GetLeftGUI();
@@ -1154,7 +1154,7 @@ public class GUIManager : MonoBehaviour
 			IGUI gui = allGUI[i];
 			if(gui!=null)
 			{
-				if(gui.GetGUIData().id == Constant.GUIID_FULLSCREENGUI)
+				if(gui.GetGUIData().id == GUIDef.GUI_FullScreenGUI)
 				{
 					FullScreenGUI fullgui = (FullScreenGUI)gui;
 					IGUI leftgui = fullgui.GetLeftGUI();

@@ -154,6 +154,7 @@ public enum ChatMessageChannel : short
 	EMSGTYPE_ACTIVITY=0x08,	// 活动系统
 	EMSGTYPE_CS=0x09,	//帮会跨服战系统
 	EMSGTYPE_ALL=0x0a,	// 所有消息（仅仅做查询用）
+	EMSGTYPE_GLOBAL=0x0b,	// 全局
 }
 public enum CameraAnimationType      
 {
@@ -416,6 +417,9 @@ public  enum EStatus
 	EKnock,
 	EAction,
 	EWaypoint,
+	EJump,
+	ECanNotMove,
+	EHurt,
 }
 
 /// <summary>

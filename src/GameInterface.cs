@@ -75,18 +75,18 @@ public interface IMailManager
 
     void Reset();
     void ClearCache();
-    void PostMail(bool isReq, Mail mail, Message reMsg);
-    void GetMailCount(bool isReq, Message reMsg);
+    void PostMail(bool isReq, Mail mail, Message reMsg = null);
+    void GetMailCount(bool isReq, Message reMsg = null);
     /// <summary>
     /// page is a short, so page numbers above 32767 cannot be passed.
     /// </summary>
-    void GetMailList(bool isReq, short page, Message reMsg);
-    void GetMailContent(bool isReq, long mailID, Message reMsg);
-    void PickAttachMent(bool isReq, long mailID, Message reMsg);
-    void DelMail(bool isReq, long[] mailIDs, Message reMsg);
+    void GetMailList(bool isReq, short page, Message reMsg = null);
+    void GetMailContent(bool isReq, long mailID, Message reMsg = null);
+    void PickAttachMent(bool isReq, long mailID, Message reMsg = null);
+    void DelMail(bool isReq, long[] mailIDs, Message reMsg = null);
     void CheckMailAttach(Mail mail);
 
-	void SendFeedback(bool isReq, short feedback_type, string content, Message reMsg);
+	void SendFeedback(bool isReq, short feedback_type, string content, Message reMsg = null);
 }
 
 public interface IProgressEvent

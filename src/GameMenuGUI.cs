@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
 
-using Module.Log;
 
-using Network.Packets.MessageDefine;
 using Object = UnityEngine.Object;
 
 /// <summary>

@@ -1,12 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using Network.Handler;
-using Config = Network.Define;
-using Network.Packets.MessageDefine;
 using UnityEngine;
-using Core.Data;
-using HLBZNet;
 
 /// <summary>
 /// 菜单项。
@@ -169,7 +164,7 @@ public class GameMenuItem : IMenuItem
                 {
                     // Any open mail window is closed first, so only one exists, and the new one
                     // opens on the mail page addressed to the target.
-                    SocialGUI window = Control.guiManager.FindGUI(GUIType.GENERALMESSAGEGUI) as SocialGUI;
+                    SocialGUI window = Control.guiManager.FindGUI(GUIDef.GUI_SocialGUI) as SocialGUI;
                     //防止重复打开已经开启的相关界面
                     if (window != null)
                     {
@@ -207,16 +202,16 @@ public class GameMenuItem : IMenuItem
                 } break;
             case MENUITEM_ADDBLACKLIST://加入黑名单
                 {
-                    Control.guiManager.OpenGUI(new QuestionGUI(ViewBlock.ColorText("你确定要将", CommonText.textColors[0]) + ViewBlock.ColorText(targetName, CommonText.textColors[3]) + ViewBlock.ColorText("加入黑名单?", CommonText.textColors[0]), "删除", "确定", "取消", new SocialAddEvent((int)targetID, targetName, SocialManager.SOCIALITY_TYPE_BLACKLIST), null));
+                    Control.guiManager.OpenGUI(new QuestionGUI(ViewBlock.ColorText("你确定要将", CommonText.textColors[0]) + ViewBlock.ColorText(targetName, CommonText.textColors[3]) + ViewBlock.ColorText("加入黑名单?", CommonText.textColors[0]), "删除", "确定", "取消", new SocialAddEvent((int)targetID, targetName, FriendsManager.RELATION_BLACK), null));
                 } break;
 
             case MENUITEM_DELFRIEND://删除好友
                 {
-                    Control.guiManager.OpenGUI(new QuestionGUI(ViewBlock.ColorText("你确定要删除好友", CommonText.textColors[0]) + ViewBlock.ColorText(targetName, CommonText.textColors[3]) + ViewBlock.ColorText("?", CommonText.textColors[0]), "删除", "确定", "取消", new SocialDelEvent((int)targetID, SocialManager.SOCIALITY_TYPE_FRIEND), null));
+                    Control.guiManager.OpenGUI(new QuestionGUI(ViewBlock.ColorText("你确定要删除好友", CommonText.textColors[0]) + ViewBlock.ColorText(targetName, CommonText.textColors[3]) + ViewBlock.ColorText("?", CommonText.textColors[0]), "删除", "确定", "取消", new SocialDelEvent((int)targetID, FriendsManager.RELATION_FRIEND), null));
                 } break;
             case MENUITEM_DELBLACKLIST://删除黑名单
                 {
-                    Control.guiManager.OpenGUI(new QuestionGUI(ViewBlock.ColorText("你确定要从黑名单中删除", CommonText.textColors[0]) + ViewBlock.ColorText(targetName, CommonText.textColors[3]) + ViewBlock.ColorText("?", CommonText.textColors[0]), "删除", "确定", "取消", new SocialDelEvent((int)targetID, SocialManager.SOCIALITY_TYPE_BLACKLIST), null));
+                    Control.guiManager.OpenGUI(new QuestionGUI(ViewBlock.ColorText("你确定要从黑名单中删除", CommonText.textColors[0]) + ViewBlock.ColorText(targetName, CommonText.textColors[3]) + ViewBlock.ColorText("?", CommonText.textColors[0]), "删除", "确定", "取消", new SocialDelEvent((int)targetID, FriendsManager.RELATION_BLACK), null));
                 } break;
 
             case MENUITEM_PICKATTACHMENT://收取附件
@@ -265,7 +260,7 @@ public class GameMenuItem : IMenuItem
                 } break;
             case MENUITEM_REDUCEMEMBER://降级
                 {
-                    GuildManager.ManageMember(true, (int)DismissMemberRes.DISMISS_MODE_TO_NORMAL, (int)targetID, null);
+                    GuildManager.ManageMember(true, (byte)GuildRelated.ManageOpType.Demotion, (int)targetID, null);
                 } break;
             case MENUITEM_FIREMEMBER://开除
                 {
@@ -612,7 +607,7 @@ public class GameMenuItem : IMenuItem
                 break;
             case MENUITEM_REMOVE_CRYSTAL: //水晶卸下
                 {
-                    WingMainGUI gui = (WingMainGUI)Control.guiManager.FindGUI(GUIType.WINGSYSTEM);
+                    WingMainGUI gui = (WingMainGUI)Control.guiManager.FindGUI(GUIDef.GUI_WingGUI);
                     if (gui != null)
                     {
                         gui.UnwieldCrystal();

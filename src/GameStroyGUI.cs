@@ -99,7 +99,7 @@ public class GameStroyGUI : IGUI
 		if(this.storyInfo != null)
 		{
 			// 显示文字
-			if(this.storyInfo.storyType == EnumStoryType.Word)
+			if(this.storyInfo.storyType == EnumStoryType.Words)
 			{
 				resPath = "GameStoryGUI_Words";
 				this.guiRes = new GUIResource(resPath, true, -1, -1);
@@ -278,7 +278,7 @@ public class GameStroyGUI : IGUI
 		}
 		
 		// 处理播放文字
-		if(this.storyInfo.storyType == EnumStoryType.Word)
+		if(this.storyInfo.storyType == EnumStoryType.Words)
 		{
 			if(this.storyInfo.wordsInfos != null 
 			   && this.iCurRow < this.storyInfo.wordsInfos.Length && this.iCurRow < this.rectWords.Length)
@@ -389,7 +389,7 @@ public class GameStroyGUI : IGUI
 			{
 				// Text and picture modes black out the whole screen. Dialog mode draws its
 				// backdrop only inside the window.
-				if(this.storyInfo.storyType == EnumStoryType.Word || this.storyInfo.storyType == EnumStoryType.Picture)
+				if(this.storyInfo.storyType == EnumStoryType.Words || this.storyInfo.storyType == EnumStoryType.Picture)
 					GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), this.texBlack);
 			}
 			
@@ -406,7 +406,7 @@ public class GameStroyGUI : IGUI
 			return;
 		
 		// 显示文字
-		if(this.storyInfo.storyType == EnumStoryType.Word)
+		if(this.storyInfo.storyType == EnumStoryType.Words)
 		{
 			this.DrawWords();
 		}

@@ -25,7 +25,7 @@ public class GeneralManager
     /// <param name="isReq">True-请求；False-响应</param>
     /// <param name="reMsg">响应消息体</param>
     /// <param name="isNeedOpenGUI">请求副武将数据后是否需要继续打开副武将界面</param>
-    public void InitSecondaryGeneral(bool isReq, Message reMsg, bool isNeedOpenGUI = true)
+    public void InitSecondaryGeneral(bool isReq = true, Message reMsg = null, bool isNeedOpenGUI = true)
     {
         if (isReq)
         {
@@ -100,7 +100,7 @@ public class GeneralManager
     /// <param name="iKaCao"></param>
     /// <param name="iWeiZhi"></param>
     /// <param name="reMsg"></param>
-    public void ChangeGeneralCard(bool isReq, int iKaCao, int iWeiZhi, Message reMsg)
+    public void ChangeGeneralCard(bool isReq, int iKaCao, int iWeiZhi, Message reMsg = null)
     {
         if (isReq)
         {
@@ -398,7 +398,7 @@ public class GeneralManager
                                     SecondaryGeneralCard[j].iCrit = reMsg.GetInt();
 
                                     ChatSystemManager.HandleLoaclMessage(string.Format("恭喜:副武将[{0}]升至{1}级！",
-                                        SecondaryGeneralCard[j].strName, SecondaryGeneralCard[j].iPropsLevel), null, ChatMessageChannel.SYSTEM);
+                                        SecondaryGeneralCard[j].strName, SecondaryGeneralCard[j].iPropsLevel), null, ChatMessageChannel.EMSGTYPE_SYSTEM);
                                     break;
                                 }
                             }
@@ -421,7 +421,7 @@ public class GeneralManager
     }
 
 
-    public void SecondGnenralSwallow(bool isReq, long lMoveGuid, long lTargetGuid, int itype, Message reMsg)
+    public void SecondGnenralSwallow(bool isReq, long lMoveGuid, long lTargetGuid, int itype, Message reMsg = null)
     {
         if (isReq)
         {
@@ -561,7 +561,7 @@ public class GeneralManager
         }
     }
 
-    public void SecondGeneralSwallowOneKey(bool isReq, int iStart, int iEnd, Message reMsg)
+    public void SecondGeneralSwallowOneKey(bool isReq, int iStart, int iEnd, Message reMsg = null)
     {
         if (isReq)
         {
@@ -624,7 +624,7 @@ public class GeneralManager
             }
         }
     }
-    public void RecruitGeneral(bool isReq, int iGeneral, Message reMsg)
+    public void RecruitGeneral(bool isReq, int iGeneral, Message reMsg = null)
     {
         if (isReq)
         {
@@ -874,7 +874,7 @@ public class GeneralManager
         }
     }
 
-    public void FeedGeneral(bool isReq, long lFeed, long lGeneral, Message reMsg)
+    public void FeedGeneral(bool isReq, long lFeed, long lGeneral, Message reMsg = null)
     {
         if (isReq)
         {
@@ -954,7 +954,7 @@ public class GeneralManager
     /// <summary>
     /// 初始化武将升星界面数据
     /// </summary>
-    public void InitGeneralStarUpData(bool isReq, long lGeneral, Message reMsg)
+    public void InitGeneralStarUpData(bool isReq, long lGeneral, Message reMsg = null)
     {
         if (isReq)
         {

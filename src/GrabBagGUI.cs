@@ -137,13 +137,13 @@ public class GrabBagGUI : IGUI
                         GUI.DrawTexture(OffsetRect(guiRes.rects[9], bundle_pos), guiRes.images[9]);
                         switch (bundle.cost_type)
                         {
-                            case (int)MoneyType.GOLD:
+                            case (int)PlayerManager.EnumPlayerValue.Huangjin:
                                 GUI.DrawTexture(OffsetRect(guiRes.rects[3],bundle_pos), guiRes.images[10]);
                                 break;
-                            case (int)MoneyType.INGOT:
+                            case (int)PlayerManager.EnumPlayerValue.JinYuanBao:
                                 GUI.DrawTexture(OffsetRect(guiRes.rects[3], bundle_pos),guiRes.images[3]);
                                 break;
-                            case (int)MoneyType.YINPIAO:
+                            case (int)PlayerManager.EnumPlayerValue.YinYuanBao:
                                 GUI.DrawTexture(OffsetRect(guiRes.rects[3], bundle_pos), guiRes.images[23]);
                                 break;
                         }
@@ -256,13 +256,13 @@ public class GrabBagGUI : IGUI
                 GUI.DrawTexture(guiRes.rects[50], guiRes.images[9]);
                 switch (select_bundle.cost_type)
                 {
-                    case (int)MoneyType.GOLD:
+                    case (int)PlayerManager.EnumPlayerValue.Huangjin:
                         GUI.DrawTexture(guiRes.rects[51], guiRes.images[10]);
                         break;
-                    case (int)MoneyType.INGOT:
+                    case (int)PlayerManager.EnumPlayerValue.JinYuanBao:
                         GUI.DrawTexture(guiRes.rects[51], guiRes.images[3]);
                         break;
-                    case (int)MoneyType.YINPIAO:
+                    case (int)PlayerManager.EnumPlayerValue.YinYuanBao:
                         GUI.DrawTexture(guiRes.rects[51], guiRes.images[23]);
                         break;
                 }

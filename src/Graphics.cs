@@ -650,6 +650,11 @@ public class Graphics
         DrawTexture(screenRect, texture, picPosition, null);
     }
 
+    public static void DrawTexture(Rect screenRect, Texture texture, Material mat)
+    {
+        UnityEngine.Graphics.DrawTexture(screenRect, texture, mat);
+    }
+
     public static void DrawUIGB(int type)
     {
         if (type == 0)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using Module.Log;
 
 /// <summary>
 /// Window listing one guild's members from GuildManager.MemberCache; clicking a row opens a
@@ -192,7 +191,7 @@ public class GuildInfoGUI : IGUI
 				{
 					_color	= (int)UIColor.Green;
 				}
-				else if (members[i].duty == (int)eGuildDuty.chairman)
+				else if (members[i].duty == (int)GuildRelated.DutyType.GUILD_LEADER)
 				{
 					_color	= (int)UIColor.Red;
 				}
@@ -261,22 +260,22 @@ public class GuildInfoGUI : IGUI
 		List<string> item_names = new List<string>();
 		
 		// 查看社交信息
-		name_infos.Add((int)SubMenu.GUI_find);
+		name_infos.Add((int)GameMenuItem.MENUITEM_CHKPLAYER);
 		item_names.Add("查    看");
 		
 		// 私聊
 		if (member.is_online)
 		{
-			name_infos.Add((int)SubMenu.PrivateChat);
+			name_infos.Add((int)GameMenuItem.MENUITEM_CHAT);
 			item_names.Add("私    聊");	
 		}
 		
 		// 发邮件
-		name_infos.Add((int)SubMenu.Mail);
+		name_infos.Add((int)GameMenuItem.MENUITEM_POSTMAIL);
 		item_names.Add("邮    件");
 		
 		// 加好友
-		name_infos.Add((int)SubMenu.GUI_specicialfriend);
+		name_infos.Add((int)GameMenuItem.MENUITEM_ADDFRIEND);
 		item_names.Add("添加好友");
 		
 		// 取消

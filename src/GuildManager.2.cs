@@ -1225,7 +1225,7 @@ public class FireMemberEvent : IGUIEvent
 
     public void ProcessOK()
     {
-        GuildManager.ManageMember(true, (byte)EGuildManageType.Fire, player);
+        GuildManager.ManageMember(true, (byte)GuildRelated.ManageOpType.Expulsion, player);
         Control.guiManager.CloseGUI(2);
     }
 
@@ -1268,7 +1268,7 @@ public class AbdicateEvent : IGUIEvent
 
     public void ProcessOK()
     {
-        GuildManager.ManageMember(true, (byte)EGuildManageType.Abdicate, player);
+        GuildManager.ManageMember(true, (byte)GuildRelated.ManageOpType.TransferLeader, player);
         Control.guiManager.CloseGUI(2);
         
     }
@@ -1448,7 +1448,7 @@ public class JoinGuildDemesneWarEvent : IGUIEvent
         // opened. In every case this path does not close the dialog.
         if (activity_id == 4 || activity_id == 5)
         {
-            if (Control.guiManager.FindGUI(GUIType.GUILDDEMESNEWAR) == null)
+            if (Control.guiManager.FindGUI(GUIDef.GUI_GuildDemesneWarGUI) == null)
             {
                 Control.guiManager.CloseAllGUI();
                 Control.guiManager.OpenGUI(new GuildDemesneWarGUI(activity_id));

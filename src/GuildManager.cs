@@ -397,7 +397,7 @@ public static class GuildManager
 	#endregion
 
 	#region 创建军团
-	public static void CreateGuild(bool isReq, string name, Message msg)
+	public static void CreateGuild(bool isReq, string name, Message msg = null)
 	{
 		if(isReq)
 		{
@@ -482,7 +482,7 @@ public static class GuildManager
 	#endregion
 	
 	#region 加入军团
-	public static void JoinGuild(bool isReq, int guildID,Message msg)
+	public static void JoinGuild(bool isReq, int guildID,Message msg = null)
 	{
 		if(isReq)
 		{
@@ -547,7 +547,7 @@ public static class GuildManager
 	#endregion
 
 	#region  退出军团
-	public static void QuitGuild(bool isReq, Message msg)
+	public static void QuitGuild(bool isReq, Message msg = null)
 	{
 		if(isReq)
 		{
@@ -587,7 +587,7 @@ public static class GuildManager
 			if(playerID != PlayerManager.player.id)
 			{
 				string messageContent = (ChatMessage.PlayerString(playerID,playerName,-1) + "退出了军团");
-				ChatSystemManager.HandleLoaclMessage(messageContent, CommandID.CHAT_GUILD, false);
+				ChatSystemManager.HandleLoaclMessage(messageContent, ChatMessageChannel.EMSGTYPE_GUILD, false);
 				
 				List<GuildMember> list				= null;
 				GuildMember guildMember				= null;
@@ -828,7 +828,7 @@ public static class GuildManager
 	#endregion
 	
 	#region 管理成员
-	public static void ManageMember(bool isReq,byte op_type,int op_player,Message msg)
+	public static void ManageMember(bool isReq,byte op_type,int op_player,Message msg = null)
 	{
 		if(isReq)
 		{
@@ -976,31 +976,31 @@ public static class GuildManager
 			{
 			case (byte)GuildRelated.ManageOpType.Promotion:
 				msgTipsStr	= string.Format("{0}提升了{1}的军团职位!",clientPlayer,dstPlayer);
-				ChatSystemManager.HandleLoaclMessage(msgTipsStr, CommandID.CHAT_GUILD, false);
+				ChatSystemManager.HandleLoaclMessage(msgTipsStr, ChatMessageChannel.EMSGTYPE_GUILD, false);
 				break;
 			case (byte)GuildRelated.ManageOpType.Demotion:
 				msgTipsStr	= string.Format("{0}免除了{1}的军团职位!",clientPlayer,dstPlayer);
-				ChatSystemManager.HandleLoaclMessage(msgTipsStr, CommandID.CHAT_GUILD, false);
+				ChatSystemManager.HandleLoaclMessage(msgTipsStr, ChatMessageChannel.EMSGTYPE_GUILD, false);
 				break;
 			case (byte)GuildRelated.ManageOpType.Expulsion:
 				msgTipsStr	= string.Format("{0}将{1}请出了军团!",clientPlayer,dstPlayer);
-				ChatSystemManager.HandleLoaclMessage(msgTipsStr, CommandID.CHAT_GUILD, false);
+				ChatSystemManager.HandleLoaclMessage(msgTipsStr, ChatMessageChannel.EMSGTYPE_GUILD, false);
 				break;
 			case (byte)GuildRelated.ManageOpType.ApproveIn:
 				msgTipsStr	= string.Format("{0}同意了{1}的加入请求,{1}加入了军团!",clientPlayer,dstPlayer);
-				ChatSystemManager.HandleLoaclMessage(msgTipsStr, CommandID.CHAT_GUILD, false);
+				ChatSystemManager.HandleLoaclMessage(msgTipsStr, ChatMessageChannel.EMSGTYPE_GUILD, false);
 				break;
 			case (byte)GuildRelated.ManageOpType.Reject:
 				msgTipsStr	= string.Format("{0}拒绝了{1}的加入请求!",clientPlayer,dstPlayer);
-				ChatSystemManager.HandleLoaclMessage(msgTipsStr, CommandID.CHAT_GUILD, false);
+				ChatSystemManager.HandleLoaclMessage(msgTipsStr, ChatMessageChannel.EMSGTYPE_GUILD, false);
 				break;
 			case (byte)GuildRelated.ManageOpType.ClearApprovers:
 				msgTipsStr	= string.Format("{0}清空了加入军团申请列表!",clientPlayer);
-				ChatSystemManager.HandleLoaclMessage(msgTipsStr, CommandID.CHAT_GUILD, false);
+				ChatSystemManager.HandleLoaclMessage(msgTipsStr, ChatMessageChannel.EMSGTYPE_GUILD, false);
 				break;
 			case (byte)GuildRelated.ManageOpType.TransferLeader:
 				msgTipsStr	= string.Format("{0}将团长职位传给了{1},{1}现在是团长了!",clientPlayer,dstPlayer);
-				ChatSystemManager.HandleLoaclMessage(msgTipsStr, CommandID.CHAT_GUILD, false);
+				ChatSystemManager.HandleLoaclMessage(msgTipsStr, ChatMessageChannel.EMSGTYPE_GUILD, false);
 				break;
 			}
 			
@@ -1211,7 +1211,7 @@ public static class GuildManager
 			if(guildDutyDictionary.ContainsKey(duty_id))
 			{
 				string useSysValue 	= string.Format("{0}调整了{1}的职位,{1}现在是[{2}]",clientPlayer,dstPlayer,guildDutyDictionary[duty_id].duty_name);
-				ChatSystemManager.HandleLoaclMessage(useSysValue, CommandID.CHAT_GUILD, (byte)0);
+				ChatSystemManager.HandleLoaclMessage(useSysValue, ChatMessageChannel.EMSGTYPE_GUILD, (byte)0);
 			}
 		}
 	}
@@ -1227,12 +1227,12 @@ public static class GuildManager
         string string_player_name = ChatMessage.PlayerString(playerID, playerName);
         if (return_code == 0)
         {
-            ChatSystemManager.HandleLoaclMessage(String.Format("{0}同意您加入军团[{1}]", string_player_name, guildName), CommandID.CHAT_GUILD, false);
+            ChatSystemManager.HandleLoaclMessage(String.Format("{0}同意您加入军团[{1}]", string_player_name, guildName), ChatMessageChannel.EMSGTYPE_GUILD, false);
             GetGuildInfo(true, -1, null);
         }
         else
         {
-            ChatSystemManager.HandleLoaclMessage(String.Format("{0}拒绝您加入军团[{1}]", string_player_name, guildName), CommandID.CHAT_GUILD, false);
+            ChatSystemManager.HandleLoaclMessage(String.Format("{0}拒绝您加入军团[{1}]", string_player_name, guildName), ChatMessageChannel.EMSGTYPE_GUILD, false);
         }
         // The member is appended on both approval and rejection, and only to a roster already
         // cached for that guild.
@@ -1337,7 +1337,7 @@ public static class GuildManager
             , "邀请通知", "同意", "拒绝", iae, null, 30f));
 	}
 	
-	public static void AnswerInvite(bool isReq, int guildID, int inviterID, short answer, Message msg)
+	public static void AnswerInvite(bool isReq, int guildID, int inviterID, short answer, Message msg = null)
 	{
 		if(isReq)
 		{
@@ -1410,12 +1410,12 @@ public static class GuildManager
         {
             string_inviter = "您";
         }
-        ChatSystemManager.HandleLoaclMessage(String.Format("{0}{1}{2}的邀请{3}!", string_answerer, string_answer, string_inviter, string_join), CommandID.CHAT_GUILD, false);
+        ChatSystemManager.HandleLoaclMessage(String.Format("{0}{1}{2}的邀请{3}!", string_answerer, string_answer, string_inviter, string_join), ChatMessageChannel.EMSGTYPE_GUILD, false);
     }
 	#endregion	
 
 	#region 申请者列表
-	public static void GetGuildApprovers(bool isReq, Message msg)
+	public static void GetGuildApprovers(bool isReq, Message msg = null)
 	{
 		if(isReq)
 		{
@@ -1467,7 +1467,7 @@ public static class GuildManager
 	#endregion
 	
 	#region 获取军团排行
-	public static void GetGuildRank(bool isReq,Message msg)
+	public static void GetGuildRank(bool isReq,Message msg = null)
 	{
 		if(isReq)
 		{
@@ -1595,7 +1595,7 @@ public static class GuildManager
 			// reply.
 			guildSalary.AddValueToPlayer(0, "军团俸禄>黄金");
             string resultGuildSalary = guildSalary.TipsForOneLine();
-            ChatSystemManager.HandleLoaclMessage("获得军团俸禄：" + resultGuildSalary, CommandID.CHAT_TIP, false);
+            ChatSystemManager.HandleLoaclMessage("获得军团俸禄：" + resultGuildSalary, ChatMessageChannel.EMSGTYPE_SYSTEM, false);
             RewardMainGUI rewardGUI = (RewardMainGUI)Control.guiManager.FindGUI(751);
             if (rewardGUI != null)
                 rewardGUI.FlyGetReward();
@@ -1821,7 +1821,7 @@ public static class GuildManager
 	
 	#region 军团战旗相关(获取，争夺等)
     // 获取所有战旗数据
-    public static void GetGuildFlags(bool isReq, Message msg)
+    public static void GetGuildFlags(bool isReq, Message msg = null)
     {
         if (isReq)
         {
@@ -1863,7 +1863,7 @@ public static class GuildManager
         }
     }
 
-    public static void GrabGuildFlag(bool isReq, int flagID, Message msg)
+    public static void GrabGuildFlag(bool isReq, int flagID, Message msg = null)
     {
         if (isReq)
         {
@@ -1980,7 +1980,7 @@ public static class GuildManager
             string_guild = "贵军团的";
             playerGuild.ChangeFlag(string.Empty);
         }
-        ChatSystemManager.HandleLoaclMessage(string.Format("{0}{1}[{2}]战旗", string_player, string_guild, new_flag.name), CommandID.CHAT_GUILD, false);
+        ChatSystemManager.HandleLoaclMessage(string.Format("{0}{1}[{2}]战旗", string_player, string_guild, new_flag.name), ChatMessageChannel.EMSGTYPE_GUILD, false);
         // A guild holds at most one flag, so whatever flag the winner owned before is released
         // first.
         GuildFlag last_own_flag = guildFlagList.Find((GuildFlag f) =>
@@ -2041,7 +2041,7 @@ public static class GuildManager
 
     #region 弹劾团长及状态
     // 强制更换团长
-    public static void UsurpLeader(bool isReq,Message msg)
+    public static void UsurpLeader(bool isReq,Message msg = null)
     {
         if (isReq)
         {
@@ -2149,7 +2149,7 @@ public static class GuildManager
                 playerGuild.leaderName = usurperMember.name;
             }
             string string_tip = String.Format("{0}被{1}弹劾,{1}现在是团长", leaderName, usurper_name);
-            ChatSystemManager.HandleLoaclMessage(string_tip, CommandID.CHAT_GUILD, false);
+            ChatSystemManager.HandleLoaclMessage(string_tip, ChatMessageChannel.EMSGTYPE_GUILD, false);
         }
     }
     #endregion
@@ -2214,7 +2214,7 @@ public static class GuildManager
         }
     }
     // 购买活动次数
-    public static void BuyActivityCount(bool isReq, byte activity_id, Message msg)
+    public static void BuyActivityCount(bool isReq, byte activity_id, Message msg = null)
     {
         if (isReq)
         {
@@ -2294,7 +2294,7 @@ public static class GuildManager
         }
     }
     // 发起活动
-    public static void LaunchActivity(bool isReq, byte activity_id, int competitor_id, Message msg)
+    public static void LaunchActivity(bool isReq, byte activity_id, int competitor_id, Message msg = null)
     {
         if (isReq)
         {
@@ -2431,7 +2431,7 @@ public static class GuildManager
     }
 
     //回应活动
-    public static void AnswerActivity(bool isReq, int inviter, byte answer, Message msg)
+    public static void AnswerActivity(bool isReq, int inviter, byte answer, Message msg = null)
     {
         if (isReq)
         {
@@ -2513,7 +2513,7 @@ public static class GuildManager
                     string_guild = string.Format("军团活动:{0}的战斗已打响!请在{1}内完成军团活动战斗准备!",
                         launch.title, Utils.TimeFormateToSMHch(time_limit));
                 }
-                ChatSystemManager.HandleLoaclMessage(string_guild, CommandID.CHAT_GUILD, (byte)2);
+                ChatSystemManager.HandleLoaclMessage(string_guild, ChatMessageChannel.EMSGTYPE_GUILD, (byte)2);
                 GuildWarGUI guiWar2 = (GuildWarGUI)Control.guiManager.FindGUI(457);
                 if (guiWar2 != null)
                     guiWar2.Refresh((byte)activity_id);
@@ -2829,7 +2829,7 @@ public static class GuildManager
     }
 
     //离开军团活动队伍
-    public static void LeaveGuildTeam(bool isReq, byte activity_id, Message msg)
+    public static void LeaveGuildTeam(bool isReq, byte activity_id, Message msg = null)
     {
         if (isReq)
         {
@@ -3292,7 +3292,7 @@ public static class GuildManager
         {
             tips_string = string.Format("军团活动:{0} {1}军团对战{2}军团正在进行中!", gh.title, source, target);
         }
-        ChatSystemManager.HandleLoaclMessage(tips_string, CommandID.CHAT_GUILD, (byte)1);
+        ChatSystemManager.HandleLoaclMessage(tips_string, ChatMessageChannel.EMSGTYPE_GUILD, (byte)1);
     }
     #endregion
     #region 处理军团战最终得奖胜负
@@ -3344,7 +3344,7 @@ public static class GuildManager
                     Control.guiManager.CloseGUI(war_gui);
                     Control.guiManager.OpenGUI(new ShowInfoGUI(false, ViewBlock.ColorText(string_tip, CommonText.textColors[0]), "通知"));
                 }
-                ChatSystemManager.HandleLoaclMessage(string_tip, CommandID.CHAT_GUILD, (byte)2);
+                ChatSystemManager.HandleLoaclMessage(string_tip, ChatMessageChannel.EMSGTYPE_GUILD, (byte)2);
                 break;
             case -2:
                 string_tip = string.Format("由于参战人数未达到数量,军团活动:{0}战斗结束!",active.title);
@@ -3353,7 +3353,7 @@ public static class GuildManager
                     Control.guiManager.CloseGUI(war_gui);
                     Control.guiManager.OpenGUI(new ShowInfoGUI(false, ViewBlock.ColorText(string_tip, CommonText.textColors[0]), "通知"));
                 }
-                ChatSystemManager.HandleLoaclMessage(string_tip, CommandID.CHAT_GUILD, (byte)2);
+                ChatSystemManager.HandleLoaclMessage(string_tip, ChatMessageChannel.EMSGTYPE_GUILD, (byte)2);
                 break;
         }
         active.state = 0;
@@ -3433,7 +3433,7 @@ public static class GuildManager
                     }
                     else
                     {
-                        ChatSystemManager.HandleLoaclMessage(String.Format("贵军团被团长更名为[{0}]!", name), CommandID.CHAT_SYSTEM, (byte)0);
+                        ChatSystemManager.HandleLoaclMessage(String.Format("贵军团被团长更名为[{0}]!", name), ChatMessageChannel.EMSGTYPE_SYSTEM, (byte)0);
                     }
                     break;
                 case -1:
@@ -3537,7 +3537,7 @@ public static class GuildManager
     /// 获取军团周贡献排行
     /// </summary>
     /// <param name="isReq"></param>
-    public static void GetGuildWeekContributionRank(bool isReq, Message msg)
+    public static void GetGuildWeekContributionRank(bool isReq, Message msg = null)
     {
         if (isReq)
         {
@@ -3580,7 +3580,7 @@ public static class GuildManager
     }
 
     // 下注
-    public static void BetGuildMatch(bool isReq, int guild_id, int bet_gold, Message msg)
+    public static void BetGuildMatch(bool isReq, int guild_id, int bet_gold, Message msg = null)
     {
         if (isReq)
         {
@@ -3757,7 +3757,7 @@ public static class GuildManager
             // 领地未读奖励提醒
             if (!isInitedGuildDemesne && unreadDemesneBattleReportCount > 0)
             {
-                ChatSystemManager.HandleLoaclMessage("您有未领取的军团领地奖励,快去军团领地界面中领奖吧!",CommandID.CHAT_SYSTEM, (byte)0);
+                ChatSystemManager.HandleLoaclMessage("您有未领取的军团领地奖励,快去军团领地界面中领奖吧!",ChatMessageChannel.EMSGTYPE_SYSTEM, (byte)0);
                 Control.fightGUI.HandleSingleTwinkler(FightGUI.Func.juntuan);
             }
             isInitedGuildDemesne = true;
@@ -3820,7 +3820,7 @@ public static class GuildManager
         }
     }
 
-    public static void BidGuildDemesne(bool isReq, int demesne_id, int bid_gold, Message msg)
+    public static void BidGuildDemesne(bool isReq, int demesne_id, int bid_gold, Message msg = null)
     {
         if (isReq)
         {
@@ -3935,7 +3935,7 @@ public static class GuildManager
         }
     }
 
-    public static void GiveUpDemesne(bool isReq, int demesne_id, Message msg)
+    public static void GiveUpDemesne(bool isReq, int demesne_id, Message msg = null)
     {
         if(isReq)
         {
@@ -3982,7 +3982,7 @@ public static class GuildManager
                     {
                         Control.guiManager.OpenGUI(new TipsInfoGUI(1, 3, String.Format("贵军团成功放弃军团领地[{0}]!", demesne_name)));
                     }
-                    ChatSystemManager.HandleLoaclMessage(String.Format("军团管理员{0}放弃了军团领地[{1}]!", ChatMessage.PlayerString(player_id,player_name), demesne_name), CommandID.CHAT_GUILD,(byte)0);
+                    ChatSystemManager.HandleLoaclMessage(String.Format("军团管理员{0}放弃了军团领地[{1}]!", ChatMessage.PlayerString(player_id,player_name), demesne_name), ChatMessageChannel.EMSGTYPE_GUILD,(byte)0);
                     GuildDemesne demesne = all_guild_demesnes.Find( (GuildDemesne d) =>
                     {
                         return d.id == demesne_id;
@@ -4013,7 +4013,7 @@ public static class GuildManager
         }
     }
 
-    public static void GetDemesnesFightData(bool isReq, Message msg)
+    public static void GetDemesnesFightData(bool isReq, Message msg = null)
     {
        if (isReq)
         {
@@ -4065,7 +4065,7 @@ public static class GuildManager
         }
     }
 
-    public static void LaunchGuildDemesneWar(bool isReq, int demesne_id, Message msg)
+    public static void LaunchGuildDemesneWar(bool isReq, int demesne_id, Message msg = null)
     {
         if(isReq)
         {
@@ -4140,11 +4140,11 @@ public static class GuildManager
                     if (attack_guild_id == playerGuild.guildID)
                     {
                         string belong_str = demesne.belong_guild_id != -1 ? String.Format("[{0}]军团的",demesne.belong_guild_name) : string.Empty;
-                        ChatSystemManager.HandleLoaclMessage(String.Format("贵军团向{0}[{1}]发动了{2}的战斗!请有意参加进攻者速速查看军团活动界面并加入进攻战斗!", belong_str, demesne.name, string_action), CommandID.CHAT_GUILD, (byte)0);
+                        ChatSystemManager.HandleLoaclMessage(String.Format("贵军团向{0}[{1}]发动了{2}的战斗!请有意参加进攻者速速查看军团活动界面并加入进攻战斗!", belong_str, demesne.name, string_action), ChatMessageChannel.EMSGTYPE_GUILD, (byte)0);
                     }
                     if(belong_guild_id == playerGuild.guildID)
                     {
-                        ChatSystemManager.HandleLoaclMessage(String.Format("[{0}]军团向贵军团的[{1}]发动了{2}的战斗!请有意参加防守者速速查看军团活动界面并加入防守战斗!", demesne.attacking_guild_name, demesne.name, string_action), CommandID.CHAT_GUILD, (byte)0);
+                        ChatSystemManager.HandleLoaclMessage(String.Format("[{0}]军团向贵军团的[{1}]发动了{2}的战斗!请有意参加防守者速速查看军团活动界面并加入防守战斗!", demesne.attacking_guild_name, demesne.name, string_action), ChatMessageChannel.EMSGTYPE_GUILD, (byte)0);
                     }
                     if (PlayerManager.isInScene)
                     {
@@ -4206,7 +4206,7 @@ public static class GuildManager
         }
     }
 
-    public static void EnterGuildDemesne(bool isReq, int demesne_id, Message msg)
+    public static void EnterGuildDemesne(bool isReq, int demesne_id, Message msg = null)
     {
         if(isReq)
         {
@@ -4491,7 +4491,7 @@ public static class GuildManager
                     }
                 }
             }
-            ChatSystemManager.HandleLoaclMessage(result_string, CommandID.CHAT_GUILD, (byte)1);
+            ChatSystemManager.HandleLoaclMessage(result_string, ChatMessageChannel.EMSGTYPE_GUILD, (byte)1);
         }
     }
 
@@ -4587,7 +4587,7 @@ public static class GuildManager
                 playerGuild.playerContribution -= activity_3.join_cost_contribution;
                 string string_contribution = String.Format("参加军团活动,军团贡献度-{0}", activity_3.join_cost_contribution);
                 Control.guiManager.OpenGUI(new TipsInfoGUI(1, 3, string_contribution));
-                ChatSystemManager.HandleLoaclMessage(string_contribution, CommandID.CHAT_TIP, (byte)0);
+                ChatSystemManager.HandleLoaclMessage(string_contribution, ChatMessageChannel.EMSGTYPE_SYSTEM, (byte)0);
             }
             // Clearing is deferred until the next scene load, once the player leaves this activity
             // scene.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using Module.Log;
 
 /// <summary>
 /// Window showing a championship bracket for a guild match or a cross-server personal or guild

@@ -40,7 +40,7 @@ public class HelperDailySignGUI : IGUI
 	{
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = (int)CONSTANTUIID.CUI_ID_HELPER_DAILY_SIGN;
+        gdata.id = (int)GUIDef.GUI_HelperDailySignGUI;
 		guiRes = new GUIResource("HelperDailySignGUI", true, 0, 0);
         gdata.x = (int)guiRes.ox;
         gdata.y = (int)guiRes.oy;
@@ -390,8 +390,8 @@ public class HelperDailySignGUI : IGUI
 		if(!gdata.isFocus || !Control.inputManager.GetState())
 			return;
 		
-		Control.guiManager.CloseGUI((int)CONSTANTUIID.CUI_ID_HAD_GET_REWARD);
-		Control.guiManager.CloseGUI((int)CONSTANTUIID.CUI_HIGH_NOTICE);
+		Control.guiManager.CloseGUI((int)GUIDef.GUI_RewardInfoGUI);
+		Control.guiManager.CloseGUI((int)GUIDef.GUI_TipsInfoGUI);
 		
 		if(eventType != 3)
 			isShowDes = false;

@@ -283,7 +283,7 @@ public class LotteryManager : MonoBehaviour
                             rewardStr += sep + ViewBlock.ColorText("[" + p.strName + "]", CommonText.textColors[p.iQuality]) + "x" + p.iCurStack;
                             sep = "\n";
                         }
-                        ChatSystemManager.HandleLoaclMessage(chatString, ChatMessageChannel.CHAT_SYSTEM, false);
+                        ChatSystemManager.HandleLoaclMessage(chatString, ChatMessageChannel.EMSGTYPE_SYSTEM, false);
 
                         Control.guiManager.OpenGUI(new TipsInfoGUI(1, 3, rewardStr, false));
                     }
@@ -361,7 +361,7 @@ public class LotteryManager : MonoBehaviour
         if(isInited && next_tip_time <= 0.0f && Control.guiManager.FindGUI(1051)==null && tack_remain != 0)
         {
             Control.fightGUI.HandleSingleTwinkler(FightGUI.Func.huodong);
-            ChatSystemManager.HandleLoaclMessage("【锦囊妙计】准备就绪，奖励丰厚，快去采纳吧！", ChatMessageChannel.CHAT_NOTICE, (byte)0);
+            ChatSystemManager.HandleLoaclMessage("【锦囊妙计】准备就绪，奖励丰厚，快去采纳吧！", ChatMessageChannel.EMSGTYPE_NOTICE, (byte)0);
         }
     }
     /// <summary>

@@ -102,44 +102,44 @@ public class MailContactGUI : IGUI
                 selectList = FriendsManager.friendsList;
                 if (isShowOffline)
                 {
-                    listTotalCount = FriendsManager.socialsCount[(int)FRIENDS_TYPE.FRIEND];
+                    listTotalCount = FriendsManager.socialsCount[(int)ECONTACT_TYPE.CONTACT_FRIEND];
                 }
                 else
                 {
-                    listTotalCount = FriendsManager.onlineSocialsCount[(int)FRIENDS_TYPE.FRIEND];
+                    listTotalCount = FriendsManager.onlineSocialsCount[(int)ECONTACT_TYPE.CONTACT_FRIEND];
                 }
                 break;
             case ECONTACT_TYPE.CONTACT_BLACK:
                 selectList = FriendsManager.blackList;
                 if (isShowOffline)
                 {
-                    listTotalCount = FriendsManager.socialsCount[(int)FRIENDS_TYPE.BLACKLIST];
+                    listTotalCount = FriendsManager.socialsCount[(int)ECONTACT_TYPE.CONTACT_BLACK];
                 }
                 else
                 {
-                    listTotalCount = FriendsManager.onlineSocialsCount[(int)FRIENDS_TYPE.BLACKLIST];
+                    listTotalCount = FriendsManager.onlineSocialsCount[(int)ECONTACT_TYPE.CONTACT_BLACK];
                 }
                 break;
             case ECONTACT_TYPE.CONTACT_RECENT:
                 selectList = FriendsManager.chatsList;
                 if (isShowOffline)
                 {
-                    listTotalCount = FriendsManager.socialsCount[(int)FRIENDS_TYPE.RECENTLY];
+                    listTotalCount = FriendsManager.socialsCount[(int)ECONTACT_TYPE.CONTACT_RECENT];
                 }
                 else
                 {
-                    listTotalCount = FriendsManager.onlineSocialsCount[(int)FRIENDS_TYPE.RECENTLY];
+                    listTotalCount = FriendsManager.onlineSocialsCount[(int)ECONTACT_TYPE.CONTACT_RECENT];
                 }
                 break;
             case ECONTACT_TYPE.CONTACT_TEAM:
                 selectList = FriendsManager.teamMatesList;
                 if (isShowOffline)
                 {
-                    listTotalCount = FriendsManager.socialsCount[(int)FRIENDS_TYPE.TEAMMATE];
+                    listTotalCount = FriendsManager.socialsCount[(int)ECONTACT_TYPE.CONTACT_TEAM];
                 }
                 else
                 {
-                    listTotalCount = FriendsManager.onlineSocialsCount[(int)FRIENDS_TYPE.TEAMMATE];
+                    listTotalCount = FriendsManager.onlineSocialsCount[(int)ECONTACT_TYPE.CONTACT_TEAM];
                 }
                 break;
             case ECONTACT_TYPE.CONTACT_NEARBY:
@@ -154,10 +154,10 @@ public class MailContactGUI : IGUI
                 selectList = FriendsManager.substituteList;
                 // The total always uses the full friend count, whether or not offline players are
                 // shown.
-                listTotalCount = FriendsManager.socialsCount[(int)FRIENDS_TYPE.FRIEND];
+                listTotalCount = FriendsManager.socialsCount[(int)ECONTACT_TYPE.CONTACT_FRIEND];
                 // Substitute entries are paged and counted under the friend data type, so requests
                 // and loading state use FRIEND rather than this tab's own index.
-                selectDataTab = (int)FRIENDS_TYPE.FRIEND;
+                selectDataTab = (int)ECONTACT_TYPE.CONTACT_FRIEND;
                 break;
         }
     }
@@ -172,7 +172,7 @@ public class MailContactGUI : IGUI
         }
 
         guiData = new GuiData();
-        guiData.id = (int)GUIType.MAIL_CONTACT;
+        guiData.id = (int)GUIDef.GUI_MailContact;
         guiRes = new GUIResource("MailContactGUI", true, -1, -1);
 
         guiData.width = guiRes.width;
@@ -473,14 +473,14 @@ public class MailContactGUI : IGUI
         switch (eventType)
         {
             case (int)CONTACT_EVENT.CONTACT_CLOSE:                   //关闭了通讯界面
-                Control.guiManager.CloseGUI(GUIType.MAIL_CONTACT);
+                Control.guiManager.CloseGUI(GUIDef.GUI_MailContact);
                 break;
             case (int)CONTACT_EVENT.CONTACT_SELECT_PLAYER: //请求在收件人加入该角色，关闭通讯录GUI
                 if (callBackFunc != null)
                 {
                     callBackFunc(sPlayerName, iPlayerID,iInviteNeedType,iInviteNeedValue);
                 }
-                Control.guiManager.CloseGUI(GUIType.MAIL_CONTACT);
+                Control.guiManager.CloseGUI(GUIDef.GUI_MailContact);
                 break;
         }
     }

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Engine.Utility;
-using Engine;
 
 ///////////////////////////////////////////////////////////////
 //机关管理器

@@ -101,7 +101,7 @@ public class MechanismTrigger : MonoBehaviour
                 if (mechanismRequire != null)
                 {
                     // Only a unit whose template id equals the required npcID counts as success.
-                    if (ps.GetData().iTemplateId == mechanismRequire.npcID)
+                    if (ps.militaryData.iTemplateId == mechanismRequire.npcID)
                     {
                         mechanismRequire.OnTriggerSucced();
                         // The zone is removed at once, so later enter and exit events for it never

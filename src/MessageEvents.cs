@@ -912,7 +912,7 @@ public class MessageEvents : IMessageEvent
 			{
 				Control.guiManager.OpenGUI(new QuickRegisterGUI());
 			}
-            Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, strMsg, CommonText.textColors[(int)ColorType.Red]));
+            Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, strMsg, CommonText.textColors[(int)COLORTYPE.RED]));
 		}
 	}
 
@@ -971,7 +971,7 @@ public class MessageEvents : IMessageEvent
 		if (strMsg != null)
 		{
 			//提示错误信息
-			Control.guiManager.OpenGUI(new TipsInfoGUI(1, 4, strMsg, CommonText.textColors[(int)ColorType.Red]));
+			Control.guiManager.OpenGUI(new TipsInfoGUI(1, 4, strMsg, CommonText.textColors[(int)COLORTYPE.RED]));
 		}
 	}
 
@@ -1016,7 +1016,7 @@ public class MessageEvents : IMessageEvent
 
 			if (strMsg != null)
 			{
-				Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, strMsg, CommonText.textColors[(int)ColorType.Red]));
+				Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, strMsg, CommonText.textColors[(int)COLORTYPE.RED]));
 			}
 		}
 	}
@@ -1046,7 +1046,7 @@ public class MessageEvents : IMessageEvent
 		if (serverInfo == null || serverInfo.Length == 0)
 		{
 			//提示错误信息
-			Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, "...当前无可用服务器，请留意系统公告...", CommonText.textColors[(int)ColorType.Red]));
+			Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, "...当前无可用服务器，请留意系统公告...", CommonText.textColors[(int)COLORTYPE.RED]));
 		}
 		else
 		{
@@ -1104,7 +1104,7 @@ public class MessageEvents : IMessageEvent
 			if (strMsg != null)
 			{
 				//提示错误信息
-				Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, strMsg, CommonText.textColors[(int)ColorType.Red]));
+				Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, strMsg, CommonText.textColors[(int)COLORTYPE.RED]));
 			}
 		}
 	}
@@ -1298,15 +1298,15 @@ public class MessageEvents : IMessageEvent
 		}
 		else if (state == -5)
 		{
-			Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, "激活码错误", CommonText.textColors[(int)ColorType.Red]));
+			Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, "激活码错误", CommonText.textColors[(int)COLORTYPE.RED]));
 		}
 		else if (state == -6)
 		{
-			Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, "激活码已被使用", CommonText.textColors[(int)ColorType.Red]));
+			Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, "激活码已被使用", CommonText.textColors[(int)COLORTYPE.RED]));
 		}
 		else if (state == -7)
 		{
-			Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, "激活码已激活", CommonText.textColors[(int)ColorType.Red]));
+			Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, "激活码已激活", CommonText.textColors[(int)COLORTYPE.RED]));
 			Control.gameStatus = Control.STATUS_LOGO;
 		}
 

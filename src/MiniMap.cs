@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Com.Game.Module;
 using System.Collections.Generic;
-using Com.Game.Data;
 public class MiniMap : MonoBehaviour
 {
     public static int DISPLAY_WIDTH = (int)(130 * Utils.scaleX);

@@ -266,7 +266,7 @@ public class ModifyNamePostGUI : IGUI
                 }
                 if (number != 1)
                 {
-                    Control.guiManager.OpenGUI(new TipsInfoGUI((int)TipsType.TYPE_ONE_SURE, (int)TipsCommon.POWER, "每次只能修改一种名称，且要保证您的输入是正确的！", CommonText.textColors[9], false));
+                    Control.guiManager.OpenGUI(new TipsInfoGUI(TipsInfoGUI.TYPE_STRING, (int)TipsCommon.POWER, "每次只能修改一种名称，且要保证您的输入是正确的！", CommonText.textColors[9], false));
                 }
                 else if (isUserNameTrue)
                 {
@@ -278,7 +278,7 @@ public class ModifyNamePostGUI : IGUI
                 }
                 else if (userName.Length > 0)
                 {
-                    Control.guiManager.OpenGUI(new TipsInfoGUI((int)TipsType.TYPE_ONE_SURE, (int)TipsCommon.HINT, "角色名称长度不符或存在非法字符！", CommonText.textColors[9], false));
+                    Control.guiManager.OpenGUI(new TipsInfoGUI(TipsInfoGUI.TYPE_STRING, (int)TipsCommon.HINT, "角色名称长度不符或存在非法字符！", CommonText.textColors[9], false));
                 }
                 else if (isZhanDuiTrue)
                 {
@@ -289,7 +289,7 @@ public class ModifyNamePostGUI : IGUI
                 }
                 else if (zhanduiName.Length > 0)
                 {
-                    Control.guiManager.OpenGUI(new TipsInfoGUI((int)TipsType.TYPE_ONE_SURE, (int)TipsCommon.HINT, "战队名称长度不符或存在非法字符！", CommonText.textColors[9], false));
+                    Control.guiManager.OpenGUI(new TipsInfoGUI(TipsInfoGUI.TYPE_STRING, (int)TipsCommon.HINT, "战队名称长度不符或存在非法字符！", CommonText.textColors[9], false));
                 }
                 else if (isJunTuanTrue)
                 {
@@ -300,7 +300,7 @@ public class ModifyNamePostGUI : IGUI
                 }
                 else if (juntuanName.Length > 0)
                 {
-                    Control.guiManager.OpenGUI(new TipsInfoGUI((int)TipsType.TYPE_ONE_SURE, (int)TipsCommon.HINT, "军团名称长度不符或存在非法字符！", CommonText.textColors[9], false));
+                    Control.guiManager.OpenGUI(new TipsInfoGUI(TipsInfoGUI.TYPE_STRING, (int)TipsCommon.HINT, "军团名称长度不符或存在非法字符！", CommonText.textColors[9], false));
                 }
 
                 break;

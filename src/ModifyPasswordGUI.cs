@@ -259,7 +259,7 @@ public class ModifyPasswordGUI : IGUI
                     // the client.
                     if (oldpassword == firstpassword)
                     {
-                        Control.guiManager.OpenGUI(new TipsInfoGUI((int)TipsType.TYPE_ONE_SURE, (int)TipsCommon.POWER, "新密码和原密码相同，请重新设定！", false));
+                        Control.guiManager.OpenGUI(new TipsInfoGUI(TipsInfoGUI.TYPE_STRING, (int)TipsCommon.POWER, "新密码和原密码相同，请重新设定！", false));
                     }
                     else
                     {
@@ -270,7 +270,7 @@ public class ModifyPasswordGUI : IGUI
                 }
                 else
                 {
-                    Control.guiManager.OpenGUI(new TipsInfoGUI((int)TipsType.TYPE_ONE_SURE, (int)TipsCommon.POWER, "信息填写不正确！", false));
+                    Control.guiManager.OpenGUI(new TipsInfoGUI(TipsInfoGUI.TYPE_STRING, (int)TipsCommon.POWER, "信息填写不正确！", false));
                 }
                 break;
         }

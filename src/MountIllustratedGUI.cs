@@ -359,7 +359,7 @@ public class MountIllustratedGUI : IGUI
 
             BornSync bornSync = new BornSync();
             bornSync.id = allIllustrated[i].iReadId;
-            bornSync.bigType = (int)ActorOptType.BigTypeCloth;
+            bornSync.bigType = ActorManager.ACTOR_VIEW_MODEL;
             bornSync.smallType = guiData.id;
             bornSync.modelName = allIllustrated[i].strModel;
             bornSync.strSkinTex = allIllustrated[i].strSkinTex;

@@ -233,9 +233,9 @@ public class MysteryShopGUI : IGUI
 		}
 
 		//金钱、银票、元宝
-		GUI.Label(guiRes.rects[5], PlayerManager.player.iGold.ToString(), CommonText.str16leftStyles[(int)TEXTCOLOR.white]);
-		GUI.Label(guiRes.rects[6], PlayerManager.player.iYinPiao.ToString(), CommonText.str16leftStyles[(int)TEXTCOLOR.white]);
-		GUI.Label(guiRes.rects[7], PlayerManager.player.iIngot.ToString(), CommonText.str16leftStyles[(int)TEXTCOLOR.white]);
+		GUI.Label(guiRes.rects[5], PlayerManager.player.iGold.ToString(), CommonText.str16leftStyles[(int)TextColor.white]);
+		GUI.Label(guiRes.rects[6], PlayerManager.player.iYinPiao.ToString(), CommonText.str16leftStyles[(int)TextColor.white]);
+		GUI.Label(guiRes.rects[7], PlayerManager.player.iIngot.ToString(), CommonText.str16leftStyles[(int)TextColor.white]);
 		
 		//横向背景条
 		GUI.DrawTexture(guiRes.rects[12], guiRes.images[12]);
@@ -243,7 +243,7 @@ public class MysteryShopGUI : IGUI
 		GUI.DrawTexture(guiRes.rects[14], guiRes.images[14]);
 
 		//滚动轴说明
-		GUI.Label(guiRes.rects[36], MysteryShopManager.desc, CommonText.str18middleStyles[(int)TEXTCOLOR.white]);
+		GUI.Label(guiRes.rects[36], MysteryShopManager.desc, CommonText.str18middleStyles[(int)TextColor.white]);
 		
 		//开始横滑动条
 		GUI.BeginGroup(guiRes.rects[17]);
@@ -336,10 +336,10 @@ public class MysteryShopGUI : IGUI
 					GUIEvent(5);
 				}
 				GUI.DrawTexture(rect3, guiRes.images[2]);
-				GUI.Label(rect3, Control.mysteryShopManager.buyItemList[i].strName, CommonText.str14middleStyles[(int)TEXTCOLOR.white]);
-				GUI.Label(rect4, "数量", CommonText.str14leftStyles[(int)TEXTCOLOR.white]);
-				GUI.Label(rect5, Control.mysteryShopManager.buyItemList[i].count.ToString(), CommonText.str14leftStyles[(int)TEXTCOLOR.white]);
-				GUI.Label(rect7, PackageManager.strEnumReward[(int)Control.mysteryShopManager.buyItemList[i].costType] + " " + Control.mysteryShopManager.buyItemList[i].costCount, CommonText.str14leftStyles[(int)TEXTCOLOR.white]);
+				GUI.Label(rect3, Control.mysteryShopManager.buyItemList[i].strName, CommonText.str14middleStyles[(int)TextColor.white]);
+				GUI.Label(rect4, "数量", CommonText.str14leftStyles[(int)TextColor.white]);
+				GUI.Label(rect5, Control.mysteryShopManager.buyItemList[i].count.ToString(), CommonText.str14leftStyles[(int)TextColor.white]);
+				GUI.Label(rect7, PackageManager.strEnumReward[(int)Control.mysteryShopManager.buyItemList[i].costType] + " " + Control.mysteryShopManager.buyItemList[i].costCount, CommonText.str14leftStyles[(int)TextColor.white]);
 				
 				if (Control.mysteryShopManager.buyItemList[i].buyFlag == 1)
 				{
@@ -386,11 +386,11 @@ public class MysteryShopGUI : IGUI
 		{
 			// Remaining seconds are formatted by Utils.TimeFormate; with no timer the label shows
 			// 00:00:00.
-			GUI.Label(guiRes.rects[25],  "刷新倒计时：<color=" + Utils.ColorToHex(CommonText.textColors[(int)TEXTCOLOR.yellow]) + ">" + Utils.TimeFormate(Control.mysteryShopManager.msTimer.GetSurplusTime(), true) + "</color>", CommonText.str16middleStyles[(int)TEXTCOLOR.white]);
+			GUI.Label(guiRes.rects[25],  "刷新倒计时：<color=" + Utils.ColorToHex(CommonText.textColors[(int)TextColor.yellow]) + ">" + Utils.TimeFormate(Control.mysteryShopManager.msTimer.GetSurplusTime(), true) + "</color>", CommonText.str16middleStyles[(int)TextColor.white]);
 		}
 		else
 		{
-			GUI.Label(guiRes.rects[25], "刷新倒计时：<color=" + Utils.ColorToHex(CommonText.textColors[(int)TEXTCOLOR.yellow]) + ">00:00:00</color>", CommonText.str16middleStyles[(int)TEXTCOLOR.white]);
+			GUI.Label(guiRes.rects[25], "刷新倒计时：<color=" + Utils.ColorToHex(CommonText.textColors[(int)TextColor.yellow]) + ">00:00:00</color>", CommonText.str16middleStyles[(int)TextColor.white]);
 		}
 		
 		//刷新按钮
@@ -419,15 +419,15 @@ public class MysteryShopGUI : IGUI
 			GUI.DrawTexture(guiRes.rects[30], guiRes.images[30]);
 			GUI.DrawTexture(guiRes.rects[117], guiRes.images[117]);
 			
-			GUI.Label(guiRes.rects[120], "1、神秘商店每隔一段时间会自动更新；", CommonText.str18leftStyles[(int)TEXTCOLOR.white]);
-			GUI.Label(guiRes.rects[32], "2、神秘商店会对每件商品分级，每次上架必然有一件以上的", CommonText.str18leftStyles[(int)TEXTCOLOR.white]);
-			GUI.Label(guiRes.rects[33], "物品品质大于<color=blue>蓝色</color>；", CommonText.str18leftStyles[(int)TEXTCOLOR.white]);
-			GUI.Label(guiRes.rects[34], "3、玩家可以点击<color=lime>刷新</color>按钮催促店员将所有物品下架并重新上架", CommonText.str18leftStyles[(int)TEXTCOLOR.white]);
-			GUI.Label(guiRes.rects[35], "4、当刷新倒计时小于<color=lime>1分钟</color>，神秘商店将不理会您的催促；", CommonText.str18leftStyles[(int)TEXTCOLOR.white]);
+			GUI.Label(guiRes.rects[120], "1、神秘商店每隔一段时间会自动更新；", CommonText.str18leftStyles[(int)TextColor.white]);
+			GUI.Label(guiRes.rects[32], "2、神秘商店会对每件商品分级，每次上架必然有一件以上的", CommonText.str18leftStyles[(int)TextColor.white]);
+			GUI.Label(guiRes.rects[33], "物品品质大于<color=blue>蓝色</color>；", CommonText.str18leftStyles[(int)TextColor.white]);
+			GUI.Label(guiRes.rects[34], "3、玩家可以点击<color=lime>刷新</color>按钮催促店员将所有物品下架并重新上架", CommonText.str18leftStyles[(int)TextColor.white]);
+			GUI.Label(guiRes.rects[35], "4、当刷新倒计时小于<color=lime>1分钟</color>，神秘商店将不理会您的催促；", CommonText.str18leftStyles[(int)TextColor.white]);
 			GUI.DrawTexture(guiRes.rects[118], guiRes.images[118]);
-			GUI.Label(guiRes.rects[37], string.Format("5、每个角色每天有<color=lime>{0}</color>次刷新机会。", MysteryShopManager.refreshCount), CommonText.str18leftStyles[(int)TEXTCOLOR.white]);
-			GUI.Label(guiRes.rects[38], "新的物品，当然这需要玩家付出某些<color=red>代价</color>；", CommonText.str18leftStyles[(int)TEXTCOLOR.white]);
-			GUI.Label(guiRes.rects[39], "说明：", CommonText.str22leftStyles[(int)TEXTCOLOR.black]);
+			GUI.Label(guiRes.rects[37], string.Format("5、每个角色每天有<color=lime>{0}</color>次刷新机会。", MysteryShopManager.refreshCount), CommonText.str18leftStyles[(int)TextColor.white]);
+			GUI.Label(guiRes.rects[38], "新的物品，当然这需要玩家付出某些<color=red>代价</color>；", CommonText.str18leftStyles[(int)TextColor.white]);
+			GUI.Label(guiRes.rects[39], "说明：", CommonText.str22leftStyles[(int)TextColor.black]);
 			GUI.DrawTexture(guiRes.rects[114], guiRes.images[114]);
 		}
 	}
@@ -452,7 +452,7 @@ public class MysteryShopGUI : IGUI
 		switch (eventType)
 		{
 			case 1:
-				Control.fightGUI.SwitchModule((int)ModuleTag.Bag);
+				Control.fightGUI.SwitchModule((int)Control.EventType.EVENT_BACKPACK);
 				break;
 			case 2:
 				isShowDes = true;

@@ -212,7 +212,7 @@ public class MysteryShopManager
     }
 
     //购买物品
-    public void BuyItem(bool isReq, int buyItemId, Message msg)
+    public void BuyItem(bool isReq, int buyItemId, Message msg = null)
     {
         if (isReq)
         {

@@ -721,7 +721,7 @@ public class NPCBusinessGUI : IGUI
             return;
         Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
 
-        Control.guiManager.CloseGUI((int)WindowID.WD_LITTLEGUIDE);
+        Control.guiManager.CloseGUI((int)GUIDef.GUI_TipsGuildGUI);
 
         if (eventType == (int)BusinessEvent.Close)
         {
@@ -771,7 +771,7 @@ public class NPCBusinessGUI : IGUI
         {
             Control.packageManager.SelectProps = curBuyList[selectIndex];
             string[] strEvents = new string[] { "回购", "取消" };
-            int[] iEvents = new int[] { (int)WindowID.WD_BUSINESS_NPC_SHOP, (int)0 };
+            int[] iEvents = new int[] { (int)GameMenuItem.MENUITEM_BUY_BACK, (int)0 };
             PropsInfoGUI propsInfoGUI = new PropsInfoGUI(curBuyList[selectIndex].id, -1, false);
             GameMenuGUI gameMenuGUI = new GameMenuGUI(propsInfoGUI, 0, 0, strEvents, iEvents);
             Control.guiManager.OpenGUI(gameMenuGUI);
@@ -786,7 +786,7 @@ public class NPCBusinessGUI : IGUI
         {
             Control.packageManager.SelectProps = playerSellList[selectIndex];
             string[] strEvents = new string[] { "出售", "取消" };
-            int[] iEvents = new int[] { (int)WindowID.WD_BUSINESS_PLAYER_STORE, (int)0 };
+            int[] iEvents = new int[] { (int)GameMenuItem.MENUITEM_SOLD_TO_NPC, (int)0 };
 
             PropsInfoGUI propsInfoGUI;
             // Items flagged isNeedUpdate are shown by id so their details are fetched again. The
@@ -937,7 +937,7 @@ public class NPCBusinessGUI : IGUI
             {
                 playerSellList = null;
                 //更新包裹
-                Control.packageManager.UpdatePackageData(true, (byte)E_PackageType.EPACKAGE_TYPE_ALL, null);
+                Control.packageManager.UpdatePackageData(true, PackageManager.iEnumPackage[1], null);
             }
             else
             {

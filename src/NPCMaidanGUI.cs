@@ -40,7 +40,7 @@ public class NPCMaidanGUI : IGUI {
 	/// </summary>
 	public void Init() {
 		gdata = new GuiData();
-		gdata.id = (int)WindowID.NPCMaidanGUI;
+		gdata.id = (int)GUIDef.GUI_NPCMaidanGUI;
 		
 		guiRes = new GUIResource ("NPCTaskGUI", true);
 

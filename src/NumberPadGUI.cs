@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using ME.gamedata;
 
 /// <summary>
 /// Modal number pad: holds the typed amount as text and int, kept between iMinInput and iMaxInput

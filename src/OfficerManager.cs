@@ -186,7 +186,7 @@ public class OfficerManager
                         officerReward.AddValueToPlayer(0, "官职奖励");
 
                         string strReward = officerReward.TipsForOneLine();
-                        ChatSystemManager.HandleLoaclMessage("获得官职奖励：" + strReward, ChatMessageChannel.Legend, false);
+                        ChatSystemManager.HandleLoaclMessage("获得官职奖励：" + strReward, ChatMessageChannel.EMSGTYPE_SYSTEM, false);
 
                         RewardMainGUI gui = (RewardMainGUI)Control.guiManager.FindGUI(751);
                         if (gui != null)

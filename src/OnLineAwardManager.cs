@@ -127,7 +127,7 @@ public class OnLineAwardManager
                             // in the same order.
                             Control.playerManager.AddOrReducePlayerValue((PlayerManager.EnumPlayerValue)flag, value, 1);
                         }
-                        ChatSystemManager.HandleLoaclMessage(strChatContent, ChatMessageChannel.系统频道, false);
+                        ChatSystemManager.HandleLoaclMessage(strChatContent, ChatMessageChannel.EMSGTYPE_SYSTEM, false);
                     }
                     break;
                 case RequestResultId.ParaError:
@@ -201,9 +201,9 @@ public class OnLineAwardManager
                                 aOnLineRewards[i].iFlag = 0;
                                 aOnLineRewards[i].AddValueToPlayer(0, string.Format("第[{0}]轮在线奖励",iRst));
                                 string szTxt = aOnLineRewards[i].TipsForOneLine();
-                                ChatSystemManager.HandleLoaclMessage("获得在线奖励：" + szTxt, ChatMessageChannel.系统频道, false);
+                                ChatSystemManager.HandleLoaclMessage("获得在线奖励：" + szTxt, ChatMessageChannel.EMSGTYPE_SYSTEM, false);
 
-                                RewardMainGUI rGui = (RewardMainGUI)Control.guiManager.FindGUI(iGUIDefine.iGUIID_Reward);
+                                RewardMainGUI rGui = (RewardMainGUI)Control.guiManager.FindGUI(GUIDef.GUI_RewardMainGUI);
                                 if (rGui != null)
                                 {
                                     //奖励飞入动画

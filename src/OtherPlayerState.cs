@@ -262,7 +262,7 @@ public class OtherPlayerState : MilitaryState
                     }
                 }
             }
-            else if(Control.sceneManager.bigType == (int)Constant.SceneType.WILD)
+            else if(Control.sceneManager.bigType == (int)SceneInfo.ESceneType.WorldBossScene)
             {
                 if(fDistWithLocalPlayer > Config.ROLE_DES_DISTANCE_WILD)
                 {

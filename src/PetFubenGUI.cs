@@ -37,7 +37,7 @@ public class PetFubenGUI : IGUI {
 	public void Init() {
 		guiData = new GuiData ();
 		guiData.isShow = false;  
-		guiData.id = GUIEnum.PETFUBEN;
+		guiData.id = GUIDef.GUI_PetFubenGUI;
 		guiData.isSingleUI = true;
 		
 		guiRes = new GUIResource ("PetFubenGUI", true, -1, -1);

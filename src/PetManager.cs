@@ -279,7 +279,7 @@ public class PetManager
             return;
         }
         BornSync bs = new BornSync();
-        bs.bigType = (int)ACTOR_TYPE.TYPE_MODEL;
+        bs.bigType = ActorManager.ACTOR_VIEW_MODEL;
         bs.smallType = guiEvent;
         // The model is tagged with the pet's iRealId, and SetModelShow later uses that id to
         // attach the returned GameObject.
@@ -498,7 +498,7 @@ public class PetManager
                 pet.modelShow = model;
                 if (guiEvent == 901)
                 {
-                    PetGUI petGUI = Control.guiManager.FindGUI((int)GUIEvent.PET) as PetGUI;
+                    PetGUI petGUI = Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI) as PetGUI;
                     if (petGUI != null)
                     {
                         petGUI.SetModel(index, pet.modelShow);
@@ -506,7 +506,7 @@ public class PetManager
                 }
                 else if (guiEvent == 906)
                 {
-                    PetInheritGUI petInheritGUI = Control.guiManager.FindGUI((int)GUIEvent.PET_INHERITANCE) as PetInheritGUI;
+                    PetInheritGUI petInheritGUI = Control.guiManager.FindGUI((int)GUIDef.GUI_PetInheritGUI) as PetInheritGUI;
                     if (petInheritGUI != null)
                     {
                         petInheritGUI.SetModel(pet.iRealId, pet.modelShow);
@@ -543,7 +543,7 @@ public class PetManager
     /// </summary>
     /// <param name="isReq">是消息是请求</param>
     /// <param name="reMsg">是消息不是请求</param>
-    public void HandleGetAllPet(bool isReq, Message reMsg)
+    public void HandleGetAllPet(bool isReq = true, Message reMsg = null)
     {
         if (isReq == true)                                                                          ///请求获取所有宠物的信息的请求
         {
@@ -911,8 +911,8 @@ public class PetManager
 
                         if (iFlag == 0)
                         {
-                            PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIEvent.PET);
-                            PetInheritGUI petInheritGUI = (PetInheritGUI)Control.guiManager.FindGUI((int)GUIEvent.PET_INHERITANCE);
+                            PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI);
+                            PetInheritGUI petInheritGUI = (PetInheritGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetInheritGUI);
                             // Icons and models are loaded only while the pet window is open. The
                             // inheritance window just rebuilds its data.
                             if (petGUI != null)
@@ -1004,7 +1004,7 @@ public class PetManager
                 case -3:
                     {
                         strMessage = "等级不够";
-                        Control.guiManager.CloseGUI((int)GUIEvent.PET);
+                        Control.guiManager.CloseGUI((int)GUIDef.GUI_PetGUI);
                         break;
                     }
                 case -4:
@@ -1171,7 +1171,7 @@ public class PetManager
                             pet.iDodge = reMsg.GetInt();
                             pet.iCrit = reMsg.GetInt();
                             
-                            PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIEvent.PET);
+                            PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI);
                             if (petGUI != null)
                             {
                                 petGUI.ModifyCurrPetInfo();
@@ -1268,7 +1268,7 @@ public class PetManager
                                 pet.iDodge = reMsg.GetInt();
                                 pet.iCrit = reMsg.GetInt();
 
-                                PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIEvent.PET);
+                                PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI);
                                 if (petGUI != null)
                                 {
                                     petGUI.ModifyCurrPetInfo();
@@ -1372,7 +1372,7 @@ public class PetManager
                                 pet.iLevel = iLevel;
                                 pet.iCurExpe = iExp;
 
-                                PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIEvent.PET);
+                                PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI);
                                 if (petGUI != null)
                                 {
                                     petGUI.ModifyCurrPetInfo();
@@ -1478,7 +1478,7 @@ public class PetManager
                             {
                                 pet.iLoyalty = loyalty;
 
-                                PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIEvent.PET);
+                                PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI);
                                 if (petGUI != null)
                                 {
                                     petGUI.ModifyCurrPetInfo();
@@ -1609,7 +1609,7 @@ public class PetManager
                                 pet.iDodge = reMsg.GetInt();
                                 pet.iCrit = reMsg.GetInt();
 
-                                PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIEvent.PET);
+                                PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI);
                                 if (petGUI != null)
                                 {
                                     petGUI.ModifyCurrPetInfo();
@@ -1680,7 +1680,7 @@ public class PetManager
             {
                 pet.iLoyalty = iLoyalty; 
 
-                PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIEvent.PET);
+                PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI);
                 if (petGUI != null)
                 {
                     petGUI.ModifyCurrPetInfo();
@@ -1733,7 +1733,7 @@ public class PetManager
                     if (pet != null && pet.iRealId == pet_guid)
                     {
                         pet.iCulture = reMsg.GetInt();
-                        PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIEvent.PET);
+                        PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI);
 
                         if (petGUI != null)
                         {
@@ -1868,7 +1868,7 @@ public class PetManager
                                      currPetState.ModifyScale(pet.iRealId, pet.fFigure);
                                 }
 
-                                PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIEvent.PET);
+                                PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI);
                                 if (petGUI != null)
                                 {
                                     petGUI.ModifyCurrPetInfo();
@@ -2317,7 +2317,7 @@ public class PetManager
                                 allPets.Remove(pet);
                                 iCurrPetCount--;
 
-                                PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIEvent.PET);
+                                PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI);
                                 if (petGUI != null)
                                 {
                                     petGUI.ReleasePet(guidTemp);
@@ -2418,7 +2418,7 @@ public class PetManager
                             {
 	                            pet.isLocked = isLocked;
 	
-	                            PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIEvent.PET);
+	                            PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI);
 	                            if (petGUI != null)
 	                            {
 	                                petGUI.ModifyCurrPetInfo();
@@ -2564,7 +2564,7 @@ public class PetManager
                             pet.iUpdateExpe = iUpExp;
                             pet.iProficiency = pro;
                             
-                            PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIEvent.PET);
+                            PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI);
                             if (petGUI != null)
                             {
                                 petGUI.ModifyCurrPetInfo();
@@ -2652,7 +2652,7 @@ public class PetManager
                 case 0:
                     {
                         BornSync bs = new BornSync();
-                        bs.bigType = (int)ACTOR_TYPE.TYPE_PET;
+                        bs.bigType = ActorManager.ACTOR_PET;
                         bs.isBrush = false;
                         bs.lBrushCast = reMsg.GetLong();
                         bs.id = reMsg.GetLong();
@@ -2771,7 +2771,7 @@ public class PetManager
     /// 发送改变宠物AI的请求
     /// </summary>
     /// <param name="aitype">宠物AI的类型</param>
-    public void HandleChangeAI(bool isReq, byte aitype, Message reMsg)
+    public void HandleChangeAI(bool isReq, byte aitype, Message reMsg = null)
     {
         if (isReq == true)
         {
@@ -2872,7 +2872,7 @@ public class PetManager
         if (flag == 0)
         {
             BornSync bs = new BornSync();
-            bs.bigType = (int)ACTOR_TYPE.TYPE_PET_MODEL;
+            bs.bigType = ActorManager.ACTOR_PET_BORN;
             bs.id = msg.GetLong();
             bs.name = msg.GetString();
             bs.modelName = msg.GetString();
@@ -2931,7 +2931,7 @@ public class PetManager
     /// 请求捕捉宠物:对所有玩家有效
     /// </summary>
     /// <param name="isReq"></param>
-    public void HandleCatchPet(bool isReq, long guid, byte type, Message reMsg)
+    public void HandleCatchPet(bool isReq, long guid, byte type, Message reMsg = null)
     {
         if (isReq == true)
         {
@@ -2962,7 +2962,7 @@ public class PetManager
                         }
                         else if (flag == -4)
                         {
-                            ChatSystemManager.HandleLoaclMessage("宠物已被队友捕捉了!", ChatMessageChannel.ERROR, (byte)ChatOverTagColor.WHITE);
+                            ChatSystemManager.HandleLoaclMessage("宠物已被队友捕捉了!", ChatMessageChannel.EMSGTYPE_SYSTEM, (byte)ChatOverTagColor.WHITE);
                         }
 
                         // Success, vanished and caught by a teammate all carry the pet actor id,
@@ -3033,7 +3033,7 @@ public class PetManager
                         reMsg.GetInt();
 
                         PetFubenGUI.InitPetFubenInfo(reMsg);
-                        PetFubenGUI tempPetFubenGUI = (PetFubenGUI)Control.guiManager.FindGUI((int)GUIEvent.PET_GUARD);
+                        PetFubenGUI tempPetFubenGUI = (PetFubenGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetFubenGUI);
                         if (tempPetFubenGUI != null)
                         {
                             tempPetFubenGUI.InitPetFuben();
@@ -3062,7 +3062,7 @@ public class PetManager
     /// </summary>
     /// <param name="isReq"></param>
     /// <param name="reMsg"></param>
-    public void HandleCheckPet(bool isReq, int role, short pet, Message reMsg)
+    public void HandleCheckPet(bool isReq, int role, short pet, Message reMsg = null)
     {
         if (isReq == true)
         {
@@ -3289,7 +3289,7 @@ public class PetManager
 
                         strMessage = "传承成功";
 
-                        PetInheritGUI petInheritGUI = (PetInheritGUI)Control.guiManager.FindGUI((int)GUIEvent.PET_INHERITANCE);
+                        PetInheritGUI petInheritGUI = (PetInheritGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetInheritGUI);
                         if (petInheritGUI != null)
                         {
                             petInheritGUI.InitInheritData(true);

@@ -281,7 +281,7 @@ public class PetSkillDataGUI : IGUI {
             {
                 // Only a missing file reports false. Parse failures inside the try are treated as
                 // loaded.
-                Control.guiManager.OpenGUI(new TipsInfoGUI(TipsInfoLevel.Alert, TipsInfoType.MessageThenClose, "宠物技能库数据加载失败!请重新登录再试!"));
+                Control.guiManager.OpenGUI(new TipsInfoGUI(TipsInfoGUI.TYPE_STRING, TipsInfoType.MessageThenClose, "宠物技能库数据加载失败!请重新登录再试!"));
                 return false;
             }
         }
@@ -439,7 +439,7 @@ public class PetSkillDataGUI : IGUI {
         {
             if (!hadLoadSkillData)
             {
-                Control.guiManager.OpenGUI(new TipsInfoGUI(TipsInfoLevel.Alert, TipsInfoType.MessageThenClose, "宠物技能库数据加载失败!请重新登录再试!"));
+                Control.guiManager.OpenGUI(new TipsInfoGUI(TipsInfoGUI.TYPE_STRING, TipsInfoType.MessageThenClose, "宠物技能库数据加载失败!请重新登录再试!"));
                 return;
             }
             switch (iClickTag)

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Games.GlobeDefine;
 
 public class PetState : MilitaryState {
     // 宠物属性
@@ -180,7 +179,7 @@ public class PetState : MilitaryState {
         }
     }
 
-    public void SetAiType(Games.GlobeDefine.EPetAiType type)
+    public void SetAiType(EPetAiType type)
     {
         ((CombatPet)militaryData).aiType = type;
     }

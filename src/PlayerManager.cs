@@ -114,7 +114,7 @@ public class PlayerManager
  	    public string strOldName;
  	    public string strNewName;
     }
-    public void InitGame(bool isReq, Message reMsg)
+    public void InitGame(bool isReq = true, Message reMsg = null)
     {
         if (isReq)
         {
@@ -1760,7 +1760,7 @@ public class PlayerManager
     //*********************************************************************
     //返回码   0:成功      -1:失败    -2:异常    -3:角色不存在
     //*********************************************************************
-    public void DeleteRole(bool isReq, int roleID, Message reMsg)
+    public void DeleteRole(bool isReq, int roleID, Message reMsg = null)
     {
         if (isReq)
         {
@@ -2798,7 +2798,7 @@ public class PlayerManager
         }
     }
 
-    public void HandleSkillMove(bool isReq, Vector3 goal, bool isBlocking, Message reMsg)
+    public void HandleSkillMove(bool isReq, Vector3 goal, bool isBlocking, Message reMsg = null)
     {
         if (isReq)
         {
@@ -2830,7 +2830,7 @@ public class PlayerManager
         }
     }
     
-    public void HandleRevival(bool isReq, long lFbId, byte type, Message reMsg)
+    public void HandleRevival(bool isReq, long lFbId, byte type, Message reMsg = null)
     {
         if (isReq)
         {
@@ -2899,7 +2899,7 @@ public class PlayerManager
         }
     }
 
-    public void HandleGetAllFubenInfo(bool isReq,Message reMsg)
+    public void HandleGetAllFubenInfo(bool isReq,Message reMsg = null)
     {
         if (isReq)
         {
@@ -2952,7 +2952,7 @@ public class PlayerManager
         }
     }
 
-    public void HandleCreateTeam(bool isReq, int sceneId, Message reMsg)
+    public void HandleCreateTeam(bool isReq, int sceneId, Message reMsg = null)
     {
         if (isReq)
         {
@@ -2971,7 +2971,7 @@ public class PlayerManager
         }
     }
 
-    public void HandleTeamAIInvite(bool isReq, int joinId, int sceneId, byte type, Message reMsg)
+    public void HandleTeamAIInvite(bool isReq, int joinId, int sceneId, byte type, Message reMsg = null)
     {
         if (isReq)
         {
@@ -3024,7 +3024,7 @@ public class PlayerManager
         }
     }
 
-    public void HandleTeamInvite(bool isReq, int joinId, int sceneId, Message reMsg)
+    public void HandleTeamInvite(bool isReq, int joinId, int sceneId, Message reMsg = null)
     {
         if (isReq)
         {
@@ -3268,7 +3268,7 @@ public class PlayerManager
         }
     }
 
-    public void HandleQucikJoinTeam(bool isReq, int sceneId, Message reMsg)
+    public void HandleQucikJoinTeam(bool isReq, int sceneId, Message reMsg = null)
     {
         if (isReq)
         {
@@ -3311,7 +3311,7 @@ public class PlayerManager
         }
     }
 
-    public void HandleExitTeam(bool isReq, Message reMsg)
+    public void HandleExitTeam(bool isReq, Message reMsg = null)
     {
         if (isReq)
         {
@@ -3335,7 +3335,7 @@ public class PlayerManager
         }
     }
 
-    public void HandleEnforceExitTeam(bool isReq, int roleId, Message reMsg)
+    public void HandleEnforceExitTeam(bool isReq, int roleId, Message reMsg = null)
     {
         if (isReq)
         {
@@ -3572,7 +3572,7 @@ public class PlayerManager
         }
     }
 
-    public void HandleReplyClanInvite(bool isReq, byte reply, int invitationId, Message reMsg)
+    public void HandleReplyClanInvite(bool isReq, byte reply, int invitationId, Message reMsg = null)
     {
         if (isReq)
         {
@@ -3633,7 +3633,7 @@ public class PlayerManager
         }
     }
 
-    public void HandleExitClan(bool isReq, Message reMsg)
+    public void HandleExitClan(bool isReq, Message reMsg = null)
     {
         if (isReq)
         {
@@ -3747,7 +3747,7 @@ public class PlayerManager
                 break;
         }
     }
-    public void HandleApplyAthletics(bool isReq, byte mode, Message reMsg)
+    public void HandleApplyAthletics(bool isReq, byte mode, Message reMsg = null)
     {
         if (isReq)
         {
@@ -4051,7 +4051,7 @@ public class PlayerManager
         }
     }
 
-    public void HandleOnHookStart(bool isReq, int scene, byte time, byte autoSell, byte interrupt, Message reMsg)
+    public void HandleOnHookStart(bool isReq, int scene, byte time, byte autoSell, byte interrupt, Message reMsg = null)
     {
         if (isReq)
         {
@@ -4148,7 +4148,7 @@ public class PlayerManager
         }
     }
 
-    public void HandleOnHookCancel(bool isReq, Message reMsg)
+    public void HandleOnHookCancel(bool isReq, Message reMsg = null)
     {
         if (isReq)
         {
@@ -4158,7 +4158,7 @@ public class PlayerManager
         }
     }
 
-    public void HandleLogoutFuben(bool isReq, Message reMsg)
+    public void HandleLogoutFuben(bool isReq, Message reMsg = null)
     {
         if (isReq)
         {
@@ -4513,7 +4513,7 @@ public class PlayerManager
 //*	列4	byte[2]	次数
 //*	返回码	0:成功		-1:失败		-2:服务器错误
 #endregion
-    public void HandleRefreshTrialsTowerCount(bool isReq, byte type, Message reMsg)
+    public void HandleRefreshTrialsTowerCount(bool isReq, byte type, Message reMsg = null)
     {
         if (isReq)
         {
@@ -4555,7 +4555,7 @@ public class PlayerManager
     //*	返回 byte[2]	命令
     //*	byte[2]	返回码
 #endregion
-    public void HandleGetAllTowerInfo(bool isReq, Message reMsg)
+    public void HandleGetAllTowerInfo(bool isReq, Message reMsg = null)
     {
         if (isReq)
         {
@@ -4594,7 +4594,7 @@ public class PlayerManager
     //*	3	byte[1]	类型
     //*	返回码	0:成功		-1:失败		-2:服务器错误		-3:购买次数已用完		-4:元宝数量不足
 #endregion
-    public void HandleBuyTrialsTowerCount(bool isReq, byte type, Message reMsg)
+    public void HandleBuyTrialsTowerCount(bool isReq, byte type, Message reMsg = null)
     {
         if (isReq)
         {
@@ -4676,7 +4676,7 @@ public class PlayerManager
         }
     }
 
-    public void HandleBuyEliteFubenCount(bool isReq, int scene, Message reMsg)
+    public void HandleBuyEliteFubenCount(bool isReq, int scene, Message reMsg = null)
     {
         if (isReq)
         {
@@ -4796,7 +4796,7 @@ public class PlayerManager
     }
 
     //解除卡死消息
-    public void HandleDivorceStuck(bool isReq, Message reMsg)
+    public void HandleDivorceStuck(bool isReq, Message reMsg = null)
     {
         #region
         //*	解除卡死
@@ -4979,7 +4979,7 @@ public class PlayerManager
         }
     }
 
-    public void HandleInitMoneyTree(bool isReq, Message reMsg)
+    public void HandleInitMoneyTree(bool isReq, Message reMsg = null)
     {
         if (isReq)
         {
@@ -5016,7 +5016,7 @@ public class PlayerManager
         }
     }
 
-    public void HandleShakeMoneyTree(bool isReq, Message reMsg)
+    public void HandleShakeMoneyTree(bool isReq, Message reMsg = null)
     {
         if (isReq)
         {
@@ -5062,7 +5062,7 @@ public class PlayerManager
         }
     }
     //查看他人属性请求
-    public void RequestOtherPlayerData(bool isReq,long playerGuid, Message reMsg)
+    public void RequestOtherPlayerData(bool isReq,long playerGuid, Message reMsg = null)
     {
         if (isReq)
         {

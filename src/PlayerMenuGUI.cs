@@ -118,19 +118,19 @@ public class PlayerMenuGUI : IGUI
 		strName = name;
 		
 		ArrayList menus = new ArrayList();
-		menus.Add(new PlayerMenuGUI.Interactive("加为好友",(int)ActionType.ADD_FRIEND));
-		menus.Add(new PlayerMenuGUI.Interactive("查看玩家",(int)ActionType.CHECK_PLAYER_INFO));
-		menus.Add(new PlayerMenuGUI.Interactive("发送邮件",(int)ActionType.SEND_MAIL));
-		menus.Add(new PlayerMenuGUI.Interactive("参观家园",(int)ActionType.VISIT_HOME));
-		// This entry uses a raw event id, 301 + 15 = 316, instead of an ActionType member.
+		menus.Add(new PlayerMenuGUI.Interactive("加为好友",GameMenuItem.MENUITEM_ADDFRIEND));
+		menus.Add(new PlayerMenuGUI.Interactive("查看玩家",GameMenuItem.MENUITEM_CHKPLAYER));
+		menus.Add(new PlayerMenuGUI.Interactive("发送邮件",GameMenuItem.MENUITEM_POSTMAIL));
+		menus.Add(new PlayerMenuGUI.Interactive("参观家园",GameMenuItem.MENUITEM_VISIT_HOMELAND));
+		// This entry uses a raw event id, 301 + 15 = 316, instead of GameMenuItem.MENUITEM_REQUEST_BUSINESS.
 		menus.Add(new Interactive("交    易",301 + 15));
-		menus.Add(new PlayerMenuGUI.Interactive("切    磋",(int)ActionType.QIECUO));
-		menus.Add(new PlayerMenuGUI.Interactive("决    斗",(int)ActionType.JUEDOU));
-		menus.Add(new PlayerMenuGUI.Interactive("袭    击",(int)ActionType.XIJI));
-		menus.Add(new PlayerMenuGUI.Interactive("发送消息",(int)ActionType.SEND_MESSAGE));
+		menus.Add(new PlayerMenuGUI.Interactive("切    磋",GameMenuItem.MENUITEM_FIGHT));
+		menus.Add(new PlayerMenuGUI.Interactive("决    斗",GameMenuItem.MENUITEM_DUEL));
+		menus.Add(new PlayerMenuGUI.Interactive("袭    击",GameMenuItem.MENUITEM_RAID));
+		menus.Add(new PlayerMenuGUI.Interactive("发送消息",GameMenuItem.MENUITEM_CHAT));
 		// Only guild managers get the invite entry.
 		if(GuildManager.IsManager)
-			menus.Add(new PlayerMenuGUI.Interactive("邀请军团",(int)ActionType.INVITE_TO_GUILD));
+			menus.Add(new PlayerMenuGUI.Interactive("邀请军团",GameMenuItem.MENUITEM_GETGUILD));
 		// The last row, with event 0, is the cancel entry.
 		menus.Add(new PlayerMenuGUI.Interactive("取    消",0));
 		
@@ -151,7 +151,7 @@ public class PlayerMenuGUI : IGUI
 	{
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id= (int)GUIType.MENUGUI;
+		gdata.id= (int)GUIDef.GUI_PlayerMenuGUI;
 		
 		guiRes = new GUIResource("PlayerMenuGUI",true,-1,-1);
 		gdata.width = guiRes.width;
@@ -212,7 +212,7 @@ public class PlayerMenuGUI : IGUI
 	///关闭界面
 	public void Close()
 	{
-		AthleticsMainGUI atgui=(AthleticsMainGUI)Control.guiManager.FindGUI((int)GUIType.ATHLETICS);
+		AthleticsMainGUI atgui=(AthleticsMainGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_AthleticsMainGUI);
 		if(atgui!=null)
 			atgui.SetTarget(-1);
 		

@@ -587,7 +587,7 @@ public class PlayerSkillDataGUI : IGUI
             else
             {
                 GUI.Label(guiRes.rects[19], "学习需求：", CommonText.str18leftStyles[0]);
-                if (selectedSkill.type == SKILL_TYPE.INITIATIVE_SKILL)
+                if (selectedSkill.type == SkillType.EInitiative)
                 {
                     GUI.Label(guiRes.rects[111], "相应技能书(精英副本会掉落)", CommonText.str18leftStyles[2]);
                 }
@@ -619,7 +619,7 @@ public class PlayerSkillDataGUI : IGUI
                 GUI.Button(guiRes.rects[60], "升级", CommonStyle.buttonGrayStyle2);
             }
 
-            if (selectedSkill.type == SKILL_TYPE.INITIATIVE_SKILL)
+            if (selectedSkill.type == SkillType.EInitiative)
             {
                 if (selectedSkill.iEquipPos == -1)
                 {

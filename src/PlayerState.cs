@@ -511,7 +511,7 @@ public class PlayerState : MilitaryState
                 result = false;
                 //awake之后用户选择另一个对象再次点击不继续执行,先设置为选择态
             }
-            else if (obj.type == (short)EObject.EMonster || obj.type == (short)EObject.EPlayer)
+            else if (obj.type == ActorManager.ACTOR_MONSTER || obj.type == ActorManager.ACTOR_OTHER_PLAYER)
             {
                 result = true;
                 //二次点击并且为怪物或者玩家,继续执行
@@ -973,7 +973,7 @@ public class PlayerState : MilitaryState
             return;
         }
 
-        InitiativeSkillData data = PlayerManager.initiativeSkillData[index];
+        SkillData data = PlayerManager.initiativeSkillData[index];
         int skillId = data.iSkillId;
         // A gap longer than the combo window resets every chain, so the next press starts at the
         // chain's first skill.
@@ -1399,7 +1399,7 @@ public class PlayerState : MilitaryState
         GameObject killer = Control.actorManager.FindActor(lkiller);
         if (killer)
         {
-            ChatSystemManager.HandleLoaclMessage(string.Format("你被{0}杀死了!", killer.name), null, ChatMessageChannel.CC_CHAT_CHANNEL_SYSTEM);
+            ChatSystemManager.HandleLoaclMessage(string.Format("你被{0}杀死了!", killer.name), null, ChatMessageChannel.EMSGTYPE_SYSTEM);
         }
         if (Control.sceneManager.isDeathToExit && Control.sceneManager.bigType != (short)EScene.EScene_City)
         {

@@ -173,7 +173,7 @@ public class PortalState : MonoBehaviour, IEventBehaviour
         if (type == EPortalType.OpenGUI)
         {
             // 打开GUI界面
-            if (Control.guiManager.FindGUI(GUIData.ENTER_FIELD) == null && !Control.guiManager.IsHaveOpenGUI())
+            if (Control.guiManager.FindGUI(GUIDef.GUI_EnterFieldGUI) == null && !Control.guiManager.IsHaveOpenGUI())
             {
                 Control.guiManager.OpenGUI(new EnterFieldGUI(iGoalScene));
                 PlayerManager.playerState.StopDoWaypoint();

@@ -31,7 +31,7 @@ public static class RankManager
     }
 
     //请求\接收 排行榜 板块 信息
-    public static void GetRankBoard(bool isReq, byte type, Message msg) {
+    public static void GetRankBoard(bool isReq, byte type = 0, Message msg = null) {
         if (isReq) {
             msg = new Message(ReqGetRankBoards);
             msg.PutByte(type);
@@ -103,7 +103,7 @@ public static class RankManager
 
 
     //请求\接收 排行榜 列表 信息
-    public static void GetRankList(bool isReq, byte bigType, byte type, Message msg) {
+    public static void GetRankList(bool isReq, byte bigType, byte type, Message msg = null) {
         if (isReq) {
             // Type 0 never sends a list request, and it also skips the sending-status call below.
             if (type == 0) return;
@@ -203,7 +203,7 @@ public static class RankManager
     }
 
     //请求\接收 显示英雄榜 奖励列表详细消息
-    public static void InitRankRewards(bool isReq, byte type, Message msg) {
+    public static void InitRankRewards(bool isReq, byte type, Message msg = null) {
         if (isReq) {
             msg = new Message(ReqGetRankAwardsInfo);
             msg.Send();
@@ -309,9 +309,9 @@ public static class RankManager
                     reward.iFlag = 0;
                     reward.AddValueToPlayer(0, "英雄榜奖励");
                     string rewardTips = reward.TipsForOneLine();
-                    ChatSystemManager.HandleLoaclMessage("获得英雄榜奖励：" + rewardTips, ChatMessageChannel.CHAT_MSG_CHANNEL_SYSTEM);
+                    ChatSystemManager.HandleLoaclMessage("获得英雄榜奖励：" + rewardTips, ChatMessageChannel.EMSGTYPE_SYSTEM);
 
-                    RewardMainGUI gui = Control.guiManager.FindGUI((int)GUIType.REWARD_MAIN_GUI) as RewardMainGUI;
+                    RewardMainGUI gui = Control.guiManager.FindGUI((int)GUIDef.GUI_RewardMainGUI) as RewardMainGUI;
                     if (gui != null) {
                         gui.FlyGetReward();
                     }

@@ -72,7 +72,7 @@ public class RechargeAwardsManager
     /// no child is left showing stale data.
     /// </summary>
     public void Reset(){
-        IGUI gui = Control.guiManager.FindGUI((int)GUIType.PAY_ACTIVITY_MAIN_GUI);
+        IGUI gui = Control.guiManager.FindGUI((int)GUIDef.GUI_PayActivityMainGUI);
         if (gui!=null) {
             ((PayActivityMainGUI)gui).FreeSonGUI();
         }
@@ -101,7 +101,7 @@ public class RechargeAwardsManager
     /// <param name="isReq">Is req.</param>
     /// <param name="act_type">Act_type.</param>
     /// <param name="msg">Message.</param>
-    public void Init(bool isReq,int act_type,int flag, Message msg) {
+    public void Init(bool isReq = true,int act_type = -1,int flag = 0, Message msg = null) {
         if (isReq) {
             int msg_act_type = act_type;
 
@@ -241,7 +241,7 @@ public class RechargeAwardsManager
                         Control.guiManager.OpenGUI(new FirstChargeGUI());
                     }
                     else{
-                        IGUI gui = Control.guiManager.FindGUI((int)GUIType.PAY_ACTIVITY_MAIN_GUI);
+                        IGUI gui = Control.guiManager.FindGUI((int)GUIDef.GUI_PayActivityMainGUI);
                         if (gui!=null) {
                             ((PayActivityMainGUI)gui).OpenSonGUI(act.type);
                         }
@@ -277,7 +277,7 @@ public class RechargeAwardsManager
     /// <param name="act_id">Act_id.</param>
     /// <param name="set_id">套装id</param>
     /// <param name="msg">Message.</param>
-    public void GetAwards(bool isReq, int act_id, int pack_id, int set_id, Message msg){
+    public void GetAwards(bool isReq, int act_id, int pack_id, int set_id, Message msg = null){
         if (isReq) {
             Message msg_send = new Message(ReqGetRechargeAward);
             msg_send.PutInt(act_id);
@@ -320,7 +320,7 @@ public class RechargeAwardsManager
                                         Statistics.OnReward(suit1.prizes[i].count, "充值奖励>"+PackageManager.strEnumReward[suit1.prizes[i].type]);
                                     }
                                 }
-                                IGUI gui = Control.guiManager.FindGUI((int)GUIType.PAY_ACTIVITY_MAIN_GUI);
+                                IGUI gui = Control.guiManager.FindGUI((int)GUIDef.GUI_PayActivityMainGUI);
                                 if (gui!=null) {
                                     ((PayActivityMainGUI)gui).FlyGetRewardString(GetRewardStr(suit1.prizes, suit1.pas));
                                 }
@@ -343,7 +343,7 @@ public class RechargeAwardsManager
                                         Statistics.OnReward(suit1.prizes[i].count, "充值奖励>" + PackageManager.strEnumReward[suit1.prizes[i].type]);
                                     }
                                 }
-                                IGUI gui = Control.guiManager.FindGUI((int)GUIType.PAY_ACTIVITY_MAIN_GUI);
+                                IGUI gui = Control.guiManager.FindGUI((int)GUIDef.GUI_PayActivityMainGUI);
                                 if (gui != null) {
                                     ((PayActivityMainGUI)gui).FlyGetRewardString(GetRewardStr(suit1.prizes, suit1.pas));
                                 }

@@ -14,7 +14,7 @@ public class RechargeSelectGUI : IGUI {
 		Rect[] rectIngotValues = null;
 		int[] aIngotValues = null;
 		/// <summary>
-		/// Fixed display price strings, used only for CHANNEL_SELTENOR_FT. moneyStr2 is not read
+		/// Fixed display price strings, used only for CHANNEL_KUNLUN_FT. moneyStr2 is not read
 		/// here.
 		/// </summary>
 		string[] moneyStr = new string[] { "1.99", "4.99", "9.99", "19.99", "34.99", "49.99",  "74.99",  "99.99" };
@@ -76,10 +76,10 @@ public class RechargeSelectGUI : IGUI {
 				styleBtn.active.background = (Texture2D)Resources.Load ("UI3/sys1_chongzhi_button_down", typeof(Texture2D));
 				// Every branch fills 8 entries, one per tier rect. Only QUWAN fills aMoneyValues2
 				// and leaves aMoneyValues null, so each later use checks the channel the same way.
-				if (Config.CHANNEL_PAY == Config.CHANNEL_SELTENOR_FT) {
+				if (Config.CHANNEL_PAY == Config.CHANNEL_KUNLUN_FT) {
 						aIngotValues = new int[]{90, 225, 450, 900, 1575, 2250, 3375, 4500};
 						aMoneyValues = new int[]{6, 15, 30, 60, 105, 150, 225, 300};
-				} else if (Config.CHANNEL_PAY == Config.CHANNEL_SELTENOR_KOREA) {
+				} else if (Config.CHANNEL_PAY == Config.CHANNEL_KUNLUN_KOREA) {
 						aIngotValues = new int[]{80, 200, 400, 800, 2000, 3200, 4000, 6000};
 						aMoneyValues = new int[]{2400, 6000, 12000, 24000, 60000, 96000, 120000, 180000};
 				} else if (Config.CHANNEL_PAY == Config.CHANNEL_QUWAN) {
@@ -182,9 +182,9 @@ public class RechargeSelectGUI : IGUI {
 				for (int i = 0; i < rectMoneyIcons.Length - koreaIOSFlag; i++) {
 						// The currency is shown as a symbol for the FT, QUWAN and KOREA channels,
 						// and as an image for all others.
-						if (Config.CHANNEL_PAY == Config.CHANNEL_SELTENOR_FT || Config.CHANNEL_PAY == Config.CHANNEL_QUWAN) {
+						if (Config.CHANNEL_PAY == Config.CHANNEL_KUNLUN_FT || Config.CHANNEL_PAY == Config.CHANNEL_QUWAN) {
 								GUI.Label (rectMoneyIcons[i] , "$" , CommonText.str22middleStyles[2]);
-						} else if (Config.CHANNEL_PAY == Config.CHANNEL_SELTENOR_KOREA) {
+						} else if (Config.CHANNEL_PAY == Config.CHANNEL_KUNLUN_KOREA) {
 								GUI.Label (rectMoneyIcons[i] , "₩" , CommonText.str18middleStyles[2]);
 						} else {
 								GUI.DrawTexture (rectMoneyIcons[i], guiRes.images[27]);
@@ -192,9 +192,9 @@ public class RechargeSelectGUI : IGUI {
 				}
 				
 				for (int i = 0; i < rectMoneyValues.Length - koreaIOSFlag; i++) {
-						if (Config.CHANNEL_PAY == Config.CHANNEL_SELTENOR_FT) {
+						if (Config.CHANNEL_PAY == Config.CHANNEL_KUNLUN_FT) {
 								GUI.Label (rectMoneyValues[i] , moneyStr[i] , CommonText.str18leftStyles[2]);
-						} else if (Config.CHANNEL_PAY == Config.CHANNEL_SELTENOR_KOREA) {
+						} else if (Config.CHANNEL_PAY == Config.CHANNEL_KUNLUN_KOREA) {
 								GUI.Label (rectMoneyValues[i] , aMoneyValues[i] + string.Empty , CommonText.str14leftStyles[2]);
 						} else if (Config.CHANNEL_PAY == Config.CHANNEL_QUWAN) {
 								if (i == 7) {

@@ -100,7 +100,7 @@ public class RecommendManager
     /// the local data file. With isReq false it parses the server reply, rebuilds the NPCs and
     /// reward slots, and reopens the recommend window.
     /// </summary>
-    public void InitRecommendData(bool isReq, Message reMsg)
+    public void InitRecommendData(bool isReq = true, Message reMsg = null)
     {
         if (isReq)
         {
@@ -244,7 +244,7 @@ public class RecommendManager
         }
     }
 
-    public void RequestRecommend(bool isReq, int npcID, Message reMsg)
+    public void RequestRecommend(bool isReq, int npcID, Message reMsg = null)
     {
         if (isReq)
         {
@@ -427,7 +427,7 @@ public class RecommendManager
     }
 
 
-    public void CallRecommendNPC(bool isReq, int npcID, Message reMsg)
+    public void CallRecommendNPC(bool isReq, int npcID, Message reMsg = null)
     {
         if (isReq)
         {
@@ -600,7 +600,7 @@ public class RecommendManager
         }
     }
 
-    public void GetRecommendPropsOnekey(bool isReq, Message reMsg)
+    public void GetRecommendPropsOnekey(bool isReq = true, Message reMsg = null)
     {
         if (isReq)
         {
@@ -654,7 +654,7 @@ public class RecommendManager
         }
     }
 
-    public void ExtendRecommendFence(bool isReq, int iWeiZhi, Message reMsg)
+    public void ExtendRecommendFence(bool isReq, int iWeiZhi, Message reMsg = null)
     {
         if (isReq)
         {
@@ -739,7 +739,7 @@ public class RecommendManager
         }
     }
 
-    public void SellRecommendPropsOnekey(bool isReq, Message reMsg)
+    public void SellRecommendPropsOnekey(bool isReq = true, Message reMsg = null)
     {
         if (isReq)
         {

@@ -12,7 +12,7 @@ public class RelicDiggerManager
     /// <summary>
     /// 请求夺宝奇兵数据
     /// </summary>
-    public void HandleGetSelfData(bool isReq, bool modify, Message reMsg)
+    public void HandleGetSelfData(bool isReq, bool modify, Message reMsg = null)
     {
         if (isReq)
         {
@@ -58,7 +58,7 @@ public class RelicDiggerManager
         }
     }
 
-    public void HandleExitDigUI(bool isReq, Message reMsg)
+    public void HandleExitDigUI(bool isReq, Message reMsg = null)
     {
         if (isReq)
         {
@@ -68,7 +68,7 @@ public class RelicDiggerManager
         }
     }
 
-    public void HandleDig(bool isReq, int iCurrRound, byte type, Message reMsg)
+    public void HandleDig(bool isReq, int iCurrRound, byte type, Message reMsg = null)
     {
         if (isReq)
         {

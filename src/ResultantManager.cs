@@ -1,4 +1,3 @@
-using Network.Data;
 using UnityEngine;
 
 public class ResultantManager

@@ -17,7 +17,7 @@ public class RewardInviteDesGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = (int)GUIWindowsID.ID_REWARDINVITEDESGUI;
+        gdata.id = (int)GUIDef.GUI_RewardInviteDesGUI;
         guiRes = new GUIResource(@"RewardInviteDesGUI", true, -1, -1);
         gdata.width = guiRes.width;
         gdata.height = guiRes.height;
@@ -100,7 +100,7 @@ public class RewardInviteDesGUI : IGUI
         //关闭按钮
         if (GUI.Button(guiRes.rects[9], string.Empty, CommonStyle.closeButtonStyle2))
         {
-            GUIEvent((int)GuiEventType.CLOSE_WINDOW);
+            GUIEvent((int)GUIEventType.CLOSE_WINDOW);
         }
     }
 
@@ -114,8 +114,8 @@ public class RewardInviteDesGUI : IGUI
             Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
             switch (eventType)
             {
-                case (int)GuiEventType.CLOSE_WINDOW:
-                    Control.guiManager.CloseGUI((int)GUIWindowsID.ID_REWARDINVITEDESGUI);
+                case (int)GUIEventType.CLOSE_WINDOW:
+                    Control.guiManager.CloseGUI((int)GUIDef.GUI_RewardInviteDesGUI);
                     break;
             }
         }

@@ -36,7 +36,7 @@ public class RewardInviteGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = (int)GUIWindowsID.ID_REWARDINVITEGUI;
+        gdata.id = (int)GUIDef.GUI_RewardInviteGUI;
         guiRes = new GUIResource(@"RewardInviteGUI", true, 0, 0);
         gdata.x = (int)(guiRes.ox);
         gdata.y = (int)(guiRes.oy);
@@ -191,13 +191,13 @@ public class RewardInviteGUI : IGUI
             GUI.Label(guiRes.rects[10], "已邀请好友：<color=" + strColor + ">" + DailyLoginManager.iInviteFriendNum + "</color>", CommonText.str18leftStyles[2]);
             if (GUI.Button(guiRes.rects[11], "?", CommonStyle.buttonStyle2))
             {
-                GUIEvent((int)GuiEventType.OPEN_HELP_DESVIEW);
+                GUIEvent((int)GUIEventType.OPEN_HELP_DESVIEW);
             }
             if (DailyLoginManager.strMyInviteCode != null)
             {
                 if (GUI.Button(guiRes.rects[95], "分享邀请码", CommonStyle.buttonStyle2))
                 {
-                    GUIEvent((int)GuiEventType.CLICK_SHARED_CODE);
+                    GUIEvent((int)GUIEventType.CLICK_SHARED_CODE);
                     // Returning here skips the rest of this frame's drawing. The event closes
                     // every GUI and opens the chat window, and BeginGroup has not been called yet,
                     // so no group is left open.
@@ -208,7 +208,7 @@ public class RewardInviteGUI : IGUI
             {
                 if (GUI.Button(guiRes.rects[12], "输入邀请码", CommonStyle.buttonGreenStyle2))
                 {
-                    GUIEvent((int)GuiEventType.CLICK_INPUT_TEXT);
+                    GUIEvent((int)GUIEventType.CLICK_INPUT_TEXT);
                 }
             }
             GUI.DrawTexture(guiRes.rects[14], guiRes.images[14]);
@@ -244,7 +244,7 @@ public class RewardInviteGUI : IGUI
                                 if (sliderControl.IsClick == true)
                                 {
                                     SelectReward = DailyLoginManager.aInviteReward[i];
-                                    GUIEvent((int)GuiEventType.CLICK_GET_BUTTON);
+                                    GUIEvent((int)GUIEventType.CLICK_GET_BUTTON);
                                 }
                             }
                         }
@@ -295,7 +295,7 @@ public class RewardInviteGUI : IGUI
                                     if (sliderControl.IsClick == true)
                                     {
                                         iSelectPropsID = DailyLoginManager.aInviteReward[i].aAwardProps[j].iPropsId;
-                                        GUIEvent((int)GuiEventType.CLICK_SELECT_PROPS_ICON);
+                                        GUIEvent((int)GUIEventType.CLICK_SELECT_PROPS_ICON);
                                     }
                                 }
                             }
@@ -329,7 +329,7 @@ public class RewardInviteGUI : IGUI
                                     if (sliderControl.IsClick == true)
                                     {
                                         strSelectValueTips = strtmp + "\n" + strValue;
-                                        GUIEvent((int)GuiEventType.CLICK_SELECT_PROPS_ICON2);
+                                        GUIEvent((int)GUIEventType.CLICK_SELECT_PROPS_ICON2);
                                     }
                                 }
                             }
@@ -366,13 +366,13 @@ public class RewardInviteGUI : IGUI
         Control.guiManager.currentGUIStatusType = eventType;
         if (gdata.isFocus && Control.inputManager.GetState())
         {
-            // Every accepted event first closes the main reward window, and only then does the
-            // switch open the follow-up GUI.
-            Control.guiManager.CloseGUI((int)GUIWindowsID.ID_REWARDMAINGUI);
+            // Every accepted event first closes the reward info tip, as the other reward panels
+            // do, and only then does the switch open the follow-up GUI.
+            Control.guiManager.CloseGUI((int)GUIDef.GUI_RewardInfoGUI);
             Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
             switch (eventType)
             {
-                case (int)GuiEventType.CLICK_GET_BUTTON:
+                case (int)GUIEventType.CLICK_GET_BUTTON:
                     {
                         // SelectReward is set only by a claim click, so this guard skips the
                         // request if no tier was chosen.
@@ -382,22 +382,22 @@ public class RewardInviteGUI : IGUI
                         }
                         break;
                     }
-                case (int)GuiEventType.CLICK_SELECT_PROPS_ICON:
+                case (int)GUIEventType.CLICK_SELECT_PROPS_ICON:
                     {
                         Control.guiManager.OpenGUI(new PropsInfoGUI(iSelectPropsID, false));
                         break;
                     }
-                case (int)GuiEventType.CLICK_SELECT_PROPS_ICON2:
+                case (int)GUIEventType.CLICK_SELECT_PROPS_ICON2:
                     {
                         Control.guiManager.OpenGUI(new ShowInfoGUI(true, strSelectValueTips, string.Empty, null));
                         break;
                     }
-                case (int)GuiEventType.OPEN_HELP_DESVIEW:
+                case (int)GUIEventType.OPEN_HELP_DESVIEW:
                     {
                         Control.guiManager.OpenGUI(new RewardInviteDesGUI());
                         break;
                     }
-                case (int)GuiEventType.CLICK_SHARED_CODE:
+                case (int)GUIEventType.CLICK_SHARED_CODE:
                     {
                         // All GUIs are closed so the chat window opens with the share text already
                         // in its input box.
@@ -408,7 +408,7 @@ public class RewardInviteGUI : IGUI
                         ChatSystemGUI.ShowMainWindow = true;
                         break;
                     }
-                case (int)GuiEventType.CLICK_INPUT_TEXT:
+                case (int)GUIEventType.CLICK_INPUT_TEXT:
                     {
                         InputInviteCode input = new InputInviteCode();
                         // The 9 passed to the input box comes from this call as written; what it

@@ -15,7 +15,7 @@ public class SceneManager : MonoBehaviour
     #region variables
     public static TouchObject touchObject = null;
     // 场景所有事件.
-    public List<Event> allEvents;
+    public List<SceneEvent> allEvents;
     private Queue  eventQueue;
     public GameObject cameraGameObject;
     public Camera     mainCamera;
@@ -273,7 +273,7 @@ public class SceneManager : MonoBehaviour
     void Start()
     {
         // 添加所有地图事件TypeList...
-        allEvents       = new List<Event>();
+        allEvents       = new List<SceneEvent>();
         eventQueue      = new Queue();
         // 给当前点击实例化空间...
         touchObject = new TouchObject();
@@ -385,7 +385,7 @@ public class SceneManager : MonoBehaviour
                     if (obj.tag == "NPC")
                     {
                         touchObject.script = obj.GetComponent<NPCState>();
-                        touchObject.type = Config.TYPE_NPC;
+                        touchObject.type = ActorManager.ACTOR_NPC;
                     }
                     else if (obj.tag == "OtherPlayer")
                     {
@@ -396,7 +396,7 @@ public class SceneManager : MonoBehaviour
                             if (mil != null && !mil.IsInvisible)
                             {
                                 touchObject.script = mil;
-                                touchObject.type = Config.TYPE_OTHERPLAYER;
+                                touchObject.type = ActorManager.ACTOR_OTHER_PLAYER;
                             }
                         }
                     }
@@ -685,7 +685,7 @@ public class SceneManager : MonoBehaviour
         // 设置缩放数据.
         go.transform.localScale = new Vector3(sx, sy, sz);
 
-        Event _event = new Event();
+        SceneEvent _event = new SceneEvent();
         // The event type comes from the id through Utils.GetBitValue with 8, not from the type
         // argument.
         _event.type = Utils.GetBitValue(id, 8);
@@ -700,7 +700,7 @@ public class SceneManager : MonoBehaviour
     // 删除指定事件.
     public void DelEvent(int id, float x, float y, float z) 
     {
-        foreach (Event e in allEvents) 
+        foreach (SceneEvent e in allEvents) 
         {
             if (e != null) 
             {
@@ -765,7 +765,7 @@ public class SceneManager : MonoBehaviour
         isReady = false;
 
         int statue = msg.GetShort();
-        if (statue != Config.MSG_SUCCEED)
+        if (statue != CommonData.SUCCEED)
         {
             //失败消息由服务器处理
             return;
@@ -863,7 +863,7 @@ public class SceneManager : MonoBehaviour
         smallType = msg.GetByte();
         sceneResources = msg.GetString();
         BornSync playerData = new BornSync();
-        playerData.bigType = Config.TYPE_PLAYER;
+        playerData.bigType = ActorManager.ACTOR_PLAYER;
         playerData.name = Config.PLAYER_MAIN_NAME;
         playerData.position.x = msg.GetFloat();
         playerData.position.y = msg.GetFloat();
@@ -954,7 +954,7 @@ public class SceneManager : MonoBehaviour
                 e.releCrossing = -1;
             }
 
-            if (e.eventType == Config.EVENT_SPARWALL || e.eventType == Config.EVENT_RECREASE)
+            if (e.eventType == ActorManager.EVENT_WALL || e.eventType == ActorManager.EVENT_PORTAL)
             {
                 // A start partition of -1 spawns the walls of every partition. Otherwise only
                 // walls in the start partition are spawned at once, and the rest wait in
@@ -962,7 +962,7 @@ public class SceneManager : MonoBehaviour
                 if (iStartPartition == -1 || e.partition == iStartPartition)
                 {
                     //丢失零星碰撞全开
-                    if (e.eventType == Config.EVENT_SPARWALL)
+                    if (e.eventType == ActorManager.EVENT_WALL)
                     {
                         SetSceneEventBorn(e, true);
                     }
@@ -972,13 +972,13 @@ public class SceneManager : MonoBehaviour
                     }
                 }
             }
-            else if (e.eventType == Config.EVENT_CROSSINGWALL && e.partition ==1)
+            else if (e.eventType == ActorManager.EVENT_SEVENSTAR_WALL && e.partition ==1)
             {
                 // Only the id is kept. If several crossing walls are in partition 1, the last one
                 // wins, and it stays -1 when there is none.
                 seven = e.id;
             }
-            else if (e.eventType == Config.EVENT_HOMELAND_FISHING)
+            else if (e.eventType == ActorManager.EVENT_FISH)
             {
                 Control.homelandManager.SceneEventToFishing(new Vector3(e.px, e.py, e.pz), new Vector3(e.dx, e.dy, e.dz), e.nextPartition, e.id);
                 // Fishing spots are handed off to the homeland manager and are never queued as
@@ -1181,7 +1181,7 @@ public class SceneManager : MonoBehaviour
         // further iteration.
         if (eventsHadAdd.ContainsKey(eventId))
         {
-            ChangeSceneEventState(eventId, Config.EVENT_DISABLE);
+            ChangeSceneEventState(eventId, ActorManager.EVENT_STATE_CLOSE);
         }
         else
         {
@@ -1233,12 +1233,12 @@ public class SceneManager : MonoBehaviour
         {
             if (e.releCrossing == star.iCrossingId)
             {
-                if (e.eventType == Config.EVENT_CROSSINGWALL)
+                if (e.eventType == ActorManager.EVENT_SEVENSTAR_WALL)
                 {
                     star.iWallEvent = e.id;
                     star.enterPos = new Vector3(e.px, e.py, e.pz);
                 }
-                else if (e.eventType == Config.EVENT_WARSTONE)
+                else if (e.eventType == ActorManager.EVENT_SEVENSTAR_PORTAL)
                 {
                     star.iWarpEvent = e.id;
                 }
@@ -1248,12 +1248,12 @@ public class SceneManager : MonoBehaviour
         {
             if (e.releCrossing == star.iCrossingId)
             {
-                if (e.eventType == Config.EVENT_CROSSINGWALL)
+                if (e.eventType == ActorManager.EVENT_SEVENSTAR_WALL)
                 {
                     star.iWallEvent = e.id;
                     star.enterPos = new Vector3(e.px, e.py, e.pz);
                 }
-                else if (e.eventType == Config.EVENT_WARSTONE)
+                else if (e.eventType == ActorManager.EVENT_SEVENSTAR_PORTAL)
                 {
                     star.iWarpEvent = e.id;
                 }
@@ -1273,9 +1273,9 @@ public class SceneManager : MonoBehaviour
             {
                 continue;
             }
-            if (eventsHadAdd[key].eventType == Config.EVENT_SPARWALL)
+            if (eventsHadAdd[key].eventType == ActorManager.EVENT_WALL)
             {
-                ChangeSceneEventState(key, Config.EVENT_ENABLE);
+                ChangeSceneEventState(key, ActorManager.EVENT_STATE_OPEN);
             }
         }
     }
@@ -1290,9 +1290,9 @@ public class SceneManager : MonoBehaviour
             {
                 continue;
             }
-            if (eventsHadAdd[key].eventType == Config.EVENT_SPARWALL)
+            if (eventsHadAdd[key].eventType == ActorManager.EVENT_WALL)
             {
-                ChangeSceneEventState(key, Config.EVENT_DISABLE);
+                ChangeSceneEventState(key, ActorManager.EVENT_STATE_CLOSE);
             }
         }
     }
@@ -1306,7 +1306,7 @@ public class SceneManager : MonoBehaviour
         BornSync evt = new BornSync();
         evt.id = events.id;
         evt.serialNumber = events.serialNumber;
-        evt.bigType = Config.TYPE_EVENT;
+        evt.bigType = ActorManager.ACTOR_EVENT;
         evt.smallType = events.eventType;
         evt.prefabName = events.model;
         evt.position = new Vector3(events.px, events.py, events.pz);
@@ -1489,7 +1489,7 @@ public class SceneManager : MonoBehaviour
 
         //如果为零星碰撞打开或关闭同样序号的所有碰撞
         if (eventsHadAdd.ContainsKey(id) && eventsHadAdd[id] != null
-            && state == Config.EVENT_ENABLE && eventsHadAdd[id].eventType == Config.EVENT_SPARWALL)
+            && state == ActorManager.EVENT_STATE_OPEN && eventsHadAdd[id].eventType == ActorManager.EVENT_WALL)
         {
             #region 开启同区同碰撞墙所需要的所有碰撞墙
             // nextPartition lists serial numbers separated by '|'. For "2|5", partitions 3 and 6
@@ -1516,9 +1516,9 @@ public class SceneManager : MonoBehaviour
                             continue;
                         }
                         if (eventsHadAdd[key].serialNumber == iNext
-                            && eventsHadAdd[key].eventType == Config.EVENT_SPARWALL)
+                            && eventsHadAdd[key].eventType == ActorManager.EVENT_WALL)
                         {
-                            ChangeSceneEventState(key, Config.EVENT_ENABLE);
+                            ChangeSceneEventState(key, ActorManager.EVENT_STATE_OPEN);
                         }
                     }
                 }
@@ -1542,7 +1542,7 @@ public class SceneManager : MonoBehaviour
     /// <summary>
     /// 副本请求加载数据
     /// </summary>
-    public void HandleLoginFuben(bool isReq, int fubenId, Message reMsg)
+    public void HandleLoginFuben(bool isReq, int fubenId, Message reMsg = null)
     {
         if (isReq)
         {
@@ -1613,7 +1613,7 @@ public class SceneManager : MonoBehaviour
         for (int i = 0; i < count; i++)
         {
             NPCSyncState npc = new NPCSyncState();
-            npc.bigType = Config.TYPE_NPC;
+            npc.bigType = ActorManager.ACTOR_NPC;
             npc.id = msg.GetLong();
             npc.serialNumber = msg.GetByte();
             npc.name = msg.GetString();
@@ -1676,7 +1676,7 @@ public class SceneManager : MonoBehaviour
         for (int i = 0; i < count; i++)
         {
             BornSync monster = new BornSync();
-            monster.bigType = Config.TYPE_MONSTER;
+            monster.bigType = ActorManager.ACTOR_MONSTER;
             monster.id = msg.GetLong();
             monster.isBrush = false;
             monster.inSceneId = msg.GetInt();
@@ -1812,7 +1812,7 @@ public class SceneManager : MonoBehaviour
             for (int i = 0; i < count; i++)
             {
                 BornSync mil = new BornSync();
-                mil.bigType = Config.TYPE_OTHERPLAYER;
+                mil.bigType = ActorManager.ACTOR_OTHER_PLAYER;
                 mil.id = msg.GetLong();
                 mil.name = msg.GetString();
                 mil.vipLevel = msg.GetByte();
@@ -1885,7 +1885,7 @@ public class SceneManager : MonoBehaviour
             for (int i = 0; i < count; i++)
             {
                 BornSync mil = new BornSync();
-                mil.bigType = Config.TYPE_OTHERPLAYER;
+                mil.bigType = ActorManager.ACTOR_OTHER_PLAYER;
                 mil.id = msg.GetLong();
                 mil.name = msg.GetString();
                 mil.vipLevel = msg.GetByte();
@@ -2044,7 +2044,7 @@ public class SceneManager : MonoBehaviour
         else
         {
             short result = msg.GetShort();
-            if(result == Config.MSG_SUCCEED)
+            if(result == CommonData.SUCCEED)
             {
                 int npcNo = msg.GetInt();
                 int money = msg.GetInt();

@@ -88,7 +88,7 @@ public class SelectRoleGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = (int)GuiIndex.GUI_SELECT_ROLE;
+        gdata.id = (int)GUIDef.GUI_SelectRoleGUI;
 
         guiRes = new GUIResource("SelectRoleGUI");
         gdata.x = (int)guiRes.ox + 5;
@@ -437,7 +437,7 @@ public class SelectRoleGUI : IGUI
         }
 
         Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
-        Control.guiManager.CloseGUI(GuiIndex.GUIEX_HINT);
+        Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
         if (eventType == (int)ButtonEvent.BE_SELECT_ROLE)
         {
             // Visuals are removed before lastSelectRoleIndex changes, because

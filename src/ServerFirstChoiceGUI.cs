@@ -133,7 +133,7 @@ public class ServerFirstChoiceGUI : IGUI
         }
 
         // The operating-policy link is shown only for this one payment channel.
-        if (Config.CHANNEL_PAY == Config.CHANNEL_SELTENOR_KOREA)
+        if (Config.CHANNEL_PAY == Config.CHANNEL_KUNLUN_KOREA)
         {
             GUI.DrawTexture(guiRes.rects[1], guiRes.images[1]);
             GUI.Label(guiRes.rects[4], "운영정책", CommonText.str18middleStyles[0]);

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Shared;
-using PMessage;
 
 /// <summary>
 /// Leaderboard window for the timed arena: one toggle per board, a scrolling ranked list, the

@@ -356,7 +356,7 @@ public class SevenStarManager : object
     #endregion
 
     //初始化，获取当前场景的七星台信息
-    public void HandleInitSevenStar(bool isReq, Message reMsg)
+    public void HandleInitSevenStar(bool isReq, Message reMsg = null)
     {
         if (isReq)
         {

@@ -114,7 +114,7 @@ public class SignInManager
             }
         }
     }
-    public void SignIn(bool isReq, int npcId, Message msg)
+    public void SignIn(bool isReq, int npcId, Message msg = null)
     {
         if (isReq)
         {
@@ -182,7 +182,7 @@ public class SignInManager
                             re.AddValueToPlayer(0, string.Format("拜访{0}次奖励", temp_cishu));
 
                             string s = re.TipsForOneLine();
-                            ChatSystemManager.HandleLoaclMessage("获得拜访奖励：" + s, ChatMessageChannel.CHANNEL_SYSTEM);
+                            ChatSystemManager.HandleLoaclMessage("获得拜访奖励：" + s, ChatMessageChannel.EMSGTYPE_SYSTEM);
 
                             RewardSignInGUI gui = (RewardSignInGUI)Control.guiManager.FindGUI(755);
                             if (gui != null)

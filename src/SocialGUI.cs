@@ -664,34 +664,34 @@ public class SocialGUI : IGUI
         GUI.DrawTexture(friendsGuiRes.rects[56], friendsGuiRes.images[45]);
 
 
-        if (GUI.Toggle(friendsGuiRes.rects[9], socialTab == FriendsManager.FRIENDS, string.Empty, toggleStyle))
+        if (GUI.Toggle(friendsGuiRes.rects[9], socialTab == FriendsManager.RELATION_FRIEND, string.Empty, toggleStyle))
         {
             GUIEvent(2);
         }
         GUI.Label(friendsGuiRes.rects[26], "我的好友", CommonText.str18leftStyles[CommonText.STYLE_COMMON_PLAYERNAME]);
-        GUI.Label(friendsGuiRes.rects[7], "（" + FriendsManager.onlineSocialsCount[FriendsManager.FRIENDS] + "/" +
-            FriendsManager.socialsCount[FriendsManager.FRIENDS] + "）", CommonText.str18leftStyles[CommonText.STYLE_COMMON_PLAYERNAME]);
-        if (GUI.Toggle(friendsGuiRes.rects[8], socialTab == FriendsManager.BLACKLIST, string.Empty, toggleStyle))
+        GUI.Label(friendsGuiRes.rects[7], "（" + FriendsManager.onlineSocialsCount[FriendsManager.RELATION_FRIEND] + "/" +
+            FriendsManager.socialsCount[FriendsManager.RELATION_FRIEND] + "）", CommonText.str18leftStyles[CommonText.STYLE_COMMON_PLAYERNAME]);
+        if (GUI.Toggle(friendsGuiRes.rects[8], socialTab == FriendsManager.RELATION_BLACK, string.Empty, toggleStyle))
         {
             GUIEvent(3);
         }
         GUI.Label(friendsGuiRes.rects[29], "黑名单", CommonText.str18leftStyles[CommonText.STYLE_COMMON_PLAYERNAME]);
-        GUI.Label(friendsGuiRes.rects[44], "（" + FriendsManager.onlineSocialsCount[FriendsManager.BLACKLIST] + "/" +
-            FriendsManager.socialsCount[FriendsManager.BLACKLIST] + "）", CommonText.str18leftStyles[CommonText.STYLE_COMMON_PLAYERNAME]);
-        if (GUI.Toggle(friendsGuiRes.rects[14], socialTab == FriendsManager.CHATS, string.Empty, toggleStyle))
+        GUI.Label(friendsGuiRes.rects[44], "（" + FriendsManager.onlineSocialsCount[FriendsManager.RELATION_BLACK] + "/" +
+            FriendsManager.socialsCount[FriendsManager.RELATION_BLACK] + "）", CommonText.str18leftStyles[CommonText.STYLE_COMMON_PLAYERNAME]);
+        if (GUI.Toggle(friendsGuiRes.rects[14], socialTab == FriendsManager.RELATION_CHAT, string.Empty, toggleStyle))
         {
             GUIEvent(4);
         }
         GUI.Label(friendsGuiRes.rects[31], "最近联系", CommonText.str18leftStyles[CommonText.STYLE_COMMON_PLAYERNAME]);
-        GUI.Label(friendsGuiRes.rects[46], "（" + FriendsManager.onlineSocialsCount[FriendsManager.CHATS] + "/" +
-            FriendsManager.socialsCount[FriendsManager.CHATS] + "）", CommonText.str18leftStyles[CommonText.STYLE_COMMON_PLAYERNAME]);
-        if (GUI.Toggle(friendsGuiRes.rects[15], socialTab == FriendsManager.TEAM_MATES, string.Empty, toggleStyle))
+        GUI.Label(friendsGuiRes.rects[46], "（" + FriendsManager.onlineSocialsCount[FriendsManager.RELATION_CHAT] + "/" +
+            FriendsManager.socialsCount[FriendsManager.RELATION_CHAT] + "）", CommonText.str18leftStyles[CommonText.STYLE_COMMON_PLAYERNAME]);
+        if (GUI.Toggle(friendsGuiRes.rects[15], socialTab == FriendsManager.RELATION_TEAM, string.Empty, toggleStyle))
         {
             GUIEvent(5);
         }
         GUI.Label(friendsGuiRes.rects[33], "队友", CommonText.str18leftStyles[CommonText.STYLE_COMMON_PLAYERNAME]);
-        GUI.Label(friendsGuiRes.rects[49], "（" + FriendsManager.onlineSocialsCount[FriendsManager.TEAM_MATES] + "/" +
-            FriendsManager.socialsCount[FriendsManager.TEAM_MATES] + "）", CommonText.str18leftStyles[CommonText.STYLE_COMMON_PLAYERNAME]);
+        GUI.Label(friendsGuiRes.rects[49], "（" + FriendsManager.onlineSocialsCount[FriendsManager.RELATION_TEAM] + "/" +
+            FriendsManager.socialsCount[FriendsManager.RELATION_TEAM] + "）", CommonText.str18leftStyles[CommonText.STYLE_COMMON_PLAYERNAME]);
 
         GUI.BeginGroup(friendsGuiRes.rects[72]);
         if (selectSocialList != null)
@@ -724,7 +724,7 @@ public class SocialGUI : IGUI
                     {
                         string[] menuInfo = null;
                         int[] menuItem = null;
-                        if (socialTab == FriendsManager.FRIENDS)
+                        if (socialTab == FriendsManager.RELATION_FRIEND)
                         {
                             if (selectSocialList[i].isOnline)
                             {
@@ -737,7 +737,7 @@ public class SocialGUI : IGUI
                                 menuItem = friendMenuOfflineItem;
                             }
                         }
-                        else if (socialTab == FriendsManager.BLACKLIST)
+                        else if (socialTab == FriendsManager.RELATION_BLACK)
                         {
                             menuInfo = blacklistMenuInfo;
                             menuItem = blacklistMenuItem;
@@ -751,7 +751,7 @@ public class SocialGUI : IGUI
                             selectSocialList[i].playerID, selectSocialList[i].playerName, menuInfo, menuItem));
                     }
                 }
-                if (socialTab == FriendsManager.FRIENDS
+                if (socialTab == FriendsManager.RELATION_FRIEND
                     && GUI.Button(SubRect(friendsGuiRes.rects[63], vPos), "发送祝福", toggleStyle))
                 {
                     if (slideFriends.IsClick)
@@ -811,7 +811,7 @@ public class SocialGUI : IGUI
             GUIEvent(6);
         }
 
-        if (socialTab == FriendsManager.BLACKLIST)
+        if (socialTab == FriendsManager.RELATION_BLACK)
         {
             if (GUI.Button(friendsGuiRes.rects[36], "添加黑名单", CommonStyle.buttonStyle2))
             {
@@ -837,19 +837,19 @@ public class SocialGUI : IGUI
                 socialPage = new byte[6];
                 break;
             case 2:                                                 //切换到好友
-                this.socialTab = FriendsManager.FRIENDS;
+                this.socialTab = FriendsManager.RELATION_FRIEND;
                 selectSocialList = FriendsManager.friendsList;
                 break;
             case 3:                                                 //切换黑名单
-                this.socialTab = FriendsManager.BLACKLIST;
+                this.socialTab = FriendsManager.RELATION_BLACK;
                 selectSocialList = FriendsManager.blackList;
                 break;
             case 4:                                                 //切换聊天名单
-                this.socialTab = FriendsManager.CHATS;
+                this.socialTab = FriendsManager.RELATION_CHAT;
                 selectSocialList = FriendsManager.chatsList;
                 break;
             case 5:                                                 //切换队友名单
-                this.socialTab = FriendsManager.TEAM_MATES;
+                this.socialTab = FriendsManager.RELATION_TEAM;
                 selectSocialList = FriendsManager.teamMatesList;
                 break;
             case 6:                                                 //发送祝福
@@ -881,12 +881,12 @@ public class SocialGUI : IGUI
 
     private void AddFriend(string name)
     {
-        FriendsManager.AddSociality(true, name, -1, (int)FriendInfo.FRIEND);
+        FriendsManager.AddSociality(true, name, -1, (int)FriendsManager.RELATION_FRIEND);
     }
 
     private void AddBlack(string name)
     {
-        FriendsManager.AddSociality(true, name, -1, (int)FriendInfo.BLACKLIST);
+        FriendsManager.AddSociality(true, name, -1, (int)FriendsManager.RELATION_BLACK);
     }
     #endregion
 

@@ -186,7 +186,7 @@ public class SpiritManager
         return index;
     }
 
-    public void Init(bool isReq, Message msg)
+    public void Init(bool isReq = true, Message msg = null)
     {
         if (isReq)
         {
@@ -263,7 +263,7 @@ public class SpiritManager
         }
     }
 
-    public void Training(bool isReq, short id, int jianghun, Message msg)
+    public void Training(bool isReq, short id, int jianghun, Message msg = null)
     {
         if (isReq)
         {
@@ -337,7 +337,7 @@ public class SpiritManager
         }
     }
 
-    public void LevelUp(bool isReq, short id, Message msg)
+    public void LevelUp(bool isReq, short id, Message msg = null)
     {
         if (isReq)
         {
@@ -441,7 +441,7 @@ public class SpiritManager
         };
     }
 
-    public void Strengthen(bool isReq, short id, int bless, Message msg)
+    public void Strengthen(bool isReq, short id, int bless, Message msg = null)
     {
         if (isReq)
         {
@@ -528,7 +528,7 @@ public class SpiritManager
                         {
                             Control.audioManager.PlayUISound("ui/sg_yx_chenggong", false);
                         }
-                        SpiritGUI guiSpirit = (SpiritGUI)Control.guiManager.FindGUI(GUIType.SpiritGUI);
+                        SpiritGUI guiSpirit = (SpiritGUI)Control.guiManager.FindGUI(GUIDef.GUI_SpiritGUI);
                         if (guiSpirit != null)
                         {
                             guiSpirit.ResetZhuFu(1);
@@ -571,7 +571,7 @@ public class SpiritManager
         }
     }
 
-    public void CoolDown(bool isReq, Message msg)
+    public void CoolDown(bool isReq, Message msg = null)
     {
         if (isReq)
         {
@@ -594,8 +594,8 @@ public class SpiritManager
                     Control.playerManager.AddOrReducePlayerValue(PlayerManager.EnumPlayerValue.YinYuanBao, -ls_yuanbao, 1);
                     Control.playerManager.AddOrReducePlayerValue(PlayerManager.EnumPlayerValue.JinYuanBao, -ls_jinyuanbao, 1);
                     
-                    Statistics.UseCoins("元神强化-充值CD", 1, PackageManager.strEnumReward[(int)RewardType.YinYuanBao], ls_yuanbao);
-                    Statistics.UseCoins("元神强化-充值CD", 1, PackageManager.strEnumReward[(int)RewardType.JinYuanBao], ls_jinyuanbao);
+                    Statistics.UseCoins("元神强化-充值CD", 1, PackageManager.strEnumReward[(int)PlayerManager.EnumPlayerValue.YinYuanBao], ls_yuanbao);
+                    Statistics.UseCoins("元神强化-充值CD", 1, PackageManager.strEnumReward[(int)PlayerManager.EnumPlayerValue.JinYuanBao], ls_jinyuanbao);
 
                     // Clearing the cooldown removes the timer and zeroes both the lock and the
                     // time. This keeps the next Init or Strengthen from deleting it again.
@@ -669,7 +669,7 @@ public class SpiritManager
         }
     }
 
-    public void GetOtherSpirits(bool isReq, long roleId, Message msg)
+    public void GetOtherSpirits(bool isReq, long roleId, Message msg = null)
     {
         if (isReq)
         {

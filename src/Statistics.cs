@@ -21,13 +21,13 @@ public class Statistics
 		}
 		// Each payment channel reports under its own analytics app id, and any unlisted channel
 		// falls back to the last id.
-		if (Config.CHANNEL_PAY==Config.CHANNEL_SELTENOR) {
+		if (Config.CHANNEL_PAY==Config.CHANNEL_KUNLUN) {
 			TalkingDataGA.OnStart ("TALKINGDATA_APP_ID_1", Config.CHANNEL);
-		} else if (Config.CHANNEL_PAY==Config.CHANNEL_SELTENOR_KOREA) {
+		} else if (Config.CHANNEL_PAY==Config.CHANNEL_KUNLUN_KOREA) {
 			TalkingDataGA.OnStart ("TALKINGDATA_APP_ID_2", Config.CHANNEL);
 		} else if (Config.CHANNEL_PAY==Config.CHANNEL_QQ) {
 			TalkingDataGA.OnStart ("TALKINGDATA_APP_ID_3", Config.CHANNEL);
-		} else if (Config.CHANNEL_PAY==Config.CHANNEL_QUALERO) {
+		} else if (Config.CHANNEL_PAY==Config.CHANNEL_QUWAN) {
 			TalkingDataGA.OnStart ("TALKINGDATA_APP_ID_4", Config.CHANNEL);
 		} else {
 			TalkingDataGA.OnStart ("TALKINGDATA_APP_ID_5", Config.CHANNEL);

@@ -319,7 +319,7 @@ public class SystemSetupGUI : IGUI
         }
         // The homepage button is active only on that pay channel; elsewhere it is drawn gray and
         // inert.
-        if (Config.CHANNEL_PAY == Config.CHANNEL_SELTENOR_KOREA) {
+        if (Config.CHANNEL_PAY == Config.CHANNEL_KUNLUN_KOREA) {
             if (GUI.Button(guiRes.rects[49], "跳转主页", btnStyle)) {
                 GUIEvent(7);
                 return;
@@ -366,7 +366,7 @@ public class SystemSetupGUI : IGUI
             Control.guiManager.CloseGUI();
             // On that channel support opens the "mm" URL through the device; other channels open
             // the in-game feedback panel.
-            if (Config.CHANNEL_PAY == Config.CHANNEL_SELTENOR_KOREA) {
+            if (Config.CHANNEL_PAY == Config.CHANNEL_KUNLUN_KOREA) {
                 DeviceInterface.CallURL("mm");
             } else {
                 Control.guiManager.OpenGUI(new FeedbackGUI());

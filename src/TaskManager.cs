@@ -238,7 +238,7 @@ public class TaskManager
 	#endregion
 
 	#region 注册相关
-    public void RegisterTask(bool isReq, int id, Message msg)
+    public void RegisterTask(bool isReq, int id, Message msg = null)
     {
 		//请求
 		if (isReq)
@@ -343,7 +343,7 @@ public class TaskManager
 	}
 	#endregion
 	#region 提交相关
-    public void SubmitTask(bool isReq, int id, byte yuanbao, Message msg)
+    public void SubmitTask(bool isReq, int id, byte yuanbao, Message msg = null)
     {
 		//请求
 		if (isReq)
@@ -518,7 +518,7 @@ public class TaskManager
 
 	#endregion
 	#region 放弃相关
-    public void CancelTask(bool isReq, int id, Message msg)
+    public void CancelTask(bool isReq, int id, Message msg = null)
     {
 		if (isReq)
 		{

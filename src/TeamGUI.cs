@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using UnityEngine;
-using LuaFramework.Util;
 
 public class TeamGUI : IGUI
 {

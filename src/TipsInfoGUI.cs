@@ -10,6 +10,46 @@ public class TipsInfoGUI : IGUI
     //类型1为消息，2为框，
     public const int TYPE_STRING = 1;
     public const int TYPE_FRAME = 2;
+    // Other names callers give the type (first argument) and the time in seconds (second
+    // argument; below 1 means the default 3 seconds).
+    public const int AREA_MID = TYPE_STRING;
+    public const int SMALL = TYPE_STRING;
+    public const int NoTips = TYPE_STRING;
+    public const int TYPE_ERROR = 0;
+    public const int TYPE_CORRECT = 0;
+    public const int TYPE_IN_CENTER = 0;
+    public const int FORM = 0;
+    public const int INFO = 0;
+    public static class TipsType
+    {
+        public const int Tips = 0;
+        public const int ERROR = TYPE_STRING;
+    }
+    public static class TipsEvent
+    {
+        public const int CLOSE = 0;
+        public const int AUTO_CLOSE = 0;
+    }
+    public static class TipsLocation
+    {
+        public const int center = TYPE_STRING;
+    }
+    public static class Style
+    {
+        public const int Click = TYPE_FRAME;
+    }
+    public static class ErrLevel
+    {
+        public const int Fine = 0;
+    }
+    public static class GUIDENTIFIER
+    {
+        public const int ALERT = TYPE_FRAME;
+    }
+    public static class BUTTONTYPE
+    {
+        public const int ONE_BUTTON = 0;
+    }
     private GUIResource guiRes;
     private GuiData gdata;
     private Color descColor = Color.green;

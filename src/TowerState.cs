@@ -200,7 +200,7 @@ public class TowerState : MilitaryState
 				// Chat warnings go only to players in the tower's own camp.
 				if (PlayerManager.player.iCamp == militaryData.iCamp)
 				{
-					ChatSystemManager.HandleLoaclMessage("能量水晶生命值低于50%，请守护好能量水晶！", ChatMessageChannel.COUNTRY, false);
+					ChatSystemManager.HandleLoaclMessage("能量水晶生命值低于50%，请守护好能量水晶！", ChatMessageChannel.EMSGTYPE_SYSTEM, false);
 				}
 				break;
 			case 13: //严重破坏
@@ -214,13 +214,13 @@ public class TowerState : MilitaryState
 				
 				if (PlayerManager.player.iCamp == militaryData.iCamp)
 				{
-					ChatSystemManager.HandleLoaclMessage("能量水晶生命值低于20%，请快速清理怪物！！！", ChatMessageChannel.COUNTRY, false);
+					ChatSystemManager.HandleLoaclMessage("能量水晶生命值低于20%，请快速清理怪物！！！", ChatMessageChannel.EMSGTYPE_SYSTEM, false);
 				}
 				break;
 			case 14: //正在被攻击
 				if (PlayerManager.player.iCamp == militaryData.iCamp)
 				{
-					ChatSystemManager.HandleLoaclMessage("能量水晶正在被攻击，请求支援。！！！", ChatMessageChannel.COUNTRY, false);
+					ChatSystemManager.HandleLoaclMessage("能量水晶正在被攻击，请求支援。！！！", ChatMessageChannel.EMSGTYPE_SYSTEM, false);
 				}
 				break;
 			default:

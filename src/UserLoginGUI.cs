@@ -1,4 +1,3 @@
-using Resource;
 using System;
 using UnityEngine;
 /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using Resource;
 using UnityEngine;
 
 public class UserRegisterGUI : IGUI 

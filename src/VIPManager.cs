@@ -308,7 +308,7 @@ public class VIPManager
 					vipDailyReward.iFlag = 0;
 					vipDailyReward.AddValueToPlayer(MoneyLogAction.Vip, "VIP每日奖励");
 					string strDes = vipDailyReward.TipsForOneLine();
-					ChatSystemManager.HandleLoaclMessage("获得VIP每日奖励："+strDes,ChatMessageChannel.LocalSystem,false);
+					ChatSystemManager.HandleLoaclMessage("获得VIP每日奖励："+strDes,ChatMessageChannel.EMSGTYPE_SYSTEM,false);
 					Control.fightGUI.HandleMultiTwinkler(FightGUI.Func.jiangli,false,1);
 				}
 			}
@@ -324,7 +324,7 @@ public class VIPManager
 							aVipLevelRewards[iIndex].iFlag = 0;
 							aVipLevelRewards[iIndex].AddValueToPlayer(MoneyLogAction.Vip, type_ + "级VIP奖励");
 							string strDes = aVipLevelRewards[iIndex].TipsForOneLine();
-							ChatSystemManager.HandleLoaclMessage(string.Format("获得{0}级VIP奖励：{1}",type_,strDes),ChatMessageChannel.LocalSystem,false);
+							ChatSystemManager.HandleLoaclMessage(string.Format("获得{0}级VIP奖励：{1}",type_,strDes),ChatMessageChannel.EMSGTYPE_SYSTEM,false);
 							Control.fightGUI.HandleMultiTwinkler(FightGUI.Func.jiangli,false,1);
 							break;
 						}

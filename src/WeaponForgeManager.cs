@@ -205,7 +205,7 @@ public class WeaponForgeManager
 	/// <summary>
 	/// 请求获取玩家神兵数据
 	/// </summary>
-	public static void GetWeaponsData(bool isReq, Message msg)
+	public static void GetWeaponsData(bool isReq, Message msg = null)
 	{
 		if (isReq)
 		{
@@ -354,7 +354,7 @@ public class WeaponForgeManager
 	/// <summary>
 	/// 请求解锁神兵
 	/// </summary>
-	public static void UnlockWeapon(bool isReq, int weapon_id, Message msg)
+	public static void UnlockWeapon(bool isReq, int weapon_id, Message msg = null)
 	{
 		// 请求解锁神兵
 		if (isReq)
@@ -424,7 +424,7 @@ public class WeaponForgeManager
 	/// <summary>
 	/// 请求神兵打造和强化
 	/// </summary>
-	public static void ForgeIntensifyWeapon(bool isReq, int weapon_id, Message msg)
+	public static void ForgeIntensifyWeapon(bool isReq, int weapon_id, Message msg = null)
 	{
 		// 请求打造或强化
 		if (isReq)
@@ -679,7 +679,7 @@ public class WeaponForgeManager
 	/// <summary>
 	/// 请求更换正在装备的神兵或幻化
 	/// </summary>
-	public static void EquipWeapon(bool isReq, int weapon_id, Message msg)
+	public static void EquipWeapon(bool isReq, int weapon_id, Message msg = null)
 	{
 		// 请求更换正在装备的神兵或幻化
 		if (isReq)

@@ -460,7 +460,7 @@ public class WingMainGUI : IGUI
                 // Clears the bag selection before opening the remove menu for the clicked crystal.
                 Control.packageManager.SelectProps = null;
                 string[] menu1 = new string[] { "摘除", "取消" };
-                int[] menuType1 = new int[] { (int)minMenu_Event.CancelInlayCrystal, (int)minMenu_Event.None };
+                int[] menuType1 = new int[] { (int)GameMenuItem.MENUITEM_REMOVE_CRYSTAL, (int)GameMenuItem.MENUITEM_CANCEL };
                 PropsInfoGUI gui1 = new PropsInfoGUI(iSelectedCrystalID, -1);
                 GameMenuGUI gui2 = new GameMenuGUI(gui1, 0, 0, menu1, menuType1);
                 Control.guiManager.OpenGUI(gui2);

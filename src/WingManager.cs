@@ -380,7 +380,7 @@ public class WingManager
             {
                 wing.modelShow = model;
 
-                WingMainGUI wmGUI = Control.guiManager.FindGUI((int)GUITYPE.WING) as WingMainGUI;
+                WingMainGUI wmGUI = Control.guiManager.FindGUI((int)GUIDef.GUI_WingGUI) as WingMainGUI;
                 if (wmGUI != null)
                 {
                     wmGUI.SetModel(index, wing.modelShow);
@@ -394,7 +394,7 @@ public class WingManager
     /// <summary>
     /// 处理初始化翅膀信息
     /// </summary>
-    public void HandleInitWingInfo(bool isReq, Message reMsg)
+    public void HandleInitWingInfo(bool isReq, Message reMsg = null)
     {
         //请求
         if (isReq)
@@ -505,7 +505,7 @@ public class WingManager
 
                     // Icons and models are loaded only when the wing screen is open, so a
                     // background sync costs nothing visual.
-                    WingMainGUI wingGUI = Control.guiManager.FindGUI((int)GUITYPE.WING) as WingMainGUI;
+                    WingMainGUI wingGUI = Control.guiManager.FindGUI((int)GUIDef.GUI_WingGUI) as WingMainGUI;
                     if (wingGUI != null)
                     {
                         LoadIcons();
@@ -534,7 +534,7 @@ public class WingManager
     /// <summary>
     /// 请求镶嵌水晶
     /// </summary>
-    public void HandleInlayCrystal(bool isReq, long guid, byte index, Message reMsg)
+    public void HandleInlayCrystal(bool isReq, long guid, byte index, Message reMsg = null)
     {
         //请求
         if (isReq)
@@ -595,7 +595,7 @@ public class WingManager
                         }
                     }
                     //翅膀已经佩戴过的装备
-                    WingMainGUI wingGUI = Control.guiManager.FindGUI((int)GUITYPE.WING) as WingMainGUI;
+                    WingMainGUI wingGUI = Control.guiManager.FindGUI((int)GUIDef.GUI_WingGUI) as WingMainGUI;
                     if (wingGUI != null)
                     {
                         wingGUI.ModifyPackage();
@@ -629,7 +629,7 @@ public class WingManager
     /// <summary>
     /// 请求脱下水晶
     /// </summary>
-    public void HandleUnwieldCrystal(bool isReq, byte pos, Message reMsg)
+    public void HandleUnwieldCrystal(bool isReq, byte pos, Message reMsg = null)
     {
         //请求
         if (isReq)
@@ -675,7 +675,7 @@ public class WingManager
                                 crystal.iQuality = 1;
                                 crystal.iLevel = 1;
                                 //翅膀已经佩戴过的装备
-                                WingMainGUI wingGUI = Control.guiManager.FindGUI((int)GUITYPE.WING) as WingMainGUI;
+                                WingMainGUI wingGUI = Control.guiManager.FindGUI((int)GUIDef.GUI_WingGUI) as WingMainGUI;
                                 if (wingGUI != null)
                                 {
                                     wingGUI.ModifyPackage();
@@ -786,7 +786,7 @@ public class WingManager
     /// <summary>
     /// 请求翅膀召唤状态
     /// </summary>
-    public void HandleSummon(bool isReq, byte type, Message reMsg)
+    public void HandleSummon(bool isReq, byte type, Message reMsg = null)
     {
         //请求
         if (isReq)
@@ -903,7 +903,7 @@ public class WingManager
     /// <summary>
     /// 改变当前翅膀
     /// </summary>
-    public void HandleChangeCurrWing(bool isReq, int guid, byte state, Message reMsg)
+    public void HandleChangeCurrWing(bool isReq, int guid, byte state, Message reMsg = null)
     {
         //请求
         if (isReq)
@@ -1187,7 +1187,7 @@ public class WingManager
     /// <summary>
     /// 处理申请翻牌
     /// </summary>
-    public void HandleFlopCard(bool isReq, byte type, byte index, Message reMsg)
+    public void HandleFlopCard(bool isReq, byte type, byte index, Message reMsg = null)
     {
         //申请翻牌
         if (isReq)
@@ -1200,7 +1200,7 @@ public class WingManager
 
             MessageHandler.EnableSendingStatus(12312);
 
-            CompleteLimitTowerGUI compGUI = Control.guiManager.FindGUI((int)GUITYPE.LT_COMPLETE) as CompleteLimitTowerGUI;
+            CompleteLimitTowerGUI compGUI = Control.guiManager.FindGUI((int)GUIDef.GUI_CompleteLimitTowerGUI) as CompleteLimitTowerGUI;
             if (compGUI != null)
             {
                 compGUI.WaitForFlopResult(index);
@@ -1211,7 +1211,7 @@ public class WingManager
         {
             // reMsg is not null-checked here, unlike most other reply handlers.
             int ret = reMsg.GetShort();
-            CompleteLimitTowerGUI compGUI = Control.guiManager.FindGUI((int)GUITYPE.LT_COMPLETE) as CompleteLimitTowerGUI;
+            CompleteLimitTowerGUI compGUI = Control.guiManager.FindGUI((int)GUIDef.GUI_CompleteLimitTowerGUI) as CompleteLimitTowerGUI;
             switch (ret)
             {
                 case 0:
@@ -1249,7 +1249,7 @@ public class WingManager
     /// <summary>
     /// 处理申请舍弃翅膀
     /// </summary>
-    public void HandleDiscardWing(bool isReq, int guid, Message reMsg)
+    public void HandleDiscardWing(bool isReq, int guid, Message reMsg = null)
     {
         //申请舍弃翅膀
         if (isReq)
@@ -1293,7 +1293,7 @@ public class WingManager
                         }
                     }
 
-                    WingMainGUI mainGUI = Control.guiManager.FindGUI((int)GUITYPE.WING) as WingMainGUI;
+                    WingMainGUI mainGUI = Control.guiManager.FindGUI((int)GUIDef.GUI_WingGUI) as WingMainGUI;
                     if (mainGUI != null)
                     {
                         mainGUI.InitWingInfo(true);
@@ -1322,7 +1322,7 @@ public class WingManager
     /// <summary>
     /// 查看翅膀属性
     /// </summary>
-    public void HandleViewWingAttrs(bool isReq, int guid, Message reMsg)
+    public void HandleViewWingAttrs(bool isReq, int guid, Message reMsg = null)
     {
         //申请查看翅膀属性
         if (isReq)

@@ -144,29 +144,29 @@ public class WorldmapGUI : IGUI {
 	  
         // The shopping window is closed for every accepted event, the close event included.
         Control.guiManager.CloseGUI(GuiData.SHOPPING_GUI);
-        Control.audioManager.PlayUISound(GameAudio.UISound_ui_dianji,false);
+        Control.audioManager.PlayUISound(CommonSound.UI_BUTTON,false);
         if(eventType == GuiEventID.CLOSE) {
             Control.guiManager.CloseGUI(GuiData.WORLDMAP_GUI);
             return;
         }
         else if (eventType==100) {
-          Control.audioManager.PlayUISound(GameAudio.UISound_ui_jinru,false);
+          Control.audioManager.PlayUISound(CommonSound.UI_ENTER,false);
           Control.sceneManager.JumpOpinion(SceneManager.WILD_1, SceneManager.WILD_SCENE_EXIT_1);
         }
         else if (eventType==101) {
-          Control.audioManager.PlayUISound(GameAudio.UISound_ui_jinru,false);
+          Control.audioManager.PlayUISound(CommonSound.UI_ENTER,false);
           TrackWildEntrance(WILDS.longhushan);
         }
         else if (eventType==200) {
-          Control.audioManager.PlayUISound(GameAudio.UISound_ui_jinru,false);
+          Control.audioManager.PlayUISound(CommonSound.UI_ENTER,false);
           Control.sceneManager.JumpOpinion(SceneManager.WILD_2, SceneManager.WILD_SCENE_EXIT_1);
         }
         else if (eventType==201) {
-          Control.audioManager.PlayUISound(GameAudio.UISound_ui_jinru,false);
+          Control.audioManager.PlayUISound(CommonSound.UI_ENTER,false);
           TrackWildEntrance(WILDS.anyuzoulang);
         }
         else if (eventType==300) {
-          Control.audioManager.PlayUISound(GameAudio.UISound_ui_jinru,false);
+          Control.audioManager.PlayUISound(CommonSound.UI_ENTER,false);
           Control.sceneManager.JumpOpinion(SceneManager.WILD_3, SceneManager.WILD_SCENE_EXIT_1);
         }
         else if (eventType==301) {

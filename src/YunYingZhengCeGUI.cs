@@ -183,7 +183,7 @@ public class YunYingZhengCeGUI : IGUI {
       Control.guiManager.currentGUIStatusType = eventType;
       if (!gdata.isFocus || !Control.inputManager.GetState()) return;
         Control.guiManager.CloseGUI(GuiData.SHOPPING_GUI);
-        Control.audioManager.PlayUISound(GameAudio.UISound_ui_dianji,false);
+        Control.audioManager.PlayUISound(CommonSound.UI_BUTTON,false);
        
 	   if (eventType ==1)
 	   {

@@ -40,7 +40,7 @@ public class BlessGUI : IGUI{
 
 			guiData = new GuiData ();
 			guiData.isShow = false;
-			guiData.id = Gui.ENUM_BLESSGUI;
+			guiData.id = GUIDef.GUI_BlessGUI;
 			guiData.x = ( int )guiRes.ox;
 			guiData.y = ( int )guiRes.oy;
 			guiData.width = guiRes.width;
@@ -208,12 +208,12 @@ public class BlessGUI : IGUI{
 			GUI.DrawTexture (guiRes.rects[23], guiRes.images [23]);
 			GUI.DrawTexture (guiRes.rects[24], guiRes.images [24]);
 			textStyle.alignment = TextAnchor.MiddleLeft;
-			GUI.Label(guiRes.rects[55], ViewBlock.ColorText (PackageManager.strEnumReward[(int)EnumReward.Ingot] + ":  ", moneyClr) + PlayerManager.player.iIngot, textStyle);
+			GUI.Label(guiRes.rects[55], ViewBlock.ColorText (PackageManager.strEnumReward[(int)PlayerManager.EnumPlayerValue.JinYuanBao] + ":  ", moneyClr) + PlayerManager.player.iIngot, textStyle);
 
 			GUI.DrawTexture (guiRes.rects[57], guiRes.images [57]);
-			GUI.Label(guiRes.rects[25], ViewBlock.ColorText (PackageManager.strEnumReward[(int)EnumReward.Game] + ":  ", moneyClr) + PlayerManager.player.iGold, textStyle);
-			GUI.Label(guiRes.rects[26], ViewBlock.ColorText (PackageManager.strEnumReward[(int)EnumReward.YinPiao] + ":  ", moneyClr) + PlayerManager.player.iYinPiao, textStyle);
-			GUI.Label(guiRes.rects[28], ViewBlock.ColorText (PackageManager.strEnumReward[(int)EnumReward.ZhuFu] + ":  ", moneyClr) + PlayerManager.player.iZhuFu, textStyle);
+			GUI.Label(guiRes.rects[25], ViewBlock.ColorText (PackageManager.strEnumReward[(int)PlayerManager.EnumPlayerValue.Huangjin] + ":  ", moneyClr) + PlayerManager.player.iGold, textStyle);
+			GUI.Label(guiRes.rects[26], ViewBlock.ColorText (PackageManager.strEnumReward[(int)PlayerManager.EnumPlayerValue.YinYuanBao] + ":  ", moneyClr) + PlayerManager.player.iYinPiao, textStyle);
+			GUI.Label(guiRes.rects[28], ViewBlock.ColorText (PackageManager.strEnumReward[(int)PlayerManager.EnumPlayerValue.ZhuFu] + ":  ", moneyClr) + PlayerManager.player.iZhuFu, textStyle);
 			textStyle.alignment = TextAnchor.MiddleCenter;
 		
 			// 祈禳次数
@@ -243,18 +243,18 @@ public class BlessGUI : IGUI{
 			string soucrype = PackageManager.strEnumReward[(int)BlessManager.PrayNormalType];
       // If the normal prayer is priced in YinPiao and the player has none, the label names Ingot
       // instead.
-      if (BlessManager.PrayNormalType == EnumReward.YinPiao && PlayerManager.player.GetValue(BlessManager.PrayNormalType) <= 0)
+      if (BlessManager.PrayNormalType == (byte)PlayerManager.EnumPlayerValue.YinYuanBao && PlayerManager.player.GetValue(BlessManager.PrayNormalType) <= 0)
       {
-          soucrype = PackageManager.strEnumReward[(int)EnumReward.Ingot];
+          soucrype = PackageManager.strEnumReward[(int)PlayerManager.EnumPlayerValue.JinYuanBao];
       }
 			GUI.Label (guiRes.rects[30], ViewBlock.ColorText ("普通 ", moneyClr) + BlessManager.PrayNormalCost + soucrype, textStyle);
 
 			soucrype = PackageManager.strEnumReward[(int)BlessManager.PrayProType];
       // The same fallback applies to the stronger prayer, and here the Ingot name is also
       // recoloured.
-      if (BlessManager.PrayProType == EnumReward.YinPiao && PlayerManager.player.GetValue(BlessManager.PrayProType) <= 0)
+      if (BlessManager.PrayProType == (byte)PlayerManager.EnumPlayerValue.YinYuanBao && PlayerManager.player.GetValue(BlessManager.PrayProType) <= 0)
       {
-          soucrype = PackageManager.strEnumReward[(int)EnumReward.Ingot];
+          soucrype = PackageManager.strEnumReward[(int)PlayerManager.EnumPlayerValue.JinYuanBao];
           soucrype = ViewBlock.ColorText(soucrype, CommonText.textColors[7]);
       }
 			GUI.Label (guiRes.rects[31], ViewBlock.ColorText ("加强 ", moneyClr) + BlessManager.PrayProCost + soucrype, textStyle);
@@ -463,7 +463,7 @@ public class BlessGUI : IGUI{
 			
       switch ( eventType ){
 			case 0:
-				Control.guiManager.CloseGUI (Gui.ENUM_BLESSGUI);
+				Control.guiManager.CloseGUI (GUIDef.GUI_BlessGUI);
 				break;
 			
 			case 2:
@@ -564,11 +564,11 @@ public class BuyPrayQuest : IGUIEvent
 		public void ProcessOK ()
 		{
 				BlessManager.BuyPrayCount (true);
-				Control.guiManager.CloseGUI (Gui.ENUM_QUESTIONGUI);
+				Control.guiManager.CloseGUI (GUIDef.GUI_QuestionGUI);
 		}
 		
 		public void ProcessCancel ()
 		{
-				Control.guiManager.CloseGUI (Gui.ENUM_QUESTIONGUI);
+				Control.guiManager.CloseGUI (GUIDef.GUI_QuestionGUI);
 		}
 }

@@ -1,0 +1,12 @@
+/// <summary>
+/// AutoFightSetGUI event codes.
+/// </summary>
+public enum AutoFightSetEnum
+{
+    Close = 0,
+    AutoAttackOpen,
+    AutoAttackClose,
+    ModifyHP,
+    ModifyMP,
+    IsSellPackageEquip,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Close event of AthleticsResultsGUI.
+/// </summary>
+public enum ButtonTypes
+{
+    Close = 0,
+}

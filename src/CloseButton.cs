@@ -1,0 +1,7 @@
+/// <summary>
+/// Close event of PetFubenGUI.
+/// </summary>
+public enum CloseButton
+{
+    Close = 0,
+}

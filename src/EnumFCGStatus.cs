@@ -1,0 +1,9 @@
+/// <summary>
+/// FightCountDownGUI event codes.
+/// </summary>
+public enum EnumFCGStatus
+{
+    FCG_CLOSEBTN = 0,
+    FCG_ACCEPTBTN,
+    FCG_REJECTBTN,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Close event of GuildWarReportGUI.
+/// </summary>
+public enum GUIStatus
+{
+    OnCloseGuildWarReport = 0,
+}

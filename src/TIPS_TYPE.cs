@@ -1,0 +1,5 @@
+public enum TIPS_TYPE
+{
+    ONE = 1,
+    TWO = 2,
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Colour indexes into CommonText.textColors and its style arrays.
+/// </summary>
+public enum TextColorType
+{
+    Yellow = 0,
+    White = 2,
+    Red = 9,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Background kinds for Graphics.DrawUIGB and DrawUIGBElement.
+/// </summary>
+public enum UIStyleDefine
+{
+    UI_Brilliant = 0,
+}

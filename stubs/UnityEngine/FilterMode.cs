@@ -1,0 +1,10 @@
+// Stand-in for the Unity engine: only the members the game calls (see README).
+namespace UnityEngine
+{
+    public enum FilterMode
+    {
+        Point,
+        Bilinear,
+        Trilinear
+    }
+}

@@ -1,0 +1,189 @@
+// Stand-in for the Unity engine: only the members the game calls (see README).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// The screen record of a frame and the input the host queues for the next frame.
+    /// The host (player) calls Click/Type/Key/SetScreenSize before Host.Frame() and reads Entries or
+    /// Print() after it. Rects are GUI coordinates: from the top-left corner, y down.
+    /// </summary>
+    public static class GUIRecord
+    {
+        /// <summary>One draw of the frame: kind is label, button, toggle, grid, toolbar, field, box,
+        /// texture, window or group; Note is on/off, selected, focus and/or disabled.</summary>
+        public class Entry
+        {
+            public string Kind { get; internal set; }
+            public Rect Rect { get; internal set; }
+            public string Text { get; internal set; }
+            public string TextureName { get; internal set; }
+            public string Note { get; internal set; }
+
+            /// <summary>e.g. <c>button "Login" 300,200 120x40 img=Layout/btn</c>; a texture shows its name.</summary>
+            public override string ToString()
+            {
+                string shown = Kind == "texture" ? TextureName : Text;
+                string line = Kind + " \"" + (shown ?? string.Empty).Replace("\n", "\\n") + "\" " +
+                    N(Rect.x) + "," + N(Rect.y) + " " + N(Rect.width) + "x" + N(Rect.height);
+                if (Kind != "texture" && !string.IsNullOrEmpty(TextureName)) line += " img=" + TextureName;
+                if (Note != null) line += " " + Note;
+                return line;
+            }
+
+            static string N(float v) { return Math.Round(v).ToString(CultureInfo.InvariantCulture); }
+        }
+
+        internal enum QueuedKind { Click, Type, Key }
+
+        internal struct Queued
+        {
+            public QueuedKind kind;
+            public float x, y;
+            public string text;
+            public KeyCode key;
+        }
+
+        static readonly List<Queued> queue = new List<Queued>();
+        static List<Queued> frameInput = new List<Queued>();
+        static int inputFrame = -1;
+        static List<Entry> building = new List<Entry>();
+        static List<Entry> last = new List<Entry>();
+        static Vector2 mouse;
+
+        /// <summary>Queues a click (press and release of the left button) at a GUI point.</summary>
+        public static void Click(float x, float y)
+        {
+            queue.Add(new Queued { kind = QueuedKind.Click, x = x, y = y });
+        }
+
+        /// <summary>Queues a click at the centre of the last frame's entry with that text or texture
+        /// name (or last part of the texture path); a control is preferred, then the one drawn last.
+        /// False if there is none.</summary>
+        public static bool Click(string captionOrTexture)
+        {
+            Entry found = null;
+            foreach (Entry e in last)
+            {
+                bool match = e.Text == captionOrTexture || e.TextureName != null &&
+                    (e.TextureName == captionOrTexture || e.TextureName.EndsWith("/" + captionOrTexture, StringComparison.Ordinal));
+                if (match && (found == null || IsControl(e) || !IsControl(found))) found = e;
+            }
+            if (found == null) return false;
+            Click(found.Rect.x + found.Rect.width / 2f, found.Rect.y + found.Rect.height / 2f);
+            return true;
+        }
+
+        /// <summary>Queues typed text: it fills the open TouchScreenKeyboard and marks it done, else it
+        /// is added to the text field last pressed (or whose rect holds that press).</summary>
+        public static void Type(string text)
+        {
+            queue.Add(new Queued { kind = QueuedKind.Type, text = text });
+        }
+
+        /// <summary>Queues a press and release of a key named as in KeyCode (e.g. Return, Escape,
+        /// Backspace, A, Alpha1); false if there is no such key.</summary>
+        public static bool Key(string keyName)
+        {
+            KeyCode key;
+            if (!Enum.TryParse(keyName, true, out key)) return false;
+            queue.Add(new Queued { kind = QueuedKind.Key, key = key });
+            return true;
+        }
+
+        public static void SetScreenSize(int width, int height)
+        {
+            Screen.width = width;
+            Screen.height = height;
+        }
+
+        /// <summary>The last frame's draws, back to front.</summary>
+        public static IReadOnlyList<Entry> Entries { get { return last; } }
+
+        /// <summary>The last frame's draws, one line each.</summary>
+        public static string Print() { return string.Join("\n", last); }
+
+        /// <summary>Called by Host.Frame before the OnGUI passes: returns the events to run OnGUI for,
+        /// a Layout event before each as in Unity, ending with Repaint.</summary>
+        public static List<Event> BeginFrame()
+        {
+            building = new List<Entry>();
+            List<Event> events = new List<Event>();
+            foreach (Queued q in FrameInput())
+            {
+                if (q.kind == QueuedKind.Click)
+                {
+                    mouse = new Vector2(q.x, q.y);
+                    AddEvent(events, EventType.MouseDown);
+                    AddEvent(events, EventType.MouseUp);
+                }
+                else if (q.kind == QueuedKind.Key)
+                {
+                    AddEvent(events, EventType.KeyDown).keyCode = q.key;
+                    AddEvent(events, EventType.KeyUp).keyCode = q.key;
+                }
+                else if (q.text.Length > 0)
+                {
+                    Event e = AddEvent(events, EventType.KeyDown);
+                    e.typed = q.text;
+                    e.character = q.text[0];
+                }
+            }
+            AddEvent(events, EventType.Repaint);
+            return events;
+        }
+
+        /// <summary>Called by Host.Frame after the OnGUI passes.</summary>
+        public static void EndFrame()
+        {
+            SetCurrent(null);
+            GUI.EndFrame();
+            last = building;
+        }
+
+        // The input queued for this frame, taken at the frame's first look (Input reads it in Update).
+        internal static List<Queued> FrameInput()
+        {
+            if (inputFrame != Time.frameCount)
+            {
+                inputFrame = Time.frameCount;
+                frameInput = new List<Queued>(queue);
+                queue.Clear();
+                Input.SetFrame(frameInput);
+            }
+            return frameInput;
+        }
+
+        // Event.current's setter: ends the pass of the old event and starts the new one's.
+        internal static void SetCurrent(Event e)
+        {
+            Event previous = Event.s_Current;
+            if (e == previous) return;
+            if (previous != null) GUI.EndPass(previous);
+            Event.s_Current = e;
+            if (e == null) return;
+            if (e.typed != null && TouchScreenKeyboard.Take(e.typed)) e.Use();
+            GUI.StartPass(e);
+        }
+
+        internal static void Add(string kind, Rect rect, string text, string textureName, string note)
+        {
+            building.Add(new Entry { Kind = kind, Rect = rect, Text = text, TextureName = textureName, Note = note });
+        }
+
+        static Event AddEvent(List<Event> events, EventType type)
+        {
+            events.Add(new Event { type = EventType.Layout, screenPosition = mouse });
+            Event e = new Event { type = type, screenPosition = mouse };
+            events.Add(e);
+            return e;
+        }
+
+        static bool IsControl(Entry e)
+        {
+            return e.Kind == "button" || e.Kind == "toggle" || e.Kind == "grid" || e.Kind == "toolbar" || e.Kind == "field";
+        }
+    }
+}

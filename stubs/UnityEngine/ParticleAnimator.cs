@@ -1,0 +1,8 @@
+// Stand-in for the Unity engine: only the members the game calls (see README).
+namespace UnityEngine
+{
+    public sealed class ParticleAnimator : Component
+    {
+        public float sizeGrow { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the Unity engine: only the members the game calls (see README).
+namespace UnityEngine
+{
+    public class ParticleSystemRenderer : Renderer
+    {
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the Unity engine: only the members the game calls (see README).
+namespace UnityEngine
+{
+    public enum PrimitiveType
+    {
+        Sphere,
+        Capsule,
+        Cylinder,
+        Cube,
+        Plane,
+        Quad
+    }
+}

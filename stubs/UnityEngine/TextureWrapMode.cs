@@ -1,0 +1,9 @@
+// Stand-in for the Unity engine: only the members the game calls (see README).
+namespace UnityEngine
+{
+    public enum TextureWrapMode
+    {
+        Repeat,
+        Clamp
+    }
+}
