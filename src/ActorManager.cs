@@ -2078,7 +2078,7 @@ using UnityEngine;
 					Control.skillManager.AddVisualEffect(ss.iBornVisual, ss.position, 0, -1);
 				}
                 isMonsterBorn = true;
-                List<int> visuals = Control.skillManager.LoadSkillVisuals(reMsg);
+                Control.skillManager.LoadSkillVisuals(reMsg);
 			}
 		}
         /// <summary>
@@ -2174,7 +2174,7 @@ using UnityEngine;
                     }
                 }
                 isMonsterBorn = true;
-                List<int> visuals = Control.skillManager.LoadSkillVisuals(reMsg);
+                Control.skillManager.LoadSkillVisuals(reMsg);
             }
         }
         public void HandleDisbandPet(Message reMsg)
@@ -2584,7 +2584,7 @@ using UnityEngine;
 						reMsg.GetInt();
 						long sceneID = reMsg.GetLong();
 						//特效需要预先加载 这样就不卡了
-						List<int> visuals = Control.skillManager.LoadSkillVisuals(reMsg);
+						Control.skillManager.LoadSkillVisuals(reMsg);
                         Control.sceneManager.LoadOtherPlayers(reMsg, false);
 						Control.sceneManager.LoadMonsters(reMsg, false);
 						Control.sceneManager.LoadNpcs(reMsg, false);

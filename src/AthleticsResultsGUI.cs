@@ -141,12 +141,12 @@ public class AthleticsResultsGUI : IGUI
             int key = msg.GetByte();
             int val = msg.GetInt();
 
-            if (key == (int)PlayerManager.EnumPlayerValue.RENGSHENGWANG)
+            if (key == (int)PlayerManager.EnumPlayerValue.ShengWang)
             {
                 strShengwang = string.Format("声望:{0}", val);
                 Statistics.OnReward(val, "竞技>声望");
             }
-            else if (key == (int)PlayerManager.EnumPlayerValue.GOLD)
+            else if (key == (int)PlayerManager.EnumPlayerValue.Huangjin)
             {
                 strGold = string.Format("黄金:{0}", val);
                 Statistics.OnReward(val, "竞技>黄金");

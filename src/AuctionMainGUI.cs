@@ -284,11 +284,11 @@ public class AuctionMainGUI : IGUI
 	{
 		if (handlePackageDrag == null)
 		{
-			handlePackageDrag = new HandlePackageDrag(this, isDragAble: true, isTipAble: true, isFlyAble: false);
+			handlePackageDrag = new HandlePackageDrag(this, true, true, false);
 			handlePackageDrag.Init(PackageManager.iEnumPackage[1], rowCount, colCount, firstFrame, firstNumRect, rowSpace, columSpace, leftBtnRect, pageNumRect, rightBtnRect);
 		}
 		handlePackageDrag.SetRelationGuiID(203);
-		handlePackageDrag.SetAllPropsIndex(PackageManager.iEnumBigType[0], isShow: true);
+		handlePackageDrag.SetAllPropsIndex(PackageManager.iEnumBigType[0], true);
 	}
 
 	/// <summary>
@@ -313,8 +313,8 @@ public class AuctionMainGUI : IGUI
 			handlePackageDrag.Free();
 			handlePackageDrag = null;
 		}
-		CommonTexture2.LoadPropsColorBGSquare(isLoad: false);
-		CommonTexture2.LoadSelectFrameSquare(isLoad: false);
+		CommonTexture2.LoadPropsColorBGSquare(load: false);
+		CommonTexture2.LoadSelectFrameSquare(load: false);
 		if (BusinessManager.AuctionDicList != null)
 		{
 			BusinessManager.AuctionDicList.Clear();
@@ -559,11 +559,11 @@ public class AuctionMainGUI : IGUI
 						// Time left under 43200 s (12 hours) is drawn in the warning colour.
 						if (surplusTime >= 43200)
 						{
-							GUI.Label(rectTime[i], Utils.TimeFormate(surplusTime, isEn: false), CommonText.str18leftStyles[3]);
+							GUI.Label(rectTime[i], Utils.TimeFormate(surplusTime, false), CommonText.str18leftStyles[3]);
 						}
 						else
 						{
-							GUI.Label(rectTime[i], Utils.TimeFormate(surplusTime, isEn: false), CommonText.str18leftStyles[9]);
+							GUI.Label(rectTime[i], Utils.TimeFormate(surplusTime, false), CommonText.str18leftStyles[9]);
 						}
 					}
 					if (SHOW_TYPE == AuctionMainGUI.EnumShowType.AUCTION_VIEW)
@@ -820,7 +820,7 @@ public class AuctionMainGUI : IGUI
 		{
 			Control.guiManager.CloseAllGUI();
 			PlayerEquipGUI gUI = new PlayerEquipGUI(0);
-			PackageGUI packageGUI = new PackageGUI(isAuction: true);
+			PackageGUI packageGUI = new PackageGUI(true);
 			packageGUI.SetWitchPackageShow(0);
 			FullScreenGUI iGUI5 = new FullScreenGUI(gUI, packageGUI);
 			Control.guiManager.OpenGUI(iGUI5);
@@ -951,7 +951,7 @@ public class AuctionMainGUI : IGUI
 			// is filled later through SetPropsList.
 			if (BusinessManager.MyAuctionList == null || BusinessManager.MyAuctionList.Count <= 0)
 			{
-				Control.businessManager.RequestMyAuctionList(isSelf: true);
+				Control.businessManager.RequestMyAuctionList(true);
 				return;
 			}
 			// My listings are paged locally. For example, page 2 with pageCount 5 takes indices
@@ -1148,7 +1148,7 @@ public class AuctionMainGUI : IGUI
 		{
 			if (dragProps.iLimitTime == 0)
 			{
-				Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, "物品已过期，无法寄售！", CommonText.textColors[9], isClosed: false));
+				Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, "物品已过期，无法寄售！", CommonText.textColors[9], false));
 				return false;
 			}
 			if (dragProps.iBinDing == PackageManager.iEnumBinDing[1] || dragProps.iBinDing == PackageManager.iEnumBinDing[2])
@@ -1159,7 +1159,7 @@ public class AuctionMainGUI : IGUI
 					{
 						if (dragProps.aStones[i].iPropsId > 0)
 						{
-							Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, "已镶嵌宝石的装备不可寄售！", CommonText.textColors[9], isClosed: false));
+							Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, "已镶嵌宝石的装备不可寄售！", CommonText.textColors[9], false));
 							return false;
 						}
 					}
@@ -1175,7 +1175,7 @@ public class AuctionMainGUI : IGUI
 				}
 				return true;
 			}
-			Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, "该物品不可寄售！", CommonText.textColors[9], isClosed: false));
+			Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, "该物品不可寄售！", CommonText.textColors[9], false));
 			return false;
 		}
 		return false;

@@ -244,7 +244,7 @@ public class AvatarState : MonoBehaviour
         if (roleTransparent)
         {
             roleTransparent.Init(model);
-            roleTransparent.Hide();
+            roleTransparent.Hide(false);
         }
 
         ResultantManager.ModifyFashionVisual(ExtraVisual.EChothes, string.Empty, skin, gameObject);

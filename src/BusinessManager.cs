@@ -1510,7 +1510,7 @@ public class BusinessManager
 	/// <summary>
 	/// 获取我的拍卖列表
 	/// </summary>
-	public void RequestMyAuctionList(bool isReq, Message reMsg)
+	public void RequestMyAuctionList(bool isReq, Message reMsg = null)
 	{
 		if (isReq)
 		{

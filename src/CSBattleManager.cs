@@ -954,8 +954,8 @@ public static class CSBattleManager {
             // When the cost is bound gold, plain gold also counts toward the balance. For example,
             // 30 bound gold plus 80 gold gives 110 against a cost of 100, so the request goes
             // through.
-            if (cs_battle_invitation_cost_type == (byte)PlayerManager.EnumPlayerValue.bind_gold) {
-                hold = PlayerManager.player.GetValue((byte)PlayerManager.EnumPlayerValue.bind_gold) + PlayerManager.player.GetValue((byte)PlayerManager.EnumPlayerValue.gold);
+            if (cs_battle_invitation_cost_type == (byte)PlayerManager.EnumPlayerValue.YinYuanBao) {
+                hold = PlayerManager.player.GetValue((byte)PlayerManager.EnumPlayerValue.YinYuanBao) + PlayerManager.player.GetValue((byte)PlayerManager.EnumPlayerValue.JinYuanBao);
             }
             if (hold < cs_battle_invitation_cost_count) {
                 Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, string.Format("您的{0}不足{1},无法创建邀战", PackageManager.strEnumReward[cs_battle_invitation_cost_type], cs_battle_invitation_cost_count), Color.red, false));

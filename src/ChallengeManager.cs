@@ -204,11 +204,11 @@ public class ChallengeManager
             buyBundleNum = msg.GetByte();
             buyBundlePrice = msg.GetByte();
             buyBundleType = msg.GetByte();
-            // Values below TILI are moved up into the player-value range by adding TILI, so the
+            // Values below TiLi are moved up into the player-value range by adding TiLi, so the
             // cast to EnumPlayerValue and the lookup in strEnumReward later in BuyChallengeNum
             // both use the shifted value.
-            if (buyBundleType < (int)PlayerManager.EnumPlayerValue.TILI)//3
-                buyBundleType += (int)PlayerManager.EnumPlayerValue.TILI;
+            if (buyBundleType < (int)PlayerManager.EnumPlayerValue.TiLi)//3
+                buyBundleType += (int)PlayerManager.EnumPlayerValue.TiLi;
             buyBundleChance = msg.GetInt();
             challengeRewardTime = msg.GetInt();
             challengeTime = msg.GetInt();

@@ -182,7 +182,7 @@ public class ChooseLimitTowerGUI : IGUI
         {
             // The board list is fetched only once. Action then requests the rank list itself once
             // the boards are present.
-            RankManager.GetRankBoard(true, RankBoard.LimitTower.GetHashCode(), null);
+            RankManager.GetRankBoard(true, (byte)RankBoard.LimitTower.GetHashCode(), null);
         }
 
         guiData.isShow = true;
@@ -245,7 +245,7 @@ public class ChooseLimitTowerGUI : IGUI
                 }
                 else if (!RankManager.limitTowerRankBoards[0].IsGettingData)
                 {
-                    RankManager.GetRankList(true, RankBoard.LimitTower.GetHashCode(), RankManager.limitTowerRankBoards[0].Type, null);
+                    RankManager.GetRankList(true, (byte)RankBoard.LimitTower.GetHashCode(), RankManager.limitTowerRankBoards[0].Type, null);
                 }
             }
             if (rankList != null && rankList.Length > 0)
@@ -695,7 +695,7 @@ public class ChooseLimitTowerGUI : IGUI
                     // when the reply is parsed.
                     if (!hadGetCsRank)
                     {
-                        CSBattleManager.GetBattleRanks(true, CSBattleRankType.LimitTower.GetHashCode(), null);
+                        CSBattleManager.GetBattleRanks(true, (short)CSBattleRankType.LimitTower.GetHashCode(), null);
                     }
                     break;
             }
@@ -1204,7 +1204,7 @@ public class ChooseLimitTowerGUI : IGUI
             {
                 iCurrVipLevel = iNewVip;
                 //刷新VIP购买次数
-                Control.playerManager.HandleRefreshTrialsTowerCount(true, VIPNumType.LIMIT_TIMES.GetHashCode(), null);
+                Control.playerManager.HandleRefreshTrialsTowerCount(true, (byte)VIPNumType.LIMIT_TIMES.GetHashCode(), null);
             }
             #endregion
 

@@ -129,7 +129,7 @@ public class CommonTexture2
 	
 	#region Fab  品阶边栏
 	
-	public static void LoadPropsColorBGSquare(bool load)
+	public static void LoadPropsColorBGSquare(bool load = true)
 	{
 		if (load)
 		{
@@ -252,7 +252,7 @@ public class CommonTexture2
 	/// The select frames and move-to frames load the same files but keep separate counters and
 	/// fields. Each pair of loads must be matched by its own releases.
 	/// </summary>
-	public static void LoadSelectFrameSquare(bool load)
+	public static void LoadSelectFrameSquare(bool load = true)
 	{
 		LoadTexture(load,"sys1_wupinkuang_xuanze",SelectFrameSquare,out SelectFrameSquare,selectFrameSquareCount,out selectFrameSquareCount);
 	}

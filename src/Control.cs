@@ -789,6 +789,11 @@ public class Control : MonoBehaviour
         sceneManager.FadeInOut(false);
     }
 
+    public void SetLoadingData(int loadtype, string name)
+    {
+        SetLoadingData(loadtype, name, gameStatus);
+    }
+
     /// <summary>
     /// 根据指定的参数加载场景
     /// </summary>

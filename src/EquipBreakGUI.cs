@@ -445,11 +445,11 @@ public class EquipBreakGUI : IGUI
 
         // Any open tip is closed first so a stale warning does not stay on screen after the player
         // acts.
-        Control.guiManager.CloseGUI(GUIManager.ENUM_GUI_TYPE.TIPSINFOGUI);
+        Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
 
         if (eventType == 0)
         {
-            FullScreenGUI fullScreenGui = (FullScreenGUI)Control.guiManager.FindGUI((int)GUIManager.ENUM_GUI_TYPE.FULLSCREENGUI);
+            FullScreenGUI fullScreenGui = (FullScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_FullScreenGUI);
             if (fullScreenGui != null)
             {
                 PlayerEquipGUI playerEquipGUI = new PlayerEquipGUI(0, 0);

@@ -432,7 +432,7 @@ public static class FriendsManager
                 string playerName = msg.GetString();
                 byte type = msg.GetByte();
                 int point = msg.GetInt();
-                string text = string.Format("{0}回馈了您的祝福,{1}+{2}", ChatMessage.PlayerString(id, playerName, -1L), PackageManager.strEnumReward[type], point);
+                string text = string.Format("{0}回馈了您的祝福,{1}+{2}", ChatMessage.PlayerString(id, playerName, -1), PackageManager.strEnumReward[type], point);
                 ChatSystemManager.HandleLoaclMessage(text, (ChatMessageChannel) 6, false);
                 Control.playerManager.AddOrReducePlayerValue(PlayerManager.EnumPlayerValue.ZhuFu, point, 1);
                 Statistics.OnReward(point, "好友>回馈祝福");
@@ -635,7 +635,7 @@ public static class FriendsManager
         int id = msg.GetInt();
         string playerName = msg.GetString();
         byte state = msg.GetByte();
-        string playerText = ChatMessage.PlayerString(id, playerName, -1L);
+        string playerText = ChatMessage.PlayerString(id, playerName, -1);
         if (state == 1)
         {
             ChatSystemManager.HandleLoaclMessage(string.Format("{0}上线了", playerText), null, (ChatMessageChannel) 6, false);
@@ -650,7 +650,7 @@ public static class FriendsManager
     {
         long id = msg.GetInt();
         string playerName = msg.GetString();
-        string playerText = ChatMessage.PlayerString(id, playerName, -1L);
+        string playerText = ChatMessage.PlayerString(id, playerName, -1);
         ChatSystemManager.HandleLoaclMessage(string.Format("{0}加您为好友", playerText), null, (ChatMessageChannel) 6, false);
     }
 

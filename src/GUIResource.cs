@@ -23,7 +23,7 @@ public class GUIResource
     /// When auto is true, sizes are rescaled to the current screen. x and y set the window origin:
     /// -1 centres it, 0,0 leaves ox and oy at zero, and other values are scaled.
     /// </summary>
-    public GUIResource(string file, bool auto, int x, int y)
+    public GUIResource(string file, bool auto, int x = 0, int y = 0)
     {
         Load(file, auto, x, y);
     }

@@ -455,6 +455,9 @@ public  enum SkillType
 	EInitiative = 0,	//主动技能
 	ENormalPassive,		//被动技能
 	ESpecialPassive,	//专有技能
+	// Skill.targetType values: 10 friends, 100 the caster itself.
+	ST_Friend = 10,
+	ST_SelfPos = 100,
 };
 
 public	enum EReleaseType

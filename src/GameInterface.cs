@@ -32,6 +32,12 @@ public interface IGUI
 
     //设置是否获取屏幕点击事件，当控件被点操作时候弹出提示窗口等
     void SetFoucs(bool ok);
+
+    // The window id NetworkReqGUI draws its overlay with.
+    enum EnumGUIType
+    {
+        GUINetworkReq = 999999,
+    }
 }
 
 

@@ -48,7 +48,7 @@ public class GameMenuGUI : IGUI
     /// types must be at least as long as items; MenuWindow indexes it in parallel. A type of -1
     /// shows the item greyed out.
     /// </summary>
-    public GameMenuGUI(IGUI gui,int x, int y, string[] items, int[] types )
+    public GameMenuGUI(IGUI gui,int x = 0, int y = 0, string[] items = null, int[] types = null )
     {
         menuItem = new GameMenuItem();
         this.gui = gui;

@@ -170,7 +170,7 @@ public class GameMenuItem : IMenuItem
                     {
                         Control.guiManager.CloseGUI(window);
                     }
-                    window = new SocialGUI(SocialGUI.Page_Mail);
+                    window = new SocialGUI(SocialGUI.TAB_MAILS);
                     Control.guiManager.OpenGUI(window);
                     window.SetMailRecv((int)targetID, targetName, string.Empty);                   
                 } break;
@@ -237,7 +237,7 @@ public class GameMenuItem : IMenuItem
                     {
                         // Only permanent duties (alive_day -1) with an id above the chairman's are
                         // offered. Code 0 is added last as the cancel entry.
-                        if (gd.alive_day == (short)-1 && gd.duty_id > GuildManager.GuildChairMan)
+                        if (gd.alive_day == (short)-1 && gd.duty_id > (byte)GuildRelated.DutyType.GUILD_LEADER)
                         {
                             idList.Add((int)gd.duty_id);
                             nameList.Add(gd.duty_name);
@@ -424,7 +424,7 @@ public class GameMenuItem : IMenuItem
                     // consignment data are skipped.
                     if (targetProps == null || targetProps.BizAttr == null)
                         break;
-                    SocialGUI gui = new SocialGUI(SocialGUI.Page_Mail);
+                    SocialGUI gui = new SocialGUI(SocialGUI.TAB_MAILS);
                     gui.SetMailRecv(-1, targetProps.BizAttr.strSeller, string.Format("寄售行【{0}】咨询", targetProps.strName));
                     Control.guiManager.OpenGUI(gui);
                 } break;

@@ -655,7 +655,7 @@ public class Graphics
         UnityEngine.Graphics.DrawTexture(screenRect, texture, mat);
     }
 
-    public static void DrawUIGB(int type)
+    public static void DrawUIGB(int type = 0)
     {
         if (type == 0)
         {

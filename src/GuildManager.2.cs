@@ -451,6 +451,13 @@ public class GuildFlag
 /// </summary>
 public class GuildActivity
 {
+    // Activity ids, as in LaunchActivityString.
+    public enum Type : byte
+    {
+        HGZT_BATTLE = 3,
+        DEMESNE_GET = 4,
+    }
+
     public byte id;
     public string title = string.Empty;
     public short level_req = -1;
@@ -931,6 +938,19 @@ public class BetMatchParams
 /// </summary>
 public class GuildDemesne
 {
+    // attacking_state 3 is the fight period (see GuildManager's enter check).
+    public enum DemesneState : byte
+    {
+        ATTACKING = 3,
+    }
+
+    // reward_get_flat: 0 no reward row, 2 claimable, other values a greyed row.
+    public enum DemesneRewardState : byte
+    {
+        NOT_OBTAIN = 1,
+        CAN_OBTAIN = 2,
+    }
+
     public int id = -1;
     public string name = string.Empty;
     private Texture2D icon_texture;

@@ -630,7 +630,7 @@ public class HomelandManager : MonoBehaviour
             return;
     }
 
-    public void StealCrop(byte index, byte level, int guid, byte state)
+    public void StealCrop(byte index, byte level, int guid, byte state = 0)
     {
         if (state == 0)
         {

@@ -851,7 +851,7 @@ public class MechanismManager : MonoBehaviour
         delayTime = 0;
     }
     //使用机关
-    public void UseMechanism(bool isReq, long id, Int16 type, Message msg)
+    public void UseMechanism(bool isReq, long id, Int16 type = 1, Message msg = null)
     {
         if (!isInited) { return; }
         if (isReq)

@@ -575,7 +575,7 @@ public class MessageEvents : IMessageEvent
 		case (int)MessageStruct.ID_MESSAGE_JOINDISCIPLE:		PlayerManager.mentorshipManager.HandleRegisterPrentice(false, string.Empty, msg);															break;
 		case (int)MessageStruct.ID_MESSAGE_CANCELJOINDISCIPLE:	PlayerManager.mentorshipManager.HandleCancelRegisterPrentice(false, 1, msg);															break;
 		case (int)MessageStruct.ID_MESSAGE_SENDINVITE:			PlayerManager.mentorshipManager.HandleApprentice(false, 1, msg);														break;
-		case (int)MessageStruct.ID_MESSAGE_REPLYINVITE:			PlayerManager.mentorshipManager.HandleReplyApprentice(false, 1, 1, msg);												break;
+		case (int)MessageID.MentorshipReplyApprenticeReq + 10000:	PlayerManager.mentorshipManager.HandleReplyApprentice(false, 1, 1, msg);												break;
 		case (int)MessageStruct.ID_MESSAGE_APPLYQINMI:			PlayerManager.mentorshipManager.HandleRecruit(false, 1, msg);															break;
 		case (int)MessageStruct.ID_MESSAGE_ANSWERAPPLY:			PlayerManager.mentorshipManager.HandleReplyRecruit(false, 1, 1, msg);													break;
 		case (int)MessageStruct.ID_MESSAGE_INITSCHEDUAL:		Control.scheduleHelperManager.Init(false, msg);															break;
@@ -780,7 +780,7 @@ public class MessageEvents : IMessageEvent
 		// failure there leaves timers, input and the guide running.
 		if (curGUI != null)
 		{
-			if (curGUI.GetGUIData().id == (int)IGUI.EnumGUIID.UserLogin || curGUI.GetGUIData().id == (int)IGUI.EnumGUIID.SaveAccountAndPwd)
+			if (curGUI.GetGUIData().id == GUIDef.GUI_UserLoginGUI || curGUI.GetGUIData().id == GUIDef.GUI_ShowInfoGUI)
 			{
 				return true;
 			}
@@ -859,7 +859,7 @@ public class MessageEvents : IMessageEvent
 		// sets no text and produces no feedback.
 		short values = msg.GetShort();
 
-		UserLoginGUI userLoginGui = (UserLoginGUI)Control.guiManager.FindGUI((int)IGUI.EnumGUIID.UserLogin);
+		UserLoginGUI userLoginGui = (UserLoginGUI)Control.guiManager.FindGUI(GUIDef.GUI_UserLoginGUI);
  
 		switch (values)
 		{
@@ -928,7 +928,7 @@ public class MessageEvents : IMessageEvent
 		string strMsg = null;
 
 		//帐号登入GUI
-		UserLoginGUI userLoginGui = (UserLoginGUI)Control.guiManager.FindGUI((int)IGUI.EnumGUIID.UserLogin);
+		UserLoginGUI userLoginGui = (UserLoginGUI)Control.guiManager.FindGUI(GUIDef.GUI_UserLoginGUI);
 
 		switch (state)
 		{
@@ -988,7 +988,7 @@ public class MessageEvents : IMessageEvent
 			case 0:
 				// The input is reset only when the find-password window is still open. The success
 				// notice is shown either way.
-				FoundPwdWindowGUI user = (FoundPwdWindowGUI)Control.guiManager.FindGUI((int)IGUI.EnumGUIID.FoundPasswordWindow);
+				FoundPwdWindowGUI user = (FoundPwdWindowGUI)Control.guiManager.FindGUI(GUIDef.GUI_FoundPwdWindowGUI);
 				if (user != null)
 				{
 					user.ResetInput();
@@ -1073,7 +1073,7 @@ public class MessageEvents : IMessageEvent
 				string[] user = {string.Empty, string.Empty};
 
 				//修改密码界面
-				ModifyPasswordGUI modifyPasGui = (ModifyPasswordGUI)Control.guiManager.FindGUI((int)IGUI.EnumGUIID.ModifyPassword);
+				ModifyPasswordGUI modifyPasGui = (ModifyPasswordGUI)Control.guiManager.FindGUI(GUIDef.GUI_ModifyPasswordGUI);
 				if (modifyPasGui != null)
 				{
 					user = modifyPasGui.GetUserAndPwd();
@@ -1123,7 +1123,7 @@ public class MessageEvents : IMessageEvent
 			// order.
 			short values = msg.GetShort();
 			//总是能正常退出
-			Control.guiManager.CloseGUI((int)IGUI.EnumGUIType.ServerChoice);
+			Control.guiManager.CloseGUI(GUIDef.GUI_ServerSelectGUI);
 
 			switch (values)
 			{
@@ -1422,7 +1422,7 @@ public class MessageEvents : IMessageEvent
                 }
                 else
                 {
-                    Control.guiManager.CloseGUI((int)IGUI.EnumGUIID.PayIngot);
+                    Control.guiManager.CloseGUI(GUIDef.GUI_RechargeSelectGUI);
                     Control.guiManager.OpenGUI(new ShowPayInfoGUI("充值信息发送成功！"));
                 }
             }
@@ -1472,8 +1472,8 @@ public class MessageEvents : IMessageEvent
             // dialog.
             if (Config.CHANNEL_PAY == Config.CHANNEL_ANZHUOYI)
             {
-                Control.guiManager.CloseGUI((int)IGUI.EnumGUIID.PayCode);
-                Control.guiManager.CloseGUI((int)IGUI.EnumGUIID.PayIngot);
+                Control.guiManager.CloseGUI(GUIDef.GUI_PayGUI);
+                Control.guiManager.CloseGUI(GUIDef.GUI_RechargeSelectGUI);
             }
 
             Control.guiManager.OpenGUI(new ShowInfoGUI(

@@ -22,6 +22,8 @@ public class MilitaryState : MonoBehaviour, IMonoBehaviour
     /// so the two calls must stay paired or the name drifts.
     /// </summary>
     protected const float WING_HEIGHT = 0.4f;
+    // The player-side camp besides PLAYER: players and 仙族 share a side (see TargetType).
+    public const int Camp_Other_Right = (int)BaseObject.CAMP.PLAYERXZ;
     protected bool isShowName = true;
     protected AnimationControl animationControl;
     protected CharacterController character;
@@ -1607,7 +1609,7 @@ public class MilitaryState : MonoBehaviour, IMonoBehaviour
             case SyncState.SyncDataType.SkillMove:
                 {
                     SkillMoveSync move = (SkillMoveSync)state;
-                    MoveStatus skillMoveStatus = new SkillMoveStatus(this, move);
+                    SkillMoveStatus skillMoveStatus = new SkillMoveStatus(this, move);
                     this.stateMachine.ChangeState(skillMoveStatus);
                 }
                 break;
@@ -1623,7 +1625,7 @@ public class MilitaryState : MonoBehaviour, IMonoBehaviour
                     }
 
                     this.DrawText(chat.strMsg, Color.white, 2);
-                    ChatSystemManager.HandleLoaclMessage(string.Format("{0}：{1}", this.gameObject.name, chat.strMsg));
+                    ChatSystemManager.HandleLoaclMessage(string.Format("{0}：{1}", this.gameObject.name, chat.strMsg), ChatMessageChannel.EMSGTYPE_NATIVE);
                 }
                 break;
             case SyncState.SyncDataType.Provoke:
@@ -1700,7 +1702,7 @@ public class MilitaryState : MonoBehaviour, IMonoBehaviour
 
                 // Messages that are just starting are positioned later, when their Action returns
                 // 3. Other messages are positioned as soon as they take a slot.
-                if (this.promptToShow[i].state != (int)PromptMsg.STATE.EB_START)
+                if (this.promptToShow[i].state != PromptMsg.STATE_DELAY)
                 {
                     this.CalculateMsgInitPos(this.promptToShow[i], i);
                 }
@@ -1730,7 +1732,7 @@ public class MilitaryState : MonoBehaviour, IMonoBehaviour
             // value, so callers pass the mask they want to keep.
             this.militaryData.iMechanic = this.militaryData.iMechanic | value;
 
-            if ((value == (int)Mechanic.EWEAKNESS) || (value == (int)Mechanic.EJUMP))
+            if ((value == Mechanic.MECHANIC_HUNSHUI) || (value == Mechanic.MECHANIC_DINGSHEN))
             {
                 this.Idle(0f);
             }
@@ -4037,10 +4039,10 @@ public class MilitaryState : MonoBehaviour, IMonoBehaviour
 
         if (this.militaryData.iBigType == (int)BaseObject.TYPE.PLAYER)
         {
-            FullScreenGUI gui = (FullScreenGUI)Control.guiManager.FindGUI((int)FullScreenGUI.TYPE.PLAYER);
+            FullScreenGUI gui = (FullScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_FullScreenGUI);
             if (gui != null)
             {
-                PlayerEquipGUI peg = (PlayerEquipGUI)gui.GetGUIByID((int)PlayerEquipGUI.TYPE.EQUIPMENT);
+                PlayerEquipGUI peg = (PlayerEquipGUI)gui.GetGUIByID(GUIDef.GUI_PlayerEquipGUI);
                 if (peg != null)
                 {
                     peg.ModifyExtraVisual(pos, gb);
@@ -4898,7 +4900,7 @@ public class MilitaryState : MonoBehaviour, IMonoBehaviour
         // placed one.
         Rect drawRect = msg.CalculatePos(this.myNameClickRect, this.myHpRect.height);
 
-        if (msg.state == (int)PromptMsg.STATE.EB_END)
+        if (msg.state == PromptMsg.STATE_OVER)
         {
             this.promptToShow[i] = null;
             return;

@@ -153,7 +153,7 @@ public class OnHookGUI : IGUI
             award.strValue += PackageManager.strEnumReward[type] + " X" + value + "  ";
             // When the flag is set, silver is only listed in the round text and is not added to
             // the player again here.
-            if (bit && type == (int)PlayerManager.EnumPlayerValue.YinYuan)
+            if (bit && type == (int)PlayerManager.EnumPlayerValue.YinYuanBao)
                 continue;
             Control.playerManager.AddOrReducePlayerValue((PlayerManager.EnumPlayerValue)type, value);
             Statistics.OnReward(value, "扫荡>" + PackageManager.strEnumReward[type]);

@@ -166,14 +166,14 @@ public class OnLineAwardManager
     /// <summary>
     /// 领取在线、离线奖励
     /// </summary>
-    public void GetOnLineAward(bool isReq, int iRound, Message reMsg)
+    public void GetOnLineAward(bool isReq, int iRound, Message reMsg = null)
     {
         if (isReq)
         {
-            Message msg = new Message(MessageName.WanderRewardReq);
+            Message msg = new Message(MessageInfo1.C2S_GET_ONLINE_AWARD);
             msg.PutByte((byte)iRound);
             msg.Send();
-            MessageHandler.EnableSendingStatus(MessageName.WanderRewardRet);
+            MessageHandler.EnableSendingStatus(MessageInfo1.S2C_GET_ONLINE_AWARD);
         }
         else
         {

@@ -594,7 +594,7 @@ public class PackageGUI : IGUI
     /// <summary>
     /// 设置需要显示的道具类型，类型数据加载好后就会显示
     /// </summary>
-    public void SetToBeShowTypes(List<int> bigTypes, List<int[]> secondTypes)
+    public void SetToBeShowTypes(List<int> bigTypes, List<int[]> secondTypes = null)
     {
         // Only the filters are stored. No handler refreshes until InitToShow or event 1000 runs.
         lCurBigTypes = bigTypes;

@@ -104,7 +104,7 @@ public class PetState : MilitaryState {
 				master = findMaster.transform; //記下召喚者
 				trans.rotation = master.rotation;
 
-				masterScript = Control.actorManager.FindActorScript(state.lBrushCast); //记下召唤者脚本
+				masterScript = (MilitaryState)Control.actorManager.FindActorScript(state.lBrushCast); //记下召唤者脚本
 				if (masterScript != null && masterScript.IsExistDaemon)	// 先清除以前的宠的数据
 				{
 					masterScript.DestroyDaemon();

@@ -53,8 +53,8 @@ public class PetViwerGUI : IGUI
 		this.guiData = new GuiData();
 		this.guiData.isShow = false;
 		this.guiData.id = 904;
-		this.guiData.x = (float)((int)this.guiRes.ox);
-		this.guiData.y = (float)((int)this.guiRes.oy);
+		this.guiData.x = (int)this.guiRes.ox;
+		this.guiData.y = (int)this.guiRes.oy;
 		this.guiData.width = this.guiRes.width;
 		this.guiData.height = this.guiRes.height;
 		this.guiData.isSingleUI = true;
@@ -164,7 +164,7 @@ public class PetViwerGUI : IGUI
 		// The leading int is not used, but it must still be read to keep the following fields
 		// aligned.
 		reMsg.GetInt();
-		this.pet.iRealId = (int)reMsg.GetShort();
+		this.pet.iRealId = reMsg.GetShort();
 		this.pet.strName = reMsg.GetString();
 		this.pet.strIcon = reMsg.GetString();
 		this.pet.strModel = reMsg.GetString();

@@ -28,7 +28,7 @@ public class PlayerEquipGUI : IGUI
 	private int iSelectFashionIndex;
 	
 	
-	public PlayerEquipGUI(int x,int y)
+	public PlayerEquipGUI(int x = 0,int y = 0)
 	{
 		startX = x;
 		startY = y;

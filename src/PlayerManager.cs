@@ -2100,7 +2100,7 @@ public class PlayerManager
         }
     }
     //加载所有主动技能图标
-    public void LoadInitiativeSkillIcons(bool isNeedGrayIcon)
+    public void LoadInitiativeSkillIcons(bool isNeedGrayIcon = false)
     {
         if (initiativeSkillData != null)
         {
@@ -5746,6 +5746,15 @@ public class PlayerManager
     /// The numeric values match the type codes the server sends (see HandleSynAttrsCost) and the
     /// indexes of PackageManager.strEnumReward. New members must be appended, not inserted.
     /// </summary>
+    /// <summary>
+    /// tipsType of AddOrReducePlayerValue: 1 the chat line only, 3 the chat line and a prompt.
+    /// </summary>
+    public static class ValueOfTheWay
+    {
+        public const int other = 1;
+        public const int reward = 3;
+    }
+
     public enum EnumPlayerValue
     {
         JingYan = 1,  //经验

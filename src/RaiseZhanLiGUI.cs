@@ -196,7 +196,7 @@ public class RaiseZhanLiGUI : IGUI
 			GUI.EndGroup();
 			if (sliderControl != null)
 			{
-				sliderControl.DrawFlashingArrow();
+				sliderControl.DrawFlashingArrow(true);
 			}
 			GUI.EndGroup();
 		}

@@ -29,6 +29,9 @@ public struct RankInfo
 
 public class RankBoard
 {
+    // bigType of the limit-tower boards in RankManager (0 normal, 1 seven-star, 2 limit tower).
+    public const int LimitTower = 2;
+
     public byte Type;
     public string Title;
     public string Desc;

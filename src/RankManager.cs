@@ -266,7 +266,7 @@ public static class RankManager
     }
 
     //请求领取英雄榜 奖励
-    public static void GetRankRewards(bool isReq, byte type, Message msg) {
+    public static void GetRankRewards(bool isReq, byte type, Message msg = null) {
         if (isReq) {
             msg = new Message(ReqAcceptRankAwards);
             msg.PutByte(type);

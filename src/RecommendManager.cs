@@ -104,9 +104,9 @@ public class RecommendManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)ServiceMessages.INIT_RECOMMEND_REQ);
+            Message msg = new Message((short)MessageInfo1.C2S_INIT_RECOMMEND_DATA);
             msg.Send();
-            MessageHandler.EnableSendingStatus((short)ServiceMessages.INIT_RECOMMEND_RESP);
+            MessageHandler.EnableSendingStatus((short)MessageInfo1.S2C_INIT_RECOMMEND_DATA);
 
             // The cost table is read in the same call as the request, so it is ready before the
             // reply arrives. Each record is one byte for the slot number and one int for its cost.
@@ -248,7 +248,7 @@ public class RecommendManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)ServiceMessages.REQUEST_RECOMMEND_REQ);
+            Message msg = new Message((short)MessageInfo1.C2S_REQUEST_RECOMMEND);
             msg.PutInt(npcID);
             msg.Send();
         }
@@ -266,7 +266,7 @@ public class RecommendManager
                 int consumeGold = reMsg.GetInt();
                 int nextID = reMsg.GetInt();
 
-                RecommendGUI recommGui = (RecommendGUI)Control.guiManager.FindGUI(RecommendGUI.GUIID);
+                RecommendGUI recommGui = (RecommendGUI)Control.guiManager.FindGUI(GUIDef.GUI_RecommendGUI);
 
                 switch (success)
                 {
@@ -431,10 +431,10 @@ public class RecommendManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)ServiceMessages.CALL_RECOMMEND_NPC_REQ);
+            Message msg = new Message((short)MessageInfo1.C2S_CALL_RECOMMEND_NPC);
             msg.PutInt(npcID);
             msg.Send();
-            MessageHandler.EnableSendingStatus((short)ServiceMessages.CALL_RECOMMEND_NPC_RESP);
+            MessageHandler.EnableSendingStatus((short)MessageInfo1.S2C_CALL_RECOMMEND_NPC);
         }
         else
         {
@@ -476,7 +476,7 @@ public class RecommendManager
                             {
                                 PlayerManager.player.iJiangLing += jiangLing;
                                 Statistics.OnReward(jiangLing, "召唤>将令");
-                                RecommendGUI recommGui = (RecommendGUI)Control.guiManager.FindGUI(RecommendGUI.GUIID);
+                                RecommendGUI recommGui = (RecommendGUI)Control.guiManager.FindGUI(GUIDef.GUI_RecommendGUI);
                                 if (recommGui != null)
                                 {
                                     recommGui.SetFloatData(null, null,
@@ -489,7 +489,7 @@ public class RecommendManager
                             int quality = reMsg.GetByte();
                             if (propsGuid>0)
                             {
-                                RecommendGUI recommGui = (RecommendGUI)Control.guiManager.FindGUI(RecommendGUI.GUIID);
+                                RecommendGUI recommGui = (RecommendGUI)Control.guiManager.FindGUI(GUIDef.GUI_RecommendGUI);
                                 // Quality is used as an index into iEnumQuality only when it is
                                 // between 1 and 7. Outside that range, no float is shown.
                                 if (recommGui != null && quality>=1
@@ -549,10 +549,10 @@ public class RecommendManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)ServiceMessages.GET_RECOMMEND_PROPS_REQ);
+            Message msg = new Message((short)MessageInfo1.C2S_GET_RECOMMEND_PROPS);
             msg.PutLong(guid);
             msg.Send();
-            MessageHandler.EnableSendingStatus((short)ServiceMessages.GET_RECOMMEND_PROPS_RESP);
+            MessageHandler.EnableSendingStatus((short)MessageInfo1.S2C_GET_RECOMMEND_PROPS);
         }
         else
         {
@@ -604,9 +604,9 @@ public class RecommendManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)ServiceMessages.GET_RECOMMEND_PROPS_ONEKEY_REQ);
+            Message msg = new Message((short)MessageInfo1.C2S_GET_RECOMMEND_ONEKEY);
             msg.Send();
-            MessageHandler.EnableSendingStatus((short)ServiceMessages.GET_RECOMMEND_PROPS_ONEKEY_RESP);
+            MessageHandler.EnableSendingStatus((short)MessageInfo1.S2C_GET_RECOMMEND_ONEKEY);
         }
         else
         {
@@ -622,7 +622,7 @@ public class RecommendManager
 
                     case CommonData.SUCCEED:
                         {
-                            RecommendGUI recommGui = (RecommendGUI)Control.guiManager.FindGUI(RecommendGUI.GUIID);
+                            RecommendGUI recommGui = (RecommendGUI)Control.guiManager.FindGUI(GUIDef.GUI_RecommendGUI);
                             if (recommGui != null)
                             {
                                 recommGui.PickAllComplete(count);
@@ -658,10 +658,10 @@ public class RecommendManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)ServiceMessages.EXTENT_RECOMMEND_FENCE_REQ);
+            Message msg = new Message((short)MessageInfo1.C2S_EXTEND_RECOMMEND_FENCE);
             msg.PutByte((byte)iWeiZhi);
             msg.Send();
-            MessageHandler.EnableSendingStatus((short)ServiceMessages.EXTENT_RECOMMEND_FENCE_RESP);
+            MessageHandler.EnableSendingStatus((short)MessageInfo1.S2C_EXTEND_RECOMMEND_FENCE);
         }
         else
         {
@@ -743,9 +743,9 @@ public class RecommendManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)ServiceMessages.SELL_RECOMMEND_PROPS_ONEKEY_REQ);
+            Message msg = new Message((short)MessageInfo1.C2S_SELL_RECOMMEND_ONEKEY);
             msg.Send();
-            MessageHandler.EnableSendingStatus((short)ServiceMessages.SELL_RECOMMEND_PROPS_ONEKEY_RESP);
+            MessageHandler.EnableSendingStatus((short)MessageInfo1.S2C_SELL_RECOMMEND_ONEKEY);
         }
         else
         {
@@ -764,7 +764,7 @@ public class RecommendManager
                             Control.playerManager.AddOrReducePlayerValue(
                                    PlayerManager.EnumPlayerValue.Huangjin, iGold, 1);
                             Statistics.OnReward(iGold , "引荐卖出>黄金");
-                            RecommendGUI recommGui = (RecommendGUI)Control.guiManager.FindGUI(RecommendGUI.GUIID);
+                            RecommendGUI recommGui = (RecommendGUI)Control.guiManager.FindGUI(GUIDef.GUI_RecommendGUI);
                             if (recommGui != null)
                             {
                                 recommGui.SellAllComplete();
@@ -872,7 +872,7 @@ public class RecommendManager
     /// </summary>
     public void RemovePropsBuyGuid(long guid, int type)
     {
-        RecommendGUI recommGui = (RecommendGUI)Control.guiManager.FindGUI(RecommendGUI.GUIID);
+        RecommendGUI recommGui = (RecommendGUI)Control.guiManager.FindGUI(GUIDef.GUI_RecommendGUI);
         // Without an open recommend window nothing is changed, not even for type 3, so the slot
         // and button flags stay as they were.
         if (recommGui == null)

@@ -16,7 +16,7 @@ public class RelicDiggerManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)ServiceMessages.DIGGER_INIT_REQ);
+            Message msg = new Message((short)MessageInfo2.C2S_DIGTREASURE_INIT);
             // The modify flag is sent as one byte: 1 for true, 0 for false.
             msg.PutByte((byte)(modify ? 1 : 0));
             msg.Send();
@@ -38,7 +38,7 @@ public class RelicDiggerManager
                 case CommonData.SUCCEED:
                     // Reply data is parsed only when the activity window and its dig view are
                     // open. Otherwise the payload is left unread.
-                    IGUI gui = Control.guiManager.FindGUI(PayActivityMainGUI.MESSAGEGUI);
+                    IGUI gui = Control.guiManager.FindGUI(GUIDef.GUI_PayActivityMainGUI);
                     if (gui != null && ((PayActivityMainGUI)gui).relicDiggerGUI != null)
                     {
                         ((PayActivityMainGUI)gui).relicDiggerGUI.InitDiggerData(reMsg);
@@ -62,7 +62,7 @@ public class RelicDiggerManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)ServiceMessages.DIGGER_CLOSE_REQ);
+            Message msg = new Message((short)MessageInfo2.C2S_DIGTREASURE_CLOSE_UI);
             msg.Send();
             msg = null;
         }
@@ -72,7 +72,7 @@ public class RelicDiggerManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)ServiceMessages.DIGGER_DIG_REQ);
+            Message msg = new Message((short)MessageInfo2.C2S_DIGTREASURE_DIG);
             msg.PutInt(iCurrRound);
             msg.PutByte(type);
             msg.Send();
@@ -95,7 +95,7 @@ public class RelicDiggerManager
             switch (reMessage)
             {
                 case CommonData.SUCCEED:
-                    IGUI gui = Control.guiManager.FindGUI(PayActivityMainGUI.MESSAGEGUI);
+                    IGUI gui = Control.guiManager.FindGUI(GUIDef.GUI_PayActivityMainGUI);
                     if (gui != null && ((PayActivityMainGUI)gui).relicDiggerGUI != null)
                     {
                         ((PayActivityMainGUI)gui).relicDiggerGUI.ModifyDiggerInfo(reMsg);

@@ -197,7 +197,7 @@ public class Resource
 	}
 	
 	//加载引导图片
-	public static void LoadGuideImage(bool load) {
+	public static void LoadGuideImage(bool load = true) {
 		if (load) {
 			guideTexture = new Texture2D[5];
 			guideTexture[0] = (Texture2D)Resources.Load("UI3/sys1_yindao_dikuang", typeof(Texture2D));
@@ -314,7 +314,7 @@ public class Resource
 	}
 	
 	//根据图片的名称，图片的尺寸，得到图片
-	public static Texture2D GetIcon(string id, int w, int h, bool minmip = false, bool istexture = false)
+	public static Texture2D GetIcon(string id, int w = 1, int h = 1, bool minmip = false, bool istexture = false)
 	{
 
 		// A null or empty id falls back to the "_icon" key, the same key used as the default icon

@@ -250,7 +250,7 @@ public class RewardMainGUI : IGUI
 		gdata = new GuiData();
 		gdata.isShow = false;
 		gdata.id = 751;
-		guiRes = new GUIResource("RewardMainGUI", isCommonFrame: true);
+		guiRes = new GUIResource("RewardMainGUI", auto: true);
 		gdata.width = guiRes.width;
 		gdata.height = guiRes.height;
 		// Centres the window on the current screen size; the position is not recomputed if the

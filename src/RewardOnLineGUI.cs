@@ -34,7 +34,7 @@ public class RewardOnLineGUI : IGUI
 		gdata = new GuiData();
 		gdata.isShow = false;
 		gdata.id = 752;
-		guiRes = new GUIResource("RewardOnLineGUI", isCommonFrame: true);
+		guiRes = new GUIResource("RewardOnLineGUI", auto: true);
 		gdata.x = (int)guiRes.ox;
 		gdata.y = (int)guiRes.oy;
 		gdata.width = guiRes.width;
@@ -202,7 +202,7 @@ public class RewardOnLineGUI : IGUI
 		Control.audioManager.PlayUISound("ui/sg_yx_dianji");
 		if (eventType == 0)
 		{
-			Control.onLineAwardManager.GetOnLineAward(flyTips: true, iSelectRound);
+			Control.onLineAwardManager.GetOnLineAward(true, iSelectRound);
 		}
 		else if (eventType == 1)
 		{

@@ -48,7 +48,7 @@ public class RewardRankGUI : IGUI
 		gdata = new GuiData();
 		gdata.isShow = false;
 		gdata.id = 753;
-		guiRes = new GUIResource("RewardRankGUI", isCommonFrame: true);
+		guiRes = new GUIResource("RewardRankGUI", auto: true);
 		gdata.x = (int)guiRes.ox;
 		gdata.y = (int)guiRes.oy;
 		gdata.width = guiRes.width;
@@ -190,7 +190,7 @@ public class RewardRankGUI : IGUI
 		// The arrow shows only when there is more than one row.
 		if (iRewardCount > iPerRow && sliderControl != null)
 		{
-			sliderControl.DrawFlashingArrow(isUpDownArrow: false);
+			sliderControl.DrawFlashingArrow(false);
 		}
 		GUI.EndGroup();
 	}
@@ -248,7 +248,7 @@ public class RewardRankGUI : IGUI
 	{
 		if (RankManager.RankRewards[iSelectIndex] != null)
 		{
-			RankManager.GetRankRewards(flyTips: true, RankManager.RankRewards[iSelectIndex].bRankType);
+			RankManager.GetRankRewards(true, RankManager.RankRewards[iSelectIndex].bRankType);
 		}
 	}
 

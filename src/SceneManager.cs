@@ -129,6 +129,56 @@ public class SceneManager : MonoBehaviour
     public List<SafeZoneState> safe_zone_list = new List<SafeZoneState>();
     #endregion
 
+    // migrateData numbers of the cities the world map sends to: 义军军营, 汜水镇, 许昌城 (not open).
+    public const int WILD_1 = 1;
+    public const int WILD_2 = 2;
+    public const int WILD_3 = 3;
+    // JumpOpinion module that needs the city-teleport permission.
+    public const int WILD_SCENE_EXIT_1 = 1;
+
+    /// <summary>
+    /// Values of bigType.
+    /// </summary>
+    public enum ENUM_BIGTYPE_ID
+    {
+        E_ENUM_BIG_CHALLENGE = 7,
+    }
+
+    /// <summary>
+    /// Values of bigType, all of them scenes where ListUseHPMPType allows potions.
+    /// </summary>
+    public enum sceneType
+    {
+        CopyHero = 2,
+        CopyTarrise = 4,
+        Normal = 5,
+        ZhenFa = 6,
+        CopyBusiness = 8,
+        CopyBoss = 9,
+        KuaFuGo = 11,
+        FactionStation = 14,
+        CopyVIP = 16,
+        Tower = 17,
+        Exp = 18,
+        DrawExp = 19,
+    }
+
+    /// <summary>
+    /// Task scene ids whose tracking leads to a wild entrance instead of the crossing window.
+    /// </summary>
+    public enum SpecialScene
+    {
+        emXUANTIANXUFUBEN8001 = 8001,
+        emXUANTIANXUFUBEN8002 = 8002,
+        emXUANTIANXUFUBEN8003 = 8003,
+        emYANSHOUGUIDAO8001 = 8101,
+        emYANSHOUGUIDAO8002 = 8102,
+        emYANSHOUGUIDAO8003 = 8103,
+        emQUANSHIZHAN8001 = 8201,
+        emQUANSHIZHAN8002 = 8202,
+        emQUANSHIZHAN8003 = 8203,
+    }
+
     #region SceneLimit
     public enum EnumSceneLimitType
     {
@@ -2327,7 +2377,7 @@ public class SceneManager : MonoBehaviour
     /// </summary>
     public void DisplayCompleteFuben()
     {
-        FubenSlowMotionTimer _fstimer = new FubenSlowMotionTimer(FubenSlowMotionTimer.eFubenSlowOverTime);
+        FubenSlowMotionTimer _fstimer = new FubenSlowMotionTimer(Config.SLOW_MOTION_TIME, true);
         Control.eventTimerManager.Add(_fstimer);
 
         // The camera moves 3 units forward and returns to its start, and the second path is 4
@@ -2339,7 +2389,7 @@ public class SceneManager : MonoBehaviour
         Vector3[] v2 = new Vector3[]{
             mainCamera.transform.position + mainCamera.transform.forward * 4
         };
-        Control.cameraAnimationManager.MoveCamera(0.5f, v, v2);
+        Control.cameraAnimationManager.MoveCamera(0.5f, v, v2, false);
 
     }
 

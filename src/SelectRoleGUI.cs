@@ -571,7 +571,7 @@ public class SelectRoleGUI : IGUI
     /// After a deletion, the first role is selected. If roleId is not found, the indices stay
     /// unchanged.
     /// </summary>
-    public void SetCurSelectRole(int roleId, bool isDeleteRole)
+    public void SetCurSelectRole(int roleId, bool isDeleteRole = false)
     {
         if (PlayerManager.AlreadyCreateRoleList == null || PlayerManager.AlreadyCreateRoleList.Count == 0)
         {

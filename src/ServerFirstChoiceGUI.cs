@@ -171,7 +171,7 @@ public class ServerFirstChoiceGUI : IGUI
 
         Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
 
-        Camera camera = Control.sceneManager.GetCamera();
+        Control.sceneManager.GetCamera();
         if (eventType == 0)//返回
         {
             Control.guiManager.CloseAllGUI();

@@ -21,7 +21,7 @@ public class ShowInfoGUI :	IGUI
 		if (style != null)
 			contentStyle = style;
 	}
-    public ShowInfoGUI(bool isSuccess,string content,string title,GUIStyle style = null)
+    public ShowInfoGUI(bool isSuccess,string content,string title = null,GUIStyle style = null)
 	{
 		strContent = content;
 		if(style != null)

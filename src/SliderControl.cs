@@ -62,6 +62,9 @@ public class SliderControl {
 
     private int iSliderBarType;
 
+    // itype value of the vertical (up-down) bar.
+    public const int SlidingDirection_UpDown = 0;
+
     public SliderControl(UnityEngine.Rect touchRect, InputManager inputManager) {
         my_rect = touchRect;
         this.inputManager = inputManager;
@@ -74,7 +77,7 @@ public class SliderControl {
     /// itype 0 puts a vertical bar along the right edge. itype 1 puts a horizontal bar along the
     /// bottom edge.
     /// </summary>
-    public SliderControl(UnityEngine.Rect touchRect, InputManager inputManager, float BarWidthOrHeight, int itype) {
+    public SliderControl(UnityEngine.Rect touchRect, InputManager inputManager, float BarWidthOrHeight, int itype = 0) {
         my_rect = touchRect;
         this.inputManager = inputManager;
         iSliderBarType = itype;

@@ -1372,7 +1372,7 @@ public class SocialGUI : IGUI
                         Control.guiManager.CloseGUI();
                     }
                     Control.guiManager.OpenGUI(new MailContactGUI((int)mailEditRes.rects[20].x, 0, OnSelectMailRecv, true,
-                        ECONTACT_TYPE.CONTACT_FRIEND, ECONTACT_TYPE.CONTACT_RECENT));
+                        new ECONTACT_TYPE[] { ECONTACT_TYPE.CONTACT_FRIEND, ECONTACT_TYPE.CONTACT_RECENT }));
                     break;
                 case 15:                                    //回复邮件
                     if (SelectedMail != null)

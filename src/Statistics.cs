@@ -78,7 +78,7 @@ public class Statistics
 	/// amount2 as given. When status is true, only the success for orderid is recorded, so it
 	/// should match an earlier request.
 	/// </summary>
-	public static void OnPay(bool status, string orderid, string name, int amount1, int amount2, string paytype){
+	public static void OnPay(bool status, string orderid, string name = null, int amount1 = 0, int amount2 = 0, string paytype = null){
 		if (!isEnable){
 			return;
 		}

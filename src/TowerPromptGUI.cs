@@ -19,6 +19,14 @@ using UnityEngine;
 
         private float fColdTime = 0;
 
+        // Status-layout codes (see Reset): guard the crystal, crystal destroyed, enemy base destroyed.
+        public enum Type
+        {
+            GUID = 0,
+            FAIL = -1,
+            VICTORY = -3,
+        }
+
         //巅峰塔状态提示界面
         public TowerPromptGUI(int status, string str_info = null, float fColdTime = 3)
             : base()

@@ -224,7 +224,7 @@ public class UserLoginGUI : IGUI
             return;
         }
 
-        Camera mainCamera = Control.sceneManager.GetCamera();
+        Control.sceneManager.GetCamera();
         // Window 11 is closed on every accepted click before the event itself is handled.
         Control.guiManager.CloseGUI(11);
         Control.audioManager.PlayUISound("ui/sg_yx_dianji");

@@ -51,7 +51,7 @@ public class WareHouseGUI : IGUI
 	{
 		gdata = new GuiData();	
 		gdata.isShow = false;
-		gdata.id = GUIManager.WareHouseGUI;
+		gdata.id = GUIDef.GUI_WareHouseGUI;
 		
 		
 		guiRes = new GUIResource("WareHouseGUI", true, startpositionX, startpositionY);
@@ -191,7 +191,7 @@ public class WareHouseGUI : IGUI
 		Control.audioManager.PlayUISound("ui/sg_yx_dianji",false);
 		if(eventType == 1)
 		{
-			FullScreenGUI fullScreenGUI = (FullScreenGUI)Control.guiManager.FindGUI(GUIManager.FullScreenGUI);
+			FullScreenGUI fullScreenGUI = (FullScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_FullScreenGUI);
 			if(fullScreenGUI != null)
 			{	
 				fullScreenGUI.SetLeftIGUI(new PlayerEquipGUI(0,0));

@@ -230,7 +230,7 @@ public class WingIllustratedGUI : IGUI
 		{
 			allIllustrated = new List<Illustrated>();
 			
-			FileIO tFile = new FileIO("d", "ti_chibang_tujian.dat");
+			FileIO tFile = new FileIO("d", "ti_chibang_tujian.dat", true);
 			if (tFile.CheckFile())
 			{
 				// Any read or parse failure stops loading silently; wings added before the failure
@@ -419,7 +419,7 @@ public class WingIllustratedGUI : IGUI
 			bornSync.id = allIllustrated[i].iReadId;
 			// smallType carries this GUI's id, which lets the delivered model be routed back to
 			// this screen.
-			bornSync.bigType = (int)BornSync.kind.pet;
+			bornSync.bigType = ActorManager.ACTOR_VIEW_MODEL;
 			bornSync.smallType = guiData.id;			
 			bornSync.modelName = allIllustrated[i].strModel;
             bornSync.isFly = allIllustrated[i].canFry;

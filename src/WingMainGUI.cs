@@ -183,7 +183,7 @@ public class WingMainGUI : IGUI
         //初始化一些关联的变量
         handlePackageDrag.SetRelationGuiID(iRelationGUIID);
         handlePackageDrag.SetUnitFormat(true);
-        handlePackageDrag.SetAllPropsIndex(iBigTypes);
+        handlePackageDrag.SetAllPropsIndex(iBigTypes, false);
 
         // Rect 48 is relative to the window. The model view gets it offset by the window origin,
         // so the preview sits over the window on screen.
@@ -246,7 +246,7 @@ public class WingMainGUI : IGUI
                 animationControl = player.AddComponent<AnimationControl>();
             }
             animationControl.InitAnimationData();
-            animationControl.DisplayIdle(false);
+            animationControl.DisplayIdle(false, 1);
         }
         modelView.SetModel(player);
 
@@ -424,7 +424,7 @@ public class WingMainGUI : IGUI
     {
         if (handlePackageDrag != null)
         {
-            handlePackageDrag.SetAllPropsIndex(iBigTypes);
+            handlePackageDrag.SetAllPropsIndex(iBigTypes, true);
         }
     }
 
@@ -1099,7 +1099,7 @@ public class WingMainGUI : IGUI
         wing.modelShow.transform.localRotation = rotation;
         modelView.UpdateToView();
         animationControl.SetCurrWingAnimation(wing.canFly);
-        animationControl.DisplayIdle(false);
+        animationControl.DisplayIdle(false, 1);
     }
 
     private enum GuiEventId

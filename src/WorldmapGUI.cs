@@ -28,7 +28,7 @@ public class WorldmapGUI : IGUI {
 
     public void Init() {
         gdata = new GuiData();
-        gdata.id = GuiData.WORLDMAP_GUI;
+        gdata.id = GUIDef.GUI_WorldmapGUI;
         gdata.isShow = false;
         guiRes = new GUIResource("WorldmapGUI",true,-1,-1);
         gdata.width = guiRes.width;
@@ -143,10 +143,10 @@ public class WorldmapGUI : IGUI {
       if ((!gdata.isFocus)||(!Control.inputManager.GetState()))return;
 	  
         // The shopping window is closed for every accepted event, the close event included.
-        Control.guiManager.CloseGUI(GuiData.SHOPPING_GUI);
+        Control.guiManager.CloseGUI(GUIDef.GUI_StoreBusinessGUI);
         Control.audioManager.PlayUISound(CommonSound.UI_BUTTON,false);
         if(eventType == GuiEventID.CLOSE) {
-            Control.guiManager.CloseGUI(GuiData.WORLDMAP_GUI);
+            Control.guiManager.CloseGUI(GUIDef.GUI_WorldmapGUI);
             return;
         }
         else if (eventType==100) {

@@ -27,7 +27,7 @@ public class YunYingZhengCeGUI : IGUI {
     public void Init() {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = GuiData.YUNYINGZHENGCE_GUI;
+        gdata.id = GUIDef.GUI_YunYingZhengCeGUI;
         guiRes = new GUIResource("YunYingZhengCeGUI", true, -1, -1);
         gdata.width = guiRes.width;
         gdata.height = guiRes.height;
@@ -182,7 +182,7 @@ public class YunYingZhengCeGUI : IGUI {
     public void GUIEvent(int eventType) {
       Control.guiManager.currentGUIStatusType = eventType;
       if (!gdata.isFocus || !Control.inputManager.GetState()) return;
-        Control.guiManager.CloseGUI(GuiData.SHOPPING_GUI);
+        Control.guiManager.CloseGUI(GUIDef.GUI_StoreBusinessGUI);
         Control.audioManager.PlayUISound(CommonSound.UI_BUTTON,false);
        
 	   if (eventType ==1)
@@ -206,7 +206,7 @@ public class YunYingZhengCeGUI : IGUI {
        }
        else if (eventType == GuiEventID.CLOSE)//关闭
        {
-          Control.guiManager.CloseGUI(GuiData.YUNYINGZHENGCE_GUI);
+          Control.guiManager.CloseGUI(GUIDef.GUI_YunYingZhengCeGUI);
        }
     }
     
@@ -222,7 +222,7 @@ public class YunYingZhengCeGUI : IGUI {
             Control.gameStatus = Control.STATUS_LOGO;
             Config.IsYunyingzhengce = true;
         }
-	    Control.guiManager.CloseGUI(GuiData.YUNYINGZHENGCE_GUI);
+	    Control.guiManager.CloseGUI(GUIDef.GUI_YunYingZhengCeGUI);
       }
     }
 

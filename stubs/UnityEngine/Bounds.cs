@@ -10,7 +10,7 @@ namespace UnityEngine
 
         public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
 
-        public Vector3 ClosestPoint(Vector3 p)
+        internal Vector3 ClosestPoint(Vector3 p)
         {
             return new Vector3(Mathf.Clamp(p.x, center.x - extents.x, center.x + extents.x),
                                Mathf.Clamp(p.y, center.y - extents.y, center.y + extents.y),

@@ -5,10 +5,7 @@ namespace UnityEngine
 {
     public enum RenderingPath
     {
-        UsePlayerSettings = -1,
-        VertexLit = 0,
-        Forward = 1,
-        DeferredLighting = 2
+        UsePlayerSettings = -1
     }
 
     /// <summary>

@@ -60,7 +60,7 @@ namespace UnityEngine
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
             Vector3 f = forward.normalized;
-            if (f == Vector3.zero) return identity;
+            if (f.sqrMagnitude == 0f) return identity;
             Vector3 r = Vector3.Cross(upwards, f);
             if (r.sqrMagnitude < 1e-10f)
                 r = Vector3.Cross(MathF.Abs(f.x) < 0.9f ? Vector3.right : Vector3.forward, f);

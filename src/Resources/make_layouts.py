@@ -1,0 +1,260 @@
+#!/usr/bin/env python3
+"""Writes layout and Layout/<Name>.bytes (the files GUIResource and LayoutData read) from src/*.cs.
+
+For every `new GUIResource("Name", ...)` it collects the keys the code reads through that variable
+(`.rects[KEY]`, `.images[KEY]`), evaluating int literals, named constants and enum members, simple
+arithmetic, int arrays, locals and `for` loop ranges. Each window is 800x480; its rects are the cells
+of a grid that fills the window in key order, one cell a rect, so no two rects overlap. A rect used
+as the area of BeginGroup/BeginScrollView/BeginArea is the whole window, so what is drawn inside it
+keeps its own cell. Images are named after the constant the key came from, else <Window>_<key>.
+Run: python3 src/Resources/make_layouts.py   (prints the keys it could not resolve)
+"""
+import glob, math, os, re, struct, sys
+from itertools import product
+
+HERE = os.path.dirname(os.path.abspath(__file__))
+SRC = os.path.dirname(HERE)
+W, H = 800, 480
+LOOP_GUESS = 10  # iterations assumed for a loop whose bound the code leaves to run-time data
+
+def strip(text):
+    """Comments and (for `code`) string contents blanked, offsets kept: returns (with_strings, code)."""
+    keep, code, i, n = list(text), list(text), 0, len(text)
+    pat = re.compile(r'//[^\n]*|/\*.*?\*/|@"(?:[^"]|"")*"|"(?:\\.|[^"\\\n])*"|\'(?:\\.|[^\'\\\n])*\'', re.S)
+    for m in pat.finditer(text):
+        a, b = m.span()
+        blank = [c if c == '\n' else ' ' for c in text[a:b]]
+        if m.group().startswith(('//', '/*')):
+            keep[a:b] = blank
+            code[a:b] = blank
+        else:
+            q = text.index(m.group()[-1], a + (1 if text[a] == '@' else 0))
+            code[q + 1:b - 1] = blank[q + 1 - a:b - 1 - a]
+    return ''.join(keep), ''.join(code)
+
+def close(code, i, o='(', c=')'):
+    """Index after the bracket matching the one opened just before i."""
+    d = 1
+    while d:
+        d += (code[i] == o) - (code[i] == c)
+        i += 1
+    return i
+
+files = {}
+for path in sorted(glob.glob(os.path.join(SRC, '*.cs'))):
+    if os.path.basename(path) != 'GUIResource.cs':
+        files[os.path.basename(path)] = strip(open(path, encoding='utf-8-sig', errors='replace').read())
+
+# ---- named constants: const int fields and enum members, under every dotted suffix of their type path
+consts = {}  # name -> list of (file, value)
+def types_at(code):
+    spans = []
+    for m in re.finditer(r'\b(class|struct|enum|interface)\s+(\w+)[^{;]*\{', code):
+        spans.append((m.end(), close(code, m.end(), '{', '}'), m.group(2), m.group(1)))
+    return spans
+def register(fname, path, value):
+    for k in range(len(path)):
+        consts.setdefault('.'.join(path[k:]), []).append((fname, value))
+def const_value(expr, fname, local):
+    expr = re.sub(r'\(\s*(int|short|byte|long)\s*\)', '', expr.strip())
+    expr = re.sub(r'(?<!\w)[A-Za-z_][\w.]*', lambda m: str(local.get(m.group(), lookup(m.group(), fname))), expr)
+    return int(eval(expr.replace('/', '//')))
+def lookup(name, fname):
+    name = re.sub(r'\s+', '', name)
+    c = consts.get(name, [])
+    same = [v for f, v in c if f == fname]
+    vals = set(same) if same or '.' not in name else set(v for f, v in c)
+    if len(vals) != 1:
+        raise KeyError(name)
+    return vals.pop()
+for _ in range(3):  # repeated, so constants defined from later ones resolve (a repeat adds equal values)
+    for fname, (_, code) in files.items():
+        spans = types_at(code)
+        def path_of(pos):
+            return [s[2] for s in spans if s[0] <= pos < s[1]]
+        for a, b, tname, kind in spans:
+            if kind != 'enum':
+                continue
+            val, local = -1, {}
+            for item in code[a:b - 1].split(','):
+                m = re.match(r'\s*(\w+)\s*(?:=\s*(.+))?$', item.strip(), re.S)
+                if not m:
+                    continue
+                try:
+                    val = const_value(m.group(2), fname, local) if m.group(2) else val + 1
+                except Exception:
+                    break
+                local[m.group(1)] = val
+                register(fname, path_of(a) + [m.group(1)], val)
+        for m in re.finditer(r'\bconst\s+(?:int|short|byte)\s+([^;]+);', code):
+            for decl in m.group(1).split(','):
+                name, _, expr = decl.partition('=')
+                try:
+                    register(fname, path_of(m.start()) + [name.strip()], const_value(expr, fname, {}))
+                except Exception:
+                    pass
+
+# ---- key expressions
+class Unresolved(Exception):
+    pass
+
+def find_loop(code, var, pos):
+    """(start, bound, op, step) of the nearest for loop on var whose body holds pos, and its header end."""
+    pat = re.compile(r'\bfor\s*\(\s*(?:int\s+|var\s+)?%s\s*=\s*([^;]+);\s*%s\s*(<=|<|>=|>)\s*([^;]+);([^)]*)\)'
+                     % (var, var))
+    found = None
+    for m in pat.finditer(code, 0, pos):
+        j = m.end()
+        while code[j].isspace():
+            j += 1
+        end = close(code, j + 1, '{', '}') if code[j] == '{' else code.index(';', j)
+        if pos < end:
+            found = m
+    return found
+
+def values(expr, fname, pos, depth=0):
+    """Every value expr may take at pos, as a set."""
+    text, code = files[fname]
+    expr = re.sub(r'\(\s*(int|short|byte|long)\s*\)', '', expr)
+    expr = re.sub(r'\bthis\s*\.\s*', '', expr)
+    names, ranges = {}, []
+    def sub(m):
+        name = re.sub(r'\s+', '', m.group(1))
+        is_array = m.group(2)
+        key = 'v%d' % len(names)
+        if is_array:
+            arr = re.search(r'\b%s\s*=\s*(?:new\s+int\s*\[\s*\]\s*)?\{([^}]*)\}' % re.escape(name.split('.')[-1]), code)
+            if not arr:
+                raise Unresolved(name + '[]')
+            ranges.append((key, set().union(*[values(x, fname, arr.start(), depth + 1)
+                                               for x in arr.group(1).split(',') if x.strip()])))
+        else:
+            try:
+                ranges.append((key, {lookup(name, fname)}))
+            except KeyError:
+                ranges.append((key, variable(name, fname, pos, depth)))
+        names[key] = name
+        return key
+    expr = re.sub(r'(?<!\w)([A-Za-z_]\w*(?:\s*\.\s*[A-Za-z_]\w*)*)(\s*\[[^\]]*\])?', sub, expr)
+    if depth > 5 or not re.fullmatch(r'[\w\s+\-*/%()]*', expr):
+        raise Unresolved(expr)
+    out = set()
+    for combo in product(*[sorted(r) for _, r in ranges]):
+        env = dict(zip([k for k, _ in ranges], combo))
+        try:
+            out.add(int(eval('(%s)' % expr.replace('/', '//'), {}, env)))
+        except Exception:
+            raise Unresolved(expr)
+    return out
+
+def variable(name, fname, pos, depth):
+    text, code = files[fname]
+    if not re.fullmatch(r'\w+', name):
+        raise Unresolved(name)
+    loop = find_loop(code, name, pos)
+    assigns = [m for m in re.compile(r'(?<![\w.])%s\s*=(?!=)\s*([^;]+);' % name).finditer(code, 0, pos)
+               if not re.search(r'\bfor\s*\(\s*(int\s+|var\s+)?$', code[max(0, m.start() - 20):m.start()])]
+    if assigns and (not loop or assigns[-1].start() > loop.start()):
+        return values(assigns[-1].group(1), fname, assigns[-1].start(), depth + 1)
+    if not loop:
+        raise Unresolved(name)
+    start = values(loop.group(1), fname, loop.start(), depth + 1)
+    op, step = loop.group(2), loop.group(4)
+    try:
+        bound = values(loop.group(3), fname, loop.start(), depth + 1)
+    except Unresolved:
+        guard = re.search(r'\bif\s*\(\s*%s\s*(<=|<)\s*(\d+)\s*\)' % name, code[loop.end():pos])
+        if guard:
+            op, bound = guard.group(1), {int(guard.group(2))}
+        else:
+            warn.add('%s: loop %s bound "%s" unknown, %d iterations assumed'
+                     % (fname, name, loop.group(3).strip(), LOOP_GUESS))
+            op, bound = '<', {min(start) + LOOP_GUESS}
+    a, b = min(start), max(bound)
+    if '--' in step or op.startswith('>'):
+        return set(range(b + (op == '>'), a + 1))
+    return set(range(a, b + (op == '<=')))
+
+# ---- windows: GUIResource variables, the names they load, the keys read through them
+warn = set()
+layouts = {}  # name -> {'rects': {key: const}, 'images': {key: const}, 'frames': set()}
+def res_var(v):
+    return re.sub(r'\s+', '', re.sub(r'\[[^\]]*\]$', '', re.sub(r'^this\s*\.\s*', '', v)))
+
+for fname, (text, code) in files.items():
+    owners = {}
+    for m in re.finditer(r'([\w.\[\]]+)\s*=\s*new\s+GUIResource\s*\(\s*', code):
+        arg = text[m.end():close(code, m.end())].split(',')[0].strip()
+        if arg.lstrip('@').startswith('"'):
+            names = {arg.lstrip('@').strip('"')}
+        else:
+            names = set(re.findall(r'\b%s\s*=\s*"([^"]*)"' % re.escape(arg), text[:m.start()]))
+            if not names:
+                warn.add('%s: layout name %s unresolved' % (fname, arg))
+        owners.setdefault(res_var(m.group(1)), set()).update(names)
+        for n in names:
+            layouts.setdefault(n, {'rects': {}, 'images': {}, 'frames': set()})
+    if not owners:
+        continue
+    frames = set()
+    for m in re.finditer(r'\b(BeginGroup|BeginScrollView|BeginArea)\s*\(', code):
+        end = m.end()
+        depth, j = 0, end
+        while depth or code[j] not in ',)':
+            depth += (code[j] in '([{') - (code[j] in ')]}')
+            j += 1
+        frames.update(range(end, j))
+    for m in re.finditer(r'([\w.]+(?:\s*\[[^\]]*\])?)\s*\.\s*(rects|images)\s*\[', code):
+        var = res_var(m.group(1))
+        if var not in owners:
+            warn.add('%s: %s.%s read from an unknown GUIResource' % (fname, var, m.group(2)))
+            continue
+        expr = code[m.end():close(code, m.end(), '[', ']') - 1]
+        try:
+            keys = values(expr, fname, m.start())
+        except Unresolved as e:
+            warn.add('%s: key %s.%s[%s] unresolved (%s)' % (fname, var, m.group(2), ' '.join(expr.split()), e))
+            continue
+        named = None
+        ident = re.fullmatch(r'\s*(?:\(\s*int\s*\)\s*)?([A-Za-z_]\w*(?:\s*\.\s*\w+)*)\s*', expr)
+        if ident and len(keys) == 1:
+            try:
+                lookup(ident.group(1), fname)
+                named = re.sub(r'\s+', '', ident.group(1)).split('.')[-1]
+            except KeyError:
+                pass
+        for n in owners[var]:
+            got = layouts[n][m.group(2)]
+            for k in keys:
+                if named or k not in got:
+                    got[k] = named or got.get(k)
+            if m.group(2) == 'rects' and m.start() in frames:
+                layouts[n]['frames'].update(keys)
+
+# ---- files
+def write(name, d):
+    frames = d['frames']
+    cells = sorted(k for k in d['rects'] if k not in frames)
+    cols = max(1, math.ceil(math.sqrt(len(cells) * W / H)))
+    rows = max(1, math.ceil(len(cells) / cols))
+    cw, ch = W // cols, H // rows
+    rects = [(k, 0, 0, W, H) for k in sorted(frames & set(d['rects']))]
+    rects += [(k, (i % cols) * cw + 1, (i // cols) * ch + 1, cw - 2, ch - 2) for i, k in enumerate(cells)]
+    out = struct.pack('<iih', W, H, len(rects))
+    for r in sorted(rects):
+        out += struct.pack('<iiiii', *r)
+    out += struct.pack('<h', len(d['images']))
+    for k in sorted(d['images']):
+        b = (d['images'][k] or '%s_%d' % (name, k)).encode('utf-8')
+        out += struct.pack('<ih', k, len(b)) + b
+    with open(os.path.join(HERE, 'Layout', name + '.bytes'), 'wb') as f:
+        f.write(out)
+
+os.makedirs(os.path.join(HERE, 'Layout'), exist_ok=True)
+for name in sorted(layouts):
+    write(name, layouts[name])
+with open(os.path.join(HERE, 'layout'), 'w') as f:
+    f.write('\n'.join(sorted(layouts)))
+for w in sorted(warn):
+    print(w)
+print('%d layouts written' % len(layouts), file=sys.stderr)
