@@ -1310,7 +1310,7 @@ public class MessageEvents : IMessageEvent
 			Control.gameStatus = Control.STATUS_LOGO;
 		}
 
-		return state >= -4 && state <= -7;
+		return state <= -4 && state >= -7;
 	}
 
     /**

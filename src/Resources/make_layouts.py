@@ -19,7 +19,7 @@ LOOP_GUESS = 10  # iterations assumed for a loop whose bound the code leaves to 
 
 def strip(text):
     """Comments and (for `code`) string contents blanked, offsets kept: returns (with_strings, code)."""
-    keep, code, i, n = list(text), list(text), 0, len(text)
+    keep, code = list(text), list(text)
     pat = re.compile(r'//[^\n]*|/\*.*?\*/|@"(?:[^"]|"")*"|"(?:\\.|[^"\\\n])*"|\'(?:\\.|[^\'\\\n])*\'', re.S)
     for m in pat.finditer(text):
         a, b = m.span()
@@ -28,7 +28,7 @@ def strip(text):
             keep[a:b] = blank
             code[a:b] = blank
         else:
-            q = text.index(m.group()[-1], a + (1 if text[a] == '@' else 0))
+            q = a + (text[a] == '@')
             code[q + 1:b - 1] = blank[q + 1 - a:b - 1 - a]
     return ''.join(keep), ''.join(code)
 
@@ -57,7 +57,7 @@ def register(fname, path, value):
         consts.setdefault('.'.join(path[k:]), []).append((fname, value))
 def const_value(expr, fname, local):
     expr = re.sub(r'\(\s*(int|short|byte|long)\s*\)', '', expr.strip())
-    expr = re.sub(r'(?<!\w)[A-Za-z_][\w.]*', lambda m: str(local.get(m.group(), lookup(m.group(), fname))), expr)
+    expr = re.sub(r'(?<!\w)[A-Za-z_][\w.]*', lambda m: str(local[m.group()] if m.group() in local else lookup(m.group(), fname)), expr)
     return int(eval(expr.replace('/', '//')))
 def lookup(name, fname):
     name = re.sub(r'\s+', '', name)
@@ -72,7 +72,7 @@ for _ in range(3):  # repeated, so constants defined from later ones resolve (a 
         spans = types_at(code)
         def path_of(pos):
             return [s[2] for s in spans if s[0] <= pos < s[1]]
-        for a, b, tname, kind in spans:
+        for a, b, _, kind in spans:
             if kind != 'enum':
                 continue
             val, local = -1, {}
@@ -99,7 +99,7 @@ class Unresolved(Exception):
     pass
 
 def find_loop(code, var, pos):
-    """(start, bound, op, step) of the nearest for loop on var whose body holds pos, and its header end."""
+    """The header match (start, op, bound, step) of the innermost for loop on var whose body holds pos."""
     pat = re.compile(r'\bfor\s*\(\s*(?:int\s+|var\s+)?%s\s*=\s*([^;]+);\s*%s\s*(<=|<|>=|>)\s*([^;]+);([^)]*)\)'
                      % (var, var))
     found = None
@@ -114,14 +114,15 @@ def find_loop(code, var, pos):
 
 def values(expr, fname, pos, depth=0):
     """Every value expr may take at pos, as a set."""
-    text, code = files[fname]
+    code = files[fname][1]
     expr = re.sub(r'\(\s*(int|short|byte|long)\s*\)', '', expr)
     expr = re.sub(r'\bthis\s*\.\s*', '', expr)
-    names, ranges = {}, []
+    expr = re.sub(r'(?<![\w.])0+(?=\d)', '', expr)
+    ranges = []
     def sub(m):
         name = re.sub(r'\s+', '', m.group(1))
         is_array = m.group(2)
-        key = 'v%d' % len(names)
+        key = 'v%d' % len(ranges)
         if is_array:
             arr = re.search(r'\b%s\s*=\s*(?:new\s+int\s*\[\s*\]\s*)?\{([^}]*)\}' % re.escape(name.split('.')[-1]), code)
             if not arr:
@@ -133,7 +134,6 @@ def values(expr, fname, pos, depth=0):
                 ranges.append((key, {lookup(name, fname)}))
             except KeyError:
                 ranges.append((key, variable(name, fname, pos, depth)))
-        names[key] = name
         return key
     expr = re.sub(r'(?<!\w)([A-Za-z_]\w*(?:\s*\.\s*[A-Za-z_]\w*)*)(\s*\[[^\]]*\])?', sub, expr)
     if depth > 5 or not re.fullmatch(r'[\w\s+\-*/%()]*', expr):
@@ -148,7 +148,7 @@ def values(expr, fname, pos, depth=0):
     return out
 
 def variable(name, fname, pos, depth):
-    text, code = files[fname]
+    code = files[fname][1]
     if not re.fullmatch(r'\w+', name):
         raise Unresolved(name)
     loop = find_loop(code, name, pos)
@@ -184,7 +184,7 @@ def res_var(v):
 for fname, (text, code) in files.items():
     owners = {}
     for m in re.finditer(r'([\w.\[\]]+)\s*=\s*new\s+GUIResource\s*\(\s*', code):
-        arg = text[m.end():close(code, m.end())].split(',')[0].strip()
+        arg = text[m.end():close(code, m.end()) - 1].split(',')[0].strip()
         if arg.lstrip('@').startswith('"'):
             names = {arg.lstrip('@').strip('"')}
         else:
@@ -251,10 +251,12 @@ def write(name, d):
         f.write(out)
 
 os.makedirs(os.path.join(HERE, 'Layout'), exist_ok=True)
+for old in glob.glob(os.path.join(HERE, 'Layout', '*.bytes')):
+    os.remove(old)
 for name in sorted(layouts):
     write(name, layouts[name])
 with open(os.path.join(HERE, 'layout'), 'w') as f:
     f.write('\n'.join(sorted(layouts)))
 for w in sorted(warn):
     print(w)
-print('%d layouts written' % len(layouts), file=sys.stderr)
+print('%d layouts written' % len(layouts))

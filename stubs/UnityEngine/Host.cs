@@ -8,6 +8,13 @@ namespace UnityEngine
 {
     public static class Host
     {
+        // As in Unity's player, an exception that escapes a thread of the game's (a socket callback,
+        // a timer) is logged and the program runs on.
+        static Host()
+        {
+            System.Runtime.ExceptionServices.ExceptionHandling.SetUnhandledExceptionHandler(e => { Debug.LogException(e); return true; });
+        }
+
         // Folders of the run: Resources.Load reads ResourcesPath; the others are Application's paths.
         public static string ResourcesPath { get; set; }
         public static string DataPath { get; set; }

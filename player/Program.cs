@@ -1,0 +1,84 @@
+// The host's part, as Unity's player does it: sets the run folders, creates the object of the first
+// scene (Control) and runs frames, feeding the input that an input script gives.
+//
+//   dotnet run --project player -- INPUT_SCRIPT [RESOURCES_DIR] [RUN_DIR]
+//
+// Input script, one command a line (# starts a comment):
+//   wait N            run N frames
+//   click X Y         click at the GUI point (X, Y), then run a frame
+//   click "TEXT"      click what the last screen shows with that caption or texture name
+//   type TEXT         type TEXT into the open keyboard or the focused field, then run a frame
+//   key NAME          press a key (KeyCode name), then run a frame
+//   screen            print the last frame's screen record
+using System;
+using System.IO;
+using UnityEngine;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        if (args.Length < 1)
+        {
+            Console.Error.WriteLine("usage: Player INPUT_SCRIPT [RESOURCES_DIR] [RUN_DIR]");
+            return 2;
+        }
+        string[] script = File.ReadAllLines(args[0]);
+        string resources = Path.GetFullPath(args.Length > 1 ? args[1] : "src/Resources");
+        string run = Path.GetFullPath(args.Length > 2 ? args[2] : "run");
+        Directory.CreateDirectory(run);
+        Directory.SetCurrentDirectory(run);
+        Host.ResourcesPath = resources;
+        Host.DataPath = Path.Combine(run, "data");
+        Host.PersistentDataPath = Path.Combine(run, "persistent");
+        Directory.CreateDirectory(Host.DataPath);
+        Directory.CreateDirectory(Host.PersistentDataPath);
+
+        new GameObject("Control").AddComponent<Control>();
+
+        foreach (string raw in script)
+        {
+            string line = raw.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) continue;
+            int space = line.IndexOf(' ');
+            string command = space < 0 ? line : line.Substring(0, space);
+            string rest = space < 0 ? "" : line.Substring(space + 1).Trim();
+            switch (command)
+            {
+                case "wait":
+                    for (int i = int.Parse(rest); i > 0 && !Host.QuitRequested; i--) Host.Frame();
+                    break;
+                case "click":
+                    if (rest.StartsWith("\""))
+                    {
+                        if (!GUIRecord.Click(rest.Trim('"'))) Console.WriteLine("# nothing on the screen shows " + rest);
+                    }
+                    else
+                    {
+                        string[] xy = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                        GUIRecord.Click(float.Parse(xy[0]), float.Parse(xy[1]));
+                    }
+                    Host.Frame();
+                    break;
+                case "type":
+                    GUIRecord.Type(rest);
+                    Host.Frame();
+                    break;
+                case "key":
+                    if (!GUIRecord.Key(rest)) Console.WriteLine("# no key named " + rest);
+                    Host.Frame();
+                    break;
+                case "screen":
+                    Console.WriteLine("== frame " + Time.frameCount + ", Control.gameStatus " + Control.gameStatus);
+                    Console.WriteLine(GUIRecord.Print());
+                    break;
+                default:
+                    Console.Error.WriteLine("unknown command: " + line);
+                    return 2;
+            }
+            if (Host.QuitRequested) break;
+        }
+        Host.Stop();
+        return 0;
+    }
+}
