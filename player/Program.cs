@@ -10,12 +10,26 @@
 //   type TEXT         type TEXT into the open keyboard or the focused field, then run a frame
 //   key NAME          press a key (KeyCode name), then run a frame
 //   screen            print the last frame's screen record
+// Frames are paced to the engine's frame step in real time, as on a device, so that the servers'
+// replies come in the frames they would.
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 
 public static class Program
 {
+    static Stopwatch clock;
+    static long frames;
+
+    static void Frame()
+    {
+        int ahead = (int)(++frames * Host.FrameStep * 1000 - clock.ElapsedMilliseconds);
+        if (ahead > 0) Thread.Sleep(ahead);
+        Host.Frame();
+    }
+
     public static int Main(string[] args)
     {
         if (args.Length < 1)
@@ -35,6 +49,7 @@ public static class Program
         Directory.CreateDirectory(Host.PersistentDataPath);
 
         new GameObject("Control").AddComponent<Control>();
+        clock = Stopwatch.StartNew();
 
         foreach (string raw in script)
         {
@@ -46,7 +61,7 @@ public static class Program
             switch (command)
             {
                 case "wait":
-                    for (int i = int.Parse(rest); i > 0 && !Host.QuitRequested; i--) Host.Frame();
+                    for (int i = int.Parse(rest); i > 0 && !Host.QuitRequested; i--) Frame();
                     break;
                 case "click":
                     if (rest.StartsWith("\""))
@@ -58,15 +73,15 @@ public static class Program
                         string[] xy = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                         GUIRecord.Click(float.Parse(xy[0]), float.Parse(xy[1]));
                     }
-                    Host.Frame();
+                    Frame();
                     break;
                 case "type":
                     GUIRecord.Type(rest);
-                    Host.Frame();
+                    Frame();
                     break;
                 case "key":
                     if (!GUIRecord.Key(rest)) Console.WriteLine("# no key named " + rest);
-                    Host.Frame();
+                    Frame();
                     break;
                 case "screen":
                     Console.WriteLine("== frame " + Time.frameCount + ", Control.gameStatus " + Control.gameStatus);

@@ -8,7 +8,8 @@ namespace UnityEngine
     // Reads Host.ResourcesPath. A path has no extension: it names the file "path" or "path.<ext>".
     // A TextAsset comes from the file (missing: null, as in Unity); a texture, prefab or other asset
     // with no file is a blank placeholder named after its path. A load of no type gives a TextAsset
-    // for a file that is not an image, else a texture.
+    // for a file that is not an image, else a texture. A prefab file lists the objects below the
+    // prefab's root, one a line: its path ("." for the root), then the types of its components.
     public static class Resources
     {
         static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
@@ -43,11 +44,44 @@ namespace UnityEngine
         {
             Object o;
             if (type == typeof(TextAsset)) o = new TextAsset { m_Bytes = File.ReadAllBytes(file) };
-            else if (type == typeof(GameObject)) o = new GameObject(name, true);
+            else if (type == typeof(GameObject)) o = Prefab(Path.GetFileName(name), file);
             else o = (Object)Activator.CreateInstance(type == typeof(Texture) ? typeof(Texture2D) : type, true);
             if (o is Texture2D && file != null) ((Texture2D)o).LoadImage(File.ReadAllBytes(file));
-            o.name = name;
+            if (!(o is GameObject)) o.name = name;
             return o;
+        }
+
+        static GameObject Prefab(string name, string file)
+        {
+            GameObject root = new GameObject(name, true);
+            if (file == null) return root;
+            foreach (string line in File.ReadAllLines(file))
+            {
+                string[] parts = line.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                if (parts.Length == 0 || parts[0].StartsWith("#")) continue;
+                GameObject go = root;
+                if (parts[0] != ".")
+                {
+                    foreach (string step in parts[0].Split('/'))
+                    {
+                        Transform child = go.transform.Find(step);
+                        if (child == null)
+                        {
+                            child = new GameObject(step, true).transform;
+                            child.parent = go.transform;
+                        }
+                        go = child.gameObject;
+                    }
+                }
+                for (int i = 1; i < parts.Length; i++)
+                {
+                    Type t = null;
+                    foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+                        t = t ?? a.GetType(parts[i]) ?? a.GetType("UnityEngine." + parts[i]);
+                    go.AddComponent(t);
+                }
+            }
+            return root;
         }
 
         // The file for a path without extension, or null.
