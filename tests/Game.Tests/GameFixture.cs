@@ -7,17 +7,22 @@ using Xunit;
 
 /// <summary>
 /// Starts the game once, as the player does: the run folders, the Control object of the first scene,
-/// and frames until the login step. The game keeps its state in statics, so every test shares it.
+/// frames through the install to the logo; then logs in, picks the test server, creates a role and
+/// enters the world as a user does, the server answering from the example reply script. The game
+/// keeps its state in statics, so every test shares it.
 /// </summary>
 public class GameFixture
 {
     public static readonly string Run = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
+    public static string Repo;
+    public static TestServer Server;
 
     public GameFixture()
     {
         if (Control.guiManager != null) return;
         string dir = AppContext.BaseDirectory;
         while (!Directory.Exists(Path.Combine(dir, "src", "Resources"))) dir = Path.GetDirectoryName(dir);
+        Repo = dir;
         Directory.CreateDirectory(Run);
         Directory.SetCurrentDirectory(Run);
         Host.ResourcesPath = Path.Combine(dir, "src", "Resources");
@@ -25,16 +30,66 @@ public class GameFixture
         Host.PersistentDataPath = Path.Combine(Run, "persistent");
         Directory.CreateDirectory(Host.PersistentDataPath);
         new GameObject("Control").AddComponent<Control>();
-        Frames(200, () => Control.gameStatus == Control.STATUS_LOGO);
+        Assert.True(Frames(400, () => Control.gameStatus == Control.STATUS_LOGO), "status " + Control.gameStatus);
+
+        Server = new TestServer(GameServer.ReplyScript.Load(Path.Combine(dir, "stubs", "GameServer", "example.replies")));
+        GUIRecord.Click(400, 300);
+        Assert.True(Frames(30, () => Control.guiManager.FindGUI(GUIDef.GUI_UserLoginGUI) != null));
+        Frames(3, () => false);
+        Assert.True(GUIRecord.Click("UI3/sys1_guanbi_up"));
+        Frames(3, () => false);
+        Control.messageHandler.ProcessMessage(new Message(Frame(MessageHandler.S2C_LOGIN, LoginReply(0, "一区", (short)Server.Port))));
+        Assert.True(Frames(60, () => Control.guiManager.FindGUI(GUIDef.GUI_ServerSelectPostGUI) != null));
+        Frames(2, () => false);
+        Assert.True(GUIRecord.Click("UI3/sys1_guanbi_up"));
+        Frames(2, () => false);
+        Assert.True(Click("进入游戏"));
+        Assert.True(Frames(600, () => Shows("无名侠客")));
+        Assert.True(Click("创建"));
+        Assert.True(Frames(900, () => Control.gameStatus == Control.STATUS_GAMELOOP));
+        Frames(30, () => false);
     }
 
-    /// <summary>Runs frames until the condition holds, at most max frames; returns the condition.</summary>
+    /// <summary>Whether the last screen shows the caption.</summary>
+    public static bool Shows(string caption)
+    {
+        foreach (GUIRecord.Entry e in GUIRecord.Entries)
+            if (e.Text == caption) return true;
+        return false;
+    }
+
+    /// <summary>Clicks what the last screen shows with that caption or texture, then runs a frame.</summary>
+    public static bool Click(string caption)
+    {
+        if (!GUIRecord.Click(caption)) return false;
+        Host.Frame();
+        return true;
+    }
+
+    /// <summary>The login server's reply: the result, then one server at 127.0.0.1 and the port given.</summary>
+    public static Message LoginReply(short result, string name, short port)
+    {
+        Message m = new Message();
+        m.PutShort(result);
+        m.PutInt(-1);                // last server
+        m.PutShort(1);               // servers
+        m.PutInt(1); m.PutString(name); m.PutString("127.0.0.1"); m.PutShort(port); m.PutByte(0); m.PutByte(0);
+        m.PutString("公告");
+        m.PutString("");
+        m.PutString("");
+        m.PutInt(0);
+        return m;
+    }
+
+    /// <summary>Runs frames until the condition holds, at most max frames; returns the condition. A frame
+    /// takes at least a millisecond, so that the server's replies keep up as they do on a device.</summary>
     public static bool Frames(int max, Func<bool> until)
     {
         for (int i = 0; i < max; i++)
         {
             if (until()) return true;
             Host.Frame();
+            System.Threading.Thread.Sleep(1);
         }
         return until();
     }

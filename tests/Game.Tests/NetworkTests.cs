@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -24,48 +25,33 @@ public class NetworkTests
     }
 
     [Fact]
-    public void RequestGoesOutFramedAndAReplySplitAcrossReadsIsReadBack()
+    public void RequestGoesOutFramedAndRepliesSplitAcrossReadsAreReadBack()
     {
-        TcpListener server = new TcpListener(IPAddress.Loopback, 0);
-        server.Start();
-        int port = ((IPEndPoint)server.LocalEndpoint).Port;
-        Assert.True(NetManager.socketManager.ConnectSocket("127.0.0.1", port));
-        using (Socket peer = server.AcceptSocket())
+        TestServer server = GameFixture.Server;
+        Message request = new Message(MessageType.C_2_S_RANDOM_NICKNAME);
+        request.PutByte(4);
+        request.Send();
+        Assert.Equal(4, server.Expect(MessageType.C_2_S_RANDOM_NICKNAME).GetByte());
+
+        // Two replies in one stream, cut at places that split a header and a body.
+        Message one = new Message();
+        one.PutShort(0);
+        one.PutString("甲");
+        Message two = new Message();
+        two.PutShort(0);
+        two.PutString("乙乙");
+        byte[] a = GameFixture.Frame(MessageHandler.S2C_CHANNEL_SERVER, one), b = GameFixture.Frame(MessageHandler.S2C_CHANNEL_SERVER, two);
+        byte[] all = new byte[a.Length + b.Length];
+        a.CopyTo(all, 0);
+        b.CopyTo(all, a.Length);
+        foreach (int cut in new[] { 10, a.Length - 5 })
         {
-            Message request = new Message(MessageType.C_2_S_ROLE_LIST);
-            request.PutInt(42);
-            request.PutString("名字");
-            request.Send();
-            GameFixture.Frames(3, () => false);
-
-            byte[] got = new byte[64];
-            peer.ReceiveTimeout = 5000;
-            int n = peer.Receive(got);
-            BinaryReader r = new BinaryReader(new MemoryStream(got, 0, n));
-            Assert.Equal(n, r.ReadInt32());
-            Assert.Equal(MessageType.C_2_S_ROLE_LIST, r.ReadInt16());
-            r.ReadBytes(14);
-            Assert.Equal(MessageType.C_2_S_ROLE_LIST, r.ReadInt16());
-            Assert.Equal(42, r.ReadInt32());
-            Assert.Equal("名字", System.Text.Encoding.UTF8.GetString(r.ReadBytes(r.ReadInt16())));
-
-            // Two replies in one stream, cut at places that split a header and a body.
-            byte[] one = GameFixture.Frame(MessageHandler.S2C_LOGIN, LoginReply(0));
-            byte[] two = GameFixture.Frame(MessageHandler.S2C_LOGIN, LoginReply(0, "X区"));
-            byte[] all = new byte[one.Length + two.Length];
-            one.CopyTo(all, 0);
-            two.CopyTo(all, one.Length);
-            MessageHandler.serverList = new ServerList();
-            peer.Send(all, 0, 10, SocketFlags.None);
-            System.Threading.Thread.Sleep(100);
-            peer.Send(all, 10, one.Length + 5, SocketFlags.None);
-            System.Threading.Thread.Sleep(100);
-            peer.Send(all, one.Length + 15, all.Length - one.Length - 15, SocketFlags.None);
-            Assert.True(GameFixture.Frames(60, () => MessageHandler.serverList.GetAllServer() != null
-                && MessageHandler.serverList.GetServer(0).name.StartsWith("X")));
-            NetManager.socketManager.CloseSocket();
+            Control.messageQueue.PutToReceiveQueue(all[..cut]);
+            all = all[cut..];
+            Host.Frame();
         }
-        server.Stop();
+        Control.messageQueue.PutToReceiveQueue(all);
+        Assert.True(GameFixture.Frames(5, () => Control.messageEvents.serverID == "乙乙"));
     }
 
     [Fact]
@@ -94,5 +80,18 @@ public class NetworkTests
 
         Assert.True(GameFixture.Frames(30, () => Control.guiManager.isShowTipsInfoGUI));
         Assert.Null(MessageHandler.serverList.GetAllServer());
+    }
+}
+
+[Collection("game")]
+public class StartTests
+{
+    [Fact]
+    public void ANewRoleEntersTheWorldWithTheFightHud()
+    {
+        Assert.Equal(Control.STATUS_GAMELOOP, Control.gameStatus);
+        Assert.Equal("无名侠客", PlayerManager.player.strName);
+        Assert.Contains(MessageType.C_2_S_CREATE_ROLE, GameFixture.Server.Log);
+        Assert.True(GameFixture.Frames(30, () => GameFixture.Shows("新手引导") && GameFixture.Shows("500/500")));
     }
 }
