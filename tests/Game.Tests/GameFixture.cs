@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -20,8 +21,7 @@ public class GameFixture
     public GameFixture()
     {
         if (Control.guiManager != null) return;
-        string dir = AppContext.BaseDirectory;
-        while (!Directory.Exists(Path.Combine(dir, "src", "Resources"))) dir = Path.GetDirectoryName(dir);
+        string dir = Path.GetFullPath(typeof(GameFixture).Assembly.GetCustomAttribute<AssemblyMetadataAttribute>().Value);
         Repo = dir;
         Directory.CreateDirectory(Run);
         Directory.SetCurrentDirectory(Run);
