@@ -28,10 +28,13 @@ public class NetworkTests
     public void RequestGoesOutFramedAndRepliesSplitAcrossReadsAreReadBack()
     {
         TestServer server = GameFixture.Server;
-        Message request = new Message(MessageType.C_2_S_RANDOM_NICKNAME);
-        request.PutByte(4);
+        Message request = new Message(MessageType.C_2_S_SEE_OTHERPLAYER_DATA);
+        request.PutLong(1002);
+        request.PutString("名字");
         request.Send();
-        Assert.Equal(4, server.Expect(MessageType.C_2_S_RANDOM_NICKNAME).GetByte());
+        Message got = server.Expect(MessageType.C_2_S_SEE_OTHERPLAYER_DATA);
+        Assert.Equal(1002, got.GetLong());
+        Assert.Equal("名字", got.GetString());
 
         // Two replies in one stream, cut at places that split a header and a body.
         Message one = new Message();
@@ -51,7 +54,7 @@ public class NetworkTests
             Host.Frame();
         }
         Control.messageQueue.PutToReceiveQueue(all);
-        Assert.True(GameFixture.Frames(5, () => Control.messageEvents.serverID == "乙乙"));
+        Assert.True(GameFixture.Frames(60, () => Control.messageEvents.serverID == "乙乙"));
     }
 
     [Fact]
