@@ -31,10 +31,10 @@ public static class ChatSystemGUI
     public static Texture2D windowFrmUp;
     public static Rect phraseBtnRect = new Rect();
 
-    // 聊天按钮, 位于右上角按钮行的最右端
+    // 聊天按钮, 位于右上角按钮行的左端
     public static Rect hideBtnRect
     {
-        get { return new Rect(735f * Utils.scaleX, 4f * Utils.scaleX, 61f * Utils.scaleX, 61f * Utils.scaleX); }
+        get { return new Rect(217f * Utils.scaleX, 4f * Utils.scaleX, 61f * Utils.scaleX, 61f * Utils.scaleX); }
     }
 
     // 可发言频道, 顺序与频道值一致

@@ -12,9 +12,9 @@ public class CuttingArenacontestQuestion : IGUIEvent
 
     public void ProcessOK()
     {
-        // Checks ingots plus iYinPiao against PetManager.iCatchMoney; a shortfall leaves the
+        // Checks ingots plus iYinPiao against the queue-jump cost; a shortfall leaves the
         // dialog open.
-        if (PlayerManager.player.iIngot + PlayerManager.player.iYinPiao < PetManager.iCatchMoney)
+        if (PlayerManager.player.iIngot + PlayerManager.player.iYinPiao < ArenacontestManager.iCuttingNeed)
         {
             Control.playerManager.HandleIngotNotEnough();
             return;

@@ -2,12 +2,14 @@ using UnityEngine;
 
 /// <summary>
 /// A dropped item lying in the scene: carries its effect and removes itself when its duration is
-/// over. Picking it up is the server's business (the pickup reply destroys it through the actor
-/// manager).
+/// over. With auto pickup on (PetManager.isPickUp), the player coming within reach asks the server
+/// to pick it up with the pickup filter (PetManager.iPickUp) and the drop leaves the scene.
 /// </summary>
 public class DropState : MonoBehaviour
 {
     public DropData dropData;
+
+    const float PICKUP_DISTANCE = 2f;
 
     GameObject effectObj;
     float fLeftTime;
@@ -35,7 +37,19 @@ public class DropState : MonoBehaviour
 
     void Update()
     {
-        if (dropData == null || dropData.fDuration <= 0)
+        if (dropData == null)
+        {
+            return;
+        }
+        if (PetManager.isPickUp && PlayerManager.playerPos != null
+            && (PlayerManager.playerPos.position - transform.position).sqrMagnitude <= PICKUP_DISTANCE * PICKUP_DISTANCE)
+        {
+            Control.packageManager.RequestPickupProps(true, dropData.lDropId, PetManager.iPickUp);
+            Control.actorManager.allDrops.Remove(dropData.lDropId);
+            Destroy(gameObject);
+            return;
+        }
+        if (dropData.fDuration <= 0)
         {
             return;
         }

@@ -556,8 +556,7 @@ public static class GuildManager
 				Control.guiManager.OpenGUI(new TipsInfoGUI(1, 3, "您当前没有军团", Color.red));
 				return;
 			}
-			// Duty 0 is blocked here, but the leader duty elsewhere in this class is 1.
-			if(playerGuild.playerDuty == 0)
+			if(playerGuild.playerDuty == 1)
 			{
 				Control.guiManager.OpenGUI(new TipsInfoGUI(1, 3, "您是团长,无法退出军团", Color.red));
 				return;
@@ -1332,7 +1331,7 @@ public static class GuildManager
  
 		// The question box closes after 30 seconds; the event object carries the ids needed to
 		// answer.
-		InvitedAnswerEvent iae  = new InvitedAnswerEvent(inviterID, guildID);
+		InvitedAnswerEvent iae  = new InvitedAnswerEvent(guildID, inviterID);
         Control.guiManager.OpenGUI(new QuestionGUI(string.Format("{0} 邀请您加入军团{1},是否同意加入?", ViewBlock.ColorText(inviterName, CommonText.textColors[0]), ViewBlock.ColorText(guildName, CommonText.textColors[3]))
             , "邀请通知", "同意", "拒绝", iae, null, 30f));
 	}
@@ -2328,13 +2327,12 @@ public static class GuildManager
                 return;
             }
             // For activity 1, repeat challenges against the same guild are throttled to one per
-            // 300 seconds, using the time recorded on the success reply. The seconds shown are the
-            // time elapsed, not the time remaining.
+            // 300 seconds, using the time recorded on the success reply.
             if (activity_id == 1 && 
                 launch_activity_rec.ContainsKey(competitor_id) && 
                 Time.time - launch_activity_rec[competitor_id] < 300f)
             {
-                int remain_seconds = (int)(Time.time - launch_activity_rec[competitor_id]);
+                int remain_seconds = (int)(300f - (Time.time - launch_activity_rec[competitor_id]));
                 Control.guiManager.OpenGUI(new TipsInfoGUI(1, 3, String.Format("请不要过于频繁地向同一军团发起活动,剩余{0}秒", remain_seconds), Color.red));
                 return;
             }
@@ -4756,7 +4754,7 @@ public static class GuildManager
     }
 
     /// <summary>
-    /// Maps days since last login to a label, and days 3 to 6 read as one less (3 shows as "2天前").
+    /// Maps days since last login to a label.
     /// </summary>
     public static string DayName(byte days)
     {
@@ -4769,13 +4767,13 @@ public static class GuildManager
             case 2:
                 return "前天";
             case 3:
-                return "2天前";
-            case 4:
                 return "3天前";
-            case 5:
+            case 4:
                 return "4天前";
-            case 6:
+            case 5:
                 return "5天前";
+            case 6:
+                return "6天前";
             default:
             return "超过6天";
         }

@@ -158,6 +158,7 @@ public class InvitationGUI : IGUI, IGUIEvent
         if (gdata != null && gdata.isShow)
         {
             GUI.Window(gdata.id, new Rect(gdata.x, gdata.y, gdata.width, gdata.height), InvitationWindow, string.Empty, GUIStyle.none);
+            GUI.BringWindowToFront(gdata.id);
         }
     }
 

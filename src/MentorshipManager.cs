@@ -463,6 +463,7 @@ public class MentorshipManager
 
                     int prenticeCount = reMsg.GetShort();
                     myPrentice.Clear();
+                    iHadPrentice = 0;
                     if (prenticeCount > 0)
                     {
                         for (int index = 0; index < prenticeCount; index++)
@@ -477,8 +478,7 @@ public class MentorshipManager
                             prentice.strApprenticeTime = reMsg.GetString();
                             prentice.LastLogin = reMsg.GetByte();
                             // Only apprentices who have not graduated count toward iHadPrentice,
-                            // so graduated ones do not use up a slot. Nothing here resets the
-                            // counter, so FreeData is what sets it back to zero between loads.
+                            // so graduated ones do not use up a slot.
                             if (!prentice.isGraduate)
                             {
                                 prentice.canGradute = prentice.iLevel >= iGraduateLevelNeed;

@@ -238,6 +238,7 @@ public class MessageEvents : IMessageEvent
 		case (int)MessageStruct.ID_MESSAGE_FUBENCOMPLETESYNC:	Control.playerManager.HandleCompleteFuben(msg);											break;
 		case (int)MessageStruct.ID_MESSAGE_OPENSHOP:			Control.playerManager.HandleOpenStroe(false, msg);										break;
 		case (int)MessageStruct.ID_MESSAGE_SCENEREADY:			Control.sceneManager.HandleLoginFuben(false, 1, msg);									break;
+		case MessageInfo2.S2C_LOGOUT_FUBEN:					Control.playerManager.HandleLogoutFuben(false, msg);									break;
 		case (int)MessageStruct.ID_MESSAGE_DIVORCESTCUKOUT:		Control.playerManager.HandleDivorceStuck(false, msg);									break;
 		case (int)MessageStruct.ID_MESSAGE_GETALLFUBENINFO:		Control.playerManager.HandleGetAllFubenInfo(false, msg);								break;
 		// Cases with no handler still consume their type, so it never reaches the default.

@@ -868,9 +868,10 @@ public class MountManager
         string strSkinTex = reMsg.GetString();
         MountBlindVisual[] visuals = ReadBlindVisuals(reMsg);
 
-        foreach (IMonoBehaviour script in Control.actorManager.allActorScript.Values)
+        // Mounts are not registered as actors (ActorManager.CreateMount); they carry the tag "Mount".
+        foreach (GameObject obj in GameObject.FindGameObjectsWithTag("Mount"))
         {
-            MountState mountState = script as MountState;
+            MountState mountState = obj.GetComponent<MountState>();
             if (mountState == null)
             {
                 continue;

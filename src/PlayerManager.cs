@@ -4009,7 +4009,7 @@ public class PlayerManager
                 int win = reMsg.GetInt();
                 int lose = reMsg.GetInt();
                 int intergal = reMsg.GetInt();
-                Control.clanManager.ModifyMateIntergal(roleId, win, lose, intergal);
+                Control.clanManager.ModifyMateIntergal(roleId, intergal, win, lose);
             }
         }
     }

@@ -358,7 +358,7 @@ public class PlayerState : MilitaryState
         {
             // doOnece makes the release handling (stop, sync, idle) run once per release. Joystick
             // movement sets it back to 0.
-            if (doOnece == 0 && militaryData.state == (int)EStatus.EMove)
+            if (doOnece == 0 && militaryData.state == (int)STATE.MOVE)
             {
                 doOnece = 1;
                 stroeJoystickX = 0;
@@ -441,7 +441,7 @@ public class PlayerState : MilitaryState
             }
         }
 
-        if (militaryData.state == (int)EStatus.EMove && Control.taskManager != null)
+        if (militaryData.state == (int)STATE.MOVE && Control.taskManager != null)
         {
             Control.taskManager.TrackExploreOrFixedPropTask();
         }
@@ -1278,7 +1278,7 @@ public class PlayerState : MilitaryState
     public void DisplayRevival()
     {
         //不是死亡无法复活
-        if (militaryData.state != (short)EStatus.EDie)
+        if (militaryData.state != (int)STATE.DIED)
         {
             return;
         }

@@ -1062,7 +1062,7 @@ public class SocialGUI : IGUI
                 // 1 = 3 pages.
                 int maxPage = Control.mailManager.RecvMailCount / Control.mailManager.MailCountPerPage
                     + (Control.mailManager.RecvMailCount % Control.mailManager.MailCountPerPage > 0 ? 1 : 0);
-                if (Control.mailManager.RecvMailList.Count < Control.mailManager.RecvMailCount && currMailPage < maxPage)       //可继续获取邮件
+                if (Control.mailManager.RecvMailList.Count < Control.mailManager.RecvMailCount && currMailPage <= maxPage)       //可继续获取邮件
                 {
                     // While dragging, a "release to show more" row is added; the request is sent
                     // only after release.

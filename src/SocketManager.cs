@@ -249,6 +249,7 @@ public class SocketManager
 				udp = new Socket (AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
 				if (udp != null) {
 					isConnectServerUDP = true;
+					udp.Bind (new IPEndPoint (IPAddress.Any, 0));
 					ReceiveUDP ();
 				}
 			} catch (Exception e) {

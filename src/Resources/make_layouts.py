@@ -3,7 +3,7 @@
 
 For every `new GUIResource("Name", ...)` it collects the keys the code reads through that variable
 (`.rects[KEY]`, `.images[KEY]`), evaluating int literals, named constants and enum members, simple
-arithmetic, int arrays, locals and `for` loop ranges. Each window is 800x480; its rects are the cells
+arithmetic, int arrays, locals and `for` loop ranges. Each window is 800x480 (SIZES names the others); its rects are the cells
 of a grid that fills the window in key order, one cell a rect, so no two rects overlap. A rect used
 as the area of BeginGroup/BeginScrollView/BeginArea is the whole window, so what is drawn inside it
 keeps its own cell. Images are named after the constant the key came from, else <Window>_<key>.
@@ -16,6 +16,12 @@ HERE = os.path.dirname(os.path.abspath(__file__))
 SRC = os.path.dirname(HERE)
 W, H = 800, 480
 LOOP_GUESS = 10  # iterations assumed for a loop whose bound the code leaves to run-time data
+# Windows narrower than the screen: PropsInfoGUI's menu (GameMenuGUI) stands at its right edge, also
+# when it shows two panels side by side; FullScreenGUI holds a left panel and the bag (PackageGUI(true)
+# starts at x 425).
+LEFT = ['PlayerEquipGUI', 'WareHouseGUI', 'EquipStrengthenGUI', 'EquipInsertStonesGUI', 'EquipRemoveStonesGUI',
+        'EquipAttrResetGUI', 'EquipAttrConvertGUI', 'EquipBreakGUI', 'EquipGoldPlatedGUI']
+SIZES = dict([('PropsInfoGUI', (340, 475)), ('PackageGUI', (375, 480))] + [(n, (425, 480)) for n in LEFT])
 
 def strip(text):
     """Comments and (for `code`) string contents blanked, offsets kept: returns (with_strings, code)."""
@@ -233,14 +239,15 @@ for fname, (text, code) in files.items():
 
 # ---- files
 def write(name, d):
+    w, h = SIZES.get(name, (W, H))
     frames = d['frames']
     cells = sorted(k for k in d['rects'] if k not in frames)
-    cols = max(1, math.ceil(math.sqrt(len(cells) * W / H)))
+    cols = max(1, math.ceil(math.sqrt(len(cells) * w / h)))
     rows = max(1, math.ceil(len(cells) / cols))
-    cw, ch = W // cols, H // rows
-    rects = [(k, 0, 0, W, H) for k in sorted(frames & set(d['rects']))]
+    cw, ch = w // cols, h // rows
+    rects = [(k, 0, 0, w, h) for k in sorted(frames & set(d['rects']))]
     rects += [(k, (i % cols) * cw + 1, (i // cols) * ch + 1, cw - 2, ch - 2) for i, k in enumerate(cells)]
-    out = struct.pack('<iih', W, H, len(rects))
+    out = struct.pack('<iih', w, h, len(rects))
     for r in sorted(rects):
         out += struct.pack('<iiiii', *r)
     out += struct.pack('<h', len(d['images']))

@@ -7,8 +7,8 @@ namespace UnityEngine
 {
     /// <summary>
     /// The screen record of a frame and the input the host queues for the next frame.
-    /// The host (player) calls Click/Type/Key/SetScreenSize before Host.Frame() and reads Entries or
-    /// Print() after it. Rects are GUI coordinates: from the top-left corner, y down.
+    /// The host (player) calls Click/Press/Release/Type/Key/SetScreenSize before Host.Frame() and
+    /// reads Entries or Print() after it. Rects are GUI coordinates: from the top-left corner, y down.
     /// </summary>
     public static class GUIRecord
     {
@@ -36,7 +36,7 @@ namespace UnityEngine
             static string N(float v) { return Math.Round(v).ToString(CultureInfo.InvariantCulture); }
         }
 
-        internal enum QueuedKind { Click, Type, Key }
+        internal enum QueuedKind { Click, Type, Key, Touch, Press, Release }
 
         internal struct Queued
         {
@@ -44,6 +44,7 @@ namespace UnityEngine
             public float x, y;
             public string text;
             public KeyCode key;
+            public TouchPhase phase;
         }
 
         static readonly List<Queued> queue = new List<Queued>();
@@ -73,6 +74,37 @@ namespace UnityEngine
             }
             if (found == null) return false;
             Click(found.Rect.x + found.Rect.width / 2f, found.Rect.y + found.Rect.height / 2f);
+            return true;
+        }
+
+        /// <summary>Queues a press of the left button at a GUI point that stays held in the frames after
+        /// it, until Release: a drag.</summary>
+        public static void Press(float x, float y)
+        {
+            queue.Add(new Queued { kind = QueuedKind.Press, x = x, y = y });
+        }
+
+        /// <summary>Queues the release of the held left button at a GUI point (where the drag ends).</summary>
+        public static void Release(float x, float y)
+        {
+            queue.Add(new Queued { kind = QueuedKind.Release, x = x, y = y });
+        }
+
+        /// <summary>Queues a tap of one finger at a GUI point: the touch begins in the next frame and
+        /// ends there in the frame after. A tap is a touch only (no mouse button, no GUI event).</summary>
+        public static void Tap(float x, float y)
+        {
+            queue.Add(new Queued { kind = QueuedKind.Touch, x = x, y = y, phase = TouchPhase.Began });
+        }
+
+        /// <summary>Queues a tap at the centre of the last frame's entry that Click(caption) would
+        /// click; false if there is none.</summary>
+        public static bool Tap(string captionOrTexture)
+        {
+            int count = queue.Count;
+            if (!Click(captionOrTexture)) return false;
+            Queued click = queue[count];
+            queue[count] = new Queued { kind = QueuedKind.Touch, x = click.x, y = click.y, phase = TouchPhase.Began };
             return true;
         }
 
@@ -119,12 +151,17 @@ namespace UnityEngine
                     AddEvent(events, EventType.MouseDown);
                     AddEvent(events, EventType.MouseUp);
                 }
+                else if (q.kind == QueuedKind.Press || q.kind == QueuedKind.Release)
+                {
+                    mouse = new Vector2(q.x, q.y);
+                    AddEvent(events, q.kind == QueuedKind.Press ? EventType.MouseDown : EventType.MouseUp);
+                }
                 else if (q.kind == QueuedKind.Key)
                 {
                     AddEvent(events, EventType.KeyDown).keyCode = q.key;
                     AddEvent(events, EventType.KeyUp).keyCode = q.key;
                 }
-                else if (q.text.Length > 0)
+                else if (q.kind == QueuedKind.Type && q.text.Length > 0)
                 {
                     Event e = AddEvent(events, EventType.KeyDown);
                     e.typed = q.text;
@@ -151,6 +188,9 @@ namespace UnityEngine
                 inputFrame = Time.frameCount;
                 frameInput = new List<Queued>(queue);
                 queue.Clear();
+                foreach (Queued q in frameInput)
+                    if (q.kind == QueuedKind.Touch && q.phase == TouchPhase.Began)
+                        queue.Add(new Queued { kind = QueuedKind.Touch, x = q.x, y = q.y, phase = TouchPhase.Ended });
                 Input.SetFrame(frameInput);
             }
             return frameInput;

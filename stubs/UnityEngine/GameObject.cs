@@ -138,6 +138,14 @@ namespace UnityEngine
 
         public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            List<GameObject> found = new List<GameObject>();
+            foreach (GameObject g in Host.objects)
+                if (g.activeInHierarchy && g.tag == tag) found.Add(g);
+            return found.ToArray();
+        }
+
         // A primitive gets the collider and renderer of its shape where the stand-in has those types.
         public static GameObject CreatePrimitive(PrimitiveType type)
         {
@@ -149,6 +157,9 @@ namespace UnityEngine
                 Type t = typeof(GameObject).Assembly.GetType("UnityEngine." + n);
                 if (t != null) g.AddComponent(t);
             }
+            // As in Unity, the primitive's renderer starts with the default material.
+            Renderer r = g.GetComponent<Renderer>();
+            if (r != null) r.sharedMaterial = new Material(Shader.Find("Diffuse")) { name = "Default-Diffuse" };
             return g;
         }
 

@@ -102,7 +102,12 @@ namespace UnityEngine
         static void Pass(string message)
         {
             foreach (Component c in Live(true))
-                if (!c.destroyed && c.gameObject.activeInHierarchy && (!(c is Behaviour) || ((Behaviour)c).m_Enabled)) Call(c, message, null, false);
+                if (!c.destroyed && c.gameObject.activeInHierarchy && (!(c is Behaviour) || ((Behaviour)c).m_Enabled))
+                {
+                    // Each script's OnGUI starts with the default colour, enabled state and matrix, as in Unity.
+                    if (message == "OnGUI") { GUI.color = Color.white; GUI.enabled = true; GUI.matrix = Matrix4x4.identity; }
+                    Call(c, message, null, false);
+                }
         }
 
         static void EndOfFrame()
@@ -114,13 +119,18 @@ namespace UnityEngine
                 foreach (Object o in list) DestroyNow(o);
             }
             if (pendingLevel == null) return;
-            // Loading a level: everything not kept by DontDestroyOnLoad goes; engine scenes are empty.
+            // Loading a level: everything not kept by DontDestroyOnLoad goes.
             string name = pendingLevel;
             AsyncOperation op = pendingLevelOp;
             pendingLevel = null;
             pendingLevelOp = null;
             foreach (GameObject g in objects.ToArray())
                 if (!g.destroyed && g.transform.parent == null && !g.dontDestroyOnLoad) DestroyNow(g);
+            // The level's own objects are not written; it holds what a new Unity scene holds, the
+            // camera tagged MainCamera that the game looks up after a load.
+            GameObject camera = new GameObject("Main Camera");
+            camera.tag = "MainCamera";
+            camera.AddComponent<Camera>();
             int index = levels.IndexOf(name);
             if (index < 0) { levels.Add(name); index = levels.Count - 1; }
             foreach (Component c in Live(false)) if (!c.destroyed) Call(c, "OnLevelWasLoaded", index, true);

@@ -5,34 +5,51 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     // The state of the frame comes from the input the host queued for it (GUIRecord). A click is a
-    // press and release of mouse button 0 in that frame, a key press likewise; there are no touches,
-    // so the game takes its mouse path. mousePosition has y up and stays at the last click.
+    // press and release of mouse button 0 in that frame, a key press likewise; a tap is a touch that
+    // begins in one frame and ends in the next; a press holds button 0 down from its frame until the
+    // frame of the release, with the finger of a phone on it (a touch that begins, stays, ends there).
+    // mousePosition has y up and stays at the last click, press or release.
     public static class Input
     {
         static readonly bool[] pressed = new bool[3];
+        static bool held, down, up;
         static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
         static Vector3 mouse;
+        static readonly List<Touch> touches = new List<Touch>();
 
         internal static void SetFrame(List<GUIRecord.Queued> input)
         {
             Array.Clear(pressed, 0, pressed.Length);
             keys.Clear();
+            touches.Clear();
+            pressed[0] = held;
+            down = up = false;
             foreach (GUIRecord.Queued q in input)
             {
                 if (q.kind == GUIRecord.QueuedKind.Click)
                 {
-                    pressed[0] = true;
+                    pressed[0] = down = up = true;
                     mouse = new Vector3(q.x, Screen.height - q.y, 0f);
                 }
+                else if (q.kind == GUIRecord.QueuedKind.Press || q.kind == GUIRecord.QueuedKind.Release)
+                {
+                    held = pressed[0] = down = q.kind == GUIRecord.QueuedKind.Press;
+                    up = !held;
+                    mouse = new Vector3(q.x, Screen.height - q.y, 0f);
+                    touches.Add(new Touch { fingerId = touches.Count, position = mouse, phase = held ? TouchPhase.Began : TouchPhase.Ended });
+                }
                 else if (q.kind == GUIRecord.QueuedKind.Key) keys.Add(q.key);
+                else if (q.kind == GUIRecord.QueuedKind.Touch)
+                    touches.Add(new Touch { fingerId = touches.Count, position = new Vector2(q.x, Screen.height - q.y), phase = q.phase });
             }
+            if (held && !down) touches.Add(new Touch { fingerId = touches.Count, position = mouse, phase = TouchPhase.Stationary });
         }
 
         public static Vector3 mousePosition { get { GUIRecord.FrameInput(); return mouse; } }
 
         public static bool GetMouseButton(int button) { GUIRecord.FrameInput(); return button >= 0 && button < 3 && pressed[button]; }
-        public static bool GetMouseButtonDown(int button) { return GetMouseButton(button); }
-        public static bool GetMouseButtonUp(int button) { return GetMouseButton(button); }
+        public static bool GetMouseButtonDown(int button) { GUIRecord.FrameInput(); return button == 0 && down; }
+        public static bool GetMouseButtonUp(int button) { GUIRecord.FrameInput(); return button == 0 && up; }
 
         public static bool GetKey(KeyCode key)
         {
@@ -45,7 +62,12 @@ namespace UnityEngine
 
         public static float GetAxis(string axisName) { return 0f; }
 
-        public static int touchCount { get { return 0; } }
-        public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
+        public static int touchCount { get { GUIRecord.FrameInput(); return touches.Count; } }
+        public static Touch GetTouch(int index)
+        {
+            GUIRecord.FrameInput();
+            if (index < 0 || index >= touches.Count) throw new ArgumentException("Index out of bounds.");
+            return touches[index];
+        }
     }
 }

@@ -8,7 +8,8 @@ namespace UnityEngine
 
         public string name { get { return GetName(); } set { SetName(value); } }
         internal virtual string GetName() { return m_Name; }
-        internal virtual void SetName(string value) { m_Name = value; }
+        // A null name is stored as an empty one, as Unity does.
+        internal virtual void SetName(string value) { m_Name = value ?? string.Empty; }
 
         public HideFlags hideFlags { get; set; }
 

@@ -12,6 +12,7 @@ namespace UnityEngine
         static readonly HttpClient http = new HttpClient();
         readonly string url;
         readonly byte[] data;
+        readonly string file;
         AssetBundle bundle;
 
         public WWW(string url)
@@ -21,7 +22,7 @@ namespace UnityEngine
             {
                 string path = url.Substring(5);
                 if (path.StartsWith("//")) path = path.Substring(2);
-                if (File.Exists(path)) data = File.ReadAllBytes(path);
+                if (File.Exists(path)) { data = File.ReadAllBytes(path); file = path; }
                 else error = "Couldn't open file " + path;
             }
             else if (url.StartsWith("http://127.0.0.1") || url.StartsWith("http://localhost"))
@@ -46,7 +47,8 @@ namespace UnityEngine
             }
         }
 
-        // The main asset's type is named by the file's first line, else it is a prefab.
+        // The main asset's type is named by the file's first line, else it is a prefab, which a
+        // read file describes as a prefab file in Resources does.
         public AssetBundle assetBundle
         {
             get
@@ -60,7 +62,7 @@ namespace UnityEngine
                     if (type == null || !typeof(Object).IsAssignableFrom(type)) type = typeof(GameObject);
                     bundle = new AssetBundle();
                     bundle.name = name;
-                    bundle.m_MainAsset = Resources.Make(type, name, null);
+                    bundle.m_MainAsset = Resources.Make(type, name, type == typeof(GameObject) ? file : null);
                 }
                 return bundle;
             }

@@ -81,16 +81,18 @@ public class GameFixture
         return m;
     }
 
-    /// <summary>Runs frames until the condition holds, at most max frames; returns the condition. A frame
-    /// takes at least a millisecond, so that the server's replies keep up as they do on a device.</summary>
+    /// <summary>Runs frames until the condition holds, at most max frames; returns the condition. Before a
+    /// frame the test server settles, so that its replies keep up as they do on a device.</summary>
     public static bool Frames(int max, Func<bool> until)
     {
         for (int i = 0; i < max; i++)
         {
+            if (Server != null) Server.Settle();
             if (until()) return true;
             Host.Frame();
             System.Threading.Thread.Sleep(1);
         }
+        if (Server != null) Server.Settle();
         return until();
     }
 

@@ -61,6 +61,7 @@ public class NetworkTests
     public void LoginReplyFillsTheServerListAndOpensTheServerChoice()
     {
         MessageHandler.serverList = new ServerList();
+        int status = Control.gameStatus;
         Control.messageHandler.ProcessMessage(new Message(GameFixture.Frame(MessageHandler.S2C_LOGIN, LoginReply(0))));
         Assert.True(GameFixture.Frames(30, () => Control.guiManager.FindGUI(GUIDef.GUI_ServerFirstChoiceGUI) != null));
 
@@ -70,6 +71,10 @@ public class NetworkTests
         Assert.Equal(7103, servers[1].port);
         Assert.StartsWith("公告", MessageHandler.serverList.ServerAnnouncement);
         Assert.Same(servers[1], MessageHandler.serverList.GetServerByID(2));
+        // The choice window puts the game back to the login status; the world is left as it was.
+        Control.guiManager.CloseGUI(GUIDef.GUI_ServerFirstChoiceGUI);
+        Control.gameStatus = status;
+        GameFixture.Frames(2, () => false);
     }
 
     [Fact]

@@ -21,6 +21,8 @@ public class TestServer
     Socket peer;
     public readonly List<short> Log = new List<short>();
     int session, user;
+    volatile bool busy;
+    long lastWrite;
 
     public TestServer(ReplyScript script)
     {
@@ -54,6 +56,7 @@ public class TestServer
                 while (true)
                 {
                     int length = r.ReadInt32();
+                    busy = true;
                     byte[] frame = r.ReadBytes(length - 4);
                     short type = BitConverter.ToInt16(frame, 0);
                     session = BitConverter.ToInt32(frame, 4);
@@ -64,10 +67,12 @@ public class TestServer
                     ScriptBlock block = Script == null ? null : Script.Next(type.ToString());
                     if (block != null)
                         foreach (ScriptMessage m in block.Messages) Write(m.Type, m.Body);
+                    busy = false;
                 }
             }
             catch (Exception)
             {
+                busy = false;
             }
         }
     }
@@ -86,7 +91,19 @@ public class TestServer
             w.Write(type);
             w.Write(body);
             peer.Send(ms.ToArray());
+            lastWrite = Environment.TickCount64;
         }
+    }
+
+    /// <summary>Waits, at most a second, until the server has read and answered every request that
+    /// reached it and its last write is 20 ms old, time for the game's socket to queue it: a frame
+    /// then sees the replies as a device on a fast network would, whatever the machine's load.</summary>
+    public void Settle()
+    {
+        long start = Environment.TickCount64;
+        while (Environment.TickCount64 - start < 1000 && (busy || peer != null && peer.Available > 0)) Thread.Sleep(1);
+        long since = Environment.TickCount64 - lastWrite;
+        if (since < 20) Thread.Sleep((int)(20 - since));
     }
 
     /// <summary>Sends a reply or push whose body the game's Message holds.</summary>

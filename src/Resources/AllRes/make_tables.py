@@ -61,38 +61,111 @@ TABLES = {
     'ti_shuxing_xishu.dat': table([row('bfs', k, 1.0, v) for k, v in ATTR.items()]),
     # PlayerManager.GetLoadingTips: id, text, from level, to level (0: all)
     'ti_tishi.dat': table([row('isii', 1, TIP, 0, 0)]),
-    # SkillManager.LoadAllSkillsFromDat: skill 1, the one the select-role reply equips in slot 0.
-    # id, name, icon resource, release type 1 (active), level, dodgeable, big type 1 (melee), target 1
-    # (enemy), range, charge time, interruptible, depletion radix and ratio, cooldown, 3 action and
-    # 5 combo skills, trigger type 3 (no projectile) and chance, projectile -1, hit type, radius and
-    # angle, 3 effects with chances, charge/cast/hit actions, charge/cast/stride visuals, stride
-    # level, material sound, note
+    # SkillManager.LoadAllSkillsFromDat: skill 1, the one the select-role reply equips in slot 0, and
+    # skill 2 (5 s cooldown) that the guide instance's skill push (PlayerManager.InitGuideScenePlayerData)
+    # may equip. id, name, icon resource, release type 1 (active), level, dodgeable, big type 1
+    # (melee), target 1 (enemy), range, charge time, interruptible, depletion radix and ratio,
+    # cooldown, 3 action and 5 combo skills, trigger type 3 (no projectile) and chance, projectile -1,
+    # hit type 1 (enemies), radius and angle, 3 effects with chances (effect 1), charge/cast/hit
+    # actions, charge/cast/stride visuals, stride level, material sound, note
     'ti_jineng.dat': table([row('isibbbbbffbfff iiiiiiii bfibff ififif iiiiii bbs',
-                                1, '技能1', -1, 1, 1, 1, 1, 1, 2.0, 0.0, 0, 0.0, 0.0, 0.0,
-                                -1, -1, -1, -1, -1, -1, -1, -1, 3, 1.0, -1, 0, 2.0, 0.0,
-                                -1, 0.0, -1, 0.0, -1, 0.0, -1, -1, -1, -1, -1, -1, 0, 0, '')]),
+                                i, n, -1, 1, 1, 1, 1, 1, 2.0, 0.0, 0, 0.0, 0.0, cd,
+                                -1, -1, -1, -1, -1, -1, -1, -1, 3, 1.0, -1, 1, 2.0, 0.0,
+                                1, 0.0, -1, 0.0, -1, 0.0, -1, -1, -1, -1, -1, -1, 0, 0, '')
+                            for i, n, cd in ((1, '技能1', 0.0), (2, '技能2', 5.0))]),
+    # SkillManager.LoadAllEffectsFromDat: effect 1, skill 1's first effect, hurts the target's hp (1) by
+    # the caster's attack (formula 1); id, name, type 1 (hurt), small type, formula, property, cardinal,
+    # variable, second formula 255 (none), property, cardinal, variable, mechanic, buffer level, times,
+    # interval, icon, lasting/start/end visuals, velocity, acceleration, displacement, continued and
+    # end actions, 3 unused, note
+    'ti_jineng_xiaoguo.dat': table([row('isbbbbff bbff bbbf iiii fff ii iii s', 1, '伤害', 1, 0, 1, 1, 0.0, 1.0,
+                                        255, 0, 0.0, 0.0, 0, 0, 1, 0.0, -1, -1, -1, -1, 0.0, 0.0, 0.0, -1, -1,
+                                        0, 0, 0, '')]),
+    # GeneralManager.InitCardHoleAttr: slot number, open level, attribute factor (slots 3 and 4 locked
+    # at level 1)
+    'ti_kacao_xishu.dat': table([row('bhf', n, lv, 1.0) for n, lv in ((1, 1), (2, 1), (3, 30), (4, 40))]),
+    # GeneralManager.InitRecruitGeneral: props id, name, quality, attribute (PackageManager.strEnumAttr),
+    # value, cost in 将令; four rows, so that the first row's button lies inside the list's scroll area
+    'ti_fuwujiang_zhaomu.dat': table([row('isbbii', 3001 + i, n, 5 - i, a, 50, 10 - 2 * i)
+                                      for i, (n, a) in enumerate((('关羽', 7), ('赵云', 3), ('张辽', 8), ('许褚', 4)))]),
+    # GeneralManager.InitGeneralLevelUpdata: level, quality, role level, exp to the next level
+    'ti_fuwujiang_shengji.dat': table([row('bbhi', lv, q, 1, 100 * lv) for q in range(1, 8) for lv in (1, 2, 3)]),
+    # quality, exp a card of that quality gives when swallowed
+    'ti_wujiang_pinzhi_jingyan.dat': table([row('bi', q, 10 * q) for q in range(1, 8)]),
+    # SkillManager.LoadAllResourcesFromDat: resource id, (unused), name; 1001 the monster model of
+    # MODELS below
+    'ti_sucai.dat': table([row('iis', 1001, 0, 'guai')]),
+    # SceneManager.LoadBaseMonsterDataFromDat: monster 2001, a common (1) monster of camp 2 with model
+    # 1001; id, type, name, icon, model, level, mid type, -, slow motion, camp, hp, mp, hp and mp
+    # recovery, attack, defense, attack interval, speed, hit, pofang, dodge, crit, the three needs,
+    # alert, 13 unused columns, event, -, visual scale, 7 skills, scale, blind and born visuals, born
+    # action, colour, alpha
+    'ti_guaiwu.dat': table([row('ihsiihbbbb iiiiii ff iiiiiii f fiifsisb is f iiiiiii f iii hhh f',
+                                2001, 1, '山贼', -1, 1001, 1, 1, 0, 0, 2, 100, 0, 0, 0, 10, 5, 1.0, 2.0,
+                                100, 0, 0, 0, 0, 0, 0, 5.0, 0.0, 0, 0, 0.0, '', 0, '', 0, -1, '', 1.0,
+                                -1, -1, -1, -1, -1, -1, -1, 1.0, -1, -1, -1, 255, 255, 255, 1.0)]),
+    # OfficerManager.LoadOfficerData: rank level, name, gold and reputation to rise from it, reward id, max
+    # hp, max mp, hp and mp recovery, attack, defense, pofang, hit, dodge, crit
+    'ti_guanzhi.dat': table([row('isiii iiiiiiiiii', lv, n, 100 * lv, 10 * lv, 0, 50 * lv, 20 * lv, lv, lv,
+                                 10 * lv, 5 * lv, lv, lv, lv, lv)
+                             for lv, n in ((1, '九品'), (2, '八品'), (3, '七品'))]),
+    # PackageManager.InitExpandCostData: package (1 bag, 2 warehouse), row (4 cells) to unlock, cost in
+    # silver ingots
+    'ti_beibao_kuozhan.dat': table([row('bhi', p, line, 10) for p in (1, 2) for line in range(1, 26)]),
+    # MountIllustratedGUI.InitMountData: id, name, quality, icon, model, speed, coefficient, how to get,
+    # appearance note, skin, attachments (pos,model|...), bone, seat per general (general,x,y,z,dx,dy,dz|...)
+    'ti_zuoqi_tujian.dat': table([row('isbsssssssss s', 101, '赤兔', 5, 'zq_icon', 'zuoqi', '8', '1.5', '商城购买',
+                                      '4阶可幻化', '', '3,zq_wing', 'Saddle', '4,0,0.5,0,0,0,0'),
+                                  row('isbsssssssss s', 102, '的卢', 4, 'zq_icon', 'zuoqi', '7', '1.2', '军团商店',
+                                      '不可幻化', '', '', 'Saddle', '4,0,0.5,0,0,0,0')]),
+    # MechanismManager.LoadSceneMechanismInfo: mechanism 501, a chest with no model (-1) whose first stage
+    # is 601, in no riddle group; id, name, camp, model, first stage, riddle group, riddle tip effect
+    'ti_jiguan.dat': table([row('isbiiii', 501, '宝箱', 0, -1, 601, -1, -1)]),
+    # MechanismManager.LoadAllMechanismStage: stage 601, opened by clicking (type 1) within a sphere
+    # (area type 0) of radius 3 in 2 seconds, no require, function or next stage; id, name, type,
+    # require, player action, state visual, switch state, model action, trigger time, life time, -,
+    # auto destroy, area type, area centre, radius, box size, rotate, fixed-point hit, hit point, life,
+    # attack, accuracy, crack, -, critical, defense require, -, -, act rate, alert time, alert effect,
+    # act remain, act times, group, -, function, error function, next stage
+    'ti_jiguan_zhuangtai.dat': table([row('isbiiibiffbbbfffffffhhfffsiiiiiiiiffifhhfiii', 601, '关闭', 1, -1, -1, -1,
+                                          0, -1, 2.0, 0.0, 0, 0, 0, 0.0, 0.0, 0.0, 3.0, 0.0, 0.0, 0.0, 0, 0,
+                                          0.0, 0.0, 0.0, '', 0, 0, 0, 0, 0, 0, 0, 0, 0.0, 0.0, -1, 0.0, 0, 0,
+                                          0.0, -1, -1, -1)]),
+    # FightGUI.LoadModuleOpenLimits switchers: id, channel, platform, version (-1: any), enable;
+    # RewardMainGUI shows its invitation and activity-code tabs when switcher 1 is on
+    'ti_kaiguan.dat': table([row('iiisb', 1, -1, -1, '-1', 1)]),
     # VersionManager.LoadVersionDataFromDat: client data version, file count
     'version.dat': struct.pack('<ih', 0, 0),
 }
-EMPTY = '''ti_caizhi_yinxiao ti_vip.dat ti_beibao_kuozhan.dat ti_chongwu_jineng.dat ti_guanqia_shilianta.dat
-ti_chibang_tujian.dat ti_npc_xianhua.dat ti_guanzhi.dat ti_qianghua_yuanbao.dat ti_qianghua_ningjing.dat
-ti_kacao_xishu.dat ti_fuwujiang_zhaomu.dat ti_fuwujiang_shengji.dat ti_wujiang_pinzhi_jingyan.dat
-ti_guaiwu.dat ti_guanqia_guaiwu.dat ti_npc_chuansong.dat ti_kaiguan.dat ti_yindao_tishi.dat
+EMPTY = '''ti_caizhi_yinxiao ti_vip.dat ti_chongwu_jineng.dat ti_guanqia_shilianta.dat
+ti_chibang_tujian.dat ti_npc_xianhua.dat ti_qianghua_yuanbao.dat ti_qianghua_ningjing.dat
+ti_guanqia_guaiwu.dat ti_npc_chuansong.dat ti_yindao_tishi.dat
 ti_dazao_wupin.dat ti_jingling_pinzhi_jingyan.dat ti_yinjian_wupinlan.dat ti_yuanshen_zhufu_jishu.dat
-ti_yuanshen_zhufu_xishu.dat ti_jiguan_zhuangtai.dat ti_sucai.dat ti_moxing.dat ti_guanqia_jiguan.dat
-ti_jiguan.dat ti_jiguan_tiaojian.dat ti_jiguan_xiaoguo.dat ti_juqing_xinxi.dat ti_zuoqi_tujian.dat
-ti_jineng_dongzuo.dat ti_jineng_xiaoguo.dat ti_jineng_touzhiwu.dat ti_jineng_texiao.dat
+ti_yuanshen_zhufu_xishu.dat ti_moxing.dat ti_guanqia_jiguan.dat
+ti_jiguan_tiaojian.dat ti_jiguan_xiaoguo.dat ti_juqing_xinxi.dat
+ti_jineng_dongzuo.dat ti_jineng_touzhiwu.dat ti_jineng_texiao.dat
 ti_jineng_chongtu.dat'''.split()
 for name in EMPTY:
     TABLES[name] = table([])
 
-os.makedirs(os.path.join(HERE, 'd'), exist_ok=True)
+# Model bundles the Downloader reads from <R_DIR>/a/<name>, each a prefab file as the engine stand-in's
+# Resources reads one; ActorManager.CreateMonster keeps a monster only if its model has a
+# CharacterController.
+MODELS = {'guai': '# monster\n. CharacterController\n'}
+# ActorManager.CreatePet keeps a summoned pet only if its model has one too.
+MODELS['chongwu'] = '# pet\n. CharacterController\n'
+# ActorManager.CreateMount likewise; the rider sits on the bone the summon reply names (Saddle).
+MODELS['zuoqi'] = '# mount\n. CharacterController\nSaddle\n'
+
+FILES = {'d/' + name: data for name, data in TABLES.items()}
+FILES.update({'a/' + name: text.encode('utf-8') for name, text in MODELS.items()})
 lines = []
-for name in sorted(TABLES):
-    data = TABLES[name]
-    with open(os.path.join(HERE, 'd', name.split('.')[0] + '.bytes'), 'wb') as f:
+for name in sorted(FILES):
+    data = FILES[name]
+    os.makedirs(os.path.join(HERE, os.path.dirname(name)), exist_ok=True)
+    with open(os.path.join(HERE, name.split('.')[0] + '.bytes'), 'wb') as f:
         f.write(data)
-    lines += ['d/' + name, hashlib.md5(data).hexdigest(), str(len(data))]
-total = sum(len(d) for d in TABLES.values())
+    lines += [name, hashlib.md5(data).hexdigest(), str(len(data))]
+total = sum(len(d) for d in FILES.values())
 with open(os.path.join(HERE, 'file_list.txt'), 'w', encoding='utf-8', newline='\n') as f:
-    f.write('\n'.join([str(len(TABLES)), str(total)] + lines))
+    f.write('\n'.join([str(len(FILES)), str(total)] + lines))

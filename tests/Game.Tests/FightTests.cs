@@ -1,0 +1,203 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Fights in the guide instance: monsters come from the server's born push, the HUD's attack button
+/// sends the attack and the hit, the server's pushes correct hp, kill, drop and remove.
+/// </summary>
+[Collection("game")]
+public class FightTests
+{
+    /// <summary>The born push of one monster (ActorManager.HandleMonsterBorn): template 2001 of
+    /// make_tables (model guai), camp 2, at (x, 0, z).</summary>
+    public static Message MonsterBorn(long id, int hp, float x, float z)
+    {
+        Message m = new Message();
+        m.PutShort(0); m.PutInt(0); m.PutLong(0); m.PutLong(-1); m.PutLong(-1); m.PutInt(-1);
+        m.PutShort(1);
+        m.PutLong(id); m.PutInt(1); m.PutInt(2001); m.PutByte(2); m.PutShort(1);
+        m.PutInt(hp); m.PutInt(0); m.PutInt(100); m.PutInt(0); m.PutInt(0); m.PutInt(0);
+        m.PutInt(10); m.PutInt(5); m.PutFloat(1); m.PutFloat(2);
+        m.PutInt(0); m.PutInt(100); m.PutInt(0); m.PutInt(0);   // pofang, hit, dodge, crit
+        m.PutInt(100); m.PutInt(100); m.PutInt(100);            // the needs: the player's hit never misses
+        m.PutFloat(x); m.PutFloat(0); m.PutFloat(z);
+        m.PutShort(0);                                  // skill visuals
+        return m;
+    }
+
+    /// <summary>A monster of 100 max hp next to the player; returns its state once it is in the scene.</summary>
+    public static MonsterState Spawn(long id, int hp = 100, float dx = 1.5f)
+    {
+        // The HUD answers only while no window is open.
+        Control.guiManager.CloseAllGUI();
+        GameFixture.Frames(2, () => false);
+        Vector3 p = PlayerManager.playerState.transform.position;
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_MONSTERBORN, MonsterBorn(id, hp, p.x + dx, p.z));
+        Assert.True(GameFixture.Frames(100, () => Control.actorManager.FindActor(id) != null));
+        return Control.actorManager.FindActor(id).GetComponent<MonsterState>();
+    }
+
+    /// <summary>The instance move push (ActorManager.HandleRoleFubenMoveSync): state 0 moves the actor,
+    /// 1 removes it, 3 kills it.</summary>
+    public static Message FubenMove(short state, long id, float sx, float sz, float ex, float ez)
+    {
+        Message m = new Message();
+        m.PutShort(state); m.PutLong(SceneManager.sceneID); m.PutLong(id);
+        m.PutFloat(sx); m.PutFloat(sz); m.PutFloat(ex); m.PutFloat(ez); m.PutFloat(2); m.PutLong(-1); m.PutLong(0);
+        return m;
+    }
+
+    public static void Remove(long id)
+    {
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_OTHERFUBENMOVE, FubenMove(1, id, 0, 0, 0, 0));
+        Assert.True(GameFixture.Frames(100, () => Control.actorManager.FindActor(id) == null));
+    }
+
+    static Message HitResult(long caster, int skill, int attack, int hitCount, long target, float damage)
+    {
+        Message m = new Message();
+        m.PutShort(0); m.PutLong(SceneManager.sceneID); m.PutLong(caster); m.PutInt(skill); m.PutInt(attack);
+        m.PutInt(0); m.PutInt(hitCount); m.PutLong(0);
+        m.PutShort(0);                                  // dodges
+        m.PutShort(1);
+        m.PutLong(target); m.PutInt(1); m.PutByte(1); m.PutByte(0); m.PutFloat(damage); m.PutFloat(0);
+        return m;
+    }
+
+    [Fact]
+    public void NormalAttackHitsTheMonsterAndTheServerCorrectsKillsAndDropsWhatThePlayerPicksUp()
+    {
+        MonsterState monster = Spawn(6001);
+        GameFixture.Server.Clear();
+
+        Assert.True(GUIRecord.Tap("UI3/sys1_zjm_gongjikuang"), GUIRecord.Print());
+        Message attack = GameFixture.Server.Expect(MessageType.C_2_S_ATTACK);
+        Assert.Equal(SceneManager.sceneID, attack.GetLong());
+        Assert.Equal(1, attack.GetInt());               // skill 1, slot 0 of the HUD
+        int number = attack.GetInt();
+
+        Message hit = GameFixture.Server.Expect(MessageType.C_2_S_HIT);
+        Assert.Equal(SceneManager.sceneID, hit.GetLong());
+        Assert.Equal(1, hit.GetInt());
+        Assert.Equal(number, hit.GetInt());
+        int hitCount = hit.GetInt();
+        Assert.Equal(0, hit.GetShort());                // nobody dodged
+        Assert.Equal(1, hit.GetShort());                // one result: the monster, not the player
+        Assert.Equal(6001, hit.GetLong());
+        Assert.Equal(1, hit.GetInt());                  // effect 1
+        hit.GetByte(); hit.GetByte();
+        float predicted = hit.GetFloat();
+        Assert.True(predicted >= 1);
+        Assert.Equal(100 - Mathf.RoundToInt(predicted), ((Military)monster.GetData()).iCurHP);
+
+        // The server's result replaces the client's guess.
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_BEGINHITED, HitResult(PlayerManager.player.id, 1, number, hitCount, 6001, 30));
+        Assert.True(GameFixture.Frames(30, () => ((Military)monster.GetData()).iCurHP == 70));
+
+        Message death = new Message();
+        death.PutShort(0); death.PutLong(SceneManager.sceneID); death.PutLong(6001); death.PutByte(0); death.PutLong(PlayerManager.player.id);
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_UPDATESTATUS, death);
+        Assert.True(GameFixture.Frames(30, () => monster.IsDead));
+
+        // The kill drops one item where the monster lies, within the player's reach: auto pickup asks for it.
+        Message drop = new Message();
+        drop.PutShort(0); drop.PutLong(6001); drop.PutInt(0); drop.PutInt(0); drop.PutInt(0);
+        drop.PutShort(1);
+        drop.PutLong(7001); drop.PutString("铁剑"); drop.PutByte(1); drop.PutString("guai"); drop.PutString(""); drop.PutInt(0);
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_MONSTERDROP, drop);
+        Message pickup = GameFixture.Server.Expect((short)(MessageStruct.ID_MESSAGE_PICKUPPROPS - 10000));
+        Assert.Equal(7001, pickup.GetLong());
+        Assert.Equal(PetManager.PICK_ALL, pickup.GetInt());
+        Assert.False(Control.actorManager.allDrops.ContainsKey(7001));
+
+        Remove(6001);
+    }
+
+    [Fact]
+    public void ARejectedAttackTakesBackTheDamageTheClientShowed()
+    {
+        MonsterState monster = Spawn(6003);
+        GameFixture.Server.Clear();
+        Assert.True(GUIRecord.Tap("UI3/sys1_zjm_gongjikuang"), GUIRecord.Print());
+        Message attack = GameFixture.Server.Expect(MessageType.C_2_S_ATTACK);
+        attack.GetLong(); attack.GetInt();
+        int number = attack.GetInt();
+        GameFixture.Server.Expect(MessageType.C_2_S_HIT);
+        Assert.True(((Military)monster.GetData()).iCurHP < 100);
+
+        Message reply = new Message();
+        reply.PutShort(-1); reply.PutInt(1); reply.PutInt(number);
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_PLAYERATTACK, reply);
+        Assert.True(GameFixture.Frames(30, () => ((Military)monster.GetData()).iCurHP == 100));
+        Remove(6003);
+    }
+
+    [Fact]
+    public void ASkillTheGuidePutsOnTheHudIsCastAndThenCoolsDown()
+    {
+        // The guide instance's own skill set: skill 2 in HUD slot 1.
+        Message guide = new Message();
+        guide.PutShort(0); guide.PutShort(1); guide.PutInt(2); guide.PutString("skill_2"); guide.PutByte(1);
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITGUIDEPLAYER, guide);
+        Assert.True(GameFixture.Frames(30, () => PlayerManager.skillEquip[1] == 0));
+        try
+        {
+            Spawn(6002);
+            GameFixture.Frames(2, () => false);
+            GameFixture.Server.Clear();
+            GUIRecord.Tap(753, 289);                    // the first skill button, over the attack button
+            Message attack = GameFixture.Server.Expect(MessageType.C_2_S_ATTACK);
+            attack.GetLong();
+            Assert.Equal(2, attack.GetInt());
+            GameFixture.Server.Expect(MessageType.C_2_S_HIT);
+
+            // Cooling down for 5 s: another tap sends nothing.
+            GameFixture.Frames(20, () => false);
+            GameFixture.Server.Clear();
+            GUIRecord.Tap(753, 289);
+            GameFixture.Frames(20, () => false);
+            Assert.False(GameFixture.Server.Sent(MessageType.C_2_S_ATTACK));
+            Remove(6002);
+        }
+        finally
+        {
+            // What the game does on reaching a normal scene, and the new player's skill chains.
+            Control.guideSceneManager.RevertPlayerRrealData();
+            PlayerManager.playerState.InitActionSkills();
+        }
+    }
+
+    [Fact]
+    public void ThePlayerKilledInTheInstanceRevivesAtTownFromTheReliveWindow()
+    {
+        ReliveGUI.fLastFeeReliveTime = Time.time - 20;     // no paid revive in the last 20 s
+        Message death = new Message();
+        death.PutShort(0); death.PutLong(SceneManager.sceneID); death.PutLong(PlayerManager.player.id); death.PutByte(0); death.PutLong(-1);
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_UPDATESTATUS, death);
+        Assert.True(GameFixture.Frames(60, () => Control.guiManager.FindGUI(GUIDef.GUI_ReliveGUI) != null));
+        Assert.True(PlayerManager.playerState.IsDead);
+        GameFixture.Frames(3, () => false);
+
+        // No ingots: reviving in place only shows the tip.
+        GameFixture.Server.Clear();
+        Assert.True(GameFixture.Click("原地复活"));
+        GameFixture.Frames(3, () => false);
+        Assert.True(GameFixture.Shows("元宝不足！"));
+        Assert.False(GameFixture.Server.Sent(MessageType.C_2_S_FUBEN_REVIVAL));
+        Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
+        GameFixture.Frames(3, () => false);
+
+        Assert.True(GameFixture.Click("回城复活"));
+        Message revive = GameFixture.Server.Expect(MessageType.C_2_S_FUBEN_REVIVAL);
+        Assert.Equal(SceneManager.sceneID, revive.GetLong());
+        Assert.Equal(2, revive.GetByte());
+
+        Message reply = new Message();
+        reply.PutShort(0); reply.PutLong(SceneManager.sceneID); reply.PutByte(2);
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_RESTORE, reply);
+        Assert.True(GameFixture.Frames(60, () => !PlayerManager.playerState.IsDead));
+        Assert.Null(Control.guiManager.FindGUI(GUIDef.GUI_ReliveGUI));
+        Assert.Equal(PlayerManager.player.iMaxHP, PlayerManager.player.iCurHP);
+    }
+}

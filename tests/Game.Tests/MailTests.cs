@@ -1,0 +1,255 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Mail: the mail tab of the social window, the count, list and content requests, reading a mail,
+/// taking its attachments, deleting, writing and posting a mail.
+/// </summary>
+[Collection("game")]
+public class MailTests
+{
+    static SocialGUI OpenMailBox(short count, short unread, params Message[] pages)
+    {
+        FriendTests.Settle();
+        if (Control.mailManager.LoadingMailPage != -1)
+        {
+            // a page asked for by an earlier visit and never answered
+            GameFixture.Server.Send(13104, Page(1));
+            Assert.True(GameFixture.Frames(30, () => Control.mailManager.LoadingMailPage == -1));
+        }
+        GameFixture.Frames(2, () => false);
+        GameFixture.Server.Clear();
+        SocialGUI gui = new SocialGUI(SocialGUI.TAB_MAILS);
+        Control.guiManager.OpenGUI(gui);
+        GameFixture.Server.Expect(3103);
+        Message m = new Message();
+        m.PutShort(0); m.PutShort(count); m.PutShort(unread);
+        GameFixture.Server.Send(13103, m);
+        foreach (Message page in pages)
+        {
+            GameFixture.Server.Expect(3104);
+            GameFixture.Server.Send(13104, page);
+            Assert.True(GameFixture.Frames(30, () => Control.mailManager.LoadingMailPage == -1));
+        }
+        GameFixture.Frames(5, () => false);
+        if (GameFixture.Server.Sent(3104))
+        {
+            // asked for on the count of the last visit, before this visit's count came
+            GameFixture.Server.Send(13104, Page(1));
+            Assert.True(GameFixture.Frames(30, () => Control.mailManager.LoadingMailPage == -1));
+        }
+        // The generated layout gives every rect one size, so the row (75) is no wider than its
+        // tick cell (66) and the part of the row that opens a mail would have no width.
+        GUIResource res = (GUIResource)typeof(SocialGUI).GetField("mailBoxGuiRes", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gui);
+        Rect row = res.rects[75];
+        row.width += res.rects[66].width;
+        res.rects[75] = row;
+        GameFixture.Frames(2, () => false);
+        return gui;
+    }
+
+    static Message Page(short page, params object[][] mails)
+    {
+        Message l = new Message();
+        l.PutShort(0); l.PutShort(page); l.PutShort((short)mails.Length);
+        foreach (object[] m in mails)
+        {
+            l.PutLong((long)m[0]); l.PutByte((byte)m[1]); l.PutString((string)m[2]); l.PutString((string)m[3]);
+            l.PutByte((byte)m[4]); l.PutByte((byte)m[5]); l.PutByte(7);
+        }
+        return l;
+    }
+
+    static Message Content(long id, string topic, string text, bool attached)
+    {
+        Message c = new Message();
+        c.PutShort(0); c.PutLong(id); c.PutInt(2002); c.PutString("李四"); c.PutByte(0); c.PutByte(0); c.PutByte(7);
+        c.PutInt(0); c.PutString(topic); c.PutString(text);
+        c.PutShort((short)(attached ? 1 : 0));
+        if (attached)
+        {
+            c.PutByte(0); c.PutLong(-1); c.PutInt(10001); c.PutString("金疮药"); c.PutByte(2); c.PutString("icon_1"); c.PutShort(3);
+        }
+        c.PutInt(0);
+        return c;
+    }
+
+    /// <summary>Clicks the part of the mail row right of its tick cell, which opens the mail.</summary>
+    static void ClickRow(string topic, bool tick = false)
+    {
+        List<GUIRecord.Entry> buttons = new List<GUIRecord.Entry>();
+        float y = -1;
+        foreach (GUIRecord.Entry e in GUIRecord.Entries)
+            if (e.Kind == "label" && e.Text == topic) y = e.Rect.y;
+        Assert.True(y >= 0, "no mail row " + topic);
+        foreach (GUIRecord.Entry e in GUIRecord.Entries)
+            if (e.Kind == "button" && e.Text == "" && e.Rect.y == y) buttons.Add(e);
+        GUIRecord.Entry b = buttons[tick ? 0 : 1];
+        GUIRecord.Click(b.Rect.center.x, b.Rect.center.y);
+        GameFixture.Frames(1, () => false);
+    }
+
+    static void Close(SocialGUI gui)
+    {
+        Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
+        Control.guiManager.CloseGUI(gui);
+        GameFixture.Frames(3, () => false);
+    }
+
+    [Fact]
+    public void ReadingAMailTakesItsAttachmentAndDeletesIt()
+    {
+        SocialGUI gui = OpenMailBox(2, 1, Page(1,
+            new object[] { 501L, (byte)0, "李四", "问候", (byte)0, (byte)1 },
+            new object[] { 502L, (byte)1, "", "系统奖励", (byte)1, (byte)0 }));
+        Assert.Equal(2, Control.mailManager.RecvMailList.Count);
+        Assert.True(GameFixture.Shows("系统邮件"));
+        Assert.True(GameFixture.Shows("1/2"));
+
+        ClickRow("问候");
+        Message req = GameFixture.Server.Expect(3105);
+        Assert.Equal(501L, req.GetLong());
+        GameFixture.Server.Send(13105, Content(501, "问候", "好久不见", true));
+        Assert.True(GameFixture.Frames(30, () => GameFixture.Shows("好久不见")));
+        Assert.Equal(0, Control.mailManager.NewMailCount);
+        Assert.Equal(1, Control.mailManager.RecvMailList[0].ReadStatus);
+        Assert.True(GameFixture.Shows("3"));
+
+        Assert.True(GameFixture.Click("收件"));
+        req = GameFixture.Server.Expect(3107);
+        Assert.Equal(501L, req.GetLong());
+        Message taken = new Message();
+        taken.PutShort(0); taken.PutLong(501);
+        GameFixture.Server.Send(13107, taken);
+        Assert.True(GameFixture.Frames(30, () => GameFixture.Shows("提取附件成功!")));
+        Assert.Null(Control.mailManager.MailCache[501].Attachments);
+        Assert.Equal(0, Control.mailManager.RecvMailList[0].IsWithAttach);
+        Assert.True(GameFixture.Click("确定"));
+        GameFixture.Frames(2, () => false);
+        Assert.False(GameFixture.Shows("收件"));
+
+        Assert.True(GameFixture.Click("删除"));
+        req = GameFixture.Server.Expect(3108);
+        Assert.Equal((short)1, req.GetShort());
+        Assert.Equal(501L, req.GetLong());
+        Message deleted = new Message();
+        deleted.PutShort(0);
+        GameFixture.Server.Send(13108, deleted);
+        Assert.True(GameFixture.Frames(30, () => Control.mailManager.RecvMailList.Count == 1));
+        Assert.Equal(1, Control.mailManager.RecvMailCount);
+        Assert.False(Control.mailManager.MailCache.ContainsKey(501));
+        Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("系统奖励")));     // back on the list
+        Close(gui);
+    }
+
+    [Fact]
+    public void TickedMailsAreDeletedTogetherAfterAskingAboutTheUnreadOne()
+    {
+        SocialGUI gui = OpenMailBox(3, 1, Page(1,
+            new object[] { 801L, (byte)0, "甲", "一封", (byte)1, (byte)0 },
+            new object[] { 802L, (byte)0, "乙", "二封", (byte)0, (byte)0 },
+            new object[] { 803L, (byte)0, "丙", "三封", (byte)1, (byte)0 }));
+        ClickRow("一封", true);
+        ClickRow("二封", true);
+        GameFixture.Frames(1, () => false);
+        GameFixture.Server.Clear();
+        Assert.True(GameFixture.Click("删除所选"));
+        Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("标记的邮件中含有未读邮件,确定删除邮件?")));
+        Assert.False(GameFixture.Server.Sent(3108));
+        Assert.True(GameFixture.Click("确定"));
+        Message req = GameFixture.Server.Expect(3108);
+        Assert.Equal((short)2, req.GetShort());
+        Assert.Equal(801L, req.GetLong());
+        Assert.Equal(802L, req.GetLong());
+        Message deleted = new Message();
+        deleted.PutShort(0);
+        GameFixture.Server.Send(13108, deleted);
+        Assert.True(GameFixture.Frames(30, () => Control.mailManager.RecvMailList.Count == 1));
+        Assert.Equal(803L, Control.mailManager.RecvMailList[0].MailID);
+        Assert.Equal(1, Control.mailManager.RecvMailCount);
+        Assert.Equal(0, Control.mailManager.NewMailCount);
+        Close(gui);
+    }
+
+    [Fact]
+    public void AnAttachmentThatCannotBeTakenShowsWhyAndStaysInTheMail()
+    {
+        SocialGUI gui = OpenMailBox(1, 1, Page(1, new object[] { 701L, (byte)0, "李四", "礼物", (byte)0, (byte)1 }));
+        ClickRow("礼物");
+        GameFixture.Server.Expect(3105);
+        GameFixture.Server.Send(13105, Content(701, "礼物", "收下吧", true));
+        Assert.True(GameFixture.Frames(30, () => GameFixture.Shows("收件")));
+        Assert.True(GameFixture.Click("收件"));
+        GameFixture.Server.Expect(3107);
+        Message full = new Message();
+        full.PutShort(-102); full.PutLong(701);
+        GameFixture.Server.Send(13107, full);
+        Assert.True(GameFixture.Frames(30, () => GameFixture.Shows("包裹空间不足!")));
+        Assert.NotNull(Control.mailManager.MailCache[701].Attachments);
+        Assert.Equal(1, Control.mailManager.RecvMailList[0].IsWithAttach);
+        Assert.True(GameFixture.Click("确定"));
+        GameFixture.Frames(2, () => false);
+
+        // Deleting a mail that still holds an attachment asks first.
+        GameFixture.Server.Clear();
+        Assert.True(GameFixture.Click("删除"));
+        Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("标记的邮件中含有附件,确定删除邮件?")));
+        Assert.False(GameFixture.Server.Sent(3108));
+        Assert.True(GameFixture.Click("取消"));
+        GameFixture.Frames(3, () => false);
+        Assert.False(GameFixture.Server.Sent(3108));
+        Close(gui);
+    }
+
+    [Fact]
+    public void AWrittenMailIsPostedForItsFeeAndTooLittleGoldRefuses()
+    {
+        int gold = PlayerManager.player.iGold;
+        SocialGUI gui = OpenMailBox(0, 0);
+        // the "写邮件" toggle (its caption is a label of its own)
+        foreach (GUIRecord.Entry e in GUIRecord.Entries)
+            if (e.Kind == "toggle" && e.Note != null && e.Note.Contains("off")) { GUIRecord.Click(e.Rect.center.x, e.Rect.center.y); break; }
+        Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("收件人：")));
+        List<GUIRecord.Entry> fields = new List<GUIRecord.Entry>();
+        foreach (GUIRecord.Entry e in GUIRecord.Entries)
+            if (e.Kind == "field") fields.Add(e);
+        Assert.Equal(3, fields.Count);
+        string[] typed = { "李四", "约战", "明日城外一战" };
+        for (int i = 0; i < 3; i++)
+        {
+            GUIRecord.Click(fields[i].Rect.center.x, fields[i].Rect.center.y);
+            GameFixture.Frames(1, () => false);
+            GUIRecord.Type(typed[i]);
+            GameFixture.Frames(1, () => false);
+        }
+
+        PlayerManager.player.iGold = 1999;
+        GameFixture.Server.Clear();
+        Assert.True(GameFixture.Click("发送"));
+        Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("金钱不足,发送失败")));
+        Assert.False(GameFixture.Server.Sent(3100));
+        Assert.True(GameFixture.Click("确定"));
+        GameFixture.Frames(2, () => false);
+
+        PlayerManager.player.iGold = 5000;
+        Assert.True(GameFixture.Click("发送"));
+        Message req = GameFixture.Server.Expect(3100);
+        Assert.Equal(-1, req.GetInt());
+        Assert.Equal("李四", req.GetString());
+        Assert.Equal("约战", req.GetString());
+        Assert.Equal("明日城外一战", req.GetString());
+        Message sent = new Message();
+        sent.PutShort(0);
+        GameFixture.Server.Send(13100, sent);
+        Assert.True(GameFixture.Frames(30, () => GameFixture.Shows("邮件发送成功")));
+        Assert.Equal(3000, PlayerManager.player.iGold);
+        Assert.True(GameFixture.Click("确定"));
+        GameFixture.Frames(2, () => false);
+        Assert.False(GameFixture.Shows("明日城外一战"));       // the form starts empty again
+        PlayerManager.player.iGold = gold;
+        Close(gui);
+    }
+}
