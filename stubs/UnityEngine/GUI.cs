@@ -82,7 +82,13 @@ namespace UnityEngine
         public static bool Button(Rect position, Texture image, GUIStyle style) { return DoButton(position, new GUIContent(image), style); }
         public static bool Button(Rect position, GUIContent content, GUIStyle style) { return DoButton(position, content, style); }
 
-        public static bool RepeatButton(Rect position, string text, GUIStyle style) { return DoButton(position, new GUIContent(text), style); }
+        // Also true in each Repaint while the press that went to it is held in it (GUIRecord.Press).
+        public static bool RepeatButton(Rect position, string text, GUIStyle style)
+        {
+            Rect screen;
+            return DoButton(position, new GUIContent(text), style) || Event.current != null && Event.current.type == EventType.Repaint &&
+                hot == (container.Item1, container.Item2, counter) && ToScreen(position, out screen) && screen.Contains(Event.current.screenPosition);
+        }
 
         public static bool Toggle(Rect position, bool value, string text, GUIStyle style)
         {

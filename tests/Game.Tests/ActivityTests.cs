@@ -562,6 +562,8 @@ public class RecommendTests
     {
         Control.recommendManager.Reset();
         GameFixture.Server.Clear();
+        // The window asks for the general package when it has none yet (RecommendGUI's Init).
+        bool asksPackage = PackageManager.generalPackageProps == null || PackageManager.isNeedUpdateGeneralPackage;
         Control.recommendManager.InitRecommendData(true, null);
         GameFixture.Server.Expect(MessageInfo1.C2S_INIT_RECOMMEND_DATA);
         Message m = ActivityKit.Reply(0);
@@ -575,14 +577,14 @@ public class RecommendTests
         foreach (var p in props) PutSlot(m, p.slot, p.guid, p.name, p.bigType, p.gold);
         GameFixture.Server.Send(MessageInfo1.S2C_INIT_RECOMMEND_DATA, m);
         Assert.True(ActivityKit.Shown("自动引荐"));
-        // The window asks for the general package when it has none yet.
-        if (GameFixture.Frames(5, () => GameFixture.Server.Sent(MessageInfo1.C2S_UPDATE_PACKAGE)))
+        if (asksPackage)
         {
+            Assert.Equal(PackageManager.iEnumPackage[4], GameFixture.Server.Expect(MessageInfo1.C2S_UPDATE_PACKAGE).GetByte());
             m = ActivityKit.Reply(0);
             m.PutByte((byte)PackageManager.iEnumPackage[4]); m.PutShort(10); m.PutShort(10); m.PutShort(0);
             GameFixture.Server.Send(MessageInfo1.S2C_UPDATE_PACKAGE, m);
         }
-        Assert.True(GameFixture.Frames(30, () => MessageHandler.isHaveReq() == 0));
+        Assert.True(GameFixture.Frames(30, () => MessageHandler.isHaveReq() == 0), "waiting for " + MessageHandler.GetReqProtocol());
         GameFixture.Frames(2, () => false);
     }
 

@@ -52,9 +52,9 @@ public class BagTests
     {
         CloseAll();
         GameFixture.Server.Clear();
+        bool asksStore = PackageManager.storePackageProps == null || PackageManager.isNeedUpdateStorePackage;
         Control.guiManager.OpenGUI(new FullScreenGUI(new PlayerEquipGUI(0, 0), new PackageGUI(true)));
-        GameFixture.Frames(10, () => GameFixture.Server.Sent(1300));
-        if (GameFixture.Server.Sent(1300))
+        if (asksStore)
         {
             Assert.Equal(3, GameFixture.Server.Expect(1300).GetByte());
             Message r = new Message();

@@ -80,9 +80,9 @@ public class EquipmentTests
         Control.equipmentManager.DressEquipment[2].iPosition = 3;
     }
 
-    /// <summary>Runs the test at that player level, then restores the level, closes the windows and
-    /// empties the weapon slot.</summary>
-    static void WithLevel(int level, System.Action test)
+    /// <summary>Runs the test at that player level, then restores the level, closes the windows,
+    /// empties the weapon slot and the bag slots given.</summary>
+    static void WithLevel(int level, System.Action test, params short[] bagSlots)
     {
         int old = PlayerManager.player.iLevel;
         PlayerManager.player.iLevel = level;
@@ -93,6 +93,7 @@ public class EquipmentTests
             BagTests.CloseAll();
             EmptyWeaponSlot();
             Control.equipmentManager.CalCulateEquipTotalScore();
+            foreach (short slot in bagSlots) BagTests.PushSlot(1, slot, -1);
         }
     }
 
@@ -121,31 +122,43 @@ public class EquipmentTests
     [Fact]
     public void AnEquipmentAboveThePlayersLevelIsRefusedWithoutARequest()
     {
-        PushEquip(1, 8002, 602, "玄铁剑", level: 10);
-        BagTests.OpenBag();
-        BagTests.ClickBagItem();
-        Assert.True(GameFixture.Click("装备"));
-        GameFixture.Frames(3, () => false);
-        Assert.True(GameFixture.Shows("等级不足，无法装备！"));
-        Assert.False(GameFixture.Server.Sent(1100));
-        BagTests.CloseAll();
-        BagTests.PushSlot(1, 1, -1);
+        try
+        {
+            PushEquip(1, 8002, 602, "玄铁剑", level: 10);
+            BagTests.OpenBag();
+            BagTests.ClickBagItem();
+            Assert.True(GameFixture.Click("装备"));
+            GameFixture.Frames(3, () => false);
+            Assert.True(GameFixture.Shows("等级不足，无法装备！"));
+            Assert.False(GameFixture.Server.Sent(1100));
+        }
+        finally
+        {
+            BagTests.CloseAll();
+            BagTests.PushSlot(1, 1, -1);
+        }
     }
 
     [Fact]
     public void AWearRefusedByTheServerShowsItsTipAndLeavesBagAndBody()
     {
-        PushEquip(1, 8003, 603, "木剑");
-        BagTests.OpenBag();
-        BagTests.ClickBagItem();
-        Assert.True(GameFixture.Click("装备"));
-        GameFixture.Server.Expect(1100);
-        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_UPDATEEQUIPMENT, Reply(-4));
-        Assert.True(GameFixture.Frames(60, () => GameFixture.Shows("武将不符，无法佩戴！")));
-        Assert.Equal(8003, PackageManager.packageProps[0].id);
-        Assert.Equal(-1, Control.equipmentManager.DressEquipment[2].id);
-        BagTests.CloseAll();
-        BagTests.PushSlot(1, 1, -1);
+        try
+        {
+            PushEquip(1, 8003, 603, "木剑");
+            BagTests.OpenBag();
+            BagTests.ClickBagItem();
+            Assert.True(GameFixture.Click("装备"));
+            GameFixture.Server.Expect(1100);
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_UPDATEEQUIPMENT, Reply(-4));
+            Assert.True(GameFixture.Frames(60, () => GameFixture.Shows("武将不符，无法佩戴！")));
+            Assert.Equal(8003, PackageManager.packageProps[0].id);
+            Assert.Equal(-1, Control.equipmentManager.DressEquipment[2].id);
+        }
+        finally
+        {
+            BagTests.CloseAll();
+            BagTests.PushSlot(1, 1, -1);
+        }
     }
 
     [Fact]
@@ -171,8 +184,7 @@ public class EquipmentTests
             Assert.Equal(8004, PackageManager.packageProps[1].id);
             Assert.Equal(2, PackageManager.packageProps[1].iWeiZhi);
             Assert.Equal(EnumFromWhere.Package, PackageManager.packageProps[1].iFromWhere);
-        });
-        BagTests.PushSlot(1, 2, -1);
+        }, 2);
     }
 
     /// <summary>Opens the strengthening window from the menu of the equipment in bag slot 1.</summary>
@@ -220,8 +232,7 @@ public class EquipmentTests
             Assert.Equal(36, PackageManager.packageProps[0].iAttack);
             Assert.Equal(gold - 2, PlayerManager.player.iGold);
             PlayerManager.player.iGold = gold;
-        });
-        BagTests.PushSlot(1, 1, -1);
+        }, 1);
     }
 
     [Fact]
@@ -238,8 +249,7 @@ public class EquipmentTests
             Assert.True(GameFixture.Frames(60, () => PlayerManager.player.iGold == gold - 2));
             Assert.Equal(0, PackageManager.packageProps[0].iCurStrengthen);
             PlayerManager.player.iGold = gold;
-        });
-        BagTests.PushSlot(1, 1, -1);
+        }, 1);
     }
 
     [Fact]
@@ -259,8 +269,7 @@ public class EquipmentTests
                 Assert.False(GameFixture.Server.Sent(1102));
             }
             finally { PlayerManager.player.iGold = gold; }
-        });
-        BagTests.PushSlot(1, 1, -1);
+        }, 1);
     }
 
     [Fact]
@@ -298,8 +307,7 @@ public class EquipmentTests
             GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITSEELECTEDPROPS, details);
             Assert.True(GameFixture.Frames(60, () => PackageManager.packageProps[0].strName == "白银剑"));
             Assert.Equal(1, PackageManager.packageProps[0].iWeiZhi);
-        });
-        BagTests.PushSlot(1, 1, -1);
+        }, 1);
     }
 
     [Fact]
@@ -341,9 +349,7 @@ public class EquipmentTests
             Assert.Equal(100, PackageManager.packageProps[0].iHp);
             Assert.Equal(1, PackageManager.packageProps[1].iCurStack);
             Assert.Equal(1, EquipmentManager.equipResetNeed[3].iCurStack);
-        });
-        BagTests.PushSlot(1, 1, -1);
-        BagTests.PushSlot(1, 2, -1);
+        }, 1, 2);
     }
 
     [Fact]
@@ -386,9 +392,7 @@ public class EquipmentTests
             Assert.Equal(2, PackageManager.packageProps[1].iCurStack);
             Assert.Equal(721, PackageManager.packageProps[0].aStones[0].iPropsId);
             Assert.Equal(-1, PackageManager.packageProps[0].aStones[1].iPropsId);
-        });
-        BagTests.PushSlot(1, 1, -1);
-        BagTests.PushSlot(1, 2, -1);
+        }, 1, 2);
     }
 
     [Fact]
@@ -425,8 +429,7 @@ public class EquipmentTests
             Assert.True(GameFixture.Frames(60, () => PlayerManager.player.iGold == gold - 90));
             Assert.NotEqual(721, PackageManager.packageProps[0].aStones[0].iPropsId);
             PlayerManager.player.iGold = gold;
-        });
-        BagTests.PushSlot(1, 1, -1);
+        }, 1);
     }
 
     [Fact]
@@ -488,8 +491,6 @@ public class EquipmentTests
             Assert.Equal(PackageManager.iEnumBinDing[4], PackageManager.packageProps[1].iBinDing);
             Assert.Equal(gold - 5, PlayerManager.player.iGold);
             PlayerManager.player.iGold = gold;
-        });
-        BagTests.PushSlot(1, 1, -1);
-        BagTests.PushSlot(1, 2, -1);
+        }, 1, 2);
     }
 }

@@ -200,4 +200,112 @@ public class FightTests
         Assert.Null(Control.guiManager.FindGUI(GUIDef.GUI_ReliveGUI));
         Assert.Equal(PlayerManager.player.iMaxHP, PlayerManager.player.iCurHP);
     }
+
+    const float AutoX = 225, AutoY = 42;                // the HUD's auto fight button (FightGUI autoAttackBtnRect)
+
+    /// <summary>Takes the role into a main stage (big type 2, where auto fight is allowed), runs the test
+    /// at the level given and takes it back to the guide instance at its own level.</summary>
+    static void InStage(int level, System.Action test)
+    {
+        int own = PlayerManager.player.iLevel;
+        try
+        {
+            GameFixture.Server.Send(MessageID.FUBEN_REP, DungeonTests.FubenScene(101, "黄巾之乱", 2));
+            Assert.True(DungeonTests.SceneReady(101));
+            PlayerManager.player.iLevel = level;
+            test();
+        }
+        finally
+        {
+            PlayerManager.playerState.AutoAttack = false;
+            PlayerManager.player.iLevel = own;
+            Control.guiManager.CloseAllGUI();
+            DungeonTests.BackToGuide();
+        }
+    }
+
+    static void StartAutoFight()
+    {
+        GameFixture.Frames(2, () => false);
+        Assert.Contains(GUIRecord.Entries, e => e.TextureName == "UI3/sys1_zhujiemian_zdzd_down");
+        GUIRecord.Click(AutoX, AutoY);
+        Host.Frame();
+        Assert.True(GameFixture.Frames(5, () => Control.guiManager.FindGUI(GUIDef.GUI_AutoFightSetGUI) != null));
+        GameFixture.Frames(2, () => false);
+        Assert.True(GameFixture.Click("开始战斗"));
+        Assert.True(PlayerManager.playerState.AutoAttack);
+        Assert.Null(Control.guiManager.FindGUI(GUIDef.GUI_AutoFightSetGUI));
+    }
+
+    [Fact]
+    public void TheHudAutoFightChasesAndHitsTheMonsterByItselfUntilSwitchedOff()
+    {
+        InStage(4, () =>
+        {
+            MonsterState monster = Spawn(6011, 100, 5);
+            GameFixture.Server.Clear();
+            StartAutoFight();
+
+            // Nobody taps: the player runs to the monster and attacks it, again and again.
+            Message attack = GameFixture.Server.Expect(MessageType.C_2_S_ATTACK);
+            Assert.Equal(SceneManager.sceneID, attack.GetLong());
+            Assert.Equal(1, attack.GetInt());
+            Assert.True(PlayerManager.playerState.transform.position.x > 2);
+            GameFixture.Server.Expect(MessageType.C_2_S_HIT);
+            Assert.True(((Military)monster.GetData()).iCurHP < 100);
+            GameFixture.Server.Expect(MessageType.C_2_S_ATTACK);
+
+            // The same HUD button switches it off.
+            GameFixture.Frames(2, () => false);
+            GUIRecord.Click(AutoX, AutoY);
+            Host.Frame();
+            Assert.False(PlayerManager.playerState.AutoAttack);
+            GameFixture.Frames(2, () => false);
+            Assert.True(GameFixture.Shows("关闭自动战斗！"));
+            Control.guiManager.CloseAllGUI();
+            GameFixture.Frames(60, () => false);
+            GameFixture.Server.Clear();
+            GameFixture.Frames(60, () => false);
+            Assert.False(GameFixture.Server.Sent(MessageType.C_2_S_ATTACK));
+            Remove(6011);
+        });
+    }
+
+    [Fact]
+    public void ThePlayersDeathSwitchesAutoFightOff()
+    {
+        InStage(4, () =>
+        {
+            Spawn(6012, 100, 30);
+            StartAutoFight();
+            Message death = new Message();
+            death.PutShort(0); death.PutLong(SceneManager.sceneID); death.PutLong(PlayerManager.player.id); death.PutByte(0); death.PutLong(6012);
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_UPDATESTATUS, death);
+            Assert.True(GameFixture.Frames(60, () => PlayerManager.playerState.IsDead));
+            Assert.True(GameFixture.Frames(60, () => !PlayerManager.playerState.AutoAttack));
+
+            // The server revives the role where it lies.
+            Message revived = new Message();
+            revived.PutShort(0); revived.PutLong(SceneManager.sceneID); revived.PutByte(2);
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_RESTORE, revived);
+            Assert.True(GameFixture.Frames(60, () => !PlayerManager.playerState.IsDead));
+            Remove(6012);
+        });
+    }
+
+    [Fact]
+    public void BelowLevelFourTheHudOffersNoAutoFight()
+    {
+        InStage(3, () =>
+        {
+            Control.guiManager.CloseAllGUI();
+            GameFixture.Frames(3, () => false);
+            Assert.DoesNotContain(GUIRecord.Entries, e => e.TextureName != null && e.TextureName.StartsWith("UI3/sys1_zhujiemian_zdzd"));
+            GUIRecord.Click(AutoX, AutoY);
+            Host.Frame();
+            GameFixture.Frames(3, () => false);
+            Assert.Null(Control.guiManager.FindGUI(GUIDef.GUI_AutoFightSetGUI));
+            Assert.False(PlayerManager.playerState.AutoAttack);
+        });
+    }
 }

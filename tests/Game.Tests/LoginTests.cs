@@ -173,6 +173,16 @@ public static class LoginFlow
         Assert.True(GameFixture.Frames(900, () => Control.gameStatus == Control.STATUS_GAMELOOP));
         GameFixture.Frames(30, () => false);
         Assert.True(GameFixture.Frames(30, () => GameFixture.Shows("新手引导")));
+        // Once the module table is loaded (a city or an instance was entered before), the lottery
+        // module is open at level 1: arriving, the game asks for its lottery bags and waits. There are none.
+        if (MessageHandler.GetReqProtocol() == MessageInfo4.S2C_RESPONSE_LOTTERIES && MessageHandler.isHaveReq() == 1)
+        {
+            GameFixture.Server.Expect(MessageInfo4.C2S_REQUEST_LOTTERIES);
+            Message none = new Message();
+            none.PutShort(0); none.PutShort(0); none.PutByte(0); none.PutByte(0); none.PutByte(0); none.PutInt(0);
+            GameFixture.Server.Send(MessageInfo4.S2C_RESPONSE_LOTTERIES, none);
+            Assert.True(GameFixture.Frames(100, () => Control.lotteryManager.IsInited && MessageHandler.isHaveReq() == 0));
+        }
     }
 
     /// <summary>Back into the world as the fixture left it: login, the test server, a new role.</summary>

@@ -40,10 +40,13 @@ public class MentorshipTests
         return m;
     }
 
-    /// <summary>The rule table is asked for once a session: answered the first time it is asked.</summary>
+    static readonly System.Reflection.FieldInfo hadInitData = typeof(MentorshipManager).GetField("hadInitData",
+        System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+
+    /// <summary>The rule table is asked for until the game has it (once a session): answered when it is asked.</summary>
     static void AnswerRulesOnce()
     {
-        if (GameFixture.Frames(10, () => GameFixture.Server.Sent(MessageID.MentorshipInitReq)))
+        if (!(bool)hadInitData.GetValue(null))
         {
             GameFixture.Server.Expect(MessageID.MentorshipInitReq);
             GameFixture.Server.Send(MessageID.MentorshipInitReq + 10000, Rules());

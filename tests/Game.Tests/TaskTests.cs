@@ -11,13 +11,13 @@ public class TaskTests
 {
     /// <summary>The task list push (TaskManager.InitTask) with one task: one sub task "kill 2
     /// monsters" with the count given, and one reward of 10 gold.</summary>
-    static Message TaskList(int id, string name, byte type, byte state, short count)
+    static Message TaskList(int id, string name, byte type, byte state, short count, int jie = -1, int jiao = -1)
     {
         Message m = new Message();
         m.PutShort(0); m.PutShort(5); m.PutShort(1);
         m.PutInt(id); m.PutString(name); m.PutString("任务说明");
         for (int i = 0; i < 5; i++) m.PutString("");
-        m.PutInt(-1); m.PutString(""); m.PutInt(-1); m.PutString("");
+        m.PutInt(jie); m.PutString(""); m.PutInt(jiao); m.PutString("");
         m.PutByte(type); m.PutInt(0); m.PutShort(1); m.PutShort(99); m.PutByte(state);
         m.PutShort(0); m.PutShort(0); m.PutShort(0);    // props to accept, gained, rewarded
         m.PutShort(0);                                  // value rewards
@@ -34,9 +34,9 @@ public class TaskTests
         return m;
     }
 
-    static Task Load(int id, string name, byte type, byte state, short count)
+    static Task Load(int id, string name, byte type, byte state, short count, int jie = -1, int jiao = -1)
     {
-        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITROLETASK, TaskList(id, name, type, state, count));
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITROLETASK, TaskList(id, name, type, state, count, jie, jiao));
         Assert.True(GameFixture.Frames(30, () => Control.taskManager.tasks.ContainsKey(id)));
         return Control.taskManager.tasks[id];
     }
@@ -124,5 +124,135 @@ public class TaskTests
         Assert.Equal(0, task.subTasks[0].current_count);
         Control.guiManager.CloseAllGUI();
         Control.taskManager.tasks.Remove(803);
+    }
+
+
+    /// <summary>The scene push of a city (SceneManager.SetSceneData, normal layout) with one NPC at (x, 0, z)
+    /// offering the task given; the role is born at the origin. NPC ids carry their scene in digits 3 to 8
+    /// (NPCManager.GetSceneIDFromNPC): 501 lives in scene 5, 601 in scene 6.</summary>
+    static Message CityWithNpc(int serverScene, string name, int npc, string npcName, float x, int task)
+    {
+        Message m = new Message();
+        m.PutShort(0);
+        m.PutInt(serverScene); m.PutLong(serverScene); m.PutInt(-1); m.PutString(name); m.PutByte(1); m.PutByte(0); m.PutString("city" + serverScene);
+        m.PutFloat(0); m.PutFloat(0); m.PutFloat(0);
+        m.PutInt(256); m.PutInt(256); m.PutFloat(0); m.PutFloat(45); m.PutFloat(10); m.PutByte(0); m.PutShort(0); m.PutShort(-1);
+        m.PutByte(0); m.PutByte(0); m.PutByte(0); m.PutString(""); m.PutString(""); m.PutString("");
+        m.PutShort(1);
+        m.PutLong(npc); m.PutByte(0); m.PutString(npcName); m.PutString("npc"); m.PutString("head_npc"); m.PutInt(0); m.PutString(task + ",2");
+        m.PutFloat(x); m.PutFloat(0); m.PutFloat(0); m.PutFloat(0); m.PutFloat(0); m.PutFloat(0); m.PutFloat(1);
+        m.PutString("少侠请留步"); m.PutString("1"); m.PutString("-1");
+        m.PutShort(0);                                  // events
+        m.PutShort(0);                                  // players
+        return m;
+    }
+
+    /// <summary>The server puts the role into the city; the first city asks for its lottery bags (none).</summary>
+    static void EnterCity(Message scene, int serverScene)
+    {
+        SceneManager.isReady = false;
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_SCENEDATA, scene);
+        Assert.True(DungeonTests.SceneReady(serverScene));
+        if (!Control.lotteryManager.IsInited)
+        {
+            GameFixture.Server.Expect(MessageInfo4.C2S_REQUEST_LOTTERIES);
+            Message none = new Message();
+            none.PutShort(0); none.PutShort(0); none.PutByte(0); none.PutByte(0); none.PutByte(0); none.PutInt(0);
+            GameFixture.Server.Send(MessageInfo4.S2C_RESPONSE_LOTTERIES, none);
+            Assert.True(GameFixture.Frames(100, () => Control.lotteryManager.IsInited));
+        }
+        GameFixture.Frames(10, () => false);
+    }
+
+    /// <summary>Forgets the task, closes the windows and takes the role back to the guide instance.</summary>
+    static void Leave(int task)
+    {
+        Control.guiManager.CloseAllGUI();
+        Control.taskManager.tasks.Remove(task);
+        Control.taskManager.TaskAutoSelect();
+        if (SceneManager.serverSceneID != 1) DungeonTests.BackToGuide();
+    }
+
+    static float PlayerX { get { return PlayerManager.playerState.transform.position.x; } }
+
+    const float TrackX = 754, TrackY = 41;              // the HUD's task track (FightGUI taskTrackRect)
+
+    [Fact]
+    public void TheHudTaskTrackWalksThePlayerToTheTaskNpcAndOpensItsTalk()
+    {
+        try
+        {
+            EnterCity(CityWithNpc(5, "洛阳", 501, "铁匠", 10, 804), 5);
+            Load(804, "拜见铁匠", Task.TYPE_MAIN, Task.STATE_NONE, 0, 501, 501);
+            Assert.Equal(804, Control.taskManager.autoSelectedIndicator);
+            GameFixture.Frames(2, () => false);
+            Assert.True(GameFixture.Shows("拜见铁匠"));
+
+            GUIRecord.Click(TrackX, TrackY);
+            Host.Frame();
+            Assert.True(GameFixture.Frames(10, () => PlayerX > 1));     // on its way
+            Assert.Null(Control.guiManager.FindGUI(GUIDef.GUI_NPCTaskGUI));
+            Assert.True(GameFixture.Frames(300, () => Control.guiManager.FindGUI(GUIDef.GUI_NPCTaskGUI) != null));
+            Assert.InRange(PlayerX, 7, 10);                             // stopped within reach of the NPC
+            Assert.Equal(501, Control.npcManager.GetCurrentNPCID());
+            GameFixture.Frames(2, () => false);
+            Assert.True(ShowsPart("拜见铁匠</color> <color=#ffffff>(可接)"));
+        }
+        finally
+        {
+            Leave(804);
+        }
+    }
+
+    [Fact]
+    public void ACompletedTaskWhoseNpcIsInAnotherSceneAsksForThatSceneAndWalksThereOnArrival()
+    {
+        try
+        {
+            EnterCity(CityWithNpc(5, "洛阳", 501, "铁匠", 10, 805), 5);
+            Load(805, "回禀县令", Task.TYPE_MAIN, Task.STATE_COMPLETED, 2, 501, 601);
+            GameFixture.Frames(2, () => false);
+            GameFixture.Server.Clear();
+            GUIRecord.Click(TrackX, TrackY);
+            Host.Frame();
+            Message go = GameFixture.Server.Expect(MessageInfo3.C2S_TRANSMIT_SCENE);
+            Assert.Equal(6, go.GetInt());                               // the submitting NPC's scene
+            Assert.Equal(-1, go.GetFloat());
+            Assert.Equal(-1, go.GetFloat());
+            Assert.Equal(-1, go.GetFloat());
+            GameFixture.Frames(20, () => false);
+            Assert.Equal(0, PlayerX, 2);                                // nobody walks to 铁匠
+
+            EnterCity(CityWithNpc(6, "许昌", 601, "县令", -8, 805), 6);
+            Assert.True(GameFixture.Frames(300, () => Control.guiManager.FindGUI(GUIDef.GUI_NPCTaskGUI) != null));
+            Assert.InRange(PlayerX, -8, -5);
+            Assert.Equal(601, Control.npcManager.GetCurrentNPCID());
+        }
+        finally
+        {
+            Leave(805);
+        }
+    }
+
+    [Fact]
+    public void AnAcceptedKillTaskIsTrackedToItsStageAndAStageNotOnTheMapOnlyShowsWhy()
+    {
+        try
+        {
+            EnterCity(CityWithNpc(5, "洛阳", 501, "铁匠", 10, 806), 5);
+            Load(806, "清剿山贼", Task.TYPE_MAIN, Task.STATE_ACCEPTED, 0, 501, 501);
+            GameFixture.Frames(2, () => false);
+            GameFixture.Server.Clear();
+            GUIRecord.Click(TrackX, TrackY);
+            Host.Frame();
+            Assert.True(GameFixture.Frames(10, () => GameFixture.Shows("不存在目的地!")));
+            GameFixture.Frames(20, () => false);
+            Assert.Equal(0, PlayerX, 2);
+            Assert.False(GameFixture.Server.Sent(MessageInfo3.C2S_TRANSMIT_SCENE));
+        }
+        finally
+        {
+            Leave(806);
+        }
     }
 }

@@ -96,14 +96,33 @@ public class TestServer
     }
 
     /// <summary>Waits, at most a second, until the server has read and answered every request that
-    /// reached it and its last write is 20 ms old, time for the game's socket to queue it: a frame
-    /// then sees the replies as a device on a fast network would, whatever the machine's load.</summary>
+    /// reached it, its last write is 20 ms old, time to reach the game's socket, and the game has read
+    /// all its socket holds (its receive runs on a pool thread, which a loaded machine may start late):
+    /// a frame then sees the replies as a device on a fast network would, whatever the machine's load.</summary>
     public void Settle()
     {
         long start = Environment.TickCount64;
         while (Environment.TickCount64 - start < 1000 && (busy || peer != null && peer.Available > 0)) Thread.Sleep(1);
         long since = Environment.TickCount64 - lastWrite;
         if (since < 20) Thread.Sleep((int)(20 - since));
+        while (Environment.TickCount64 - start < 1000 && GameUnread() > 0) Thread.Sleep(1);
+    }
+
+    static readonly System.Reflection.FieldInfo gameSocket = typeof(SocketManager).GetField("socket",
+        System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+
+    /// <summary>The bytes waiting in the game's socket that its receive has not taken yet.</summary>
+    static int GameUnread()
+    {
+        try
+        {
+            Socket s = NetManager.socketManager == null ? null : (Socket)gameSocket.GetValue(NetManager.socketManager);
+            return s == null ? 0 : s.Available;
+        }
+        catch (ObjectDisposedException)
+        {
+            return 0;
+        }
     }
 
     /// <summary>Sends a reply or push whose body the game's Message holds.</summary>

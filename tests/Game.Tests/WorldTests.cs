@@ -4,7 +4,10 @@ using Xunit;
 
 /// <summary>
 /// The guide instance's world: the joystick moves the player and the moves go to the server;
-/// monsters are born, moved and killed by the server's pushes; the minimap.
+/// monsters are born, moved and killed by the server's pushes; the minimap; changing scene through an
+/// NPC's teleport point (the move request, its reply, the new scene loaded with the player in it); talking
+/// to an NPC (tap, walk, its window with talk, functions and teleport points). Scene-changing tests enter a
+/// city of their own and go back to the guide instance as the game asks for it.
 /// </summary>
 [Collection("game")]
 public class WorldTests
@@ -77,5 +80,258 @@ public class WorldTests
         Assert.True(GameFixture.Shows(Control.sceneManager.sceneName));
         Assert.True(GameFixture.Click("UI3/sys1_guanbi_up"));
         Assert.True(GameFixture.Frames(5, () => Control.guiManager.FindGUI(GUIDef.GUI_MinimapGUI) == null));
+    }
+
+    // Teleport points of ti_npc_chuansong (make_tables.py): 1 义军军营 (scene 2, level 1), 2 汜水镇 (scene 3, level 30).
+    const long Npc = 501;                               // NpcManager.GetSceneIDFromNPC: scene 5
+
+    /// <summary>A scene reply (SceneManager.SetSceneData): a city (the normal layout, ID_MESSAGE_SCENEDATA) with
+    /// the NPC 老兵 (talk, functions 传送 and 仓库, teleport points 1 and 2) at the offset given, or an instance
+    /// (ID_MESSAGE_TELEPORTINFO) with the role itself.</summary>
+    static Message Scene(bool city, int serverScene, string name, float x, float z, float npcX = 0, float npcZ = 0)
+    {
+        Message m = new Message();
+        m.PutShort(0);
+        m.PutInt(serverScene); m.PutLong(serverScene); m.PutInt(-1); m.PutString(name); m.PutByte((byte)(city ? 1 : 19)); m.PutByte(0);
+        m.PutString("scene" + serverScene);
+        m.PutFloat(x); m.PutFloat(0); m.PutFloat(z);
+        if (!city) { m.PutFloat(0); m.PutFloat(0); m.PutFloat(0); }
+        m.PutInt(256); m.PutInt(256); m.PutFloat(0); m.PutFloat(45); m.PutFloat(10);
+        m.PutByte(0); m.PutShort(0); m.PutShort(-1); m.PutByte(0); m.PutByte(0); m.PutByte(0);
+        m.PutString(""); m.PutString(""); m.PutString("");
+        m.PutShort((short)(city ? 1 : 0));              // npcs
+        if (city)
+        {
+            m.PutLong(Npc); m.PutByte(1); m.PutString("老兵"); m.PutString("npc"); m.PutString("head_npc"); m.PutInt(0); m.PutString("");
+            m.PutFloat(x + npcX); m.PutFloat(0); m.PutFloat(z + npcZ); m.PutFloat(0); m.PutFloat(0); m.PutFloat(0); m.PutFloat(1);
+            m.PutString("天下大乱，壮士保重。"); m.PutString("2|12"); m.PutString("1|2");
+        }
+        m.PutShort(0);                                  // events
+        if (city)
+        {
+            m.PutShort(0);                              // other players
+            return m;
+        }
+        m.PutInt(1);                                    // scene data id
+        m.PutShort(0);                                  // skill visuals
+        m.PutShort(1);                                  // the role itself
+        m.PutLong(PlayerManager.player.id); m.PutString(PlayerManager.player.strName); m.PutByte(0); m.PutString("moushi"); m.PutByte(0);
+        m.PutString("head_moushi"); m.PutByte(4); m.PutByte(1); m.PutByte(0); m.PutInt(0); m.PutShort(1);
+        foreach (int v in new[] { 500, 200, 500, 200, 5, 2, 50, 20 }) m.PutInt(v);
+        m.PutFloat(1); m.PutFloat(5);
+        foreach (int v in new[] { 0, 100, 10, 10, 0, 0, 0 }) m.PutInt(v);
+        m.PutFloat(1); m.PutByte(0); m.PutByte(0); m.PutShort(0); m.PutByte(0);
+        m.PutFloat(x); m.PutFloat(z);
+        m.PutString(""); m.PutByte(0); m.PutString(""); m.PutShort(0); m.PutShort(0); m.PutInt(0); m.PutShort(0);
+        m.PutShort(0);                                  // monsters
+        return m;
+    }
+
+    /// <summary>Whether the game stands in the scene: loaded, the role placed, the entry (2005) answered.</summary>
+    static bool InScene(int serverScene)
+    {
+        return SceneManager.serverSceneID == serverScene && Control.gameStatus == Control.STATUS_GAMELOOP
+            && !Control.sceneManager.isLoadingScene() && PlayerManager.playerState != null && SceneManager.isReady;
+    }
+
+    /// <summary>The server's scene reply puts the role in the city 5 with the NPC 老兵 at the offset given.</summary>
+    static NPCState EnterCity(float npcX, float npcZ)
+    {
+        GameFixture.Server.Clear();
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_SCENEDATA, Scene(true, 5, "城外", 30, 40, npcX, npcZ));
+        Assert.True(GameFixture.Frames(600, () => InScene(5) && Control.npcManager.allNS.ContainsKey(Npc)));
+        if (!Control.lotteryManager.IsInited)
+        {
+            // Arriving in a city the first time, the game asks for its lottery bags and waits: there are none.
+            GameFixture.Server.Expect(MessageInfo4.C2S_REQUEST_LOTTERIES);
+            Message none = new Message();
+            none.PutShort(0); none.PutShort(0); none.PutByte(0); none.PutByte(0); none.PutByte(0); none.PutInt(0);
+            GameFixture.Server.Send(MessageInfo4.S2C_RESPONSE_LOTTERIES, none);
+            Assert.True(GameFixture.Frames(100, () => Control.lotteryManager.IsInited));
+        }
+        GameFixture.Frames(10, () => false);
+        Control.guiManager.CloseAllGUI();
+        GameFixture.Frames(2, () => false);
+        return Control.npcManager.allNS[Npc];
+    }
+
+    /// <summary>Back to the guide instance the fixture entered, as the game asks for it (the script answers 2001).</summary>
+    static void BackToGuide()
+    {
+        GameFixture.Server.Clear();
+        Control.sceneManager.HandleLoginFuben(true, -1, null);
+        Assert.True(GameFixture.Frames(600, () => InScene(1)));
+        GameFixture.Frames(10, () => false);
+        Control.guiManager.CloseAllGUI();
+        GameFixture.Frames(2, () => false);
+    }
+
+    /// <summary>Talks to the NPC beside the role as its arrival does (NPC.Active) and runs a frame or two.</summary>
+    static NPCTaskGUI Talk(NPCState npc)
+    {
+        npc.npc.Active();
+        Assert.True(GameFixture.Frames(5, () => Control.guiManager.FindGUI(252) != null));
+        GameFixture.Frames(2, () => false);
+        return (NPCTaskGUI)Control.guiManager.FindGUI(252);
+    }
+
+    [Fact]
+    public void TappingAnNpcWalksToItAndItsWindowShowsItsTalkAndOptionsAndAFunctionOpensItsWindow()
+    {
+        NPCState npc = EnterCity(-4, 0);
+        try
+        {
+            // The tap lands on the button under the NPC's name; the role walks until it is within 3.
+            GUIRecord.Entry name = System.Linq.Enumerable.First(GUIRecord.Entries, e => e.Text == "老兵");
+            GUIRecord.Click(name.Rect.x + name.Rect.width / 2, name.Rect.y + name.Rect.height);
+            Host.Frame();
+            Assert.True(GameFixture.Frames(300, () => Control.guiManager.FindGUI(252) != null));
+            Assert.True((npc.transform.position - PlayerPos).sqrMagnitude <= 9);
+            Assert.Same(npc.npc, Control.npcManager.currentNPC);
+            GameFixture.Frames(2, () => false);
+            foreach (string caption in new[] { "老兵", "传送", "仓库", "义军军营", "汜水镇" })
+                Assert.True(GameFixture.Shows(caption), caption);
+            Assert.Contains(GUIRecord.Entries, e => e.Text != null && e.Text.Contains("天下大乱，壮士保重。"));
+
+            // The function 传送 opens its window (the world map).
+            Assert.True(GameFixture.Click("传送"));
+            Assert.True(GameFixture.Frames(5, () => Control.guiManager.FindGUI(GUIDef.GUI_WorldmapGUI) != null));
+            Assert.Null(Control.guiManager.FindGUI(252));
+        }
+        finally
+        {
+            BackToGuide();
+        }
+    }
+
+    [Fact]
+    public void AnNpcsTeleportPointSendsTheMoveAndTheRepliesLoadTheNewSceneWithThePlayerInIt()
+    {
+        NPCState npc = EnterCity(1, 1);
+        int gold = PlayerManager.player.iGold;
+        try
+        {
+            Talk(npc);
+            GameFixture.Server.Clear();
+            Assert.True(GameFixture.Click("义军军营"));
+            Message req = GameFixture.Server.Expect(MessageID.CHUANSONGREQ);
+            Assert.Equal(2, req.GetInt());              // the point's scene
+            Assert.Equal(1, req.GetInt());              // the point
+
+            Message reply = new Message();
+            reply.PutShort(0); reply.PutInt((int)Npc); reply.PutInt(100); reply.PutByte(1); reply.PutFloat(10); reply.PutFloat(0); reply.PutFloat(20);
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_TELEPORT, reply);
+            Message tele = GameFixture.Server.Expect(MessageID.FUBEN_TELEPORT_REQ);
+            Assert.Equal((int)Npc, tele.GetInt());
+            Assert.Equal(10, tele.GetFloat());
+            Assert.Equal(0, tele.GetFloat());
+            Assert.Equal(20, tele.GetFloat());
+            Assert.Equal(gold - 100, PlayerManager.player.iGold);
+
+            GameFixture.Server.Clear();
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_TELEPORTINFO, Scene(false, 2, "义军军营", 10, 20));
+            Assert.True(GameFixture.Frames(600, () => InScene(2)));
+            Assert.Equal("义军军营", Control.sceneManager.sceneName);
+            Assert.Equal(new Vector3(10, 0, 20), PlayerPos);
+            Assert.Empty(Control.npcManager.allNS);     // the old scene's NPC went with it
+            Message enter = GameFixture.Server.Expect(MessageInfo3.C2S_ENTER_SCENE);
+            Assert.Equal((int)PlayerManager.player.id, enter.GetInt());
+            Assert.Equal(2L, enter.GetLong());
+        }
+        finally
+        {
+            PlayerManager.player.iGold = gold;
+            BackToGuide();
+        }
+    }
+
+    /// <summary>Chooses the teleport point 义军军营 in the NPC's window and answers the move request (2111).</summary>
+    static void TeleportReply(short result, byte inScene)
+    {
+        GameFixture.Server.Clear();
+        Assert.True(GameFixture.Frames(30, () => GameFixture.Shows("义军军营")));
+        Assert.True(GameFixture.Click("义军军营"));
+        GameFixture.Server.Expect(MessageID.CHUANSONGREQ);
+        Message reply = new Message();
+        reply.PutShort(result);
+        if (result == 0) { reply.PutInt((int)Npc); reply.PutInt(100); reply.PutByte(inScene); reply.PutFloat(35); reply.PutFloat(0); reply.PutFloat(45); }
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_TELEPORT, reply);
+        GameFixture.Frames(5, () => false);
+    }
+
+    [Fact]
+    public void ARefusedTeleportShowsWhyAndKeepsThePlayerAndHisGoldWhereTheyAre()
+    {
+        NPCState npc = EnterCity(1, 1);
+        int gold = PlayerManager.player.iGold;
+        try
+        {
+            Talk(npc);
+            Vector3 at = PlayerPos;
+            TeleportReply(-1, 1);
+            Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("传送失败！")));
+            Assert.False(GameFixture.Server.Sent(MessageID.FUBEN_TELEPORT_REQ));
+            Assert.Equal(gold, PlayerManager.player.iGold);
+            Assert.Equal(at, PlayerPos);
+            Assert.Equal(5, SceneManager.serverSceneID);
+        }
+        finally
+        {
+            PlayerManager.player.iGold = gold;
+            Control.guiManager.CloseGUI(11);            // the tip
+            BackToGuide();
+        }
+    }
+
+    [Fact]
+    public void APlaceInTheSameSceneMovesThePlayerThereWithoutASceneChange()
+    {
+        NPCState npc = EnterCity(1, 1);
+        int gold = PlayerManager.player.iGold;
+        try
+        {
+            Talk(npc);
+            TeleportReply(0, 0);
+            Assert.Equal(new Vector3(35, 0, 45), PlayerPos);
+            Assert.Equal(gold - 100, PlayerManager.player.iGold);
+            Assert.False(GameFixture.Server.Sent(MessageID.FUBEN_TELEPORT_REQ));
+            Assert.Null(Control.guiManager.FindGUI(252));
+            Assert.Equal(5, SceneManager.serverSceneID);
+        }
+        finally
+        {
+            PlayerManager.player.iGold = gold;
+            BackToGuide();
+        }
+    }
+
+    [Fact]
+    public void TeleportsTheRoleMayNotTakeAreRefusedWithTheReasonAndNoRequest()
+    {
+        NPCState npc = EnterCity(1, 1);
+        try
+        {
+            // A point above the role's level.
+            Talk(npc);
+            GameFixture.Server.Clear();
+            Assert.True(GameFixture.Click("汜水镇"));
+            Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("角色等级不足30级！")));
+
+            // The world map's city needs the VIP city-teleport right; without the VIP data it says so.
+            Control.guiManager.CloseAllGUI();
+            Control.guiManager.OpenGUI(new WorldmapGUI());
+            GameFixture.Frames(3, () => false);
+            Assert.True(GameFixture.Click("UI3/WorldmapGUI_3"));        // 义军军营
+            Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("获取玩家VIP数据出错，请打开vip系统界面进行更新！")));
+
+            GameFixture.Frames(10, () => false);
+            Assert.False(GameFixture.Server.Sent(MessageID.CHUANSONGREQ));
+            Assert.Equal(5, SceneManager.serverSceneID);
+        }
+        finally
+        {
+            Control.guiManager.CloseGUI(11);            // the tip
+            BackToGuide();
+        }
     }
 }

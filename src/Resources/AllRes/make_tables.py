@@ -134,14 +134,23 @@ TABLES = {
     # FightGUI.LoadModuleOpenLimits switchers: id, channel, platform, version (-1: any), enable;
     # RewardMainGUI shows its invitation and activity-code tabs when switcher 1 is on
     'ti_kaiguan.dat': table([row('iiisb', 1, -1, -1, '-1', 1)]),
+    # SceneManager.GetMigrateData: the teleport points (WorldmapGUI's cities 1..3, an NPC's teleport list);
+    # number, name, level limit, scene class, price, server scene id, position
+    'ti_npc_chuansong.dat': table([row('isiiiifff', n, name, lv, 0, 100, scene, 10.0, 0.0, 20.0)
+                                   for n, name, lv, scene in ((1, '义军军营', 1, 2), (2, '汜水镇', 30, 3), (3, '许昌城', 40, 4))]),
+    # SpiritManager.LoadStaticInfo, read by SpiritGUI.ResetZhuFu for strengthening with blessing: spirit
+    # level 1..12, bless level 1..7 (key bless level*100+spirit level), bless cost, added chance
+    'ti_yuanshen_zhufu_jishu.dat': table([row('bbif', lv, d, 10 * d, 0.1 * d) for d in range(1, 8) for lv in range(1, 13)]),
+    # the cost factor by strengthening tier (qianghua_pinzhi 1..7)
+    'ti_yuanshen_zhufu_xishu.dat': table([row('bf', t, 1.0) for t in range(1, 8)]),
     # VersionManager.LoadVersionDataFromDat: client data version, file count
     'version.dat': struct.pack('<ih', 0, 0),
 }
 EMPTY = '''ti_caizhi_yinxiao ti_vip.dat ti_chongwu_jineng.dat ti_guanqia_shilianta.dat
 ti_chibang_tujian.dat ti_npc_xianhua.dat ti_qianghua_yuanbao.dat ti_qianghua_ningjing.dat
-ti_guanqia_guaiwu.dat ti_npc_chuansong.dat ti_yindao_tishi.dat
-ti_dazao_wupin.dat ti_jingling_pinzhi_jingyan.dat ti_yinjian_wupinlan.dat ti_yuanshen_zhufu_jishu.dat
-ti_yuanshen_zhufu_xishu.dat ti_moxing.dat ti_guanqia_jiguan.dat
+ti_guanqia_guaiwu.dat ti_yindao_tishi.dat
+ti_dazao_wupin.dat ti_jingling_pinzhi_jingyan.dat ti_yinjian_wupinlan.dat
+ti_moxing.dat ti_guanqia_jiguan.dat
 ti_jiguan_tiaojian.dat ti_jiguan_xiaoguo.dat ti_juqing_xinxi.dat
 ti_jineng_dongzuo.dat ti_jineng_touzhiwu.dat ti_jineng_texiao.dat
 ti_jineng_chongtu.dat'''.split()
@@ -156,9 +165,44 @@ MODELS = {'guai': '# monster\n. CharacterController\n'}
 MODELS['chongwu'] = '# pet\n. CharacterController\n'
 # ActorManager.CreateMount likewise; the rider sits on the bone the summon reply names (Saddle).
 MODELS['zuoqi'] = '# mount\n. CharacterController\nSaddle\n'
+# NPCState.Start: the head marks sit at the model's CharacterController height; it plays the model's Animation.
+MODELS['npc'] = '# npc\n. CharacterController Animation\n'
+# The role's model (moushi): Downloader places a downloaded model at the scene's born position, a missing one at 0.
+MODELS['moushi'] = '# role\n'
+
+# Behaviour trees BehaviorTreeManager reads from <S_DIR>/bt/: bt_interface.ini names the routines
+# BTInterface.CallFunction numbers 1.. in its order, "name|parameters" (one number more than the
+# routine takes is its cooldown; 9, 10, 15 and 31 do nothing); PlayerState.AutoAttack runs
+# partner_huangyueying.ai: target the nearest enemy, pick a skill, hit it within reach or chase it,
+# else stand by.
+BT_NAMES = '''CampareHp 3 CampareMp 3 CampareBattleTime 3 CampareDistance 3 HpOver 2 HpLess 2 MpOver 2
+MpLess 2 none9 0 none10 0 IsInBattle 0 IsInAttackRadius 0 IsInChaseRadius 0 IsEnemyNear 2 none15 0 Patrol 2
+Guard 0 GetHatest 0 RandomEnemyTarget 0 ResetHarted 0 Pursue 2 Follow 2 Provoke 2 Wander 3 Chat 3
+SelectSkill 2 Attack 0 Escape 0 Forhelp 2 ForProtest 0 none31 0 Dodge 0 Dispper 0 CombatStandBy 2
+IdleStandBy 0 ResetCounter 0 True 0 False 0 Idle 2 SetTargetRadius 2 SetTargetCamp 2 SetTargetType 2
+InCludeSelf 2 IncludeDead 2 WithBuffer 2 SelectTarget 0'''.split()
+BT = {'bt_interface.ini': ''.join(n + '|' + c + '\n' for n, c in zip(BT_NAMES[::2], BT_NAMES[1::2]))}
+BT['partner_huangyueying.ai'] = '''<Node>
+<Node id="1" type="selector">
+<Node id="2" type="sequence">
+<Node id="3" type="action" script="GetHatest()"/>
+<Node id="4" type="action" script="SelectSkill(1)"/>
+<Node id="5" type="selector">
+<Node id="6" type="sequence">
+<Node id="7" type="condition" script="IsInAttackRadius()"/>
+<Node id="8" type="action" script="Attack()"/>
+</Node>
+<Node id="9" type="action" script="Pursue()"/>
+</Node>
+</Node>
+<Node id="10" type="action" script="IdleStandBy()"/>
+</Node>
+</Node>
+'''
 
 FILES = {'d/' + name: data for name, data in TABLES.items()}
 FILES.update({'a/' + name: text.encode('utf-8') for name, text in MODELS.items()})
+FILES.update({'bt/' + name: text.encode('utf-8') for name, text in BT.items()})
 lines = []
 for name in sorted(FILES):
     data = FILES[name]
