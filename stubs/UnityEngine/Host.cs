@@ -50,6 +50,7 @@ namespace UnityEngine
                 Time.fixedTime += Time.fixedDeltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
                 Pass("FixedUpdate");
+                Physics.StepTriggers();
             }
             Time.deltaTime = dt;
             StartPass();

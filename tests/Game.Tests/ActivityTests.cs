@@ -781,28 +781,29 @@ public class MechanismTests
 {
     const long Chest = 70001;
 
-    /// <summary>The scene's mechanisms as the server sends them: the chest (mechanism 501 of the table)
-    /// one step from the player.</summary>
+    static Vector3 stood;                               // where the player stood when the chest came
+
+    /// <summary>The scene's mechanisms as the server sends them: the chest (mechanism 501 of the table, its
+    /// trigger sphere of radius 3) five steps from the player.</summary>
     static MechanismState SpawnChest()
     {
-        Vector3 p = PlayerManager.playerPos.position;
+        Vector3 p = stood = PlayerManager.playerPos.position;
         Message m = ActivityKit.Reply(0);
         m.PutShort(1);
-        m.PutLong(Chest); m.PutInt(501); m.PutFloat(p.x + 1); m.PutFloat(p.y); m.PutFloat(p.z);
+        m.PutLong(Chest); m.PutInt(501); m.PutFloat(p.x + 5); m.PutFloat(p.y); m.PutFloat(p.z);
         m.PutFloat(0); m.PutFloat(0); m.PutFloat(0); m.PutFloat(1); m.PutByte(1); m.PutByte(0); m.PutInt(-1); m.PutInt(-1);
         GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITMECHANISM, m);
         Assert.True(GameFixture.Frames(30, () => MechanismManager.MechanismStates.ContainsKey(Chest)));
         return MechanismManager.MechanismStates[Chest];
     }
 
-    /// <summary>What the physics engine does when the player walks into the chest's trigger sphere (the
-    /// engine stand-in has no physics triggers): the trigger area is told of the player's collider.</summary>
+    /// <summary>The player steps into the chest's trigger sphere (the engine tells the trigger area), or
+    /// with "OnTriggerExit" back to where it stood.</summary>
     static void WalkIntoTrigger(MechanismState chest, string message = "OnTriggerEnter")
     {
         Assert.True(GameFixture.Frames(30, () => chest.transform.FindChild("TriggerArea") != null));
-        MechanismTrigger area = chest.transform.FindChild("TriggerArea").GetComponent<MechanismTrigger>();
-        typeof(MechanismTrigger).GetMethod(message, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-            .Invoke(area, new object[] { PlayerManager.playerState.collider });
+        PlayerManager.playerState.transform.position = stood + new Vector3(message == "OnTriggerEnter" ? 3 : 0, 0, 0);
+        GameFixture.Frames(2, () => false);
     }
 
     static bool HandShown()
@@ -831,6 +832,7 @@ public class MechanismTests
     static void Leave(MechanismState chest)
     {
         MechanismManager.Clear();
+        PlayerManager.playerState.transform.position = stood;
         UnityEngine.Object.Destroy(chest.gameObject);
         GameFixture.Frames(2, () => false);
     }

@@ -6,7 +6,8 @@ using Xunit;
 /// The guide instance's world: the joystick moves the player and the moves go to the server;
 /// monsters are born, moved and killed by the server's pushes; the minimap; changing scene through an
 /// NPC's teleport point (the move request, its reply, the new scene loaded with the player in it); talking
-/// to an NPC (tap, walk, its window with talk, functions and teleport points). Scene-changing tests enter a
+/// to an NPC (tap, walk, its window with talk, functions and teleport points); walking into a portal (its
+/// trigger, the countdown, the event request, the new scene). Scene-changing tests enter a
 /// city of their own and go back to the guide instance as the game asks for it.
 /// </summary>
 [Collection("game")]
@@ -86,9 +87,10 @@ public class WorldTests
     const long Npc = 501;                               // NpcManager.GetSceneIDFromNPC: scene 5
 
     /// <summary>A scene reply (SceneManager.SetSceneData): a city (the normal layout, ID_MESSAGE_SCENEDATA) with
-    /// the NPC 老兵 (talk, functions 传送 and 仓库, teleport points 1 and 2) at the offset given, or an instance
-    /// (ID_MESSAGE_TELEPORTINFO) with the role itself.</summary>
-    static Message Scene(bool city, int serverScene, string name, float x, float z, float npcX = 0, float npcZ = 0)
+    /// the NPC 老兵 (talk, functions 传送 and 仓库, teleport points 1 and 2) at the offset given and, if a point
+    /// is named, an open portal event to it at (PortalX, 0, z), or an instance (ID_MESSAGE_TELEPORTINFO) with the
+    /// role itself.</summary>
+    static Message Scene(bool city, int serverScene, string name, float x, float z, float npcX = 0, float npcZ = 0, string portalTo = null)
     {
         Message m = new Message();
         m.PutShort(0);
@@ -106,7 +108,13 @@ public class WorldTests
             m.PutFloat(x + npcX); m.PutFloat(0); m.PutFloat(z + npcZ); m.PutFloat(0); m.PutFloat(0); m.PutFloat(0); m.PutFloat(1);
             m.PutString("天下大乱，壮士保重。"); m.PutString("2|12"); m.PutString("1|2");
         }
-        m.PutShort(0);                                  // events
+        m.PutShort((short)(portalTo == null ? 0 : 1));  // events
+        if (portalTo != null)
+        {
+            m.PutInt(Portal); m.PutShort(-1); m.PutString("chuansongzhen"); m.PutInt(0); m.PutInt(ActorManager.EVENT_PORTAL);
+            m.PutFloat(PortalX); m.PutFloat(0); m.PutFloat(z); m.PutFloat(0); m.PutFloat(0); m.PutFloat(0);
+            m.PutFloat(1); m.PutFloat(1); m.PutFloat(1); m.PutString(""); m.PutString(portalTo);
+        }
         if (city)
         {
             m.PutShort(0);                              // other players
@@ -135,10 +143,10 @@ public class WorldTests
     }
 
     /// <summary>The server's scene reply puts the role in the city 5 with the NPC 老兵 at the offset given.</summary>
-    static NPCState EnterCity(float npcX, float npcZ)
+    static NPCState EnterCity(float npcX, float npcZ, string portalTo = null)
     {
         GameFixture.Server.Clear();
-        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_SCENEDATA, Scene(true, 5, "城外", 30, 40, npcX, npcZ));
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_SCENEDATA, Scene(true, 5, "城外", 30, 40, npcX, npcZ, portalTo));
         Assert.True(GameFixture.Frames(600, () => InScene(5) && Control.npcManager.allNS.ContainsKey(Npc)));
         if (!Control.lotteryManager.IsInited)
         {
@@ -326,6 +334,64 @@ public class WorldTests
 
             GameFixture.Frames(10, () => false);
             Assert.False(GameFixture.Server.Sent(MessageID.CHUANSONGREQ));
+            Assert.Equal(5, SceneManager.serverSceneID);
+        }
+        finally
+        {
+            Control.guiManager.CloseGUI(11);            // the tip
+            BackToGuide();
+        }
+    }
+
+    // A portal event (ActorManager.CreateSceneEvent: PortalState, a trigger sphere of radius 2), open from its birth
+    // (serial number -1); it sits on the role's line, 6 to the right of where the city puts the role.
+    const int Portal = 77;
+    const float PortalX = 36;
+
+    /// <summary>Walks the role right with the joystick until it stands inside the portal's sphere, and lets go.</summary>
+    static void WalkIntoThePortal()
+    {
+        GameFixture.Server.Clear();
+        for (int i = 0; i < 100 && PlayerPos.x < 35; i++) HoldJoystick(1);
+        GameFixture.Frames(2, () => false);
+    }
+
+    [Fact]
+    public void WalkingIntoAPortalAndStayingSendsItsEventAndTheReplyLoadsTheNewScene()
+    {
+        EnterCity(-20, -20, "1");                       // teleport point 1: 义军军营
+        try
+        {
+            WalkIntoThePortal();
+            Assert.True(GameFixture.Shows("2秒后进行传送!请勿离开法阵"));
+            Assert.False(GameFixture.Server.Sent(MessageID.TRIGGER_EVENT_REQ));
+            Message req = GameFixture.Server.Expect(MessageID.TRIGGER_EVENT_REQ, 120);     // after 3 seconds inside
+            Assert.Equal(SceneManager.sceneID, req.GetLong());
+            Assert.Equal(Portal, req.GetInt());
+
+            GameFixture.Server.Clear();
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_TELEPORTINFO, Scene(false, 2, "义军军营", 10, 20));
+            Assert.True(GameFixture.Frames(600, () => InScene(2)));
+            Assert.Equal("义军军营", Control.sceneManager.sceneName);
+            Assert.Equal(new Vector3(10, 0, 20), PlayerPos);
+            Assert.Empty(Control.sceneManager.sceneEvents);     // the portal went with the old scene
+        }
+        finally
+        {
+            BackToGuide();
+        }
+    }
+
+    [Fact]
+    public void APortalAboveTheRolesLevelOnlySaysSoAndSendsNothing()
+    {
+        EnterCity(-20, -20, "2");                       // teleport point 2: 汜水镇, level 30
+        try
+        {
+            WalkIntoThePortal();
+            Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("等级达到30级才可进入!")));
+            GameFixture.Frames(120, () => false);
+            Assert.False(GameFixture.Server.Sent(MessageID.TRIGGER_EVENT_REQ));
             Assert.Equal(5, SceneManager.serverSceneID);
         }
         finally

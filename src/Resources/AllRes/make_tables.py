@@ -143,13 +143,19 @@ TABLES = {
     'ti_yuanshen_zhufu_jishu.dat': table([row('bbif', lv, d, 10 * d, 0.1 * d) for d in range(1, 8) for lv in range(1, 13)]),
     # the cost factor by strengthening tier (qianghua_pinzhi 1..7)
     'ti_yuanshen_zhufu_xishu.dat': table([row('bf', t, 1.0) for t in range(1, 8)]),
+    # WeaponForgeManager.LoadStaticData: weapon 9001 (no general has that id), no icon/model (-1), quality 3,
+    # max strengthening 5, unlock cost 100 ingots, forge cost 500 gold (3), no materials, bound to the right hand
+    'ti_dazao_wupin.dat': table([row('isiisbffbssbiiisbi' + 'ih' * 7 + 'ssss' + 'iiiiiiffiiii' + 'i',
+                                     9001, '青龙刀', -1, -1, '青龙偃月', 3, 1.0, 1.0, 5, '', '', 7, 0, 0, 100,
+                                     '解锁后可打造', 3, 500, *([0, 0] * 7), 'R Hand', '1', '0,0,0', '0,0,0',
+                                     *([0] * 6), 0.0, 0.0, *([0] * 4), 0)]),
     # VersionManager.LoadVersionDataFromDat: client data version, file count
     'version.dat': struct.pack('<ih', 0, 0),
 }
 EMPTY = '''ti_caizhi_yinxiao ti_vip.dat ti_chongwu_jineng.dat ti_guanqia_shilianta.dat
 ti_chibang_tujian.dat ti_npc_xianhua.dat ti_qianghua_yuanbao.dat ti_qianghua_ningjing.dat
 ti_guanqia_guaiwu.dat ti_yindao_tishi.dat
-ti_dazao_wupin.dat ti_jingling_pinzhi_jingyan.dat ti_yinjian_wupinlan.dat
+ti_jingling_pinzhi_jingyan.dat ti_yinjian_wupinlan.dat
 ti_moxing.dat ti_guanqia_jiguan.dat
 ti_jiguan_tiaojian.dat ti_jiguan_xiaoguo.dat ti_juqing_xinxi.dat
 ti_jineng_dongzuo.dat ti_jineng_touzhiwu.dat ti_jineng_texiao.dat
@@ -169,6 +175,8 @@ MODELS['zuoqi'] = '# mount\n. CharacterController\nSaddle\n'
 MODELS['npc'] = '# npc\n. CharacterController Animation\n'
 # The role's model (moushi): Downloader places a downloaded model at the scene's born position, a missing one at 0.
 MODELS['moushi'] = '# role\n'
+# A scene event's model (the portal of ActorManager.CreateSceneEvent): placed at the event's position likewise.
+MODELS['chuansongzhen'] = '# portal\n'
 
 # Behaviour trees BehaviorTreeManager reads from <S_DIR>/bt/: bt_interface.ini names the routines
 # BTInterface.CallFunction numbers 1.. in its order, "name|parameters" (one number more than the
