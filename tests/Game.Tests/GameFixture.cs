@@ -58,6 +58,12 @@ public class GameFixture
         return false;
     }
 
+    /// <summary>Whether a screen within the next 30 frames shows the caption.</summary>
+    public static bool ShowsSoon(string caption)
+    {
+        return Frames(30, () => Shows(caption));
+    }
+
     /// <summary>Clicks what the last screen shows with that caption or texture, then runs a frame.</summary>
     public static bool Click(string caption)
     {

@@ -60,13 +60,6 @@ public class GeneralTests : IDisposable
         GameFixture.Frames(20, () => false);
     }
 
-    static void Reply(short type, Action<Message> body)
-    {
-        Message m = new Message();
-        body(m);
-        GameFixture.Server.Send(type, m);
-    }
-
     /// <summary>Queries all generals (1500) and answers with 张飞 in slot 1, an empty slot 2 and locked
     /// slots 3 and 4; the window opens and asks for the general package, answered with the items.</summary>
     static GeneralSystemGUI Open(params Action<Message>[] bag)
@@ -75,7 +68,7 @@ public class GeneralTests : IDisposable
         GameFixture.Server.Clear();
         Control.generalManager.InitSecondaryGeneral();
         GameFixture.Server.Expect(1500);
-        Reply(MessageStruct.ID_MESSAGE_QUERYALLGENERAL, m =>
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_QUERYALLGENERAL, m =>
         {
             m.PutShort(0); m.PutShort(4);
             Card(m, 501, "张飞"); Card(m, -1); Card(m, -2); Card(m, -2);
@@ -113,11 +106,6 @@ public class GeneralTests : IDisposable
             }
     }
 
-    static bool ShowsSoon(string caption)
-    {
-        return GameFixture.Frames(30, () => GameFixture.Shows(caption));
-    }
-
     [Fact]
     public void QueryingAllGeneralsOpensTheWindowWithEverySlot()
     {
@@ -129,11 +117,11 @@ public class GeneralTests : IDisposable
             Assert.Equal(501, slots[0].id);
             Assert.Equal(EnumFromWhere.Dressing, slots[0].iFromWhere);
             Assert.Equal(-1, slots[1].id);
-            Assert.True(ShowsSoon("张飞.Lv1"));
+            Assert.True(GameFixture.ShowsSoon("张飞.Lv1"));
 
             // a locked slot tells the level it opens at, from the slot table
             ClickAt(Entry(e => e.TextureName != null && e.TextureName.EndsWith("sys1_tiaozhan_tiaozhan5")));
-            Assert.True(ShowsSoon("30级开启"));
+            Assert.True(GameFixture.ShowsSoon("30级开启"));
         }
         finally { Close(); }
     }
@@ -164,8 +152,8 @@ public class GeneralTests : IDisposable
         Control.generalManager.Reset();
         Control.generalManager.InitSecondaryGeneral();
         GameFixture.Server.Expect(1500);
-        Reply(MessageStruct.ID_MESSAGE_QUERYALLGENERAL, m => m.PutShort(-2));
-        Assert.True(ShowsSoon("初始化武将数据，服务器出错！"));
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_QUERYALLGENERAL, m => m.PutShort(-2));
+        Assert.True(GameFixture.ShowsSoon("初始化武将数据，服务器出错！"));
         Assert.Null(Control.guiManager.FindGUI(126));
         Assert.Null(Control.generalManager.SecondaryGeneralCard);
         Close();
@@ -183,7 +171,7 @@ public class GeneralTests : IDisposable
             Assert.Equal(1, req.GetShort());
             Assert.Equal(-1, req.GetShort());
 
-            Reply(MessageStruct.ID_MESSAGE_GENERALEQUIP, m => { m.PutShort(0); m.PutShort(1); m.PutShort(-1); m.PutShort(2); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_GENERALEQUIP, m => { m.PutShort(0); m.PutShort(1); m.PutShort(-1); m.PutShort(2); });
             Assert.True(GameFixture.Frames(30, () => Control.generalManager.SecondaryGeneralCard[0].id == -1));
             Assert.Equal(501, PackageManager.generalPackageProps[1].id);
             Assert.Equal("张飞", PackageManager.generalPackageProps[1].strName);
@@ -205,11 +193,11 @@ public class GeneralTests : IDisposable
             Assert.Equal(2, req.GetShort());
             Assert.Equal(1, req.GetShort());
 
-            Reply(MessageStruct.ID_MESSAGE_GENERALEQUIP, m => { m.PutShort(0); m.PutShort(2); m.PutShort(1); m.PutShort(-1); Card(m, 601, "马超"); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_GENERALEQUIP, m => { m.PutShort(0); m.PutShort(2); m.PutShort(1); m.PutShort(-1); Card(m, 601, "马超"); });
             Assert.True(GameFixture.Frames(30, () => Control.generalManager.SecondaryGeneralCard[1].id == 601));
             Assert.Equal(EnumFromWhere.Dressing, Control.generalManager.SecondaryGeneralCard[1].iFromWhere);
             Assert.Equal(-1, PackageManager.generalPackageProps[0].id);
-            Assert.True(ShowsSoon("马超.Lv1"));
+            Assert.True(GameFixture.ShowsSoon("马超.Lv1"));
         }
         finally { Close(); }
     }
@@ -222,14 +210,14 @@ public class GeneralTests : IDisposable
         {
             ClickFirstBagCell();
             gui.GUIEvent(8);
-            Assert.True(ShowsSoon("等级不足，无法携带！"));
+            Assert.True(GameFixture.ShowsSoon("等级不足，无法携带！"));
             Assert.False(GameFixture.Server.Sent(1501));
             Control.guiManager.CloseGUI();
 
             Package(4, m => Item(m, 601, "马超", binding: 1));
             ClickFirstBagCell();
             gui.GUIEvent(8);
-            Assert.True(ShowsSoon("装备后将绑定该武将？"));
+            Assert.True(GameFixture.ShowsSoon("装备后将绑定该武将？"));
             Assert.False(GameFixture.Server.Sent(1501));
             Assert.True(GameFixture.Click("确定"));
             Message req = GameFixture.Server.Expect(1501);
@@ -237,8 +225,8 @@ public class GeneralTests : IDisposable
             Assert.Equal(1, req.GetShort());
 
             // a refusal changes nothing
-            Reply(MessageStruct.ID_MESSAGE_GENERALEQUIP, m => m.PutShort(-5));
-            Assert.True(ShowsSoon("角色等级不足，无法携带该武将！"));
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_GENERALEQUIP, m => m.PutShort(-5));
+            Assert.True(GameFixture.ShowsSoon("角色等级不足，无法携带该武将！"));
             Assert.Equal(-1, Control.generalManager.SecondaryGeneralCard[1].id);
             Assert.Equal(601, PackageManager.generalPackageProps[0].id);
         }
@@ -255,18 +243,18 @@ public class GeneralTests : IDisposable
         {
             Assert.True(GameFixture.Click("招募"));
             Assert.True(GameFixture.Frames(30, () => Control.guiManager.FindGUI(127) != null));
-            Assert.True(ShowsSoon("关羽 LV.1"));
+            Assert.True(GameFixture.ShowsSoon("关羽 LV.1"));
             Assert.True(GameFixture.Shows("赵云 LV.1"));
             Assert.True(GameFixture.Click("招募"));     // the first row: 关羽, the highest quality
-            Assert.True(ShowsSoon("确定"));
+            Assert.True(GameFixture.ShowsSoon("确定"));
             Assert.True(GameFixture.Click("确定"));
             Assert.Equal(3001, GameFixture.Server.Expect(1504).GetInt());
 
-            Reply(MessageStruct.ID_MESSAGE_SECONDARYRECRUIT, m => m.PutShort(-4));
-            Assert.True(ShowsSoon("将令不足，无法招募！"));
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_SECONDARYRECRUIT, m => m.PutShort(-4));
+            Assert.True(GameFixture.ShowsSoon("将令不足，无法招募！"));
             Assert.Equal(20, PlayerManager.player.iJiangLing);
 
-            Reply(MessageStruct.ID_MESSAGE_SECONDARYRECRUIT, m => { m.PutShort(0); m.PutInt(3002); m.PutInt(10); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_SECONDARYRECRUIT, m => { m.PutShort(0); m.PutInt(3002); m.PutInt(10); });
             Assert.True(GameFixture.Frames(30, () => PlayerManager.player.iJiangLing == 10));
         }
         finally
@@ -285,7 +273,7 @@ public class GeneralTests : IDisposable
             var slot = GUIRecord.Entries[IndexOfLabelButton("张飞.Lv1")].Rect;
             gui.ReceiveDragProps(PackageManager.generalPackageProps[0], slot.center);
             // 马超's 20 exp and the 30 a green card gives, 张飞 going from level 1 to 1 (100 needed)
-            Assert.True(ShowsSoon("确定"));
+            Assert.True(GameFixture.ShowsSoon("确定"));
             Assert.Contains(GUIRecord.Entries, e => e.Text != null && e.Text.Contains("生平所学") && e.Text.Contains("<color=green>50</color>"));
             Assert.True(GameFixture.Click("确定"));
             Message req = GameFixture.Server.Expect(1502);
@@ -293,7 +281,7 @@ public class GeneralTests : IDisposable
             Assert.Equal(501, req.GetLong());
             Assert.Equal(1, req.GetByte());
 
-            Reply(MessageStruct.ID_MESSAGE_SECONDARYSWALLOW, m =>
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_SECONDARYSWALLOW, m =>
             {
                 m.PutShort(0); m.PutLong(601); m.PutLong(501); m.PutByte(1);
                 Card(m, 501, "张飞", level: 2, exp: 50);
@@ -301,7 +289,7 @@ public class GeneralTests : IDisposable
             Assert.True(GameFixture.Frames(30, () => Control.generalManager.SecondaryGeneralCard[0].iPropsLevel == 2));
             Assert.Equal(EnumFromWhere.Dressing, Control.generalManager.SecondaryGeneralCard[0].iFromWhere);
             Assert.Equal(-1, PackageManager.generalPackageProps[0].id);
-            Assert.True(ShowsSoon("张飞.Lv2"));
+            Assert.True(GameFixture.ShowsSoon("张飞.Lv2"));
         }
         finally { Close(); }
     }
@@ -329,19 +317,19 @@ public class GeneralTests : IDisposable
             ClickButtonBefore("张飞.Lv1");
             gui.GUIEvent(10);   // the popup's 升金
             Assert.Equal(501, GameFixture.Server.Expect(1513).GetLong());
-            Reply(MessageStruct.ID_MESSAGE_INITSTARUPGENERAL, m => { m.PutShort(0); m.PutLong(501); m.PutInt(30); m.PutString("金张飞"); m.PutInt(0); m.PutInt(0); });
-            Assert.True(ShowsSoon("橙将升金"));
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITSTARUPGENERAL, m => { m.PutShort(0); m.PutLong(501); m.PutInt(30); m.PutString("金张飞"); m.PutInt(0); m.PutInt(0); });
+            Assert.True(GameFixture.ShowsSoon("橙将升金"));
             Assert.True(GameFixture.Shows("金张飞"));
             Assert.True(GameFixture.Click("升金"));
             Assert.Equal(501, GameFixture.Server.Expect(1514).GetLong());
 
-            Reply(MessageStruct.ID_MESSAGE_GENERALQUALITYUP, m => { m.PutShort(0); m.PutLong(501); m.PutLong(502); m.PutInt(30); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_GENERALQUALITYUP, m => { m.PutShort(0); m.PutLong(501); m.PutLong(502); m.PutInt(30); });
             Assert.True(GameFixture.Frames(30, () => PlayerManager.player.iJiangLing == 70));
-            Assert.True(ShowsSoon("升金成功！"));
+            Assert.True(GameFixture.ShowsSoon("升金成功！"));
             // the card is asked for again under its new guid
             Message info = GameFixture.Server.Expect((short)(MessageStruct.ID_MESSAGE_INITSEELECTEDPROPS - 10000));
             Assert.Equal(502, info.GetLong());
-            Reply(MessageStruct.ID_MESSAGE_INITSEELECTEDPROPS, m => { m.PutShort(0); Item(m, 502, "金张飞", quality: 7); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITSEELECTEDPROPS, m => { m.PutShort(0); Item(m, 502, "金张飞", quality: 7); });
             Assert.True(GameFixture.Frames(30, () => Control.packageManager.SelectProps.strName == "金张飞"));
         }
         finally
@@ -362,24 +350,24 @@ public class GeneralTests : IDisposable
             ClickButtonBefore("张飞.Lv1");
             gui.GUIEvent(10);
             GameFixture.Server.Expect(1513);
-            Reply(MessageStruct.ID_MESSAGE_INITSTARUPGENERAL, m => m.PutShort(-4));
-            Assert.True(ShowsSoon("该武将已升至满星！"));
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITSTARUPGENERAL, m => m.PutShort(-4));
+            Assert.True(GameFixture.ShowsSoon("该武将已升至满星！"));
             Assert.Null(Control.guiManager.FindGUI(132));
 
             ClickButtonBefore("张飞.Lv1");
             gui.GUIEvent(10);
             GameFixture.Server.Expect(1513);
             // no fragment cost, 40 将令: the star-up dialog with life 300 now and 360 after
-            Reply(MessageStruct.ID_MESSAGE_INITSTARUPGENERAL, m => { m.PutShort(0); m.PutLong(501); m.PutInt(0); m.PutString(""); m.PutInt(360); m.PutInt(40); });
-            Assert.True(ShowsSoon("武将升星"));
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITSTARUPGENERAL, m => { m.PutShort(0); m.PutLong(501); m.PutInt(0); m.PutString(""); m.PutInt(360); m.PutInt(40); });
+            Assert.True(GameFixture.ShowsSoon("武将升星"));
             Assert.True(GameFixture.Shows("300") && GameFixture.Shows("360"));
             Assert.True(GameFixture.Click("升星"));
             Assert.Equal(501, GameFixture.Server.Expect(1515).GetLong());
-            Reply(MessageStruct.ID_MESSAGE_GENERALSTARUP, m => { m.PutShort(0); m.PutLong(501); m.PutInt(40); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_GENERALSTARUP, m => { m.PutShort(0); m.PutLong(501); m.PutInt(40); });
             Assert.True(GameFixture.Frames(30, () => PlayerManager.player.iJiangLing == 60));
-            Assert.True(ShowsSoon("升星成功！"));
+            Assert.True(GameFixture.ShowsSoon("升星成功！"));
             Assert.Equal(501, GameFixture.Server.Expect((short)(MessageStruct.ID_MESSAGE_INITSEELECTEDPROPS - 10000)).GetLong());
-            Reply(MessageStruct.ID_MESSAGE_INITSEELECTEDPROPS, m => { m.PutShort(0); Item(m, 501, "张飞", quality: 7); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITSEELECTEDPROPS, m => { m.PutShort(0); Item(m, 501, "张飞", quality: 7); });
             Assert.True(GameFixture.Frames(30, () => Control.packageManager.SelectProps.iQuality == 7));
         }
         finally
@@ -399,7 +387,7 @@ public class GeneralTests : IDisposable
             Message req = GameFixture.Server.Expect(1512);
             Assert.Equal(701, req.GetLong());
             Assert.Equal(501, req.GetLong());
-            Reply(MessageStruct.ID_MESSAGE_FEEDGENERAL, m =>
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_FEEDGENERAL, m =>
             {
                 m.PutShort(0); m.PutLong(701); m.PutLong(501);
                 m.PutShort(3); m.PutInt(5); m.PutInt(300);
@@ -412,7 +400,7 @@ public class GeneralTests : IDisposable
             Assert.Equal(4, card.iHpAdd);
             Assert.Equal(50, card.iMp);
             Assert.Equal(11, card.iCrit);
-            Assert.True(ShowsSoon("武将【张飞】成功获得经验！"));
+            Assert.True(GameFixture.ShowsSoon("武将【张飞】成功获得经验！"));
         }
         finally { Close(); }
     }
@@ -427,7 +415,7 @@ public class GeneralTests : IDisposable
         Assert.Equal(801, req.GetLong());
         Assert.Equal(802, req.GetLong());
         Assert.Equal(1, req.GetByte());
-        Reply(MessageStruct.ID_MESSAGE_GENERALLEARN, m =>
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_GENERALLEARN, m =>
         {
             m.PutShort(0); m.PutLong(801); m.PutLong(802); m.PutByte(2);
             m.PutInt(9001); m.PutInt(77); m.PutString("jn77"); m.PutByte(1); m.PutString("猛击"); m.PutString("重击");
@@ -437,13 +425,13 @@ public class GeneralTests : IDisposable
         Assert.Equal(77, card.aSkills[1].iSkillId);
         Assert.Equal("猛击", card.aSkills[1].strName);
         Assert.Equal(9001, card.aStones[1].iPropsId);
-        Assert.True(ShowsSoon("成功学习该技能！"));
+        Assert.True(GameFixture.ShowsSoon("成功学习该技能！"));
 
         Control.generalManager.GeneralRemoveSkill(true, 801, 2, null);
         req = GameFixture.Server.Expect(1510);
         Assert.Equal(801, req.GetLong());
         Assert.Equal(2, req.GetByte());
-        Reply(MessageStruct.ID_MESSAGE_GENERALREMOVESKILL, m => { m.PutShort(0); m.PutLong(801); m.PutByte(2); });
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_GENERALREMOVESKILL, m => { m.PutShort(0); m.PutLong(801); m.PutByte(2); });
         Assert.True(GameFixture.Frames(30, () => card.aSkills[1] == null));
         PackageManager.packageProps = bag;
         Control.guiManager.CloseAllGUI();

@@ -18,18 +18,6 @@ public class MountTests : IDisposable
         watch.Dispose();
     }
 
-    static void Reply(short type, Action<Message> body)
-    {
-        Message m = new Message();
-        body(m);
-        GameFixture.Server.Send(type, m);
-    }
-
-    static bool ShowsSoon(string caption)
-    {
-        return GameFixture.Frames(30, () => GameFixture.Shows(caption));
-    }
-
     static void Stats(Message m, int k)
     {
         for (int i = 0; i < 10; i++) m.PutInt(k * (i + 1));     // hp, mp, attack, defense, hit, dodge, crit, pofang, recoveries
@@ -57,7 +45,7 @@ public class MountTests : IDisposable
     /// one 50 silver; battle training costs one 9202, speed-up one 9203; then the mounts.</summary>
     static void InitReply(params Action<Message>[] mounts)
     {
-        Reply(MessageStruct.ID_MESSAGE_INITMOUNT, m =>
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITMOUNT, m =>
         {
             m.PutShort(0);
             m.PutShort(25); m.PutInt(30); m.PutInt(100);
@@ -119,7 +107,7 @@ public class MountTests : IDisposable
 
     static void Confirm()
     {
-        Assert.True(ShowsSoon("确定"));
+        Assert.True(GameFixture.ShowsSoon("确定"));
         Assert.True(GameFixture.Click("确定"));
     }
 
@@ -149,8 +137,8 @@ public class MountTests : IDisposable
         PlayerManager.mountManager.FreeData();
         Control.guiManager.OpenGUI(MountGUI.Instance());
         GameFixture.Server.Expect(5700);
-        Reply(MessageStruct.ID_MESSAGE_INITMOUNT, m => m.PutShort(-2));
-        Assert.True(ShowsSoon("服务器错误"));
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITMOUNT, m => m.PutShort(-2));
+        Assert.True(GameFixture.ShowsSoon("服务器错误"));
         Assert.False(MountManager.hadGetInfo);
         Assert.Null(PlayerManager.mountManager.Riding);
         Assert.True(GameFixture.Shows("0%/0%"));
@@ -168,11 +156,11 @@ public class MountTests : IDisposable
             Message req = GameFixture.Server.Expect(5706);
             Assert.Equal(2, req.GetInt());
             Assert.Equal(1, req.GetByte());
-            Reply(MessageStruct.ID_MESSAGE_MOUNTINIT, m => { m.PutShort(0); m.PutInt(2); m.PutByte(1); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_MOUNTINIT, m => { m.PutShort(0); m.PutInt(2); m.PutByte(1); });
             Assert.True(GameFixture.Frames(30, () => Find(2).isBattle));
             Assert.False(Find(1).isBattle);
-            Assert.True(ShowsSoon("出征成功"));
-            Assert.True(ShowsSoon("休息"));
+            Assert.True(GameFixture.ShowsSoon("出征成功"));
+            Assert.True(GameFixture.ShowsSoon("休息"));
         }
         finally { Close(); }
     }
@@ -186,7 +174,7 @@ public class MountTests : IDisposable
         try
         {
             Assert.True(GameFixture.Click("获取马鞍"));
-            Assert.True(ShowsSoon("可通过军团领地或者商城获得马鞍"));
+            Assert.True(GameFixture.ShowsSoon("可通过军团领地或者商城获得马鞍"));
             Assert.False(GameFixture.Server.Sent(5703));
             Control.guiManager.CloseGUI();
             Close();
@@ -194,17 +182,17 @@ public class MountTests : IDisposable
             GeneralTests.Package(1, m => GeneralTests.Item(m, 8001, "马鞍", bigType: 5, propsId: 9201, count: 2));
             Open();
             Assert.True(GameFixture.Click("普通训练"));
-            Assert.True(ShowsSoon("消耗<color=yellow>马鞍X2</color>进行1次普通训练？"));
+            Assert.True(GameFixture.ShowsSoon("消耗<color=yellow>马鞍X2</color>进行1次普通训练？"));
             Assert.True(GameFixture.Click("确定"));
             Message req = GameFixture.Server.Expect(5703);
             Assert.Equal((int)ERidingTrain.ENormal, req.GetByte());
             Assert.Equal(1, req.GetShort());
 
-            Reply(MessageStruct.ID_MESSAGE_TRAININGRIDING, m => { m.PutShort(0); m.PutShort(26); m.PutInt(10); m.PutInt(120); Stats(m, 20); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_TRAININGRIDING, m => { m.PutShort(0); m.PutShort(26); m.PutInt(10); m.PutInt(120); Stats(m, 20); });
             Assert.True(GameFixture.Frames(30, () => PlayerManager.mountManager.Riding.Star == 6));
-            Assert.True(ShowsSoon("10/120"));
+            Assert.True(GameFixture.ShowsSoon("10/120"));
             Assert.True(GameFixture.Shows("60"));       // attack now
-            Assert.True(ShowsSoon("训练成功"));
+            Assert.True(GameFixture.ShowsSoon("训练成功"));
         }
         finally
         {
@@ -222,20 +210,20 @@ public class MountTests : IDisposable
         try
         {
             Assert.True(GameFixture.Click("战斗训练"));
-            Assert.True(ShowsSoon("战斗训练将消耗<color=yellow>培养丹X1</color>，是否继续？"));
+            Assert.True(GameFixture.ShowsSoon("战斗训练将消耗<color=yellow>培养丹X1</color>，是否继续？"));
             Assert.True(GameFixture.Click("确定"));
             GameFixture.Server.Expect(5701);
-            Reply(MessageStruct.ID_MESSAGE_GROWTRAINING, m => { m.PutShort(0); Coefficients(m, 0.3f); Stats(m, 11); });
-            Assert.True(ShowsSoon("30%/50%"));
-            Assert.True(ShowsSoon("训练成功"));
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_GROWTRAINING, m => { m.PutShort(0); Coefficients(m, 0.3f); Stats(m, 11); });
+            Assert.True(GameFixture.ShowsSoon("30%/50%"));
+            Assert.True(GameFixture.ShowsSoon("训练成功"));
 
             // confirmed once in this window: the next one goes straight out
             Assert.True(GameFixture.Click("战斗训练"));
             GameFixture.Server.Expect(5701);
             Assert.False(GameFixture.Shows("确定"));
-            Reply(MessageStruct.ID_MESSAGE_GROWTRAINING, m => { m.PutShort(0); Coefficients(m, 0.5f); Stats(m, 12); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_GROWTRAINING, m => { m.PutShort(0); Coefficients(m, 0.5f); Stats(m, 12); });
             Assert.True(GameFixture.Frames(30, () => !PlayerManager.mountManager.Riding.canTrain));
-            Assert.True(ShowsSoon("50%/50%"));
+            Assert.True(GameFixture.ShowsSoon("50%/50%"));
             Assert.True(PlayerManager.mountManager.IsRideCoefficientFull());
         }
         finally
@@ -256,13 +244,13 @@ public class MountTests : IDisposable
             Assert.True(GameFixture.Click("提升速度"));
             Confirm();
             GameFixture.Server.Expect(5702);
-            Reply(MessageStruct.ID_MESSAGE_INCREASESPEED, m => m.PutShort(-4));
-            Assert.True(ShowsSoon("速度已达上限"));
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INCREASESPEED, m => m.PutShort(-4));
+            Assert.True(GameFixture.ShowsSoon("速度已达上限"));
             Assert.Equal(5f, PlayerManager.mountManager.Riding.fCurrSpeed);
 
-            Reply(MessageStruct.ID_MESSAGE_INCREASESPEED, m => { m.PutShort(0); m.PutFloat(6f); m.PutFloat(8f); });
-            Assert.True(ShowsSoon("6/8"));
-            Assert.True(ShowsSoon("提速成功"));
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INCREASESPEED, m => { m.PutShort(0); m.PutFloat(6f); m.PutFloat(8f); });
+            Assert.True(GameFixture.ShowsSoon("6/8"));
+            Assert.True(GameFixture.ShowsSoon("提速成功"));
         }
         finally
         {
@@ -285,9 +273,9 @@ public class MountTests : IDisposable
             Message req = GameFixture.Server.Expect(5708);
             Assert.Equal(1, req.GetInt());
             Assert.Equal(1, req.GetByte());
-            Reply(MessageStruct.ID_MESSAGE_WEAR, m => { m.PutShort(0); m.PutInt(1); m.PutByte(1); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_WEAR, m => { m.PutShort(0); m.PutInt(1); m.PutByte(1); });
             Assert.True(GameFixture.Frames(30, () => Find(1).iCurrVisualize == 1));
-            Assert.True(ShowsSoon("幻化成功"));
+            Assert.True(GameFixture.ShowsSoon("幻化成功"));
             Assert.Contains(GUIRecord.Entries, e => e.Kind == "button" && e.Text == "幻化" && e.ToString().EndsWith("disabled"));
         }
         finally { Close(); }
@@ -314,17 +302,17 @@ public class MountTests : IDisposable
         try
         {
             ClickMount(1);
-            Assert.True(ShowsSoon("已经过期无法骑乘"));
+            Assert.True(GameFixture.ShowsSoon("已经过期无法骑乘"));
             Assert.True(GameFixture.Click("舍弃"));
             Assert.Equal(3, GameFixture.Server.Expect(5711).GetInt());
-            Reply(MessageStruct.ID_MESSAGE_DELETERIDING, m => m.PutShort(-3));
-            Assert.True(ShowsSoon("请先让该坐骑休息"));
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_DELETERIDING, m => m.PutShort(-3));
+            Assert.True(GameFixture.ShowsSoon("请先让该坐骑休息"));
             Assert.NotNull(Find(3));
 
-            Reply(MessageStruct.ID_MESSAGE_DELETERIDING, m => { m.PutShort(0); m.PutInt(3); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_DELETERIDING, m => { m.PutShort(0); m.PutInt(3); });
             Assert.True(GameFixture.Frames(30, () => Find(3) == null));
             Assert.Single(PlayerManager.mountManager.AllMount);
-            Assert.True(ShowsSoon("休息"));     // back on the mount in battle
+            Assert.True(GameFixture.ShowsSoon("休息"));     // back on the mount in battle
         }
         finally { Close(); }
     }
@@ -333,7 +321,7 @@ public class MountTests : IDisposable
     /// zuoqi) and the Saddle bone the rider sits on.</summary>
     static void SummonReply(byte type)
     {
-        Reply(MessageStruct.ID_MESSAGE_RIDING, m =>
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_RIDING, m =>
         {
             m.PutShort(0); m.PutByte(type);
             m.PutInt((int)PlayerManager.player.id); m.PutInt(1); m.PutString("赤兔"); m.PutString("zuoqi");
@@ -359,7 +347,7 @@ public class MountTests : IDisposable
 
             // an appearance change seen by everyone (15705) dresses the ridden mount
             int before = mount.GetComponentsInChildren<Transform>().Length;
-            Reply(MessageStruct.ID_MESSAGE_CHANGERIDING, m => { m.PutInt(1); m.PutString(""); m.PutByte(1); m.PutByte(3); m.PutString("zq_wing"); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_CHANGERIDING, m => { m.PutInt(1); m.PutString(""); m.PutByte(1); m.PutByte(3); m.PutString("zq_wing"); });
             Assert.True(GameFixture.Frames(30, () => mount.GetComponentsInChildren<Transform>().Length > before));
         }
         finally
@@ -381,14 +369,14 @@ public class MountTests : IDisposable
         Close();
         try
         {
-            Reply(MessageStruct.ID_MESSAGE_RIDINGCARD, m => m.PutShort(-3));
-            Assert.True(ShowsSoon("你已经拥有这种坐骑了"));
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_RIDINGCARD, m => m.PutShort(-3));
+            Assert.True(GameFixture.ShowsSoon("你已经拥有这种坐骑了"));
             Assert.Equal(2, PlayerManager.mountManager.AllMount.Count);
 
-            Reply(MessageStruct.ID_MESSAGE_RIDINGCARD, m => { m.PutShort(0); Mount(m, 5, "爪黄"); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_RIDINGCARD, m => { m.PutShort(0); Mount(m, 5, "爪黄"); });
             Assert.True(GameFixture.Frames(30, () => Control.guiManager.FindGUI(1851) != null));
             Assert.Equal(3, PlayerManager.mountManager.AllMount.Count);
-            Assert.True(ShowsSoon("恭喜获得新坐骑<color=yellow>爪黄</color>\n坐骑总战斗系数上限得到提升!\n点击<color=" + CommonText.strTextColors[3] + ">出征</color>按钮,让它随你征战天下吧!"));
+            Assert.True(GameFixture.ShowsSoon("恭喜获得新坐骑<color=yellow>爪黄</color>\n坐骑总战斗系数上限得到提升!\n点击<color=" + CommonText.strTextColors[3] + ">出征</color>按钮,让它随你征战天下吧!"));
             Assert.True(GameFixture.Shows("出征"));      // 爪黄 is the one chosen
         }
         finally { Close(); }
@@ -402,7 +390,7 @@ public class MountTests : IDisposable
         {
             Assert.True(GameFixture.Click("图鉴"));
             Assert.True(GameFixture.Frames(30, () => Control.guiManager.FindGUI(1852) != null && Control.guiManager.FindGUI(1851) == null));
-            Assert.True(ShowsSoon("坐骑图鉴"));
+            Assert.True(GameFixture.ShowsSoon("坐骑图鉴"));
             Assert.True(GameFixture.Shows("赤兔") && GameFixture.Shows("的卢"));
             Assert.True(GameFixture.Shows("1/1"));
             // the second mount's button, drawn after its name
@@ -411,7 +399,7 @@ public class MountTests : IDisposable
             while (es[at].Text != "的卢") at++;
             while (es[at].Kind != "button") at++;
             ClickAt(es[at]);
-            Assert.True(ShowsSoon("军团商店"));
+            Assert.True(GameFixture.ShowsSoon("军团商店"));
             Assert.True(GameFixture.Shows("7") && GameFixture.Shows("1.2") && GameFixture.Shows("不可幻化"));
         }
         finally { Close(); }

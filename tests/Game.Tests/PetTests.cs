@@ -60,18 +60,6 @@ public class PetTests : IDisposable
         m.PutFloat(0.8f); m.PutShort(1); m.PutByte(4); m.PutInt(10);       // special: 10 silver
     }
 
-    static void Reply(short type, Action<Message> body)
-    {
-        Message m = new Message();
-        body(m);
-        GameFixture.Server.Send(type, m);
-    }
-
-    static bool ShowsSoon(string caption)
-    {
-        return GameFixture.Frames(30, () => GameFixture.Shows(caption));
-    }
-
     static Pet Find(short id)
     {
         return PetManager.allPets.Find(p => p.iRealId == id);
@@ -85,7 +73,7 @@ public class PetTests : IDisposable
         GameFixture.Server.Clear();
         Control.guiManager.OpenGUI(PetGUI.Instance(tab));
         GameFixture.Server.Expect(4200);
-        Reply(MessageStruct.ID_MESSAGE_INITALLPET, m =>
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITALLPET, m =>
         {
             PetListHeader(m);
             m.PutShort(2);
@@ -128,8 +116,8 @@ public class PetTests : IDisposable
         PlayerManager.petManager.FreeData();
         Control.guiManager.OpenGUI(PetGUI.Instance(0));
         GameFixture.Server.Expect(4200);
-        Reply(MessageStruct.ID_MESSAGE_INITALLPET, m => m.PutShort(-3));
-        Assert.True(ShowsSoon("等级不够"));
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITALLPET, m => m.PutShort(-3));
+        Assert.True(GameFixture.ShowsSoon("等级不够"));
         Assert.Null(Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI));
         Assert.False(PetManager.isHadGetInfo);
         Close();
@@ -145,7 +133,7 @@ public class PetTests : IDisposable
             Message req = GameFixture.Server.Expect(4210);
             Assert.Equal(1, req.GetShort());
             Assert.Equal(0, req.GetByte());
-            Reply(MessageStruct.ID_MESSAGE_PETINIT, m => { m.PutShort(0); m.PutShort(1); m.PutByte(0); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_PETINIT, m => { m.PutShort(0); m.PutShort(1); m.PutByte(0); });
             Assert.True(GameFixture.Frames(30, () => !Find(1).isBattle && GameFixture.Shows("出战")));
 
             Find(1).isBattle = true;    // as if 小白 were still out: sending 小黑 out rests it
@@ -154,7 +142,7 @@ public class PetTests : IDisposable
             req = GameFixture.Server.Expect(4210);
             Assert.Equal(2, req.GetShort());
             Assert.Equal(1, req.GetByte());
-            Reply(MessageStruct.ID_MESSAGE_PETINIT, m => { m.PutShort(0); m.PutShort(2); m.PutByte(1); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_PETINIT, m => { m.PutShort(0); m.PutShort(2); m.PutByte(1); });
             Assert.True(GameFixture.Frames(30, () => Find(2).isBattle));
             Assert.False(Find(1).isBattle);
         }
@@ -178,13 +166,13 @@ public class PetTests : IDisposable
             Assert.Equal(1, req.GetShort());
             Assert.Equal("大白", req.GetString());
 
-            Reply(MessageStruct.ID_MESSAGE_PETRENAME, m => m.PutShort(-3));
-            Assert.True(ShowsSoon("名字非法"));
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_PETRENAME, m => m.PutShort(-3));
+            Assert.True(GameFixture.ShowsSoon("名字非法"));
             Assert.Equal("小白", Find(1).strName);
 
-            Reply(MessageStruct.ID_MESSAGE_PETRENAME, m => { m.PutShort(0); m.PutShort(1); m.PutString("大白"); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_PETRENAME, m => { m.PutShort(0); m.PutShort(1); m.PutString("大白"); });
             Assert.True(GameFixture.Frames(30, () => Find(1).strName == "大白"));
-            Assert.True(ShowsSoon("改名成功!"));
+            Assert.True(GameFixture.ShowsSoon("改名成功!"));
         }
         finally { Close(); }
     }
@@ -231,21 +219,21 @@ public class PetTests : IDisposable
         try
         {
             Assert.True(GameFixture.Click("放生"));
-            Assert.True(ShowsSoon("确定"));
+            Assert.True(GameFixture.ShowsSoon("确定"));
             Assert.False(GameFixture.Server.Sent(4211));
             Assert.True(GameFixture.Click("确定"));
             Assert.Equal(1, GameFixture.Server.Expect(4211).GetShort());
 
-            Reply(MessageStruct.ID_MESSAGE_PETRELEASE, m => m.PutShort(-4));
-            Assert.True(ShowsSoon("锁定状态的宠物不能放生!"));
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_PETRELEASE, m => m.PutShort(-4));
+            Assert.True(GameFixture.ShowsSoon("锁定状态的宠物不能放生!"));
             Assert.Equal(2, PetManager.allPets.Count);
 
-            Reply(MessageStruct.ID_MESSAGE_PETRELEASE, m => { m.PutShort(0); m.PutShort(1); m.PutInt(30); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_PETRELEASE, m => { m.PutShort(0); m.PutShort(1); m.PutInt(30); });
             Assert.True(GameFixture.Frames(30, () => PetManager.allPets.Count == 1));
             Assert.Null(Find(1));
             Assert.Equal(1, PetManager.iCurrPetCount);
             Assert.Equal(lingLi + 30, PlayerManager.player.iLingLi);
-            Assert.True(ShowsSoon("1/5"));
+            Assert.True(GameFixture.ShowsSoon("1/5"));
             Assert.False(GameFixture.Shows("小白"));
         }
         finally
@@ -263,25 +251,25 @@ public class PetTests : IDisposable
         Open(PetGUI.TAB_CULTURE);
         try
         {
-            Assert.True(ShowsSoon("5/50"));
+            Assert.True(GameFixture.ShowsSoon("5/50"));
             InScene(() => ClickAt(IndexOf("button", "培养")));     // the culture button, not the tab of that name
             Message req = GameFixture.Server.Expect(4207);
             Assert.Equal(1, req.GetShort());
             Assert.Equal(1, req.GetInt());
 
-            Reply(MessageStruct.ID_MESSAGE_PETFEED, m => m.PutShort(-3));
-            Assert.True(ShowsSoon("灵力数量不足"));
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_PETFEED, m => m.PutShort(-3));
+            Assert.True(GameFixture.ShowsSoon("灵力数量不足"));
             Assert.Equal(5, Find(1).iCulture);
 
-            Reply(MessageStruct.ID_MESSAGE_PETFEED, m => { m.PutShort(0); m.PutShort(1); m.PutInt(9); m.PutInt(6); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_PETFEED, m => { m.PutShort(0); m.PutShort(1); m.PutInt(9); m.PutInt(6); });
             Assert.True(GameFixture.Frames(30, () => Find(1).iCulture == 6));
             Assert.Equal(9, PlayerManager.player.iLingLi);
-            Assert.True(ShowsSoon("6/50"));
+            Assert.True(GameFixture.ShowsSoon("6/50"));
 
             // in an instance the culture is refused before anything is sent
             GameFixture.Server.Clear();
             ClickAt(IndexOf("button", "培养"));
-            Assert.True(ShowsSoon("在副本中无法进行该操作!"));
+            Assert.True(GameFixture.ShowsSoon("在副本中无法进行该操作!"));
             Assert.False(GameFixture.Server.Sent(4207));
         }
         finally
@@ -304,11 +292,11 @@ public class PetTests : IDisposable
             // 小白 has 5 of 50 culture: only feeding is offered
             Assert.False(GameFixture.Shows("升阶"));
             ClickAt(ButtonBefore(IndexOf("label", "小黑"), 2));
-            Assert.True(ShowsSoon("50/50"));
+            Assert.True(GameFixture.ShowsSoon("50/50"));
             InScene(() => Assert.True(GameFixture.Click("升阶")));
             Assert.Equal(2, GameFixture.Server.Expect(4208).GetShort());
 
-            Reply(MessageStruct.ID_MESSAGE_PETCONTINUE, m =>
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_PETCONTINUE, m =>
             {
                 m.PutShort(0); m.PutInt(400); m.PutShort(2);
                 m.PutInt(2); m.PutInt(0); m.PutInt(80); m.PutInt(20); m.PutInt(200);
@@ -319,8 +307,8 @@ public class PetTests : IDisposable
             Assert.Equal(10, Find(2).iProficiency);    // 7 and the 3 extra
             Assert.Equal(1.2f, Find(2).fFigure);
             Assert.Equal(400, PlayerManager.player.iGold);
-            Assert.True(ShowsSoon("宠物升阶后额外获得 3点潜能,体形也变大了!"));
-            Assert.True(ShowsSoon("0/80"));
+            Assert.True(GameFixture.ShowsSoon("宠物升阶后额外获得 3点潜能,体形也变大了!"));
+            Assert.True(GameFixture.ShowsSoon("0/80"));
         }
         finally
         {
@@ -338,19 +326,19 @@ public class PetTests : IDisposable
         Open(PetGUI.TAB_APTITUDE);
         try
         {
-            Assert.True(ShowsSoon("洗炼石(1/0)"));
+            Assert.True(GameFixture.ShowsSoon("洗炼石(1/0)"));
             InScene(() => Assert.True(GameFixture.Click("洗练")));
-            Assert.True(ShowsSoon("洗练所需<color=yellow>洗炼石X1</color>数量不足(当前拥有<color=red>X0</color>),是否前往购买?"));
+            Assert.True(GameFixture.ShowsSoon("洗练所需<color=yellow>洗炼石X1</color>数量不足(当前拥有<color=red>X0</color>),是否前往购买?"));
             Assert.False(GameFixture.Server.Sent(4209));
             Assert.True(GameFixture.Click("取消"));
 
             GeneralTests.Package(1, m => GeneralTests.Item(m, 8001, "洗炼石", bigType: 5, propsId: 9103));
             InScene(() => Assert.True(GameFixture.Click("洗练")));
             Assert.Equal(1, GameFixture.Server.Expect(4209).GetShort());
-            Reply(MessageStruct.ID_MESSAGE_PETRESETSP, m => { m.PutShort(0); m.PutShort(1); m.PutInt(1004); m.PutInt(900); m.PutInt(901); m.PutInt(902); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_PETRESETSP, m => { m.PutShort(0); m.PutShort(1); m.PutInt(1004); m.PutInt(900); m.PutInt(901); m.PutInt(902); });
             Assert.True(GameFixture.Frames(30, () => Find(1).iPhysiqueAptitude == 1004));
             Assert.Equal(902, Find(1).iAgilityAptitude);
-            Assert.True(ShowsSoon("1004/1004(满)"));
+            Assert.True(GameFixture.ShowsSoon("1004/1004(满)"));
         }
         finally
         {
@@ -367,12 +355,12 @@ public class PetTests : IDisposable
         Open(PetGUI.TAB_SKILL);
         try
         {
-            Assert.True(ShowsSoon("天生一"));
+            Assert.True(GameFixture.ShowsSoon("天生一"));
             InScene(() => ClickAt(IndexOf("button", "洗炼")));      // the first: inborn skills
             Message req = GameFixture.Server.Expect(4218);
             Assert.Equal(1, req.GetShort());
             Assert.Equal(1, req.GetByte());
-            Reply(MessageStruct.ID_MESSAGE_PETSKILL, m =>
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_PETSKILL, m =>
             {
                 m.PutShort(0); m.PutShort(1); m.PutByte(1);
                 m.PutShort(2); m.PutInt(301); m.PutString("天生一"); m.PutString(""); m.PutString("d");
@@ -380,8 +368,8 @@ public class PetTests : IDisposable
             });
             Assert.True(GameFixture.Frames(30, () => Find(1).inBornSkill[1] != null));
             Assert.Equal(302, Find(1).inBornSkill[1].iSkillId);
-            Assert.True(ShowsSoon("洗炼成功!天生技能发生变化"));
-            Assert.True(ShowsSoon("天生二"));
+            Assert.True(GameFixture.ShowsSoon("洗炼成功!天生技能发生变化"));
+            Assert.True(GameFixture.ShowsSoon("天生二"));
         }
         finally
         {
@@ -411,14 +399,14 @@ public class PetTests : IDisposable
             Assert.Equal(2, req.GetShort());
             Assert.Equal(0, req.GetByte());
 
-            Reply(MessageStruct.ID_MESSAGE_PETINHERIT, m => m.PutShort(-5));
-            Assert.True(ShowsSoon("被传承的宠物只能为1级"));
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_PETINHERIT, m => m.PutShort(-5));
+            Assert.True(GameFixture.ShowsSoon("被传承的宠物只能为1级"));
             Assert.Equal(500, PlayerManager.player.iGold);
 
-            Reply(MessageStruct.ID_MESSAGE_PETINHERIT, m => { m.PutShort(0); m.PutShort(1); m.PutByte(0); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_PETINHERIT, m => { m.PutShort(0); m.PutShort(1); m.PutByte(0); });
             Assert.True(GameFixture.Frames(30, () => PlayerManager.player.iGold == 400));
-            Assert.True(ShowsSoon("传承成功"));
-            Assert.True(ShowsSoon("0"));       // the window starts over with no pet chosen
+            Assert.True(GameFixture.ShowsSoon("传承成功"));
+            Assert.True(GameFixture.ShowsSoon("0"));       // the window starts over with no pet chosen
             Assert.False(GameFixture.Shows("10/100"));
         }
         finally
@@ -432,7 +420,7 @@ public class PetTests : IDisposable
     /// one unit beside the player; in an instance the skill visuals follow (none).</summary>
     static void SummonReply(Vector3 at)
     {
-        Reply(MessageStruct.ID_MESSAGE_CALL, m =>
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_CALL, m =>
         {
             m.PutShort(0);
             m.PutLong(PlayerManager.player.id); m.PutLong(90001); m.PutInt(1); m.PutString("pet_icon"); m.PutString("小白");
@@ -459,7 +447,7 @@ public class PetTests : IDisposable
             Assert.True(PetManager.isSummoned);
             Assert.Equal("小白", PetManager.currRealAttr.strName);
             Assert.Equal(90001, PetManager.currRealAttr.id);
-            Assert.True(ShowsSoon("勇敢"));         // the HUD's AI button instead of 召唤
+            Assert.True(GameFixture.ShowsSoon("勇敢"));         // the HUD's AI button instead of 召唤
             Assert.False(GameFixture.Shows("召唤"));
 
             // in the open scene the pet follows its master once it is more than 3 away
@@ -474,14 +462,14 @@ public class PetTests : IDisposable
 
             // the AI list of an instance: the current one (勇敢) opens it, 胆小 is sent
             Assert.True(GameFixture.Click("勇敢"));
-            Assert.True(ShowsSoon("胆小"));
+            Assert.True(GameFixture.ShowsSoon("胆小"));
             Assert.True(GameFixture.Click("胆小"));
             Message req = GameFixture.Server.Expect(2293);
             Assert.Equal(90001, req.GetLong());
             Assert.Equal((int)EPetAiType.Timid, req.GetByte());
-            Reply(MessageStruct.ID_MESSAGE_CHANGEAI, m => { m.PutShort(0); m.PutLong(90001); m.PutByte((byte)EPetAiType.Timid); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_CHANGEAI, m => { m.PutShort(0); m.PutLong(90001); m.PutByte((byte)EPetAiType.Timid); });
             Assert.True(GameFixture.Frames(30, () => PetManager.currRealAttr.aiType == EPetAiType.Timid));
-            Assert.True(ShowsSoon("胆小"));
+            Assert.True(GameFixture.ShowsSoon("胆小"));
         }
         finally
         {
@@ -489,9 +477,9 @@ public class PetTests : IDisposable
             GameFixture.Server.Clear();
             GameFixture.Click("sys1_zjm_chongwu_touxiang");
             Assert.Equal(SceneManager.sceneID, GameFixture.Server.Expect(2303).GetLong());
-            Reply(MessageStruct.ID_MESSAGE_DISBAND, m => { m.PutShort(0); m.PutLong(90001); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_DISBAND, m => { m.PutShort(0); m.PutLong(90001); });
             Assert.True(GameFixture.Frames(60, () => PetManager.currPetState == null && !PetManager.isSummoned));
-            Assert.True(ShowsSoon("召唤"));
+            Assert.True(GameFixture.ShowsSoon("召唤"));
         }
     }
 
@@ -506,7 +494,7 @@ public class PetTests : IDisposable
         Close();
         GameFixture.Server.Clear();
         // a level-1 wild pet appears at the player (11035)
-        Reply(MessageStruct.ID_MESSAGE_PETINFO, m =>
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_PETINFO, m =>
         {
             m.PutShort(0); m.PutLong(70001); m.PutString("野兔"); m.PutString("chongwu"); m.PutByte(0); m.PutByte(1); m.PutFloat(1f);
             m.PutFloat(255); m.PutFloat(255); m.PutFloat(255);
@@ -518,23 +506,23 @@ public class PetTests : IDisposable
             GUIRecord.Entry hand = null;
             Assert.True(GameFixture.Frames(60, () => (hand = GUIRecord.Entries.FirstOrDefault(e => e.Kind == "button" && e.TextureName != null && e.TextureName.Contains("sys1_caiji"))) != null));
             GUIRecord.Click(hand.Rect.center.x, hand.Rect.center.y);
-            Assert.True(ShowsSoon("迷魂散 不足,是否花费2银元宝进行捕捉!\n\n<color=red>银元宝不足的部分，将用金元宝代替</color>"));
+            Assert.True(GameFixture.ShowsSoon("迷魂散 不足,是否花费2银元宝进行捕捉!\n\n<color=red>银元宝不足的部分，将用金元宝代替</color>"));
             Assert.True(GameFixture.Click("确定"));
             // five seconds of casting, then the request with the pay flag
             Message req = GameFixture.Server.Expect(1036, 200);
             Assert.Equal(70001, req.GetLong());
             Assert.Equal((int)Constant.ECaptureNeedType.NeedEpay, req.GetByte());
 
-            Reply(MessageStruct.ID_MESSAGE_PETCATCH, m => { m.PutShort(0); m.PutLong(70001); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_PETCATCH, m => { m.PutShort(0); m.PutLong(70001); });
             Assert.True(GameFixture.Frames(30, () => !Control.actorManager.petForCatch.ContainsKey(70001)));
-            Assert.True(ShowsSoon("捕捉成功"));
+            Assert.True(GameFixture.ShowsSoon("捕捉成功"));
 
             // the caught pet comes as a list reply of flag 3, which takes the silver
-            Reply(MessageStruct.ID_MESSAGE_INITALLPET, m => { PetListHeader(m, 3); m.PutShort(1); Pet(m, 3, "野兔"); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITALLPET, m => { PetListHeader(m, 3); m.PutShort(1); Pet(m, 3, "野兔"); });
             Assert.True(GameFixture.Frames(30, () => PetManager.allPets.Count == 3));
             Assert.Equal(3, PetManager.iCurrPetCount);
             Assert.Equal(8, PlayerManager.player.iYinPiao);
-            Assert.True(ShowsSoon("获得宠物 野兔"));
+            Assert.True(GameFixture.ShowsSoon("获得宠物 野兔"));
         }
         finally
         {

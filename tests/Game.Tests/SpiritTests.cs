@@ -17,18 +17,6 @@ public class SpiritTests : IDisposable
         watch.Dispose();
     }
 
-    static void Reply(short type, Action<Message> body)
-    {
-        Message m = new Message();
-        body(m);
-        GameFixture.Server.Send(type, m);
-    }
-
-    static bool ShowsSoon(string caption)
-    {
-        return GameFixture.Frames(30, () => GameFixture.Shows(caption));
-    }
-
     /// <summary>A spirit as SpiritManager.GetSpiritFromMsg reads it.</summary>
     public static void Spirit(Message m, short id, string name, short state = 1, short pinzhi = 1, short level = 1, int total = 100, int current = 20, int gold = 50)
     {
@@ -42,7 +30,7 @@ public class SpiritTests : IDisposable
     /// gold), the other seven still locked.</summary>
     static void SpiritInitReply(int jianghun = 500, int current = 20, int coolDown = 0, short coolLock = 0)
     {
-        Reply(MessageStruct.ID_MESSAGE_INITLHW, m =>
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITLHW, m =>
         {
             m.PutShort(0); m.PutInt(jianghun); m.PutInt(0); m.PutInt(20); m.PutInt(coolDown); m.PutShort(coolLock); m.PutFloat(1.5f);
             m.PutShort(8);
@@ -145,8 +133,8 @@ public class SpiritTests : IDisposable
         {
             MenuOpensSpirits();
             GameFixture.Server.Expect(4300);
-            Reply(MessageStruct.ID_MESSAGE_INITLHW, m => m.PutShort(-3));
-            Assert.True(ShowsSoon("当前等级，未开放元神系统！"));
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITLHW, m => m.PutShort(-3));
+            Assert.True(GameFixture.ShowsSoon("当前等级，未开放元神系统！"));
             Assert.Null(Control.guiManager.FindGUI(GUIDef.GUI_SpiritGUI));
             Assert.Null(Control.spiritManager.spirits);
         }
@@ -164,8 +152,8 @@ public class SpiritTests : IDisposable
             Assert.Equal(1, req.GetShort());
             int amount = req.GetInt();
             Assert.InRange(amount, SpiritManager.JIANGHUN_STEP, 80);
-            Reply(MessageStruct.ID_MESSAGE_LHWGETSPIRIT, m => { m.PutShort(0); m.PutShort(1); m.PutInt(60); });
-            Assert.True(ShowsSoon("80<color=yellow>/100</color>"), GUIRecord.Print());
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_LHWGETSPIRIT, m => { m.PutShort(0); m.PutShort(1); m.PutInt(60); });
+            Assert.True(GameFixture.ShowsSoon("80<color=yellow>/100</color>"), GUIRecord.Print());
             Assert.Equal(80, QingLong.current_jianghun);
             Assert.Equal(440, PlayerManager.player.iJiangHun);
             Assert.True(Control.spiritManager.isTrainBtnEnable);
@@ -181,7 +169,7 @@ public class SpiritTests : IDisposable
             OpenSpirits(jianghun: 30);
             GameFixture.Server.Clear();
             HoldTrain();
-            Assert.True(ShowsSoon("将魂不足！"));
+            Assert.True(GameFixture.ShowsSoon("将魂不足！"));
             Assert.False(GameFixture.Server.Sent(4301));
             Assert.Equal(20, QingLong.current_jianghun);
             Assert.Equal(30, PlayerManager.player.iJiangHun);
@@ -197,13 +185,13 @@ public class SpiritTests : IDisposable
             OpenSpirits();
             HoldTrain();
             GameFixture.Server.Expect(4301);
-            Reply(MessageStruct.ID_MESSAGE_LHWGETSPIRIT, m => { m.PutShort(0); m.PutShort(1); m.PutInt(80); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_LHWGETSPIRIT, m => { m.PutShort(0); m.PutShort(1); m.PutInt(80); });
             Message req = GameFixture.Server.Expect(4302);
             Assert.Equal(1, req.GetShort());
             Assert.Equal(100, QingLong.current_jianghun);
             Assert.False(Control.spiritManager.isTrainBtnEnable);
-            Reply(MessageStruct.ID_MESSAGE_UPGRADE, m => m.PutShort(-2));
-            Assert.True(ShowsSoon("服务器错误！"));
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_UPGRADE, m => m.PutShort(-2));
+            Assert.True(GameFixture.ShowsSoon("服务器错误！"));
             Assert.True(Control.spiritManager.isTrainBtnEnable);
         }
         finally { Restore(); }
@@ -220,12 +208,12 @@ public class SpiritTests : IDisposable
             ClickButton("升级");
             Message req = GameFixture.Server.Expect(4302);
             Assert.Equal(1, req.GetShort());
-            Reply(MessageStruct.ID_MESSAGE_UPGRADE, m =>
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_UPGRADE, m =>
             {
                 m.PutShort(0); m.PutFloat(0f); m.PutShort(1);
                 Spirit(m, 1, "青龙", pinzhi: 2, total: 200, current: 0);
             });
-            Assert.True(ShowsSoon("二阶"), GUIRecord.Print());
+            Assert.True(GameFixture.ShowsSoon("二阶"), GUIRecord.Print());
             Assert.Equal(2, QingLong.pinzhi);
             Assert.Equal(2, Control.spiritManager.totalPinzhi);
             Assert.Equal(24, Control.spiritManager.totalLevel);
@@ -245,13 +233,13 @@ public class SpiritTests : IDisposable
             Message req = GameFixture.Server.Expect(4303);
             Assert.Equal(1, req.GetShort());
             Assert.Equal(0, req.GetInt());
-            Reply(MessageStruct.ID_MESSAGE_LHWADDPROGRESS, m =>
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_LHWADDPROGRESS, m =>
             {
                 m.PutShort(0); m.PutInt(0); m.PutShort(1);
                 m.PutShort(2); m.PutShort(1); m.PutInt(1); m.PutInt(60); m.PutFloat(0.4f);
                 m.PutInt(0); m.PutShort(0); m.PutInt(7); m.PutInt(45);
             });
-            Assert.True(ShowsSoon("45"), GUIRecord.Print());
+            Assert.True(GameFixture.ShowsSoon("45"), GUIRecord.Print());
             Assert.Equal(2, QingLong.level);
             Assert.Equal(2, Control.spiritManager.currentLevel);
             Assert.Equal(60, QingLong.qianghua_jinbi);
@@ -277,7 +265,7 @@ public class SpiritTests : IDisposable
             Assert.True(GameFixture.Shows("10"));
             GameFixture.Server.Clear();
             ClickButton("强化");
-            Assert.True(ShowsSoon("祝福值不足！"));
+            Assert.True(GameFixture.ShowsSoon("祝福值不足！"));
             Assert.False(GameFixture.Server.Sent(4303));
             Close();
 
@@ -293,13 +281,13 @@ public class SpiritTests : IDisposable
             Message req = GameFixture.Server.Expect(4303);
             Assert.Equal(1, req.GetShort());
             Assert.Equal(1, req.GetInt());
-            Reply(MessageStruct.ID_MESSAGE_LHWADDPROGRESS, m =>
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_LHWADDPROGRESS, m =>
             {
                 m.PutShort(0); m.PutInt(10); m.PutShort(1);
                 m.PutShort(2); m.PutShort(1); m.PutInt(1); m.PutInt(60); m.PutFloat(0.4f);
                 m.PutInt(0); m.PutShort(0); m.PutInt(7); m.PutInt(45);
             });
-            Assert.True(ShowsSoon("50%"), GUIRecord.Print());
+            Assert.True(GameFixture.ShowsSoon("50%"), GUIRecord.Print());
             Assert.Equal(90, PlayerManager.player.iZhuFu);
             Assert.Equal(50, PlayerManager.player.iGold);
             Assert.Equal(2, QingLong.level);
@@ -316,7 +304,7 @@ public class SpiritTests : IDisposable
             PlayerManager.player.iGold = 49;
             GameFixture.Server.Clear();
             ClickButton("强化");
-            Assert.True(ShowsSoon("金币不足！"));
+            Assert.True(GameFixture.ShowsSoon("金币不足！"));
             Assert.False(GameFixture.Server.Sent(4303));
             Assert.Equal(49, PlayerManager.player.iGold);
         }
@@ -333,8 +321,8 @@ public class SpiritTests : IDisposable
             ClickButton("强化");
             GameFixture.Server.Expect(4303);
             Assert.False(Control.spiritManager.isStrengthBtnEnable);
-            Reply(MessageStruct.ID_MESSAGE_LHWADDPROGRESS, m => m.PutShort(-4));
-            Assert.True(ShowsSoon("冷却期间不能强化！"));
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_LHWADDPROGRESS, m => m.PutShort(-4));
+            Assert.True(GameFixture.ShowsSoon("冷却期间不能强化！"));
             Assert.Equal(1, QingLong.level);
             Assert.Equal(100, PlayerManager.player.iGold);
             Assert.True(Control.spiritManager.isStrengthBtnEnable);
@@ -351,10 +339,10 @@ public class SpiritTests : IDisposable
             PlayerManager.player.iYinPiao = 30;
             Assert.NotNull(Control.spiritManager.timer);
             ClickButton("重置");
-            Assert.True(ShowsSoon("快速冷却将花费20银元宝！如不足，扣除相应金元宝。"));
+            Assert.True(GameFixture.ShowsSoon("快速冷却将花费20银元宝！如不足，扣除相应金元宝。"));
             Assert.True(GameFixture.Click("确定"));
             GameFixture.Server.Expect(4304);
-            Reply(MessageStruct.ID_MESSAGE_CLEARLHWCD, m => { m.PutShort(0); m.PutInt(20); m.PutInt(0); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_CLEARLHWCD, m => { m.PutShort(0); m.PutInt(20); m.PutInt(0); });
             Assert.True(GameFixture.Frames(30, () => Button("强化") != null), GUIRecord.Print());
             Assert.Equal(0, Control.spiritManager.cool_down_lock);
             Assert.Equal(0, Control.spiritManager.cool_down_time);
@@ -373,7 +361,7 @@ public class SpiritTests : IDisposable
             PlayerManager.player.iYinPiao = 5; PlayerManager.player.iIngot = 5;
             GameFixture.Server.Clear();
             ClickButton("重置");
-            Assert.True(ShowsSoon("元宝不足！"));
+            Assert.True(GameFixture.ShowsSoon("元宝不足！"));
             Assert.False(GameFixture.Shows("确定"));
             Assert.False(GameFixture.Server.Sent(4304));
             Assert.Equal(1, Control.spiritManager.cool_down_lock);
@@ -399,19 +387,12 @@ public class AlphardTests : IDisposable
         watch.Dispose();
     }
 
-    static void Reply(short type, Action<Message> body)
-    {
-        Message m = new Message();
-        body(m);
-        GameFixture.Server.Send(type, m);
-    }
-
     /// <summary>The init reply (15600): no five-element data or costs, clearing the cool-down costs 10
     /// silver, a call cools down 60 s; four beasts, 青龙 open with the given calls left and a running
     /// cool-down, each with five empty equip slots and six empty unpicked slots.</summary>
     static void InitReply(short leftCalls, short continueCalls, int cooling)
     {
-        Reply(MessageStruct.ID_MESSAGE_INITFQ, m =>
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITFQ, m =>
         {
             m.PutShort(0); m.PutInt(0); m.PutShort(0); m.PutShort(0);
             m.PutInt(10); m.PutInt(5); m.PutInt(60); m.PutInt(0); m.PutInt(0);
@@ -460,7 +441,7 @@ public class AlphardTests : IDisposable
         Assert.True(GameFixture.Click("召唤精灵(3)"));
         Message req = GameFixture.Server.Expect(5604);
         Assert.Equal(1, req.GetByte());
-        Reply(MessageStruct.ID_MESSAGE_CALLLHW, m =>
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_CALLLHW, m =>
         {
             m.PutShort(0); m.PutByte(1); m.PutShort(2); m.PutShort(0); m.PutByte(1); m.PutInt(0); m.PutByte(0);
         });
@@ -476,7 +457,7 @@ public class AlphardTests : IDisposable
         OpenBeasts();
         Assert.True(GameFixture.Click("召唤精灵(3)"));
         GameFixture.Server.Expect(5604);
-        Reply(MessageStruct.ID_MESSAGE_CALLLHW, m => m.PutShort(-3));
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_CALLLHW, m => m.PutShort(-3));
         Assert.True(GameFixture.Frames(30, () => GameFixture.Shows("精灵格子已满！")));
         Assert.Equal(3, QingLong.iLeftCallTime);
         Assert.Null(QingLong.callSpiritCoolTimeEvent);
@@ -504,7 +485,7 @@ public class AlphardTests : IDisposable
         Assert.True(GameFixture.Click("确定"));
         Message req = GameFixture.Server.Expect(5605);
         Assert.Equal(1, req.GetByte());
-        Reply(MessageStruct.ID_MESSAGE_CLEARFQCD, m => { m.PutShort(0); m.PutByte(1); m.PutInt(10); m.PutInt(0); });
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_CLEARFQCD, m => { m.PutShort(0); m.PutByte(1); m.PutInt(10); m.PutInt(0); });
         Assert.True(GameFixture.Frames(30, () => GameFixture.Shows("召唤精灵(3)")), GUIRecord.Print());
         Assert.Null(QingLong.callSpiritCoolTimeEvent);
         Assert.Equal(20, PlayerManager.player.iYinPiao);

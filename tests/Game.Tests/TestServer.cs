@@ -131,6 +131,14 @@ public class TestServer
         Write(type, body.GetData());
     }
 
+    /// <summary>Sends a reply or push whose body the action writes.</summary>
+    public void Send(short type, Action<Message> body)
+    {
+        Message m = new Message();
+        body(m);
+        Send(type, m);
+    }
+
     /// <summary>Forgets the requests seen so far.</summary>
     public void Clear()
     {

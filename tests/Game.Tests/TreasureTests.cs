@@ -5,17 +5,6 @@ using Xunit;
 /// <summary>Helpers the treasure tests share: replies built as the managers read them.</summary>
 static class Treasure
 {
-    public static void Reply(short type, Action<Message> body)
-    {
-        Message m = new Message();
-        body(m);
-        GameFixture.Server.Send(type, m);
-    }
-
-    public static bool ShowsSoon(string caption)
-    {
-        return GameFixture.Frames(30, () => GameFixture.Shows(caption));
-    }
 
     public static void Close()
     {
@@ -48,7 +37,7 @@ public class BlessTests : IDisposable
         GameFixture.Server.Clear();
         Control.guiManager.OpenGUI(new BlessGUI());
         GameFixture.Server.Expect(4700);
-        Treasure.Reply(MessageStruct.ID_MESSAGE_INITBLESS, m =>
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITBLESS, m =>
         {
             m.PutShort(0);
             m.PutInt(2);
@@ -62,7 +51,7 @@ public class BlessTests : IDisposable
             m.PutByte(2); m.PutShort(90); m.PutFloat(4f);
         });
         Assert.True(GameFixture.Frames(30, () => BlessManager.PrayProgress == 2 && BlessManager.PrayRemainCount == 5));
-        Assert.True(Treasure.ShowsSoon("祈禳"));
+        Assert.True(GameFixture.ShowsSoon("祈禳"));
     }
 
     [Fact]
@@ -77,7 +66,7 @@ public class BlessTests : IDisposable
         Message req = GameFixture.Server.Expect(4701);
         Assert.Equal(0, req.GetByte());
 
-        Treasure.Reply(MessageStruct.ID_MESSAGE_BLESSBUYLHWEX, m =>
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_BLESSBUYLHWEX, m =>
         {
             m.PutShort(0); m.PutByte(0); m.PutInt(3); m.PutInt(4); m.PutInt(45);
         });
@@ -94,7 +83,7 @@ public class BlessTests : IDisposable
         Open();
         GameFixture.Server.Clear();
         Assert.True(GameFixture.Click("祈禳"));
-        Assert.True(Treasure.ShowsSoon("您的" + PackageManager.strEnumReward[3] + "不足100 ,无法祈禳"));
+        Assert.True(GameFixture.ShowsSoon("您的" + PackageManager.strEnumReward[3] + "不足100 ,无法祈禳"));
         GameFixture.Frames(5, () => false);
         Assert.False(GameFixture.Server.Sent(4701));
         Assert.Equal(50, PlayerManager.player.iGold);
@@ -107,8 +96,8 @@ public class BlessTests : IDisposable
         Open();
         Assert.True(GameFixture.Click("祈禳"));
         GameFixture.Server.Expect(4701);
-        Treasure.Reply(MessageStruct.ID_MESSAGE_BLESSBUYLHWEX, m => m.PutShort(-4));
-        Assert.True(Treasure.ShowsSoon("祈禳失败,祈禳进度已满!"));
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_BLESSBUYLHWEX, m => m.PutShort(-4));
+        Assert.True(GameFixture.ShowsSoon("祈禳失败,祈禳进度已满!"));
         Assert.Equal(2, BlessManager.PrayProgress);
         Assert.Equal(5, BlessManager.PrayRemainCount);
         Assert.Equal(500, PlayerManager.player.iGold);
@@ -136,7 +125,7 @@ public class GrabBagTests : IDisposable
     /// bag 2 with one bundle) and opens the window as WeaponForgeGUI does.</summary>
     static GrabBagGUI Open()
     {
-        Treasure.Reply(MessageStruct.ID_MESSAGE_INITRPDW, m =>
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITRPDW, m =>
         {
             m.PutShort(0);
             m.PutShort(2);
@@ -150,7 +139,7 @@ public class GrabBagTests : IDisposable
         });
         Assert.True(GameFixture.Frames(30, () => GrabBagManager.IsInited && GrabBagManager.GrabBagTable.Count == 2));
         Control.guiManager.OpenGUI(new GrabBagGUI(new int[] { 1, 2 }));
-        Assert.True(Treasure.ShowsSoon("乾坤宝袋"));
+        Assert.True(GameFixture.ShowsSoon("乾坤宝袋"));
         return (GrabBagGUI)Control.guiManager.FindGUI(GUIDef.GUI_GrabBagGUI);
     }
 
@@ -179,7 +168,7 @@ public class GrabBagTests : IDisposable
         Assert.Equal(1, req.GetByte());
         Assert.Equal(0, req.GetByte());
 
-        Treasure.Reply(MessageStruct.ID_MESSAGE_OPENRPDW, m =>
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_OPENRPDW, m =>
         {
             m.PutShort(0);
             m.PutInt(1); m.PutByte(1); m.PutByte(0);
@@ -187,12 +176,12 @@ public class GrabBagTests : IDisposable
             m.PutShort(1);
             m.PutInt(3001); m.PutString("玄铁"); m.PutByte(3); m.PutString("xt_icon"); m.PutShort(2);
         });
-        Assert.True(Treasure.ShowsSoon("乾坤袋成功,赠送:"));
+        Assert.True(GameFixture.ShowsSoon("乾坤袋成功,赠送:"));
         Assert.True(GameFixture.Frames(120, () => GameFixture.Shows("玄铁")));
         Assert.Equal(900, PlayerManager.player.iGold);
 
         Assert.True(GameFixture.Click("确定"));
-        Assert.True(Treasure.ShowsSoon("乾坤宝袋"));
+        Assert.True(GameFixture.ShowsSoon("乾坤宝袋"));
     }
 
     [Fact]
@@ -208,8 +197,8 @@ public class GrabBagTests : IDisposable
         Assert.Equal(1, req.GetByte());
         Assert.Equal(1, req.GetByte());
 
-        Treasure.Reply(MessageStruct.ID_MESSAGE_OPENRPDW, m => m.PutShort(-5));
-        Assert.True(Treasure.ShowsSoon("购买失败,免费次数已用完"));
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_OPENRPDW, m => m.PutShort(-5));
+        Assert.True(GameFixture.ShowsSoon("购买失败,免费次数已用完"));
         Assert.Equal(1, GrabBagManager.GrabBagTable[2].bundles[0].free_grab_remain);
         Assert.Equal(1000, PlayerManager.player.iGold);
         Assert.False(GameFixture.Shows("乾坤宝袋成功,赠送:"));
@@ -244,7 +233,7 @@ public class RelicDiggerTests : IDisposable
     {
         GameFixture.Server.Clear();
         Control.rechargeAwardsManager.ResetActBtns();
-        Treasure.Reply(MessageStruct.ID_MESSAGE_YBAWARDSYN, m =>
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_YBAWARDSYN, m =>
         {
             m.PutShort(0); m.PutShort(1); m.PutByte(9); m.PutString("遗迹挖宝"); m.PutByte(1); m.PutShort(0);
         });
@@ -252,7 +241,7 @@ public class RelicDiggerTests : IDisposable
         Control.rechargeAwardsManager.Init();
         Message req = GameFixture.Server.Expect(MessageInfo2.C2S_DIGTREASURE_INIT);
         Assert.Equal(0, req.GetByte());
-        Treasure.Reply(MessageInfo2.S2C_DIGTREASURE_INIT, m =>
+        GameFixture.Server.Send(MessageInfo2.S2C_DIGTREASURE_INIT, m =>
         {
             m.PutShort(0);
             m.PutByte(0); m.PutShort(1); m.PutShort(20); m.PutShort(10); m.PutShort(90); m.PutInt(3); m.PutInt(600);
@@ -263,7 +252,7 @@ public class RelicDiggerTests : IDisposable
             m.PutInt(3001); m.PutString("玄铁"); m.PutString("xt_icon"); m.PutByte(3); m.PutByte(0);
             m.PutInt(3002); m.PutString("乌金"); m.PutString("wj_icon"); m.PutByte(4); m.PutByte(1);
         });
-        Assert.True(Treasure.ShowsSoon("免费挖宝"));
+        Assert.True(GameFixture.ShowsSoon("免费挖宝"));
         Assert.True(GameFixture.Shows("乌金"));
     }
 
@@ -276,7 +265,7 @@ public class RelicDiggerTests : IDisposable
         Assert.Equal(3, req.GetInt());
         Assert.Equal(0, req.GetByte());
 
-        Treasure.Reply(MessageInfo2.S2C_DIGTREASURE_DIG, m =>
+        GameFixture.Server.Send(MessageInfo2.S2C_DIGTREASURE_DIG, m =>
         {
             m.PutShort(0);
             m.PutInt((int)PlayerManager.player.id); m.PutString("无名侠客"); m.PutByte(0);
@@ -299,8 +288,8 @@ public class RelicDiggerTests : IDisposable
         Assert.Equal(3, req.GetInt());
         Assert.Equal(2, req.GetByte());
 
-        Treasure.Reply(MessageInfo2.S2C_DIGTREASURE_DIG, m => m.PutShort(-6));
-        Assert.True(Treasure.ShowsSoon("轮次不匹配"));
+        GameFixture.Server.Send(MessageInfo2.S2C_DIGTREASURE_DIG, m => m.PutShort(-6));
+        Assert.True(GameFixture.ShowsSoon("轮次不匹配"));
         Message again = GameFixture.Server.Expect(MessageInfo2.C2S_DIGTREASURE_INIT);
         Assert.Equal(1, again.GetByte());
         Assert.Equal(ingot, PlayerManager.player.iIngot);

@@ -17,18 +17,6 @@ public class WingTests : IDisposable
         watch.Dispose();
     }
 
-    static void Reply(short type, Action<Message> body)
-    {
-        Message m = new Message();
-        body(m);
-        GameFixture.Server.Send(type, m);
-    }
-
-    static bool ShowsSoon(string caption)
-    {
-        return GameFixture.Frames(30, () => GameFixture.Shows(caption));
-    }
-
     /// <summary>A wing as HandleInitWingInfo reads it (model chibang, bone Back).</summary>
     static void Wing(Message m, int id, string name, bool battle = false, int time = -1)
     {
@@ -49,7 +37,7 @@ public class WingTests : IDisposable
     /// locked) and the stats.</summary>
     static void InitReply(params Action<Message>[] wings)
     {
-        Reply(MessageStruct.ID_MESSAGE_INITBEAST, m =>
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITBEAST, m =>
         {
             m.PutShort(0);
             m.PutShort((short)wings.Length);
@@ -141,19 +129,19 @@ public class WingTests : IDisposable
         try
         {
             ClickWing(1);
-            Assert.True(ShowsSoon("恶魔之翼"));
+            Assert.True(GameFixture.ShowsSoon("恶魔之翼"));
             Assert.True(GameFixture.Click("穿戴"));
             Message req = GameFixture.Server.Expect(6005);
             Assert.Equal(2, req.GetInt());
             Assert.Equal(1, req.GetByte());
-            Reply(MessageStruct.ID_MESSAGE_BEASTCHANGE, m => m.PutShort(-4));
-            Assert.True(ShowsSoon("选择的翅膀已经过期,无法使用"));
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_BEASTCHANGE, m => m.PutShort(-4));
+            Assert.True(GameFixture.ShowsSoon("选择的翅膀已经过期,无法使用"));
             Assert.False(Find(2).isBattle);
 
-            Reply(MessageStruct.ID_MESSAGE_BEASTCHANGE, m => { m.PutShort(0); m.PutInt(2); m.PutByte(1); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_BEASTCHANGE, m => { m.PutShort(0); m.PutInt(2); m.PutByte(1); });
             Assert.True(GameFixture.Frames(30, () => Find(2).isBattle));
             Assert.False(Find(1).isBattle);
-            Assert.True(ShowsSoon("使用成功"));
+            Assert.True(GameFixture.ShowsSoon("使用成功"));
         }
         finally { Close(); }
     }
@@ -166,7 +154,7 @@ public class WingTests : IDisposable
         {
             Assert.True(GameFixture.Click("查看属性"));
             Assert.Equal(1, GameFixture.Server.Expect(6013).GetInt());
-            Reply(MessageStruct.ID_MESSAGE_BEASTATTRINFO, m => { m.PutShort(0); m.PutInt(1); for (int i = 0; i < 10; i++) m.PutInt(100 + i); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_BEASTATTRINFO, m => { m.PutShort(0); m.PutInt(1); for (int i = 0; i < 10; i++) m.PutInt(100 + i); });
             Assert.True(GameFixture.Frames(30, () => GameFixture.Shows("攻击：+102")));
             Assert.True(GameFixture.Shows("生命：+100") && GameFixture.Shows("天使之翼"));
         }
@@ -180,24 +168,24 @@ public class WingTests : IDisposable
         try
         {
             Assert.True(GameFixture.Click("镶嵌水晶"));
-            Assert.True(ShowsSoon("红水晶"));
+            Assert.True(GameFixture.ShowsSoon("红水晶"));
 
             // dropping a crystal of the bag on the second hole
             Props crystal = new Props { id = 7001, strName = "蓝水晶" };
             Rect[] holes = (Rect[])typeof(WingMainGUI).GetField("cryStalRects", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(gui);
             gui.ReceiveDragProps(crystal, holes[1].center);
-            Assert.True(ShowsSoon("确定镶嵌蓝水晶到这个孔上?"));
+            Assert.True(GameFixture.ShowsSoon("确定镶嵌蓝水晶到这个孔上?"));
             Assert.True(GameFixture.Click("确定"));
             Message req = GameFixture.Server.Expect(6001);
             Assert.Equal(7001, req.GetLong());
             Assert.Equal(2, req.GetByte());
-            Reply(MessageStruct.ID_MESSAGE_BEASTDEFINE, m =>
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_BEASTDEFINE, m =>
             {
                 m.PutShort(0); m.PutByte(2); m.PutLong(5002); m.PutByte(10); m.PutByte(1); m.PutByte(1);
                 m.PutString("蓝水晶"); m.PutString("sj_icon"); m.PutByte(4); m.PutShort(1);
             });
             Assert.True(GameFixture.Frames(30, () => PlayerManager.wingManager.currCrystal[1].lTemplateId == 5002));
-            Assert.True(ShowsSoon("蓝水晶"));
+            Assert.True(GameFixture.ShowsSoon("蓝水晶"));
 
             // the first crystal's menu: 摘除, then the confirmation
             var es = GUIRecord.Entries;
@@ -206,13 +194,13 @@ public class WingTests : IDisposable
             while (es[at].Kind != "button") at--;
             ClickAt(es[at]);
             Assert.Equal(5001, GameFixture.Server.Expect((short)(MessageStruct.ID_MESSAGE_INITSEELECTEDPROPS - 10000)).GetLong());
-            Reply(MessageStruct.ID_MESSAGE_INITSEELECTEDPROPS, m => { m.PutShort(0); GeneralTests.Item(m, 5001, "红水晶", bigType: 10); });
-            Assert.True(ShowsSoon("摘除"));
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITSEELECTEDPROPS, m => { m.PutShort(0); GeneralTests.Item(m, 5001, "红水晶", bigType: 10); });
+            Assert.True(GameFixture.ShowsSoon("摘除"));
             Assert.True(GameFixture.Click("摘除"));
-            Assert.True(ShowsSoon("确定卸下该水晶?"));
+            Assert.True(GameFixture.ShowsSoon("确定卸下该水晶?"));
             Assert.True(GameFixture.Click("确定"));
             Assert.Equal(1, GameFixture.Server.Expect(6002).GetByte());
-            Reply(MessageStruct.ID_MESSAGE_BEASTSTUDY, m => { m.PutShort(0); m.PutByte(1); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_BEASTSTUDY, m => { m.PutShort(0); m.PutByte(1); });
             Assert.True(GameFixture.Frames(30, () => PlayerManager.wingManager.currCrystal[0].lTemplateId == -1));
             Assert.False(GameFixture.Shows("红水晶"));
         }
@@ -226,12 +214,12 @@ public class WingTests : IDisposable
         try
         {
             ClickWing(1);
-            Assert.True(ShowsSoon("已经过期无法穿戴"));
+            Assert.True(GameFixture.ShowsSoon("已经过期无法穿戴"));
             Assert.True(GameFixture.Click("舍弃"));
             Assert.Equal(3, GameFixture.Server.Expect(6012).GetInt());
-            Reply(MessageStruct.ID_MESSAGE_BEASTDISCARD, m => { m.PutShort(0); m.PutInt(3); });
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_BEASTDISCARD, m => { m.PutShort(0); m.PutInt(3); });
             Assert.True(GameFixture.Frames(30, () => Find(3) == null));
-            Assert.True(ShowsSoon("天使之翼"));
+            Assert.True(GameFixture.ShowsSoon("天使之翼"));
             Assert.False(GameFixture.Shows("旧翼"));
         }
         finally { Close(); }
@@ -240,7 +228,7 @@ public class WingTests : IDisposable
     /// <summary>The summon reply (12311) as HandleSummon reads it.</summary>
     static void SummonReply(byte type)
     {
-        Reply(MessageStruct.ID_MESSAGE_WINGUSECARD, m =>
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_WINGUSECARD, m =>
         {
             m.PutShort(0); m.PutByte(type);
             m.PutInt((int)PlayerManager.player.id); m.PutInt(0); m.PutInt(1); m.PutString("chibang");
