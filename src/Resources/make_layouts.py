@@ -22,6 +22,31 @@ LOOP_GUESS = 10  # iterations assumed for a loop whose bound the code leaves to 
 LEFT = ['PlayerEquipGUI', 'WareHouseGUI', 'EquipStrengthenGUI', 'EquipInsertStonesGUI', 'EquipRemoveStonesGUI',
         'EquipAttrResetGUI', 'EquipAttrConvertGUI', 'EquipBreakGUI', 'EquipGoldPlatedGUI']
 SIZES = dict([('PropsInfoGUI', (340, 475)), ('PackageGUI', (375, 480))] + [(n, (425, 480)) for n in LEFT])
+# Where a window computes from its rects (a row is a first rect plus i times a step taken from two
+# others, rows drawn inside a group at an offset, tabs stepping by the distance of two rects, a
+# sub-window inside its parent's panel), the rects it reads so are placed as its OnGUI needs them:
+# PLACE[window][key] = (x, y, w, h) in the window's own space. A placed key leaves the grid; the
+# window's other rects share the grid as before. A window's size, where it is not 800x480, is in SIZES.
+PLACE = {}
+
+# -- people, chat, guild and the start
+SIZES.update({
+})
+PLACE.update({
+})
+
+# -- items and companions
+SIZES.update({
+})
+PLACE.update({
+})
+
+# -- activities, rewards and instances
+SIZES.update({
+})
+PLACE.update({
+})
+
 
 def strip(text):
     """Comments and (for `code`) string contents blanked, offsets kept: returns (with_strings, code)."""
@@ -241,12 +266,14 @@ for fname, (text, code) in files.items():
 def write(name, d):
     w, h = SIZES.get(name, (W, H))
     frames = d['frames']
-    cells = sorted(k for k in d['rects'] if k not in frames)
+    placed = PLACE.get(name, {})
+    cells = sorted(k for k in d['rects'] if k not in frames and k not in placed)
     cols = max(1, math.ceil(math.sqrt(len(cells) * w / h)))
     rows = max(1, math.ceil(len(cells) / cols))
     cw, ch = w // cols, h // rows
     rects = [(k, 0, 0, w, h) for k in sorted(frames & set(d['rects']))]
     rects += [(k, (i % cols) * cw + 1, (i // cols) * ch + 1, cw - 2, ch - 2) for i, k in enumerate(cells)]
+    rects = [r for r in rects if r[0] not in placed] + [(k,) + tuple(v) for k, v in placed.items()]
     out = struct.pack('<iih', w, h, len(rects))
     for r in sorted(rects):
         out += struct.pack('<iiiii', *r)
