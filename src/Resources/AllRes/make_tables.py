@@ -78,9 +78,19 @@ TABLES = {
     # variable, second formula 255 (none), property, cardinal, variable, mechanic, buffer level, times,
     # interval, icon, lasting/start/end visuals, velocity, acceleration, displacement, continued and
     # end actions, 3 unused, note
+    # Effects 2..7, one of each other type FlutterResultSync.DoResult handles: cure (2), and buffs
+    # that last times x interval seconds with an icon (ti_sucai 1002..1005): hurt over time (3), cure
+    # over time (4), slowed (5: speed, debuff), attack raised (6: gain), and a knock-back move (7)
     'ti_jineng_xiaoguo.dat': table([row('isbbbbff bbff bbbf iiii fff ii iii s', 1, '伤害', 1, 0, 1, 1, 0.0, 1.0,
                                         255, 0, 0.0, 0.0, 0, 0, 1, 0.0, -1, -1, -1, -1, 0.0, 0.0, 0.0, -1, -1,
-                                        0, 0, 0, '')]),
+                                        0, 0, 0, '')] +
+                                   [row('isbbbbff bbff bbbf iiii fff ii iii s', i, n, i, 0, 1, p, 0.0, 1.0,
+                                        255, 0, 0.0, 0.0, 0, 0, times, interval, icon, -1, -1, -1, v, 0.0, d, -1, -1,
+                                        0, 0, 0, '')
+                                    for i, n, p, times, interval, icon, v, d in (
+                                        (2, '治疗', 1, 1, 0.0, -1, 0.0, 0.0), (3, '中毒', 1, 10, 1.0, 1002, 0.0, 0.0),
+                                        (4, '回春', 1, 10, 1.0, 1003, 0.0, 0.0), (5, '减速', 10, 10, 1.0, 1004, 0.0, 0.0),
+                                        (6, '攻击提升', 7, 30, 1.0, 1005, 0.0, 0.0), (7, '击退', 1, 1, 0.3, -1, 10.0, 3.0))]),
     # GeneralManager.InitCardHoleAttr: slot number, open level, attribute factor (slots 3 and 4 locked
     # at level 1)
     'ti_kacao_xishu.dat': table([row('bhf', n, lv, 1.0) for n, lv in ((1, 1), (2, 1), (3, 30), (4, 40))]),
@@ -93,8 +103,10 @@ TABLES = {
     # quality, exp a card of that quality gives when swallowed
     'ti_wujiang_pinzhi_jingyan.dat': table([row('bi', q, 10 * q) for q in range(1, 8)]),
     # SkillManager.LoadAllResourcesFromDat: resource id, (unused), name; 1001 the monster model of
-    # MODELS below
-    'ti_sucai.dat': table([row('iis', 1001, 0, 'guai')]),
+    # MODELS below, 1002..1005 the buff icons of ti_jineng_xiaoguo
+    'ti_sucai.dat': table([row('iis', 1001, 0, 'guai')] +
+                          [row('iis', i, 0, n) for i, n in ((1002, 'buff_zhongdu'), (1003, 'buff_huichun'),
+                                                            (1004, 'buff_jiansu'), (1005, 'buff_gongji'))]),
     # SceneManager.LoadBaseMonsterDataFromDat: monster 2001, a common (1) monster of camp 2 with model
     # 1001; id, type, name, icon, model, level, mid type, -, slow motion, camp, hp, mp, hp and mp
     # recovery, attack, defense, attack interval, speed, hit, pofang, dodge, crit, the three needs,
@@ -149,11 +161,31 @@ TABLES = {
                                      9001, '青龙刀', -1, -1, '青龙偃月', 3, 1.0, 1.0, 5, '', '', 7, 0, 0, 100,
                                      '解锁后可打造', 3, 500, *([0, 0] * 7), 'R Hand', '1', '0,0,0', '0,0,0',
                                      *([0] * 6), 0.0, 0.0, *([0] * 4), 0)]),
+    # VIPManager.InitVipDes, read by VIPDesGUI for the level it shows (the role's, at least 1) and its
+    # paging up to the last row: VIP level 1..12 (the levels of the VIP rewards), ingots to reach it,
+    # gold amount, old price, the level's privileges ('|' a line)
+    'ti_vip.dat': table([row('biiis', lv, c, 0, 0, '每日领取VIP%d礼包|背包扩展%d格|每日免费复活%d次' % (lv, 4 * lv, lv))
+                         for lv, c in enumerate((10, 100, 300, 500, 1000, 2000, 5000, 10000, 20000, 50000, 100000,
+                                                 200000), 1)]),
+    # WingIllustratedGUI.InitWingData: the handbook's wings 31 and 32 (the wings of WingManager's
+    # replies); id, name, quality, icon, model, can fly, size, speed, how to get, description,
+    # bone, position per general (general,x,y,z,dx,dy,dz|...)
+    'ti_chibang_tujian.dat': table([row('isbssbfsssss', 31, '凤羽之翼', 4, 'cb_icon', 'chibang', 1, 1.0, '7', '商城购买',
+                                        '凤凰之羽所化', 'Back', '4,0,0.3,0,0,0,0|3,0,0.3,0,0,0,0|5,0,0.3,0,0,0,0'),
+                                    row('isbssbfsssss', 32, '青鸾之翼', 5, 'cb_icon', 'chibang', 1, 1.0, '8.5', '活动获得',
+                                        '青鸾之羽所化', 'Back', '4,0,0.3,0,0,0,0|3,0,0.3,0,0,0,0|5,0,0.3,0,0,0,0')]),
+    # EquipmentManager.InitStrengthenRate, read by EquipStrengthenGUI.CalculateCostAndProbability: for
+    # strengthen levels 0..9 the base chance (cost level 0) and what cost levels 1..3 add, paid in
+    # ingots (yuanbao) or ningjing; strengthen level, cost level, cost, chance (0..1)
+    'ti_qianghua_yuanbao.dat': table([row('bbif', lv, c, 10 * c * (lv + 1), (0.6 - 0.05 * lv) if c == 0 else 0.1 * c)
+                                      for lv in range(10) for c in range(4)]),
+    'ti_qianghua_ningjing.dat': table([row('bbif', lv, c, 5 * c * (lv + 1), (0.6 - 0.05 * lv) if c == 0 else 0.1 * c)
+                                       for lv in range(10) for c in range(4)]),
     # VersionManager.LoadVersionDataFromDat: client data version, file count
     'version.dat': struct.pack('<ih', 0, 0),
 }
-EMPTY = '''ti_caizhi_yinxiao ti_vip.dat ti_chongwu_jineng.dat ti_guanqia_shilianta.dat
-ti_chibang_tujian.dat ti_npc_xianhua.dat ti_qianghua_yuanbao.dat ti_qianghua_ningjing.dat
+EMPTY = '''ti_caizhi_yinxiao ti_chongwu_jineng.dat ti_guanqia_shilianta.dat
+ti_npc_xianhua.dat
 ti_guanqia_guaiwu.dat ti_yindao_tishi.dat
 ti_jingling_pinzhi_jingyan.dat ti_yinjian_wupinlan.dat
 ti_moxing.dat ti_guanqia_jiguan.dat
@@ -162,6 +194,24 @@ ti_jineng_dongzuo.dat ti_jineng_touzhiwu.dat ti_jineng_texiao.dat
 ti_jineng_chongtu.dat'''.split()
 for name in EMPTY:
     TABLES[name] = table([])
+
+# GuideManager.StartGuide reads d/<task id> for a task with the guide flag (TaskManager.CheckGuideTask):
+# guide type 0, a step count, then per step the window and its event the step waits for (103 the HUD,
+# 104 its task track; 252 NPCTaskGUI, 0 its first task, 103 accept, 105 submit), open the menu, 1 an
+# arrow, its position ('x,y'), the second position, the text ('@' a line), arrow direction (2: the text
+# left of an arrow pointing right), delay, 1 the step ends on its button, player may move, pause, stop.
+# A task not accepted starts at step 0, an accepted one at 3, a completed one at step count - 3 (3);
+# a paused step goes on when the role reaches the NPC (NPC.Active), the accept and submit steps on
+# their replies (11401, 11402). Task 911 of the task job: 打造兵器.
+def guide(steps):
+    return struct.pack('<ii', 0, len(steps)) + b''.join(row('hhbbsssbbbbbb', *st) for st in steps)
+GUIDE_911 = [(103, 104, 0, 1, '630,20', '', '点击任务追踪@去找铁匠', 2, 0, 1, 1, 1, 0),
+             (252, 0, 0, 1, '250,110', '', '点击任务', 2, 0, 1, 1, 0, 0),
+             (252, 103, 0, 1, '250,380', '', '接受任务', 2, 0, 0, 1, 0, 0),
+             (103, 104, 0, 1, '630,20', '', '点击任务追踪@回铁匠处', 2, 0, 1, 1, 1, 0),
+             (252, 0, 0, 1, '250,110', '', '点击任务', 2, 0, 1, 1, 0, 0),
+             (252, 105, 0, 1, '250,380', '', '提交任务', 2, 0, 0, 1, 0, 0)]
+TABLES['911'] = guide(GUIDE_911)
 
 # Model bundles the Downloader reads from <R_DIR>/a/<name>, each a prefab file as the engine stand-in's
 # Resources reads one; ActorManager.CreateMonster keeps a monster only if its model has a
@@ -173,8 +223,15 @@ MODELS['chongwu'] = '# pet\n. CharacterController\n'
 MODELS['zuoqi'] = '# mount\n. CharacterController\nSaddle\n'
 # NPCState.Start: the head marks sit at the model's CharacterController height; it plays the model's Animation.
 MODELS['npc'] = '# npc\n. CharacterController Animation\n'
-# The role's model (moushi): Downloader places a downloaded model at the scene's born position, a missing one at 0.
-MODELS['moushi'] = '# role\n'
+# The role models the role list names (谋士 moushi, 猛将 mengjiang, 舞姬 wuji): Downloader places a
+# downloaded model at the scene's born position, a missing one at 0; ActorManager.CreateOtherPlayer
+# keeps another player's (or a teammate's) model only if it has a CharacterController.
+for name in ('moushi', 'mengjiang', 'wuji'):
+    MODELS[name] = '# role\n. CharacterController\n'
+# A homeland facility (石灯, 石桌 of the homeland job): FacilityMoveGUI.InitAttribute takes its size from
+# its BoxCollider when it is placed.
+for name in ('jy_shideng', 'jy_shizhuo'):
+    MODELS[name] = '# facility\n. BoxCollider\n'
 # A scene event's model (the portal of ActorManager.CreateSceneEvent): placed at the event's position likewise.
 MODELS['chuansongzhen'] = '# portal\n'
 
