@@ -253,6 +253,21 @@ public class EquipmentTests
     }
 
     [Fact]
+    public void TheSuccessRateIsTheTablesBaseRateAndACostLevelMoreRaisesIt()
+    {
+        WithLevel(3, () =>
+        {
+            PushEquip(1, 8009, 609, "长剑");
+            OpenStrengthen();
+            Assert.True(GameFixture.Shows("60%"));      // +0's base rate; 凝晶 is ticked
+            Assert.True(GameFixture.Click("sys1_+_up"));
+            Assert.True(GameFixture.ShowsSoon("70%") && GameFixture.Shows("5"));
+            Assert.True(GameFixture.Click("sys1_-_up"));
+            Assert.True(GameFixture.ShowsSoon("60%"));
+        }, 1);
+    }
+
+    [Fact]
     public void StrengtheningWithoutEnoughGoldIsRefusedWithoutARequest()
     {
         WithLevel(3, () =>

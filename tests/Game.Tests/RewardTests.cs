@@ -433,6 +433,38 @@ public class RewardTests : IDisposable
         }
     }
 
+    [Fact]
+    public void VipPrivilegesShowTheLevelsRowsAndPageToTheNextLevel()
+    {
+        AnnounceFirstPay();
+        try
+        {
+            Assert.True(GameFixture.Frames(10, () => HasTexture("sys1_zjm_czjl")));
+            Assert.True(GameFixture.Click("sys1_zjm_czjl"));
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITYBAWARD, FirstPayActivity(0));
+            Assert.True(GameFixture.Frames(100, () => GameFixture.Shows("　VIP特权")));
+            VIPManager.isNeedUpdateVipReward = true;
+            VIPManager.isNeedUpdateVipPermission = true;
+            GameFixture.Server.Clear();
+            Assert.True(GameFixture.Click("　VIP特权"));
+            GameFixture.Server.Expect(1801);
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_VIPDATA, VipRewards());
+            Message permissions = new Message();
+            permissions.PutShort(0); permissions.PutByte(1); permissions.PutInt(50); permissions.PutInt(100); permissions.PutShort(0);
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITVIP, permissions);
+            // A role of VIP 1 sees his level's privileges from ti_vip, then level 2's.
+            Assert.True(GameFixture.Frames(100, () => MessageHandler.isHaveReq() == 0 && GameFixture.Shows("每日领取VIP1礼包")));
+            Assert.True(GameFixture.Shows("温馨提示：累计充值10金元宝可升级为VIP1"));
+            Assert.True(GameFixture.Click("sys1_youfanye_up"));
+            Assert.True(GameFixture.ShowsSoon("每日领取VIP2礼包"));
+        }
+        finally
+        {
+            VIPManager.iPlayerVIPLevel = 0;
+            Control.rechargeAwardsManager.ResetActBtns();
+        }
+    }
+
     /// <summary>A dig result the server sends (12702): the role's own dig of that type, which found 宝石.</summary>
     static Message Dug(byte type)
     {

@@ -208,6 +208,26 @@ public class WingTests : IDisposable
     }
 
     [Fact]
+    public void TheHandbookListsTheWingsOfItsTableWithTheChosenOnesSpeed()
+    {
+        Open();
+        try
+        {
+            Assert.True(GameFixture.Click("图鉴"));
+            Assert.True(GameFixture.ShowsSoon("凤羽之翼") && GameFixture.Shows("青鸾之翼"));
+            Assert.True(GameFixture.Shows("7") && GameFixture.Shows("商城购买"));     // the first wing chosen
+            // the second wing's icon: the button drawn before its name
+            var es = GUIRecord.Entries;
+            int at = 0;
+            while (es[at].Text != "青鸾之翼") at++;
+            while (es[at].Kind != "button") at--;
+            ClickAt(es[at]);
+            Assert.True(GameFixture.ShowsSoon("8.5") && GameFixture.Shows("活动获得"));
+        }
+        finally { Close(); }
+    }
+
+    [Fact]
     public void AnExpiredWingCanBeDiscarded()
     {
         Open(m => Wing(m, 1, "天使之翼", battle: true), m => Wing(m, 3, "旧翼", time: 0));
