@@ -134,6 +134,27 @@ public class FightTests
     }
 
     [Fact]
+    public void ADebuffAMonstersHitPutsOnThePlayerShowsItsIconAndTimeOnTheHudUntilItEnds()
+    {
+        Spawn(6004);
+        // The monster's hit on the player: effect 5 of ti_jineng_xiaoguo (减速, 10 x 1 s, an icon).
+        Message hit = new Message();
+        hit.PutShort(0); hit.PutLong(SceneManager.sceneID); hit.PutLong(6004); hit.PutInt(1); hit.PutInt(1);
+        hit.PutInt(0); hit.PutInt(1); hit.PutLong(0);
+        hit.PutShort(0);
+        hit.PutShort(1);
+        hit.PutLong(PlayerManager.player.id); hit.PutInt(5); hit.PutByte(1); hit.PutByte(0); hit.PutFloat(1); hit.PutFloat(0);
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_BEGINHITED, hit);
+        Assert.True(GameFixture.ShowsSoon("9s"));      // 10 s less the frames since
+        var es = GUIRecord.Entries;
+        int at = 0;
+        while (es[at].Text != "9s") at++;
+        Assert.Equal("texture", es[at - 1].Kind);       // the icon, under its time
+        Assert.True(GameFixture.Frames(400, () => Control.bufferManager.GetBuffers(PlayerManager.player.id).Count == 0));   // it ends
+        Remove(6004);
+    }
+
+    [Fact]
     public void ASkillTheGuidePutsOnTheHudIsCastAndThenCoolsDown()
     {
         // The guide instance's own skill set: skill 2 in HUD slot 1.

@@ -78,14 +78,15 @@ TABLES = {
     # variable, second formula 255 (none), property, cardinal, variable, mechanic, buffer level, times,
     # interval, icon, lasting/start/end visuals, velocity, acceleration, displacement, continued and
     # end actions, 3 unused, note
-    # Effects 2..7, one of each other type FlutterResultSync.DoResult handles: cure (2), and buffs
-    # that last times x interval seconds with an icon (ti_sucai 1002..1005): hurt over time (3), cure
-    # over time (4), slowed (5: speed, debuff), attack raised (6: gain), and a knock-back move (7)
+    # Effects 2..7, one of each other type FlutterResultSync.DoResult handles: cure (2), and buffs of
+    # buffer level 1 (a unit of a higher level ignores them; Military.iBufferLevel starts at 1) that
+    # last times x interval seconds with an icon (ti_sucai 1002..1005): hurt over time (3), cure over
+    # time (4), slowed (5: speed, debuff), attack raised (6: gain); and a knock-back move (7)
     'ti_jineng_xiaoguo.dat': table([row('isbbbbff bbff bbbf iiii fff ii iii s', 1, '伤害', 1, 0, 1, 1, 0.0, 1.0,
                                         255, 0, 0.0, 0.0, 0, 0, 1, 0.0, -1, -1, -1, -1, 0.0, 0.0, 0.0, -1, -1,
                                         0, 0, 0, '')] +
                                    [row('isbbbbff bbff bbbf iiii fff ii iii s', i, n, i, 0, 1, p, 0.0, 1.0,
-                                        255, 0, 0.0, 0.0, 0, 0, times, interval, icon, -1, -1, -1, v, 0.0, d, -1, -1,
+                                        255, 0, 0.0, 0.0, 0, 1, times, interval, icon, -1, -1, -1, v, 0.0, d, -1, -1,
                                         0, 0, 0, '')
                                     for i, n, p, times, interval, icon, v, d in (
                                         (2, '治疗', 1, 1, 0.0, -1, 0.0, 0.0), (3, '中毒', 1, 10, 1.0, 1002, 0.0, 0.0),
