@@ -11,14 +11,14 @@ public class TaskTests
 {
     /// <summary>The task list push (TaskManager.InitTask) with one task: one sub task "kill 2
     /// monsters" with the count given, and one reward of 10 gold.</summary>
-    static Message TaskList(int id, string name, byte type, byte state, short count, int jie = -1, int jiao = -1)
+    static Message TaskList(int id, string name, byte type, byte state, short count, int jie = -1, int jiao = -1, int guide = 0)
     {
         Message m = new Message();
         m.PutShort(0); m.PutShort(5); m.PutShort(1);
         m.PutInt(id); m.PutString(name); m.PutString("任务说明");
         for (int i = 0; i < 5; i++) m.PutString("");
         m.PutInt(jie); m.PutString(""); m.PutInt(jiao); m.PutString("");
-        m.PutByte(type); m.PutInt(0); m.PutShort(1); m.PutShort(99); m.PutByte(state);
+        m.PutByte(type); m.PutInt(guide); m.PutShort(1); m.PutShort(99); m.PutByte(state);
         m.PutShort(0); m.PutShort(0); m.PutShort(0);    // props to accept, gained, rewarded
         m.PutShort(0);                                  // value rewards
         m.PutShort(1);
@@ -34,9 +34,9 @@ public class TaskTests
         return m;
     }
 
-    static Task Load(int id, string name, byte type, byte state, short count, int jie = -1, int jiao = -1)
+    static Task Load(int id, string name, byte type, byte state, short count, int jie = -1, int jiao = -1, int guide = 0)
     {
-        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITROLETASK, TaskList(id, name, type, state, count, jie, jiao));
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITROLETASK, TaskList(id, name, type, state, count, jie, jiao, guide));
         Assert.True(GameFixture.Frames(30, () => Control.taskManager.tasks.ContainsKey(id)));
         return Control.taskManager.tasks[id];
     }
@@ -201,6 +201,29 @@ public class TaskTests
         finally
         {
             Leave(804);
+        }
+    }
+
+    [Fact]
+    public void ATaskWithTheGuideFlagShowsItsGuideStepsFromTheTrackToTheNpcUntilSkipped()
+    {
+        try
+        {
+            EnterCity(CityWithNpc(5, "洛阳", 501, "铁匠", 10, 911), 5);
+            Load(911, "打造兵器", Task.TYPE_MAIN, Task.STATE_NONE, 0, 501, 501, guide: 1);
+            // d/911's first step points at the HUD's task track; walking to the NPC brings the next.
+            Assert.True(GameFixture.Frames(30, () => ShowsPart("点击任务追踪\n去找铁匠")));
+            GUIRecord.Click(TrackX, TrackY);
+            Host.Frame();
+            Assert.True(GameFixture.Frames(300, () => Control.guiManager.FindGUI(GUIDef.GUI_NPCTaskGUI) != null));
+            Assert.True(GameFixture.Frames(30, () => ShowsPart("点击任务(")));
+            // After 10 s its skip button ends the guide.
+            Assert.True(GameFixture.Frames(400, () => GameFixture.Click("sys_xinshouyindao_tuichu_up")));
+            Assert.False(Control.guideManager.GetState());
+        }
+        finally
+        {
+            Leave(911);
         }
     }
 

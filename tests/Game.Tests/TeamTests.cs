@@ -252,6 +252,56 @@ public class TeamTests
         CloseTeamWindow();
     }
 
+    /// <summary>A player of the dungeon's born list (SetSceneData, instance layout): model moushi, team 77.</summary>
+    static void Player(Message m, long id, string name, short level)
+    {
+        m.PutLong(id); m.PutString(name); m.PutByte(0); m.PutString("moushi"); m.PutByte(0); m.PutString("head_moushi");
+        m.PutByte(4); m.PutByte(1); m.PutByte(0); m.PutInt(77); m.PutShort(level);
+        m.PutInt(500); m.PutInt(200); m.PutInt(500); m.PutInt(200); m.PutInt(5); m.PutInt(2); m.PutInt(50); m.PutInt(20);
+        m.PutFloat(1); m.PutFloat(5); m.PutInt(0); m.PutInt(100); m.PutInt(10); m.PutInt(10); m.PutInt(0); m.PutInt(0); m.PutInt(0);
+        m.PutFloat(1); m.PutByte(0); m.PutByte(0); m.PutShort(0); m.PutByte(0); m.PutFloat(2); m.PutFloat(0);
+        m.PutString(""); m.PutByte(0); m.PutString(""); m.PutShort(0); m.PutShort(0); m.PutInt(0); m.PutShort(0);
+    }
+
+    [Fact]
+    public void ATeammateOfARoleModelEntersTheDungeonWithTheTeamAndHisPanelShowsOnTheHud()
+    {
+        OpenTeamWindow();
+        CreateTeam();
+        Sync(0, 3601, "黄忠");
+        Assert.True(GameFixture.Frames(30, () => GameFixture.Shows("黄忠")));
+        try
+        {
+            GameFixture.Server.Clear();
+            Assert.True(GameFixture.Click("开始副本"));
+            Assert.Equal(Scene, GameFixture.Server.Expect(2001).GetInt());
+            GameFixture.Server.Send(MessageID.FUBEN_REP, m =>
+            {
+                m.PutShort(0);
+                m.PutInt(Scene); m.PutLong(Scene); m.PutInt(-1); m.PutString("黄巾之乱"); m.PutByte(5); m.PutByte(0); m.PutString("fuben" + Scene);
+                m.PutFloat(0); m.PutFloat(0); m.PutFloat(0); m.PutFloat(0); m.PutFloat(0); m.PutFloat(0);
+                m.PutInt(256); m.PutInt(256); m.PutFloat(0); m.PutFloat(45); m.PutFloat(10); m.PutByte(0); m.PutShort(0); m.PutShort(-1);
+                m.PutByte(0); m.PutByte(0); m.PutByte(0); m.PutString(""); m.PutString(""); m.PutString("");
+                m.PutShort(0); m.PutShort(0); m.PutInt(Scene); m.PutShort(0);
+                m.PutShort(2);
+                Player(m, 1001, "无名侠客", 1);
+                Player(m, 3601, "黄忠", 18);
+                m.PutShort(0);
+            });
+            Assert.True(DungeonTests.SceneReady(Scene));
+            // 黄忠 stands beside the role in his role's model, and the HUD's team panel shows him.
+            Assert.True(GameFixture.Frames(100, () => Control.actorManager.FindActor(3601) != null));
+            Assert.True(GameFixture.Frames(10, () => GameFixture.Shows("黄忠") && GameFixture.Shows("18")));
+        }
+        finally
+        {
+            Sync(1, 1001, "无名侠客");
+            Assert.True(GameFixture.Frames(30, () => !GroupManager.isInATeam));
+            Control.guiManager.CloseAllGUI();
+            DungeonTests.BackToGuide();
+        }
+    }
+
     [Fact]
     public void QuickJoinWithNoFittingTeamShowsWhy()
     {
