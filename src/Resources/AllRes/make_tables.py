@@ -182,13 +182,28 @@ TABLES = {
                                       for lv in range(10) for c in range(4)]),
     'ti_qianghua_ningjing.dat': table([row('bbif', lv, c, 5 * c * (lv + 1), (0.6 - 0.05 * lv) if c == 0 else 0.1 * c)
                                        for lv in range(10) for c in range(4)]),
+    # PetSkillDataGUI.InitPetSkillData, the pet window's 技能库: skills by kind, 1 inborn and 3 passive
+    # under each pet they list ('id,name|...', the pets of PetManager's replies), 2 universal under
+    # their small type; id, name, icon (a ti_sucai id, -1 none), text, kind, small type and its name, pets
+    'ti_chongwu_jineng.dat': table([row('isssbiss', i, n, '-1', d, k, t, tn, pets) for i, n, d, k, t, tn, pets in (
+        (101, '撕咬', '对目标造成伤害', 1, 1, '天生', '31,雪球|32,墨点|33,山猫'),
+        (102, '寒冰', '降低目标速度', 1, 1, '天生', '31,雪球'),
+        (201, '强攻', '攻击提升', 2, 1, '攻击', ''), (202, '铁壁', '防御提升', 2, 2, '防御', ''),
+        (301, '灵动', '闪避提升', 3, 1, '被动', '32,墨点'))]),
+    # NPCManager.LoadNPCTalksFromDat: the lines an NPC says when the server pushes a talk id (12109); id, text
+    'ti_npc_xianhua.dat': table([row('is', i, t) for i, t in ((1, '天下大乱，壮士保重。'), (2, '城外山贼横行，出城小心。'),
+                                                              (3, '铁匠铺正缺人手。'))]),
+    # RecommendManager.InitRecommendData, read by RecommendGUI when locked slots are bought: slot
+    # number 1..12 (the open and locked slots 13500 gives), ingots for it
+    'ti_yinjian_wupinlan.dat': table([row('bi', n, 10 * n) for n in range(1, 13)]),
+    # AlphardSystemManager.InitSpiritQualityExp, read by the swallow question of two spirits (and by
+    # the holy beast window): quality 1..7, the exp a spirit of it gives when swallowed
+    'ti_jingling_pinzhi_jingyan.dat': table([row('hi', q, 50 * q) for q in range(1, 8)]),
     # VersionManager.LoadVersionDataFromDat: client data version, file count
     'version.dat': struct.pack('<ih', 0, 0),
 }
-EMPTY = '''ti_caizhi_yinxiao ti_chongwu_jineng.dat ti_guanqia_shilianta.dat
-ti_npc_xianhua.dat
+EMPTY = '''ti_caizhi_yinxiao ti_guanqia_shilianta.dat
 ti_guanqia_guaiwu.dat ti_yindao_tishi.dat
-ti_jingling_pinzhi_jingyan.dat ti_yinjian_wupinlan.dat
 ti_moxing.dat ti_guanqia_jiguan.dat
 ti_jiguan_tiaojian.dat ti_jiguan_xiaoguo.dat ti_juqing_xinxi.dat
 ti_jineng_dongzuo.dat ti_jineng_touzhiwu.dat ti_jineng_texiao.dat
