@@ -7,7 +7,8 @@ file, no line after the last) from Resources.Load("AllRes/<name up to its first 
 S_DIR + name, so d/<table> is written here as d/<table up to its first dot>.bytes.
 Little-endian as FileIO reads: byte, short, int, float; a string is a short byte count and UTF-8.
 Every table starts with a short row count (version.dat with an int version first). A table holds
-only the rows the code needs: rows the code looks up by fixed ids and what the start path uses.
+only the rows the code needs: rows the code looks up by fixed ids and what the start path and the
+jobs' windows use.
 Run: python3 src/Resources/AllRes/make_tables.py
 """
 import hashlib, os, struct
@@ -202,6 +203,11 @@ TABLES = {
     # VersionManager.LoadVersionDataFromDat: client data version, file count
     'version.dat': struct.pack('<ih', 0, 0),
 }
+# Read with no row any job needs: material sounds (not heard), the trial tower (nothing opens it), stage
+# monsters (their template's name is shown), guide tips (ti_kaifang opens every module at level 1, so
+# none opens later), model info, scene mechanisms with their requires and functions (the chest of
+# ti_jiguan needs none), stories (a scene's story would play on entering it; no job has one), and skill
+# actions, projectiles, visuals and buff conflicts (skills cast and buffs stack without them).
 EMPTY = '''ti_caizhi_yinxiao ti_guanqia_shilianta.dat
 ti_guanqia_guaiwu.dat ti_yindao_tishi.dat
 ti_moxing.dat ti_guanqia_jiguan.dat
