@@ -46,4 +46,73 @@ public class ActivityLayoutTests : IDisposable
         SceneManager.NextSceneAutoOpenGUI = null;
         SceneManager.NextSceneAutoGUIBigTypeLimit = 0;
     }
+
+    /// <summary>The daily-login data the server pushes (14550) for a 30-day month beginning on a
+    /// Saturday, today the given day, the days signed listed; one month reward for 3 days signed;
+    /// the seven-day gifts, day 1 taken, the days up to sevenDay to claim, the later ones not yet.</summary>
+    static Message DailyLogin(byte today, string signed, int sevenDay)
+    {
+        Message m = new Message();
+        m.PutShort(0); m.PutByte(6); m.PutByte(30); m.PutByte(6); m.PutByte(today);
+        m.PutString(signed); m.PutString("");
+        m.PutShort(1);
+        m.PutByte(3); m.PutByte(2); m.PutShort(1); m.PutByte((byte)PlayerManager.EnumPlayerValue.Huangjin); m.PutInt(300); m.PutShort(0);
+        m.PutShort(0);
+        m.PutShort(7);
+        for (byte day = 1; day <= 7; day++)
+        {
+            m.PutByte(day); m.PutByte((byte)(day == 1 ? 0 : day <= sevenDay ? 1 : 2)); m.PutString("第" + day + "天");
+            m.PutShort(1); m.PutInt(4000 + day); m.PutString("金疮药"); m.PutByte(2); m.PutString("icon_yao"); m.PutShort(day);
+        }
+        return m;
+    }
+
+    static GUIRecord.Entry Entry(Func<GUIRecord.Entry, bool> match)
+    {
+        foreach (GUIRecord.Entry e in GUIRecord.Entries)
+            if (match(e)) return e;
+        return null;
+    }
+
+    [Fact]
+    public void TheSecondDaysGiftIsClaimedAndAllSevenDaysAreShown()
+    {
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITDAILYLG, DailyLogin(2, "1,2", 2));
+        Assert.True(GameFixture.Frames(100, () => DailyLoginManager.aSevenDayRewards != null && DailyLoginManager.aSevenDayRewards[1].iFlag == 1));
+        Assert.True(GameFixture.Frames(10, () => Entry(e => e.TextureName == "UI3/sys1_zjm_tiangongcifu") != null));
+        Assert.True(GameFixture.Click("UI3/sys1_zjm_tiangongcifu"));
+        Assert.True(GameFixture.ShowsSoon("天界赐福"));
+        for (int day = 1; day <= 7; day++)
+            Assert.True(Screen.Contains(Entry(e => e.TextureName == "UI3/sys1_tjcf_" + day).Rect.center), "day " + day);
+        Assert.Empty(GameFixture.Unreachable(Screen));
+        DungeonTests.ClickButtonAfter("第2天");
+        Assert.Equal(2, GameFixture.Server.Expect(4554).GetByte());
+        Message got = new Message();
+        got.PutShort(0); got.PutByte(2);
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_REWARDAWARD, got);
+        Assert.True(GameFixture.Frames(100, () => DailyLoginManager.aSevenDayRewards[1].iFlag == 0));
+    }
+
+    [Fact]
+    public void TheLastDaysOfTheMonthAreSignedAndTheirRewardClaimed()
+    {
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITDAILYLG, DailyLogin(30, "28,29", 1));
+        Assert.True(GameFixture.Frames(100, () => GameFixture.Shows("每日登录") && GameFixture.Shows("签到")));
+        foreach (string day in new[] { "28", "29", "30" })
+            Assert.True(Entry(e => e.Text == day).Rect.height >= 20, "day " + day);
+        Assert.Empty(GameFixture.Unreachable(Screen));
+        Assert.True(GameFixture.Click("签到"));
+        GameFixture.Server.Expect(4551);
+        Message signed = new Message();
+        signed.PutShort(0); signed.PutByte(30); signed.PutByte(0);
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_GETDILG, signed);
+        Assert.True(GameFixture.Frames(100, () => DailyLoginManager.aMonthLoginRewards[0].iFlag == 1));
+        Assert.True(GameFixture.ShowsSoon("领取"));
+        Assert.True(GameFixture.Click("领取"));
+        Assert.Equal(3, GameFixture.Server.Expect(4552).GetByte());
+        Message got = new Message();
+        got.PutShort(0); got.PutByte(3);
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_REQUESTAWARD, got);
+        Assert.True(GameFixture.Frames(100, () => DailyLoginManager.aMonthLoginRewards[0].iFlag == 0));
+    }
 }
