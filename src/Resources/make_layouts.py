@@ -43,6 +43,9 @@ PLACE.update({
 
 # -- activities, rewards and instances
 SIZES.update({
+    # An NPC's talk stands at the left as a full-height panel (GUIResource reads NPCTaskGUI as one
+    # narrower than 600), the scene beside it.
+    'NPCTaskGUI': (400, 480),
 })
 PLACE.update({
     # Five defender cards side by side: card i is the first card's rects (31-39, 78-87) moved right by
@@ -108,6 +111,12 @@ PLACE.update({
         48: (40, 60, 80, 26), 59: (120, 60, 640, 60), 3: (60, 140, 680, 40),
         64: (62, 145, 30, 30), 70: (100, 140, 600, 40), 10: (60, 140, 680, 38),
         60: (240, 360, 120, 44), 62: (440, 360, 120, 44), 101: (40, 420, 200, 26), 118: (240, 420, 60, 26),
+    },
+    # An NPC's talk: the list (rows of rects[8] a rects[11].height apart) or a task's goals and rewards
+    # drawn inside the group 12, which also gives their width; the task's answer button 24 above it.
+    'NPCTaskGUI': {
+        1: (0, 0, 400, 480), 47: (352, 4, 44, 44), 6: (12, 12, 78, 78), 14: (11, 11, 80, 80), 45: (100, 20, 240, 30),
+        2: (10, 96, 380, 60), 24: (120, 162, 160, 40), 12: (10, 210, 380, 262), 8: (40, 210, 320, 44), 11: (10, 210, 380, 50),
     },
 })
 
