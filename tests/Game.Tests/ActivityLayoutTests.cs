@@ -115,4 +115,39 @@ public class ActivityLayoutTests : IDisposable
         GameFixture.Server.Send(MessageStruct.ID_MESSAGE_REQUESTAWARD, got);
         Assert.True(GameFixture.Frames(100, () => DailyLoginManager.aMonthLoginRewards[0].iFlag == 0));
     }
+
+    [Fact]
+    public void AnArenaIsChallengedFromTheArenaListAndABattleLogIsRead()
+    {
+        PlayerManager.player.iIngot = 5;
+        try
+        {
+            Assert.True(GameFixture.Click("UI3/sys1_zjm_huodong"));
+            Assert.True(GameFixture.ShowsSoon("进入"));
+            Assert.True(GameFixture.Click("ActivityGUI_50"));
+            Assert.True(GameFixture.Click("进入"));
+            GameFixture.Server.Expect(2037);
+            ArenaTests.SendArenaInfo(5);
+            Message log = new Message();
+            log.PutShort(0);
+            log.PutInt(2002); log.PutString("等待乙"); log.PutInt(2003); log.PutString("榜首丙");
+            log.PutByte(1); log.PutInt(100); log.PutInt(10); log.PutByte(0);
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_ARENA_BATTLELOG, log);
+            Assert.True(GameFixture.ShowsSoon("击败了"));
+            Rect window = Entry(e => e.Kind == "window").Rect;
+            foreach (string text in new[] { "擂主甲", "等待乙", "击败了", "榜首丙" })
+                Assert.True(window.Contains(Entry(e => e.Text == text).Rect.center), text);
+            Assert.Empty(GameFixture.Unreachable(window));
+            Assert.True(GameFixture.Click("抢擂"));
+            Assert.True(GameFixture.ShowsSoon("是否消耗<color=yellow>金元宝X5</color>进行插队?"));
+            Assert.True(GameFixture.Click("确定"));
+            Assert.Equal(1, GameFixture.Server.Expect(2039).GetByte());
+        }
+        finally
+        {
+            Control.arenacontestManager.FreeData();
+            ArenacontestManager.isOnGoing = false;
+            ArenacontestGUI.ClearBattleLog();
+        }
+    }
 }

@@ -31,7 +31,7 @@ public class ArenaTests : IDisposable
     }
 
     /// <summary>ArenacontestManager.HandleGetArenacontestInfo's reply: arena 1 held by 2001, arena 2 empty, 2002 waiting.</summary>
-    static void SendArenaInfo(int cuttingNeed = 5)
+    internal static void SendArenaInfo(int cuttingNeed = 5)
     {
         Message m = new Message();
         m.PutShort(0);
@@ -115,8 +115,7 @@ public class ArenaTests : IDisposable
         Control.arenacontestManager.HandleGetArenacontestInfo(true, null);
         GameFixture.Server.Expect(2037);
         SendArenaInfo(5);
-        // ArenacontestGUI.GUIEvent(4), the 抢擂 button of arena 1 (drawn outside the generated layout's group)
-        Control.guiManager.OpenGUI(new QuestionGUI(string.Format("是否消耗<color=yellow>金元宝X{0}</color>进行插队?", 5), new CuttingArenacontestQuestion(1)));
+        Assert.True(GameFixture.Click("抢擂"));
         GameFixture.Frames(3, () => false);
         Assert.True(GameFixture.Click("确定"));
         Assert.Equal(1, GameFixture.Server.Expect(2039).GetByte());
@@ -134,7 +133,7 @@ public class ArenaTests : IDisposable
         Control.arenacontestManager.HandleGetArenacontestInfo(true, null);
         GameFixture.Server.Expect(2037);
         SendArenaInfo(5);
-        Control.guiManager.OpenGUI(new QuestionGUI(string.Format("是否消耗<color=yellow>金元宝X{0}</color>进行插队?", 5), new CuttingArenacontestQuestion(1)));
+        Assert.True(GameFixture.Click("抢擂"));
         GameFixture.Frames(3, () => false);
         Assert.True(GameFixture.Click("确定"));
         GameFixture.Frames(10, () => false);
