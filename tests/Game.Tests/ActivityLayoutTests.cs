@@ -150,4 +150,42 @@ public class ActivityLayoutTests : IDisposable
             ArenacontestGUI.ClearBattleLog();
         }
     }
+
+    [Fact]
+    public void FishingStartsWithTheBaitChosenInTheBaitWindow()
+    {
+        Control.homelandManager.FreeRoleSelfData();
+        HomelandTests.EnterHomeland(1001);
+        try
+        {
+            BagTests.PushSlot(1, 1, 9101, 731, "鲜虾饵", 4);
+            Assert.True(GameFixture.Frames(30, () => Entry(e => e.TextureName == "UI3/sys1_zjm_diaoyu") != null));
+            Assert.True(GameFixture.Click("UI3/sys1_zjm_diaoyu"));
+            GameFixture.Server.Expect(MessageID.GetAllBaitCmd);
+            Message baits = new Message();
+            baits.PutShort(0); baits.PutShort(2);
+            baits.PutInt(730); baits.PutString("蚯蚓"); baits.PutString("icon_qiuyin"); baits.PutByte(1);
+            baits.PutInt(731); baits.PutString("鲜虾饵"); baits.PutString("icon_xianxia"); baits.PutByte(2);
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITFEED, baits);
+            Assert.True(GameFixture.ShowsSoon("鲜虾饵"));
+            // A press outside the window's panel closes it: the slot and 开始 lie in it.
+            DungeonTests.ClickButtonAfter("鲜虾饵");
+            Assert.True(GameFixture.Frames(10, () => Entry(e => e.Text == "开始" && e.TextureName == "UI3/sys1_button_lv_up") != null));
+            Assert.True(GameFixture.Click("开始"));
+            Message fish = GameFixture.Server.Expect(MessageID.BeginFishCmd);
+            fish.GetInt(); fish.GetInt(); fish.GetInt();
+            Assert.Equal(731, fish.GetInt());
+            Message empty = new Message();
+            empty.PutShort(-4);
+            Control.guiManager.isShowTipsInfoGUI = false;
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_BEGINFISH, empty);
+            Assert.True(GameFixture.ShowsSoon("当前鱼塘没有养殖鱼苗"));
+        }
+        finally
+        {
+            BagTests.PushSlot(1, 1, -1);
+            Control.guiManager.CloseAllGUI();
+            HomelandTests.StepAwayFromTheRod();
+        }
+    }
 }
