@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -186,6 +187,44 @@ public class ActivityLayoutTests : IDisposable
             BagTests.PushSlot(1, 1, -1);
             Control.guiManager.CloseAllGUI();
             HomelandTests.StepAwayFromTheRod();
+        }
+    }
+
+    [Fact]
+    public void ASweepRoundsAwardIsShownInTheFinishedRounds()
+    {
+        int tili = PlayerManager.player.iTiLi, gold = PlayerManager.player.iGold;
+        PlayerManager.player.iTiLi = 20;
+        FubenMapGUI.ClearFubenInfo();
+        try
+        {
+            Assert.True(GameFixture.Click("UI3/sys1_zjm_zhuxianfuben"));
+            GameFixture.Server.Expect(MessageType.C_2_S_FUBEN);
+            GameFixture.Server.Send(MessageType.S_2_C_FUBEN, OnHookTests.FubenInfo());
+            Assert.True(GameFixture.ShowsSoon("第一章"));
+            Assert.True(GameFixture.Click("sys1_fuben_guanka01_up"));
+            Assert.True(GameFixture.ShowsSoon("黄巾之乱(5体力)"));
+            DungeonTests.ClickButtonBefore("黄巾之乱(5体力)");
+            Assert.True(GameFixture.Click("扫荡"));
+            Assert.Equal(101, GameFixture.Server.Expect(MessageType.C_2_S_ONHOOK_INIT).GetInt());
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITONHOOK, OnHookTests.Terms());
+            Assert.True(GameFixture.ShowsSoon("扫荡选择"));
+            Assert.True(GameFixture.Click("扫荡"));
+            Assert.Equal(101, GameFixture.Server.Expect(MessageType.C_2_S_ONHOOK_START).GetInt());
+            Message ok = new Message();
+            ok.PutShort(0);
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_STARTONHOOK, ok);
+            Assert.Equal(0, GameFixture.Server.Expect(MessageType.C_2_S_ONHOOK_AWD, 200).GetByte());
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_FETCHONHOOK, OnHookTests.Award(1, 0, 1));
+            Assert.True(GameFixture.ShowsSoon("完成第1轮扫荡"));
+            Rect rounds = GUIRecord.Entries.Last(e => e.Kind == "box").Rect;
+            Assert.True(rounds.Contains(Entry(e => e.Text == "完成第1轮扫荡").Rect.center));
+            Assert.True(rounds.Contains(Entry(e => e.Text == "黄金 X120  ").Rect.center));
+        }
+        finally
+        {
+            PlayerManager.player.iTiLi = tili;
+            PlayerManager.player.iGold = gold;
         }
     }
 }

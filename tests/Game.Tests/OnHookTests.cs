@@ -26,7 +26,7 @@ public class OnHookTests : IDisposable
     }
 
     /// <summary>The stage list (S_2_C_FUBEN) as DungeonTests sends it: stage 101 cleared, 102 open.</summary>
-    static Message FubenInfo()
+    internal static Message FubenInfo()
     {
         Message m = new Message();
         m.PutShort(0);
@@ -52,7 +52,7 @@ public class OnHookTests : IDisposable
 
     /// <summary>The terms of stage 101: 6 stamina and 2 seconds a round, speed-up 30 silver up to 1 s
     /// left and 50 up to 2 s, two monsters.</summary>
-    static Message Terms()
+    internal static Message Terms()
     {
         Message m = new Message();
         m.PutShort(0);
@@ -63,7 +63,7 @@ public class OnHookTests : IDisposable
     }
 
     /// <summary>A round's award: round number, the speed-up silver, 120 gold and one item; then the next state.</summary>
-    static Message Award(byte round, byte silverSpent, short next)
+    internal static Message Award(byte round, byte silverSpent, short next)
     {
         Message m = new Message();
         m.PutShort(0);
