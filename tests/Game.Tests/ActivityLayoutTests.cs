@@ -227,4 +227,31 @@ public class ActivityLayoutTests : IDisposable
             PlayerManager.player.iGold = gold;
         }
     }
+
+    [Fact]
+    public void TheLimitTowersFloorsAreShownWithTheirNames()
+    {
+        ChooseLimitTowerGUI.FreeData();
+        Assert.True(GameFixture.Click("UI3/sys1_zjm_huodong"));
+        Assert.True(GameFixture.ShowsSoon("进入"));
+        Assert.True(GameFixture.Click("ActivityGUI_61"));
+        Assert.True(GameFixture.Click("进入"));
+        GameFixture.Server.Expect(MessageType.C_2_S_LIMITTOWER_INFO);
+        Message m = new Message();
+        m.PutShort(0);
+        m.PutByte(2); m.PutByte(1); m.PutByte(1); m.PutInt(10); m.PutByte(1);
+        m.PutShort(3);
+        m.PutString("极限一层"); m.PutInt(501); m.PutByte(0); m.PutInt(0); m.PutByte(1); m.PutInt(100); m.PutString("");
+        m.PutString("极限二层"); m.PutInt(502); m.PutByte(1); m.PutInt(501); m.PutByte(1); m.PutInt(200); m.PutString("");
+        m.PutString("极限三层"); m.PutInt(503); m.PutByte(2); m.PutInt(502); m.PutByte(1); m.PutInt(300); m.PutString("");
+        m.PutShort(1); m.PutInt(501); m.PutShort(3); m.PutInt(65);
+        GameFixture.Server.Send(MessageType.S_2_C_LIMITTOWER_INFO, m);
+        Assert.True(GameFixture.ShowsSoon("极限二层"));
+        foreach (string floor in new[] { "极限一层", "极限二层" })
+            Assert.True(Screen.Contains(Entry(e => e.Text == floor).Rect.center), floor);
+        Assert.NotNull(Entry(e => e.Text != null && e.Text.StartsWith("战力推荐:") && e.Text.Contains("200")));
+        Assert.Empty(GameFixture.Unreachable(Screen));
+        DungeonTests.ClickButtonAfter("极限一层");
+        Assert.True(GameFixture.ShowsSoon(Utils.IntTimeFormate(65)));
+    }
 }
