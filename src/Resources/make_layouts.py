@@ -193,6 +193,17 @@ PLACE.update({
         19: (420, 140, 320, 26), 21: (420, 140, 110, 26), 20: (530, 140, 200, 26),
         159: (520, 300, 150, 44), 30: (430, 380, 120, 40), 33: (600, 380, 120, 40),
     },
+    # The invite rewards, drawn inside RewardMainGUI's panel (rects[12], the whole window, whose close
+    # button and tab grid hold the left edge at the top and bottom): the rows in the group 19, whose
+    # inner group keeps the window's y and the list's x; row i is row 0 (15, 2, 18, 16 and the item
+    # slots 30, 29, 5 a rects[151].width apart) moved down by i * rects[153].height.
+    'RewardInviteGUI': {
+        3: (170, 10, 300, 26), 6: (170, 10, 300, 26), 7: (170, 40, 300, 26), 8: (170, 40, 300, 26),
+        9: (170, 70, 300, 26), 10: (170, 70, 300, 26), 11: (480, 10, 40, 30), 95: (530, 10, 120, 36), 12: (660, 10, 120, 36),
+        14: (170, 102, 620, 2), 19: (170, 110, 620, 360), 153: (170, 110, 620, 120),
+        15: (0, 112, 620, 28), 2: (0, 112, 620, 28), 18: (8, 112, 400, 28), 16: (480, 150, 120, 40),
+        30: (8, 146, 60, 60), 151: (8, 146, 70, 60), 29: (8, 186, 60, 20), 5: (8, 146, 60, 60),
+    },
 })
 
 

@@ -254,4 +254,41 @@ public class ActivityLayoutTests : IDisposable
         DungeonTests.ClickButtonAfter("极限一层");
         Assert.True(GameFixture.ShowsSoon(Utils.IntTimeFormate(65)));
     }
+
+    [Fact]
+    public void TheInviteRewardsRowsShowTheirTitlesItemsAndProgress()
+    {
+        int gold = PlayerManager.player.iGold;
+        Message m = new Message();
+        m.PutShort(0); m.PutByte(1); m.PutString("2024-05-01"); m.PutString("QX7788"); m.PutInt(3);
+        m.PutShort(2);
+        m.PutInt(31); m.PutString("邀友礼一"); m.PutByte(1); m.PutInt(1); m.PutInt(1);
+        m.PutShort(1); m.PutInt(5001); m.PutString("回春丹"); m.PutByte(2); m.PutString("icon_yao"); m.PutShort(2);
+        m.PutShort(1); m.PutByte((byte)PlayerManager.EnumPlayerValue.Huangjin); m.PutInt(500);
+        m.PutInt(32); m.PutString("邀友礼二"); m.PutByte(2); m.PutInt(3); m.PutInt(10);
+        m.PutShort(0);
+        m.PutShort(1); m.PutByte((byte)PlayerManager.EnumPlayerValue.Huangjin); m.PutInt(1000);
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INVITEODDS, m);
+        Assert.True(GameFixture.Frames(100, () => DailyLoginManager.aInviteReward != null && DailyLoginManager.aInviteReward.Length == 2));
+        try
+        {
+            RewardTests.OpenRewards();
+            Assert.True(GameFixture.Click("邀请奖励"));
+            Assert.True(GameFixture.ShowsSoon("邀友礼二"));
+            foreach (string text in new[] { "邀友礼一", "邀友礼二", "2", "500", "1000", "进度：3/10" })
+                Assert.True(Screen.Contains(Entry(e => e.Text == text).Rect.center), text);
+            Assert.Empty(GameFixture.Unreachable(Screen));
+            Assert.True(GameFixture.Click("领取"));
+            Assert.Equal(31, GameFixture.Server.Expect(6101).GetInt());
+            Message got = new Message();
+            got.PutShort(0); got.PutInt(31);
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_GETINVITEODDS, got);
+            Assert.True(GameFixture.Frames(100, () => DailyLoginManager.aInviteReward[0].iFlag == 0));
+            Assert.Equal(gold + 500, PlayerManager.player.iGold);
+        }
+        finally
+        {
+            PlayerManager.player.iGold = gold;
+        }
+    }
 }

@@ -79,7 +79,7 @@ public class RewardTests : IDisposable
 
     /// <summary>Opens the reward window from its HUD button, the server having pushed the online
     /// rewards; the window asks for the VIP data it lacks, and the server sends them.</summary>
-    static void OpenRewards()
+    internal static void OpenRewards()
     {
         GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITONLINEAWARD, OnlineRewards());
         Assert.True(GameFixture.Frames(100, () => OnLineAwardManager.aOnLineRewards != null && OnLineAwardManager.aOnLineRewards.Length == 2));
