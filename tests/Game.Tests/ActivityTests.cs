@@ -220,9 +220,7 @@ public class OfficerTests
         GameFixture.Click("每日奖励");
         Assert.True(ActivityKit.Shown("官职奖励"));
         GameFixture.Server.Clear();
-        // The list's claim button lies outside the scroll group in the generated layout (see the report):
-        // the claim is sent as RewardDailyGUI.GetReward sends it for an officer reward.
-        Control.officerManager.GetOfficerReward(true, null);
+        Assert.True(GameFixture.Click("领取"));
         GameFixture.Server.Expect(1701);
 
         GameFixture.Server.Send(11701, ActivityKit.Reply(0));

@@ -166,10 +166,8 @@ public class RewardTests : IDisposable
         OpenRewards();
         Assert.True(GameFixture.Click("每日奖励"));
         Assert.True(GameFixture.Frames(10, () => GameFixture.Shows("挑战奖励")));
-        // The tab's 领取 lies outside its row in the generated layout (clipped), so it is pressed
-        // the way the tab does it.
         GameFixture.Server.Clear();
-        ChallengeManager.GetChallengeAwards(true, null);
+        Assert.True(GameFixture.Click("领取"));
         GameFixture.Server.Expect(MessageID.ChallengeGetAwardReq);
         Message got = new Message();
         got.PutShort(0);
