@@ -180,8 +180,7 @@ public class RewardTests : IDisposable
     public void VisitsAreExchangedForTheRewardTheyReach()
     {
         // The server's visit data (14500): 3 visits this week, none exchanged; 2 visits give 100
-        // gold, 5 visits 250 gold, and so on for 20 tiers (enough rows that the generated layout
-        // does not clip the first row's button).
+        // gold, 5 visits 250 gold, and so on for 20 tiers.
         Message data = new Message();
         data.PutShort(0); data.PutInt(3); data.PutInt(0); data.PutInt(3); data.PutString("");
         data.PutShort(1); data.PutShort(1); data.PutInt(10);
