@@ -68,23 +68,16 @@ public class ActivityLayoutTests : IDisposable
         return m;
     }
 
-    static GUIRecord.Entry Entry(Func<GUIRecord.Entry, bool> match)
-    {
-        foreach (GUIRecord.Entry e in GUIRecord.Entries)
-            if (match(e)) return e;
-        return null;
-    }
-
     [Fact]
     public void TheSecondDaysGiftIsClaimedAndAllSevenDaysAreShown()
     {
         GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITDAILYLG, DailyLogin(2, "1,2", 2));
         Assert.True(GameFixture.Frames(100, () => DailyLoginManager.aSevenDayRewards != null && DailyLoginManager.aSevenDayRewards[1].iFlag == 1));
-        Assert.True(GameFixture.Frames(10, () => Entry(e => e.TextureName == "UI3/sys1_zjm_tiangongcifu") != null));
+        Assert.True(GameFixture.Frames(10, () => GUIRecord.Entries.Any(e => e.TextureName == "UI3/sys1_zjm_tiangongcifu")));
         Assert.True(GameFixture.Click("UI3/sys1_zjm_tiangongcifu"));
         Assert.True(GameFixture.ShowsSoon("天界赐福"));
         for (int day = 1; day <= 7; day++)
-            Assert.True(Screen.Contains(Entry(e => e.TextureName == "UI3/sys1_tjcf_" + day).Rect.center), "day " + day);
+            Assert.True(Screen.Contains(GUIRecord.Entries.FirstOrDefault(e => e.TextureName == "UI3/sys1_tjcf_" + day).Rect.center), "day " + day);
         Assert.Empty(GameFixture.Unreachable(Screen));
         DungeonTests.ClickButtonAfter("第2天");
         Assert.Equal(2, GameFixture.Server.Expect(4554).GetByte());
@@ -100,7 +93,7 @@ public class ActivityLayoutTests : IDisposable
         GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITDAILYLG, DailyLogin(30, "28,29", 1));
         Assert.True(GameFixture.Frames(100, () => GameFixture.Shows("每日登录") && GameFixture.Shows("签到")));
         foreach (string day in new[] { "28", "29", "30" })
-            Assert.True(Entry(e => e.Text == day).Rect.height >= 20, "day " + day);
+            Assert.True(GUIRecord.Entries.FirstOrDefault(e => e.Text == day).Rect.height >= 20, "day " + day);
         Assert.Empty(GameFixture.Unreachable(Screen));
         Assert.True(GameFixture.Click("签到"));
         GameFixture.Server.Expect(4551);
@@ -135,9 +128,9 @@ public class ActivityLayoutTests : IDisposable
             log.PutByte(1); log.PutInt(100); log.PutInt(10); log.PutByte(0);
             GameFixture.Server.Send(MessageStruct.ID_MESSAGE_ARENA_BATTLELOG, log);
             Assert.True(GameFixture.ShowsSoon("击败了"));
-            Rect window = Entry(e => e.Kind == "window").Rect;
+            Rect window = GUIRecord.Entries.FirstOrDefault(e => e.Kind == "window").Rect;
             foreach (string text in new[] { "擂主甲", "等待乙", "击败了", "榜首丙" })
-                Assert.True(window.Contains(Entry(e => e.Text == text).Rect.center), text);
+                Assert.True(window.Contains(GUIRecord.Entries.FirstOrDefault(e => e.Text == text).Rect.center), text);
             Assert.Empty(GameFixture.Unreachable(window));
             Assert.True(GameFixture.Click("抢擂"));
             Assert.True(GameFixture.ShowsSoon("是否消耗<color=yellow>金元宝X5</color>进行插队?"));
@@ -160,7 +153,7 @@ public class ActivityLayoutTests : IDisposable
         try
         {
             BagTests.PushSlot(1, 1, 9101, 731, "鲜虾饵", 4);
-            Assert.True(GameFixture.Frames(30, () => Entry(e => e.TextureName == "UI3/sys1_zjm_diaoyu") != null));
+            Assert.True(GameFixture.Frames(30, () => GUIRecord.Entries.Any(e => e.TextureName == "UI3/sys1_zjm_diaoyu")));
             Assert.True(GameFixture.Click("UI3/sys1_zjm_diaoyu"));
             GameFixture.Server.Expect(MessageID.GetAllBaitCmd);
             Message baits = new Message();
@@ -171,7 +164,7 @@ public class ActivityLayoutTests : IDisposable
             Assert.True(GameFixture.ShowsSoon("鲜虾饵"));
             // A press outside the window's panel closes it: the slot and 开始 lie in it.
             DungeonTests.ClickButtonAfter("鲜虾饵");
-            Assert.True(GameFixture.Frames(10, () => Entry(e => e.Text == "开始" && e.TextureName == "UI3/sys1_button_lv_up") != null));
+            Assert.True(GameFixture.Frames(10, () => GUIRecord.Entries.Any(e => e.Text == "开始" && e.TextureName == "UI3/sys1_button_lv_up")));
             Assert.True(GameFixture.Click("开始"));
             Message fish = GameFixture.Server.Expect(MessageID.BeginFishCmd);
             fish.GetInt(); fish.GetInt(); fish.GetInt();
@@ -218,8 +211,8 @@ public class ActivityLayoutTests : IDisposable
             GameFixture.Server.Send(MessageStruct.ID_MESSAGE_FETCHONHOOK, OnHookTests.Award(1, 0, 1));
             Assert.True(GameFixture.ShowsSoon("完成第1轮扫荡"));
             Rect rounds = GUIRecord.Entries.Last(e => e.Kind == "box").Rect;
-            Assert.True(rounds.Contains(Entry(e => e.Text == "完成第1轮扫荡").Rect.center));
-            Assert.True(rounds.Contains(Entry(e => e.Text == "黄金 X120  ").Rect.center));
+            Assert.True(rounds.Contains(GUIRecord.Entries.FirstOrDefault(e => e.Text == "完成第1轮扫荡").Rect.center));
+            Assert.True(rounds.Contains(GUIRecord.Entries.FirstOrDefault(e => e.Text == "黄金 X120  ").Rect.center));
         }
         finally
         {
@@ -248,8 +241,8 @@ public class ActivityLayoutTests : IDisposable
         GameFixture.Server.Send(MessageType.S_2_C_LIMITTOWER_INFO, m);
         Assert.True(GameFixture.ShowsSoon("极限二层"));
         foreach (string floor in new[] { "极限一层", "极限二层" })
-            Assert.True(Screen.Contains(Entry(e => e.Text == floor).Rect.center), floor);
-        Assert.NotNull(Entry(e => e.Text != null && e.Text.StartsWith("战力推荐:") && e.Text.Contains("200")));
+            Assert.True(Screen.Contains(GUIRecord.Entries.FirstOrDefault(e => e.Text == floor).Rect.center), floor);
+        Assert.NotNull(GUIRecord.Entries.FirstOrDefault(e => e.Text != null && e.Text.StartsWith("战力推荐:") && e.Text.Contains("200")));
         Assert.Empty(GameFixture.Unreachable(Screen));
         DungeonTests.ClickButtonAfter("极限一层");
         Assert.True(GameFixture.ShowsSoon(Utils.IntTimeFormate(65)));
@@ -276,7 +269,7 @@ public class ActivityLayoutTests : IDisposable
             Assert.True(GameFixture.Click("邀请奖励"));
             Assert.True(GameFixture.ShowsSoon("邀友礼二"));
             foreach (string text in new[] { "邀友礼一", "邀友礼二", "2", "500", "1000", "进度：3/10" })
-                Assert.True(Screen.Contains(Entry(e => e.Text == text).Rect.center), text);
+                Assert.True(Screen.Contains(GUIRecord.Entries.FirstOrDefault(e => e.Text == text).Rect.center), text);
             Assert.Empty(GameFixture.Unreachable(Screen));
             Assert.True(GameFixture.Click("领取"));
             Assert.Equal(31, GameFixture.Server.Expect(6101).GetInt());
