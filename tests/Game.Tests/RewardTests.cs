@@ -79,7 +79,7 @@ public class RewardTests : IDisposable
 
     /// <summary>Opens the reward window from its HUD button, the server having pushed the online
     /// rewards; the window asks for the VIP data it lacks, and the server sends them.</summary>
-    static void OpenRewards()
+    internal static void OpenRewards()
     {
         GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITONLINEAWARD, OnlineRewards());
         Assert.True(GameFixture.Frames(100, () => OnLineAwardManager.aOnLineRewards != null && OnLineAwardManager.aOnLineRewards.Length == 2));
@@ -166,10 +166,8 @@ public class RewardTests : IDisposable
         OpenRewards();
         Assert.True(GameFixture.Click("每日奖励"));
         Assert.True(GameFixture.Frames(10, () => GameFixture.Shows("挑战奖励")));
-        // The tab's 领取 lies outside its row in the generated layout (clipped), so it is pressed
-        // the way the tab does it.
         GameFixture.Server.Clear();
-        ChallengeManager.GetChallengeAwards(true, null);
+        Assert.True(GameFixture.Click("领取"));
         GameFixture.Server.Expect(MessageID.ChallengeGetAwardReq);
         Message got = new Message();
         got.PutShort(0);
@@ -182,8 +180,7 @@ public class RewardTests : IDisposable
     public void VisitsAreExchangedForTheRewardTheyReach()
     {
         // The server's visit data (14500): 3 visits this week, none exchanged; 2 visits give 100
-        // gold, 5 visits 250 gold, and so on for 20 tiers (enough rows that the generated layout
-        // does not clip the first row's button).
+        // gold, 5 visits 250 gold, and so on for 20 tiers.
         Message data = new Message();
         data.PutShort(0); data.PutInt(3); data.PutInt(0); data.PutInt(3); data.PutString("");
         data.PutShort(1); data.PutShort(1); data.PutInt(10);

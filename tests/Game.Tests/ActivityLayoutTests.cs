@@ -1,0 +1,287 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The activity, reward and instance windows on their shipped layouts: each opened as a user opens
+/// it, its job clicked through on the screen, and no control of the window out of a click's reach.
+/// </summary>
+[Collection("game")]
+public class ActivityLayoutTests : IDisposable
+{
+    public ActivityLayoutTests()
+    {
+        Control.guiManager.CloseAllGUI();
+        Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
+        DungeonTests.EnterCity();
+        GameFixture.Frames(5, () => false);
+        GameFixture.Server.Clear();
+    }
+
+    public void Dispose()
+    {
+        Control.guiManager.CloseAllGUI();
+        if (SceneManager.serverSceneID != 1) DungeonTests.BackToGuide();
+        GameFixture.Frames(3, () => false);
+    }
+
+    static readonly Rect Screen = new Rect(0, 0, 800, 480);
+
+    [Fact]
+    public void TheSecondHeroChallengeDefenderIsChallenged()
+    {
+        Assert.True(GameFixture.Click("UI3/sys1_zjm_huodong"));
+        Assert.True(GameFixture.ShowsSoon("进入"));
+        Assert.True(GameFixture.Click("进入"));
+        GameFixture.Server.Expect(MessageID.ChallengeDataReq);
+        GameFixture.Server.Send(MessageID.ChallengeDataRes, DungeonTests.ChallengeData());
+        Assert.True(GameFixture.ShowsSoon("关羽"));
+        Assert.Empty(GameFixture.Unreachable(Screen));
+        DungeonTests.ClickButtonAfter("关羽");
+        Assert.Equal(2002, GameFixture.Server.Expect(MessageID.ChallengeStartReq).GetInt());
+        Message started = new Message();
+        started.PutShort(0);
+        GameFixture.Server.Send(MessageID.ChallengeStartRes, started);
+        Assert.True(GameFixture.Frames(100, () => SceneManager.NextSceneAutoOpenGUI is FightReadyGUI));
+        SceneManager.NextSceneAutoOpenGUI = null;
+        SceneManager.NextSceneAutoGUIBigTypeLimit = 0;
+    }
+
+    /// <summary>The daily-login data the server pushes (14550) for a 30-day month beginning on a
+    /// Saturday, today the given day, the days signed listed; one month reward for 3 days signed;
+    /// the seven-day gifts, day 1 taken, the days up to sevenDay to claim, the later ones not yet.</summary>
+    static Message DailyLogin(byte today, string signed, int sevenDay)
+    {
+        Message m = new Message();
+        m.PutShort(0); m.PutByte(6); m.PutByte(30); m.PutByte(6); m.PutByte(today);
+        m.PutString(signed); m.PutString("");
+        m.PutShort(1);
+        m.PutByte(3); m.PutByte(2); m.PutShort(1); m.PutByte((byte)PlayerManager.EnumPlayerValue.Huangjin); m.PutInt(300); m.PutShort(0);
+        m.PutShort(0);
+        m.PutShort(7);
+        for (byte day = 1; day <= 7; day++)
+        {
+            m.PutByte(day); m.PutByte((byte)(day == 1 ? 0 : day <= sevenDay ? 1 : 2)); m.PutString("第" + day + "天");
+            m.PutShort(1); m.PutInt(4000 + day); m.PutString("金疮药"); m.PutByte(2); m.PutString("icon_yao"); m.PutShort(day);
+        }
+        return m;
+    }
+
+    [Fact]
+    public void TheSecondDaysGiftIsClaimedAndAllSevenDaysAreShown()
+    {
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITDAILYLG, DailyLogin(2, "1,2", 2));
+        Assert.True(GameFixture.Frames(100, () => DailyLoginManager.aSevenDayRewards != null && DailyLoginManager.aSevenDayRewards[1].iFlag == 1));
+        Assert.True(GameFixture.Frames(10, () => GUIRecord.Entries.Any(e => e.TextureName == "UI3/sys1_zjm_tiangongcifu")));
+        Assert.True(GameFixture.Click("UI3/sys1_zjm_tiangongcifu"));
+        Assert.True(GameFixture.ShowsSoon("天界赐福"));
+        for (int day = 1; day <= 7; day++)
+            Assert.True(Screen.Contains(GUIRecord.Entries.FirstOrDefault(e => e.TextureName == "UI3/sys1_tjcf_" + day).Rect.center), "day " + day);
+        Assert.Empty(GameFixture.Unreachable(Screen));
+        DungeonTests.ClickButtonAfter("第2天");
+        Assert.Equal(2, GameFixture.Server.Expect(4554).GetByte());
+        Message got = new Message();
+        got.PutShort(0); got.PutByte(2);
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_REWARDAWARD, got);
+        Assert.True(GameFixture.Frames(100, () => DailyLoginManager.aSevenDayRewards[1].iFlag == 0));
+    }
+
+    [Fact]
+    public void TheLastDaysOfTheMonthAreSignedAndTheirRewardClaimed()
+    {
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITDAILYLG, DailyLogin(30, "28,29", 1));
+        Assert.True(GameFixture.Frames(100, () => GameFixture.Shows("每日登录") && GameFixture.Shows("签到")));
+        foreach (string day in new[] { "28", "29", "30" })
+            Assert.True(GUIRecord.Entries.FirstOrDefault(e => e.Text == day).Rect.height >= 20, "day " + day);
+        Assert.Empty(GameFixture.Unreachable(Screen));
+        Assert.True(GameFixture.Click("签到"));
+        GameFixture.Server.Expect(4551);
+        Message signed = new Message();
+        signed.PutShort(0); signed.PutByte(30); signed.PutByte(0);
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_GETDILG, signed);
+        Assert.True(GameFixture.Frames(100, () => DailyLoginManager.aMonthLoginRewards[0].iFlag == 1));
+        Assert.True(GameFixture.ShowsSoon("领取"));
+        Assert.True(GameFixture.Click("领取"));
+        Assert.Equal(3, GameFixture.Server.Expect(4552).GetByte());
+        Message got = new Message();
+        got.PutShort(0); got.PutByte(3);
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_REQUESTAWARD, got);
+        Assert.True(GameFixture.Frames(100, () => DailyLoginManager.aMonthLoginRewards[0].iFlag == 0));
+    }
+
+    [Fact]
+    public void AnArenaIsChallengedFromTheArenaListAndABattleLogIsRead()
+    {
+        PlayerManager.player.iIngot = 5;
+        try
+        {
+            Assert.True(GameFixture.Click("UI3/sys1_zjm_huodong"));
+            Assert.True(GameFixture.ShowsSoon("进入"));
+            Assert.True(GameFixture.Click("ActivityGUI_50"));
+            Assert.True(GameFixture.Click("进入"));
+            GameFixture.Server.Expect(2037);
+            ArenaTests.SendArenaInfo(5);
+            Message log = new Message();
+            log.PutShort(0);
+            log.PutInt(2002); log.PutString("等待乙"); log.PutInt(2003); log.PutString("榜首丙");
+            log.PutByte(1); log.PutInt(100); log.PutInt(10); log.PutByte(0);
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_ARENA_BATTLELOG, log);
+            Assert.True(GameFixture.ShowsSoon("击败了"));
+            Rect window = GUIRecord.Entries.FirstOrDefault(e => e.Kind == "window").Rect;
+            foreach (string text in new[] { "擂主甲", "等待乙", "击败了", "榜首丙" })
+                Assert.True(window.Contains(GUIRecord.Entries.FirstOrDefault(e => e.Text == text).Rect.center), text);
+            Assert.Empty(GameFixture.Unreachable(window));
+            Assert.True(GameFixture.Click("抢擂"));
+            Assert.True(GameFixture.ShowsSoon("是否消耗<color=yellow>金元宝X5</color>进行插队?"));
+            Assert.True(GameFixture.Click("确定"));
+            Assert.Equal(1, GameFixture.Server.Expect(2039).GetByte());
+        }
+        finally
+        {
+            Control.arenacontestManager.FreeData();
+            ArenacontestManager.isOnGoing = false;
+            ArenacontestGUI.ClearBattleLog();
+        }
+    }
+
+    [Fact]
+    public void FishingStartsWithTheBaitChosenInTheBaitWindow()
+    {
+        Control.homelandManager.FreeRoleSelfData();
+        HomelandTests.EnterHomeland(1001);
+        try
+        {
+            BagTests.PushSlot(1, 1, 9101, 731, "鲜虾饵", 4);
+            Assert.True(GameFixture.Frames(30, () => GUIRecord.Entries.Any(e => e.TextureName == "UI3/sys1_zjm_diaoyu")));
+            Assert.True(GameFixture.Click("UI3/sys1_zjm_diaoyu"));
+            GameFixture.Server.Expect(MessageID.GetAllBaitCmd);
+            Message baits = new Message();
+            baits.PutShort(0); baits.PutShort(2);
+            baits.PutInt(730); baits.PutString("蚯蚓"); baits.PutString("icon_qiuyin"); baits.PutByte(1);
+            baits.PutInt(731); baits.PutString("鲜虾饵"); baits.PutString("icon_xianxia"); baits.PutByte(2);
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITFEED, baits);
+            Assert.True(GameFixture.ShowsSoon("鲜虾饵"));
+            // A press outside the window's panel closes it: the slot and 开始 lie in it.
+            DungeonTests.ClickButtonAfter("鲜虾饵");
+            Assert.True(GameFixture.Frames(10, () => GUIRecord.Entries.Any(e => e.Text == "开始" && e.TextureName == "UI3/sys1_button_lv_up")));
+            Assert.True(GameFixture.Click("开始"));
+            Message fish = GameFixture.Server.Expect(MessageID.BeginFishCmd);
+            fish.GetInt(); fish.GetInt(); fish.GetInt();
+            Assert.Equal(731, fish.GetInt());
+            Message empty = new Message();
+            empty.PutShort(-4);
+            Control.guiManager.isShowTipsInfoGUI = false;
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_BEGINFISH, empty);
+            Assert.True(GameFixture.ShowsSoon("当前鱼塘没有养殖鱼苗"));
+        }
+        finally
+        {
+            BagTests.PushSlot(1, 1, -1);
+            Control.guiManager.CloseAllGUI();
+            HomelandTests.StepAwayFromTheRod();
+        }
+    }
+
+    [Fact]
+    public void ASweepRoundsAwardIsShownInTheFinishedRounds()
+    {
+        int tili = PlayerManager.player.iTiLi, gold = PlayerManager.player.iGold;
+        PlayerManager.player.iTiLi = 20;
+        FubenMapGUI.ClearFubenInfo();
+        try
+        {
+            Assert.True(GameFixture.Click("UI3/sys1_zjm_zhuxianfuben"));
+            GameFixture.Server.Expect(MessageType.C_2_S_FUBEN);
+            GameFixture.Server.Send(MessageType.S_2_C_FUBEN, OnHookTests.FubenInfo());
+            Assert.True(GameFixture.ShowsSoon("第一章"));
+            Assert.True(GameFixture.Click("sys1_fuben_guanka01_up"));
+            Assert.True(GameFixture.ShowsSoon("黄巾之乱(5体力)"));
+            DungeonTests.ClickButtonBefore("黄巾之乱(5体力)");
+            Assert.True(GameFixture.Click("扫荡"));
+            Assert.Equal(101, GameFixture.Server.Expect(MessageType.C_2_S_ONHOOK_INIT).GetInt());
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITONHOOK, OnHookTests.Terms());
+            Assert.True(GameFixture.ShowsSoon("扫荡选择"));
+            Assert.True(GameFixture.Click("扫荡"));
+            Assert.Equal(101, GameFixture.Server.Expect(MessageType.C_2_S_ONHOOK_START).GetInt());
+            Message ok = new Message();
+            ok.PutShort(0);
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_STARTONHOOK, ok);
+            Assert.Equal(0, GameFixture.Server.Expect(MessageType.C_2_S_ONHOOK_AWD, 200).GetByte());
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_FETCHONHOOK, OnHookTests.Award(1, 0, 1));
+            Assert.True(GameFixture.ShowsSoon("完成第1轮扫荡"));
+            Rect rounds = GUIRecord.Entries.Last(e => e.Kind == "box").Rect;
+            Assert.True(rounds.Contains(GUIRecord.Entries.FirstOrDefault(e => e.Text == "完成第1轮扫荡").Rect.center));
+            Assert.True(rounds.Contains(GUIRecord.Entries.FirstOrDefault(e => e.Text == "黄金 X120  ").Rect.center));
+        }
+        finally
+        {
+            PlayerManager.player.iTiLi = tili;
+            PlayerManager.player.iGold = gold;
+        }
+    }
+
+    [Fact]
+    public void TheLimitTowersFloorsAreShownWithTheirNames()
+    {
+        ChooseLimitTowerGUI.FreeData();
+        Assert.True(GameFixture.Click("UI3/sys1_zjm_huodong"));
+        Assert.True(GameFixture.ShowsSoon("进入"));
+        Assert.True(GameFixture.Click("ActivityGUI_61"));
+        Assert.True(GameFixture.Click("进入"));
+        GameFixture.Server.Expect(MessageType.C_2_S_LIMITTOWER_INFO);
+        Message m = new Message();
+        m.PutShort(0);
+        m.PutByte(2); m.PutByte(1); m.PutByte(1); m.PutInt(10); m.PutByte(1);
+        m.PutShort(3);
+        m.PutString("极限一层"); m.PutInt(501); m.PutByte(0); m.PutInt(0); m.PutByte(1); m.PutInt(100); m.PutString("");
+        m.PutString("极限二层"); m.PutInt(502); m.PutByte(1); m.PutInt(501); m.PutByte(1); m.PutInt(200); m.PutString("");
+        m.PutString("极限三层"); m.PutInt(503); m.PutByte(2); m.PutInt(502); m.PutByte(1); m.PutInt(300); m.PutString("");
+        m.PutShort(1); m.PutInt(501); m.PutShort(3); m.PutInt(65);
+        GameFixture.Server.Send(MessageType.S_2_C_LIMITTOWER_INFO, m);
+        Assert.True(GameFixture.ShowsSoon("极限二层"));
+        foreach (string floor in new[] { "极限一层", "极限二层" })
+            Assert.True(Screen.Contains(GUIRecord.Entries.FirstOrDefault(e => e.Text == floor).Rect.center), floor);
+        Assert.NotNull(GUIRecord.Entries.FirstOrDefault(e => e.Text != null && e.Text.StartsWith("战力推荐:") && e.Text.Contains("200")));
+        Assert.Empty(GameFixture.Unreachable(Screen));
+        DungeonTests.ClickButtonAfter("极限一层");
+        Assert.True(GameFixture.ShowsSoon(Utils.IntTimeFormate(65)));
+    }
+
+    [Fact]
+    public void TheInviteRewardsRowsShowTheirTitlesItemsAndProgress()
+    {
+        int gold = PlayerManager.player.iGold;
+        Message m = new Message();
+        m.PutShort(0); m.PutByte(1); m.PutString("2024-05-01"); m.PutString("QX7788"); m.PutInt(3);
+        m.PutShort(2);
+        m.PutInt(31); m.PutString("邀友礼一"); m.PutByte(1); m.PutInt(1); m.PutInt(1);
+        m.PutShort(1); m.PutInt(5001); m.PutString("回春丹"); m.PutByte(2); m.PutString("icon_yao"); m.PutShort(2);
+        m.PutShort(1); m.PutByte((byte)PlayerManager.EnumPlayerValue.Huangjin); m.PutInt(500);
+        m.PutInt(32); m.PutString("邀友礼二"); m.PutByte(2); m.PutInt(3); m.PutInt(10);
+        m.PutShort(0);
+        m.PutShort(1); m.PutByte((byte)PlayerManager.EnumPlayerValue.Huangjin); m.PutInt(1000);
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INVITEODDS, m);
+        Assert.True(GameFixture.Frames(100, () => DailyLoginManager.aInviteReward != null && DailyLoginManager.aInviteReward.Length == 2));
+        try
+        {
+            RewardTests.OpenRewards();
+            Assert.True(GameFixture.Click("邀请奖励"));
+            Assert.True(GameFixture.ShowsSoon("邀友礼二"));
+            foreach (string text in new[] { "邀友礼一", "邀友礼二", "2", "500", "1000", "进度：3/10" })
+                Assert.True(Screen.Contains(GUIRecord.Entries.FirstOrDefault(e => e.Text == text).Rect.center), text);
+            Assert.Empty(GameFixture.Unreachable(Screen));
+            Assert.True(GameFixture.Click("领取"));
+            Assert.Equal(31, GameFixture.Server.Expect(6101).GetInt());
+            Message got = new Message();
+            got.PutShort(0); got.PutInt(31);
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_GETINVITEODDS, got);
+            Assert.True(GameFixture.Frames(100, () => DailyLoginManager.aInviteReward[0].iFlag == 0));
+            Assert.Equal(gold + 500, PlayerManager.player.iGold);
+        }
+        finally
+        {
+            PlayerManager.player.iGold = gold;
+        }
+    }
+}
