@@ -33,6 +33,26 @@ PLACE = {}
 SIZES.update({
 })
 PLACE.update({
+    # SocialGUI's mail tab, inside FriendsGUI (tab grid 161,241, close 721,1): the inbox and compose
+    # toggles with their captions; the list group 76 whose first row 75 (tick cell 66 at its left,
+    # the rest opens the mail) stands at the group's origin, its labels a little lower (68 below the
+    # group's top asks for the next page); 删除所选 below.
+    'MailBoxGUI': {47: (20, 90, 120, 40), 48: (20, 90, 120, 40), 53: (20, 140, 120, 40), 54: (20, 140, 120, 40),
+                   76: (260, 90, 440, 280), 75: (260, 90, 440, 40), 65: (260, 90, 440, 40), 66: (260, 90, 40, 40),
+                   10: (260, 90, 40, 40), 67: (305, 95, 110, 30), 68: (420, 95, 180, 30), 69: (605, 95, 90, 30),
+                   73: (260, 129, 440, 1), 83: (560, 390, 140, 40)},
+    # the compose form's 好友 button, off the close button's corner
+    'MailEditGUI': {20: (600, 100, 100, 40)},
+    # the mentorship tab: the 同门/徒弟 toggles with their captions; the list group 72 whose first row 76
+    # (apprentice: name 69, level 70, profession 71, 师缘 73, since 85, last login 89; fellow: 53, 54, 66;
+    # divider 75) stands at its origin; the apprentice buttons below it, the master's on the left.
+    'MentorshipGUI': {8: (20, 90, 120, 40), 29: (20, 90, 120, 40), 14: (20, 140, 120, 40), 31: (20, 140, 120, 40),
+                      72: (260, 110, 520, 240), 76: (260, 110, 520, 40), 69: (260, 110, 100, 40),
+                      70: (360, 110, 60, 40), 71: (420, 110, 80, 40), 73: (500, 110, 60, 40), 85: (560, 110, 110, 40),
+                      89: (670, 110, 110, 40), 53: (260, 110, 150, 40), 54: (410, 110, 100, 40), 66: (510, 110, 150, 40),
+                      75: (260, 149, 520, 1), 59: (260, 400, 100, 40), 34: (370, 400, 100, 40), 67: (480, 400, 100, 40),
+                      36: (590, 400, 100, 40), 95: (700, 400, 80, 40), 91: (20, 200, 120, 30), 2: (20, 340, 120, 40),
+                      7: (20, 390, 120, 40)},
 })
 
 # -- items and companions

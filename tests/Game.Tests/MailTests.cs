@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -41,13 +40,6 @@ public class MailTests
             GameFixture.Server.Send(13104, Page(1));
             Assert.True(GameFixture.Frames(30, () => Control.mailManager.LoadingMailPage == -1));
         }
-        // The generated layout gives every rect one size, so the row (75) is no wider than its
-        // tick cell (66) and the part of the row that opens a mail would have no width.
-        GUIResource res = (GUIResource)typeof(SocialGUI).GetField("mailBoxGuiRes", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gui);
-        Rect row = res.rects[75];
-        row.width += res.rects[66].width;
-        res.rects[75] = row;
-        GameFixture.Frames(2, () => false);
         return gui;
     }
 
@@ -86,7 +78,7 @@ public class MailTests
             if (e.Kind == "label" && e.Text == topic) y = e.Rect.y;
         Assert.True(y >= 0, "no mail row " + topic);
         foreach (GUIRecord.Entry e in GUIRecord.Entries)
-            if (e.Kind == "button" && e.Text == "" && e.Rect.y == y) buttons.Add(e);
+            if (e.Kind == "button" && e.Text == "" && e.Rect.Contains(new Vector2(e.Rect.x, y))) buttons.Add(e);
         GUIRecord.Entry b = buttons[tick ? 0 : 1];
         GUIRecord.Click(b.Rect.center.x, b.Rect.center.y);
         GameFixture.Frames(1, () => false);
