@@ -31,8 +31,16 @@ PLACE = {}
 
 # -- people, chat, guild and the start
 SIZES.update({
+    # a menu beside the name tapped (a tap beside it closes it), tall enough for the longest menu's 11 rows
+    'PlayerMenuGUI': (160, 410),
+    # a tip is a box in the middle of the screen, not a full-screen window (which hides the HUD)
+    'TipsInfoGUI': (400, 160),
 })
 PLACE.update({
+    # the tip's text over its frame
+    'TipsInfoGUI': {22: (20, 20, 360, 120)},
+    # the menu's rows: button 9 every 10.height down group 24
+    'PlayerMenuGUI': {24: (5, 5, 150, 400), 9: (5, 5, 150, 34), 10: (5, 5, 150, 36)},
     # SocialGUI's mail tab, inside FriendsGUI (tab grid 161,241, close 721,1): the inbox and compose
     # toggles with their captions; the list group 76 whose first row 75 (tick cell 66 at its left,
     # the rest opens the mail) stands at the group's origin, its labels a little lower (68 below the
@@ -53,6 +61,17 @@ PLACE.update({
                       75: (260, 149, 520, 1), 59: (260, 400, 100, 40), 34: (370, 400, 100, 40), 67: (480, 400, 100, 40),
                       36: (590, 400, 100, 40), 95: (700, 400, 80, 40), 91: (20, 200, 120, 30), 2: (20, 340, 120, 40),
                       7: (20, 390, 120, 40)},
+    # the rank boards: tabs from 9 stepping by 8.y - 9.y; rows of group 72 from row 27 (its parts 10, 12, 16,
+    # 19, medal 78 or rank 56, name 4, value 18, divider 38) at the group's origin; 排行榜后五名 36; close 13.
+    'RankBoardGUI': {9: (20, 80, 140, 40), 8: (20, 124, 140, 40), 72: (180, 90, 560, 280), 27: (180, 90, 550, 40),
+                     10: (180, 90, 550, 40), 12: (180, 90, 60, 40), 78: (180, 90, 60, 40), 56: (180, 90, 60, 40),
+                     16: (250, 90, 250, 40), 4: (250, 90, 250, 40), 19: (510, 90, 220, 40), 18: (510, 90, 220, 40),
+                     38: (180, 129, 550, 1), 36: (560, 420, 170, 40), 13: (740, 10, 50, 50)},
+    # the server list: group 39 holds four columns of the 47-sized step; a server's box 21 with its name 16,
+    # status 9 and badge 33 stands at the group's origin; 上次登录 (8, box 7, name 14) below; close 1.
+    'ServerSelectGUI': {39: (60, 80, 680, 270), 47: (60, 80, 170, 60), 21: (60, 80, 165, 55), 16: (65, 85, 95, 45),
+                        9: (160, 85, 60, 45), 33: (60, 80, 24, 24), 8: (60, 380, 100, 50), 7: (160, 380, 200, 50),
+                        14: (160, 380, 200, 50), 1: (740, 10, 50, 50)},
 })
 
 # -- items and companions

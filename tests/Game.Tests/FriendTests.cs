@@ -42,22 +42,6 @@ public class FriendTests
         return gui;
     }
 
-    /// <summary>The generated layout gives every rect one size, so a menu row is as tall as the
-    /// menu's visible area and only the first row shows: the rows are made to fit.</summary>
-    internal static void FitMenu()
-    {
-        Assert.True(GameFixture.Frames(5, () => Control.guiManager.FindGUI(GUIDef.GUI_PlayerMenuGUI) != null));
-        IGUI menu = Control.guiManager.FindGUI(GUIDef.GUI_PlayerMenuGUI);
-        GUIResource res = (GUIResource)typeof(PlayerMenuGUI).GetField("guiRes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(menu);
-        foreach (int k in new[] { 9, 10 })
-        {
-            Rect r = res.rects[k];
-            r.height = res.rects[24].height / 12;
-            res.rects[k] = r;
-        }
-        GameFixture.Frames(2, () => false);
-    }
-
     /// <summary>Starts from the world with no window open and nothing waited for: a request that
     /// still waits for its reply keeps input off (for up to 20 s), so it gets a failure reply; list
     /// requests left pending hold their list's loading flag, so they get an empty page.</summary>
@@ -166,7 +150,6 @@ public class FriendTests
             else if (seen && e.Kind == "button") { row = e; break; }
         }
         GUIRecord.Click(row.Rect.center.x, row.Rect.center.y);
-        FitMenu();
         Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("删除好友")));
         Assert.False(GameFixture.Shows("私    聊"));          // an offline friend's menu
         Assert.True(GameFixture.Click("删除好友"));
