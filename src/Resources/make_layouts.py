@@ -33,10 +33,25 @@ PLACE = {}
 SIZES.update({
     # a menu beside the name tapped (a tap beside it closes it), tall enough for the longest menu's 11 rows
     'PlayerMenuGUI': (160, 410),
+    # the phrases: seven rows and two buttons (the compact one, opened from the HUD, is rect 25's size)
+    'PhrasesGUI': (360, 350),
+    # the officer panel stands right of the equipment (PlayerOfficerGUI(true) starts at x 425)
+    'PlayerOfficerGUI': (375, 480),
+    # the chat's channel block settings: a box over the chat window
+    'ChatMsgBanGUI': (480, 320),
     # a tip is a box in the middle of the screen, not a full-screen window (which hides the HUD)
     'TipsInfoGUI': (400, 160),
 })
 PLACE.update({
+    # a phrase row: label 19 under its button 24, the edit button 23 (39, 122) at its right, the compact
+    # row's line 45; every 24.height down; 重复上一句 59, 上次私聊对象 21; the compact window 25
+    'PhrasesGUI': {19: (10, 10, 280, 40), 24: (10, 10, 280, 40), 23: (300, 10, 50, 40), 39: (300, 10, 50, 40),
+                   122: (300, 10, 50, 40), 45: (10, 49, 280, 1), 59: (10, 300, 160, 40), 21: (190, 300, 160, 40),
+                   25: (0, 0, 300, 300)},
+    # the channel cells three a row from cell 40 (its left 80% clickable; tick 3 and name 4 in it), 保存配置 52
+    # below them, close 9, title 17
+    'ChatMsgBanGUI': {17: (0, 10, 480, 30), 40: (30, 60, 140, 50), 3: (30, 70, 30, 30), 4: (65, 60, 105, 50),
+                      52: (170, 240, 140, 44), 9: (425, 5, 50, 50)},
     # the tip's text over its frame
     'TipsInfoGUI': {22: (20, 20, 360, 120)},
     # the menu's rows: button 9 every 10.height down group 24
@@ -67,6 +82,71 @@ PLACE.update({
                      10: (180, 90, 550, 40), 12: (180, 90, 60, 40), 78: (180, 90, 60, 40), 56: (180, 90, 60, 40),
                      16: (250, 90, 250, 40), 4: (250, 90, 250, 40), 19: (510, 90, 220, 40), 18: (510, 90, 220, 40),
                      38: (180, 129, 550, 1), 36: (560, 420, 170, 40), 13: (740, 10, 50, 50)},
+    # the GM window (and WupinGUI, which reads the same file): close 9 in the corner, the search field 16
+    # with 搜索 53, the list or form group 22 below them, 返回 3 and 发送 52 beside it
+    'GMMainGUI': {9: (740, 10, 50, 50), 16: (20, 70, 500, 40), 53: (540, 70, 120, 40), 22: (20, 120, 640, 290),
+                  3: (680, 310, 100, 40), 52: (680, 370, 100, 40)},
+    # the helper's 助我成长 and 日程助手 (both read HelperGrowGUI) inside HelperMainGUI, whose tab grid
+    # (1,1) and close button (161,1) hold the top left 320x160: the category buttons 42 every 14.height
+    # down group 22 (marker 105) and the rows of group 15 every 12.height, their parts at the group's
+    # origin (name 28, time 29, description 74, 立即前往 48, level 50, icon 10, stars 30 40 41 43 44)
+    'HelperGrowGUI': {22: (10, 170, 150, 300), 42: (10, 170, 140, 44), 14: (10, 170, 140, 50), 105: (10, 170, 8, 44),
+                      15: (170, 170, 620, 300), 12: (170, 170, 610, 60), 18: (170, 170, 610, 60),
+                      19: (170, 170, 610, 60), 20: (170, 170, 610, 60), 21: (170, 170, 610, 60),
+                      10: (175, 175, 50, 50), 16: (175, 175, 50, 50), 17: (175, 175, 50, 50), 26: (175, 175, 50, 50),
+                      27: (175, 175, 50, 50), 28: (230, 172, 150, 28), 29: (380, 172, 200, 28), 45: (230, 229, 550, 1),
+                      74: (230, 200, 350, 28), 48: (600, 180, 100, 40), 50: (700, 180, 80, 40),
+                      30: (380, 172, 20, 20), 41: (400, 172, 20, 20), 40: (420, 172, 20, 20), 43: (440, 172, 20, 20),
+                      44: (460, 172, 20, 20)},
+    # the 日常 window: cells of group 21 in four columns (icon 3, the next column's 7), name or 进入 96 below
+    # the icon, level 1 on it, the row ending at line 19; the description group 24 right; close 9
+    'ActivityGUI': {21: (20, 70, 480, 390), 3: (40, 80, 70, 70), 7: (160, 80, 70, 70), 96: (40, 152, 70, 30),
+                    1: (40, 80, 70, 20), 19: (20, 189, 480, 2), 65: (0, 0, 20, 20), 24: (520, 70, 260, 390),
+                    9: (740, 10, 50, 50)},
+    # the guild ranks: the 等级榜/周贡榜 toggles 21, 24; rows of group 72 every 27.height, their parts at the
+    # group's origin (rank 12 15 78-80, name 16 4, leader 11 14, level 31 33, members 70 71, buttons 19 18 51,
+    # split 10); 创建军团 2; close 13
+    'GuildRankGUI': {21: (20, 70, 120, 40), 24: (150, 70, 120, 40), 72: (20, 150, 760, 260), 27: (20, 150, 760, 50),
+                     12: (20, 150, 60, 50), 15: (20, 150, 60, 50), 78: (20, 150, 60, 50), 79: (20, 150, 60, 50),
+                     80: (20, 150, 60, 50), 16: (90, 150, 150, 50), 4: (90, 150, 150, 50), 11: (250, 150, 120, 50),
+                     14: (250, 150, 120, 50), 31: (380, 150, 60, 50), 33: (380, 150, 60, 50), 70: (450, 150, 90, 50),
+                     71: (450, 150, 90, 50), 19: (550, 150, 230, 50), 18: (555, 155, 100, 40), 51: (665, 155, 100, 40),
+                     10: (20, 199, 760, 1), 2: (600, 420, 160, 40), 13: (740, 10, 50, 50)},
+    # the guild window's 活动 tab (its tab grid 84 and close 9 are GuildPandectGUI's, at the left edge): rows of
+    # group 16 every 33.height, the parts at the group's origin (back 33 73, lines 236 237, title 17, icon 32 59
+    # 60, description 19, 开放时间 23 14, 次数限制 15 22, the launch button 82 and 参战 50)
+    'GuildActivityGUI': {16: (80, 60, 700, 400), 33: (80, 60, 700, 130), 73: (80, 60, 700, 130), 236: (80, 60, 700, 2),
+                         237: (80, 188, 700, 2), 17: (90, 62, 500, 26), 32: (90, 90, 90, 90), 59: (90, 90, 90, 90),
+                         60: (95, 95, 80, 80), 19: (190, 90, 380, 50), 23: (190, 142, 90, 22), 14: (280, 142, 150, 22),
+                         15: (430, 142, 90, 22), 22: (520, 142, 60, 22), 82: (600, 95, 160, 40), 50: (600, 140, 160, 40)},
+    # the guild demesnes: three cards a page in the strip from card 128 (its parts at the card's origin: icon and
+    # selecting button 69, frame 71-79, name 80, owner row 81-83 with the bidder row one row above), page
+    # arrows 99/100, dots 101; the 每日产出/掠夺记录 toggles 117/152, 领地竞价 or 放弃领地 122, 发起掠夺 150; the
+    # profit group 126 (guild rows 131/133 every 157.height, member rows 132/134 every 158.height, labels
+    # 129/130); the rewards group 127 (name 12, 领取 36, every 125.height); close 9
+    'GuildDemesneGUI': dict([(k, (60, 60, 220, 170)) for k in range(71, 80)] + [
+        (128, (60, 60, 220, 170)), (69, (70, 65, 200, 96)), (80, (70, 163, 200, 18)), (81, (70, 205, 200, 22)),
+        (82, (70, 205, 90, 22)), (83, (160, 205, 110, 22)), (99, (10, 120, 40, 50)), (100, (750, 120, 40, 50)),
+        (101, (0, 235, 20, 10)), (117, (60, 250, 120, 36)), (152, (190, 250, 120, 36)), (122, (560, 250, 110, 36)),
+        (150, (680, 250, 110, 36)), (129, (60, 292, 240, 24)), (130, (320, 292, 240, 24)), (126, (60, 318, 500, 110)),
+        (157, (60, 318, 240, 24)), (158, (320, 318, 240, 24)), (131, (60, 318, 150, 24)), (133, (210, 318, 90, 24)),
+        (132, (320, 318, 150, 24)), (134, (470, 318, 90, 24)), (53, (580, 292, 200, 24)), (127, (580, 318, 200, 110)),
+        (125, (580, 318, 200, 34)), (12, (580, 318, 120, 30)), (36, (700, 318, 80, 30)), (52, (60, 440, 500, 24)),
+        (9, (740, 10, 50, 50))]),
+    # the demesne war: the attack strip from card 23 and the defence strip from card 8, three cards a page, the
+    # parts at the card's origin (attack: icon 70, back 81, frame 71-79, name 80, 187 13, owner 82 83, time 5 6,
+    # 参与进攻 2; defence: 63, 64, 65-68 84-88, 89, 90 14, 94 95, 96 97, 参与防守 91); dots 7/11; arrows
+    # 99/100 and 149/150; close 9
+    'GuildDemesneWarGUI': dict([(k, (60, 70, 220, 160)) for k in [81] + list(range(71, 80))] +
+                               [(k, (60, 265, 220, 160)) for k in [64, 65, 66, 67, 68, 84, 85, 86, 87, 88]] + [
+        (180, (60, 50, 200, 20)), (23, (60, 70, 220, 160)), (70, (65, 75, 60, 60)), (80, (130, 75, 145, 22)),
+        (187, (130, 100, 145, 22)), (13, (130, 100, 145, 22)), (82, (65, 140, 80, 22)), (83, (145, 140, 130, 22)),
+        (5, (65, 165, 80, 22)), (6, (145, 165, 130, 22)), (2, (180, 190, 90, 36)), (7, (0, 232, 16, 8)),
+        (99, (10, 120, 40, 50)), (100, (750, 120, 40, 50)), (59, (60, 245, 200, 20)), (8, (60, 265, 220, 160)),
+        (63, (65, 270, 60, 60)), (89, (130, 270, 145, 22)), (90, (130, 295, 145, 22)), (14, (130, 295, 145, 22)),
+        (94, (65, 335, 80, 22)), (95, (145, 335, 130, 22)), (96, (65, 360, 80, 22)), (97, (145, 360, 130, 22)),
+        (91, (180, 385, 90, 36)), (11, (0, 430, 16, 8)), (149, (10, 315, 40, 50)), (150, (750, 315, 40, 50)),
+        (9, (740, 10, 50, 50))]),
     # the server list: group 39 holds four columns of the 47-sized step; a server's box 21 with its name 16,
     # status 9 and badge 33 stands at the group's origin; 上次登录 (8, box 7, name 14) below; close 1.
     'ServerSelectGUI': {39: (60, 80, 680, 270), 47: (60, 80, 170, 60), 21: (60, 80, 165, 55), 16: (65, 85, 95, 45),

@@ -188,9 +188,7 @@ public class ChatTests
         Assert.True(GameFixture.Click("UI3/sys1_pingbi_up"));
         Assert.True(GameFixture.Frames(5, () => Control.guiManager.FindGUI(358) != null && GameFixture.Shows("保存配置")));
         ClickButtonAfter("世界消息");
-        // The generated layout lays a channel cell over the left of the save button: its right end.
-        GUIRecord.Entry save = Find("保存配置");
-        GUIRecord.Click(save.Rect.xMax - 4, save.Rect.yMax - 4);
+        Assert.True(GameFixture.Click("保存配置"));
         Assert.True(GameFixture.Frames(5, () => Control.guiManager.FindGUI(358) == null));
         Assert.Equal(1 << 4, ChatSystemGUI.ChatMsgBannedMask & (1 << 4));
 

@@ -68,16 +68,20 @@ public class GuildTests : IDisposable
         GameFixture.Server.Send(type, body);
     }
 
-    /// <summary>GuildManager.GetGuildBaseParam's reply: the honour war activity if asked, one bet level, duties 1, 2, 4, 5, one demesne.</summary>
-    static void SendBaseParams(short levelReq, int goldReq, short joinLevelReq = 1, bool honourWar = false)
+    /// <summary>GuildManager.GetGuildBaseParam's reply: the honour war activity if asked (then the guild match
+    /// and the demesne fight if asked), one bet level, duties 1, 2, 4, 5, one demesne.</summary>
+    internal static void SendBaseParams(short levelReq, int goldReq, short joinLevelReq = 1, bool honourWar = false, bool demesneWar = false)
     {
         Message m = new Message();
         m.PutShort(0);
         m.PutShort(levelReq); m.PutString("校尉"); m.PutInt(goldReq); m.PutShort(joinLevelReq);
         m.PutByte(3); m.PutShort(100);
         m.PutInt(10); m.PutInt(100); m.PutInt(10); m.PutInt(10);
-        m.PutShort((short)(honourWar ? 1 : 0));      // activities: the honour war
+        m.PutShort((short)((honourWar ? 1 : 0) + (demesneWar ? 2 : 0)));      // activities: the honour war
         if (honourWar) { m.PutByte(1); m.PutString("荣誉之战"); m.PutString(""); m.PutShort(1); m.PutString("全天"); m.PutString("军团对决"); m.PutString("规则"); m.PutByte(1); m.PutByte(15); }
+        if (demesneWar)
+            foreach (var (id, title) in new[] { ((byte)2, "龙争虎斗"), ((byte)4, "领地争夺战") })
+            { m.PutByte(id); m.PutString(title); m.PutString(""); m.PutShort(1); m.PutString("周日晚"); m.PutString(title); m.PutString("规则"); m.PutByte(1); m.PutByte(15); }
         m.PutShort(1); m.PutShort(1); m.PutInt(100); m.PutFloat(2f); m.PutFloat(0.5f); // a bet of 100 gold from level 1, win and lose rates
         m.PutShort(0);                               // activity costs
         m.PutShort(4);
@@ -94,7 +98,7 @@ public class GuildTests : IDisposable
     }
 
     /// <summary>GuildManager.GetGuildInfo's reply (Guild.GetDataFromMsg): the player's duty in it.</summary>
-    static void SendGuildInfo(int id, string name, byte duty, int leader = Me, string notice = "公告")
+    internal static void SendGuildInfo(int id, string name, byte duty, int leader = Me, string notice = "公告")
     {
         Message m = new Message();
         m.PutShort(0);
