@@ -95,7 +95,7 @@ public class ChatTests
         Assert.Fail("no button after " + text);
     }
 
-    static void ClearCooldown(ChatMessageChannel channel)
+    internal static void ClearCooldown(ChatMessageChannel channel)
     {
         ChatSystemManager.LastSentCount[channel] = 0;
         ChatSystemManager.LastSendTime[channel] = -30f;

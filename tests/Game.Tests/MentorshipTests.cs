@@ -79,6 +79,7 @@ public class MentorshipTests
     public void AMasterAcceptsAnApprenticeAndTheReloadedListCountsEachApprenticeOnce()
     {
         OpenAsMaster((3001, "小徒弟"));
+        Assert.True(GameFixture.Shows("小徒弟") && GameFixture.Shows("LV10"));      // the apprentice row's labels in its row
         Assert.Equal(2, MentorshipManager.SurplusPrentice);
         Assert.Equal(1, PlayerManager.mentorshipManager.Prentice.Count);
 

@@ -26,7 +26,7 @@ public class RankTests : IDisposable
         GameFixture.Frames(2, () => false);
     }
 
-    static void SendBoards(params (byte type, string title)[] boards)
+    internal static void SendBoards(params (byte type, string title)[] boards)
     {
         Message m = new Message();
         m.PutShort(0);
@@ -37,7 +37,7 @@ public class RankTests : IDisposable
         Assert.True(GameFixture.Frames(100, () => RankManager.RankBoards != null));
     }
 
-    static void SendList(byte type, params (int id, string name, int value)[] rows)
+    internal static void SendList(byte type, params (int id, string name, int value)[] rows)
     {
         Message m = new Message();
         m.PutShort(0);
