@@ -56,7 +56,24 @@ PLACE.update({
     'TipsInfoGUI': {22: (20, 20, 360, 120)},
     # the menu's rows: button 9 every 10.height down group 24
     'PlayerMenuGUI': {24: (5, 5, 150, 400), 9: (5, 5, 150, 34), 10: (5, 5, 150, 36)},
-    # SocialGUI's mail tab, inside FriendsGUI (tab grid 161,241, close 721,1): the inbox and compose
+    # SocialGUI (FriendsGUI is its window): the tab grid 41 along the top, close 13; the friends tab's list
+    # toggles 9, 8, 14, 15 with their captions 26, 29, 31, 33 and counts 7, 44, 46, 49; the list group 72 whose
+    # first row 27 (its click area ends where 发送祝福 63 starts; back 3, icon 32, name 48, level 16, job 4,
+    # place 18, divider 40) stands at its origin, 116 a little lower asks for the next page; 接受祝福 59,
+    # 一键祝福 34, 添加好友 36 below
+    'FriendsGUI': {41: (20, 10, 320, 40), 13: (740, 10, 50, 50), 9: (20, 90, 120, 40), 26: (20, 90, 120, 40),
+                   8: (20, 140, 120, 40), 29: (20, 140, 120, 40), 14: (20, 190, 120, 40), 31: (20, 190, 120, 40),
+                   15: (20, 240, 120, 40), 33: (20, 240, 120, 40), 7: (145, 90, 110, 40), 44: (145, 140, 110, 40),
+                   46: (145, 190, 110, 40), 49: (145, 240, 110, 40), 72: (260, 90, 520, 280), 27: (260, 90, 520, 50),
+                   63: (680, 95, 95, 40), 3: (260, 90, 520, 50), 32: (262, 92, 46, 46), 48: (312, 95, 120, 40),
+                   16: (435, 95, 60, 40), 4: (495, 95, 80, 40), 18: (575, 95, 100, 40), 40: (260, 139, 520, 1),
+                   116: (260, 100, 520, 40), 59: (260, 400, 120, 40), 34: (390, 400, 120, 40), 36: (520, 400, 120, 40)},
+    # the nearby tab: its caption 9 on FriendsGUI's first toggle; rows of group 72 every 27.height, the parts at
+    # the group's origin (line 40, photo 32, name 48, level 16, job 4, guild 18), 116 the empty list's text
+    'NearbyGUI': {9: (20, 90, 120, 40), 72: (260, 90, 520, 280), 27: (260, 90, 520, 50), 40: (260, 139, 520, 1),
+                  32: (262, 92, 46, 46), 48: (312, 95, 150, 40), 16: (465, 95, 80, 40), 4: (545, 95, 90, 40),
+                  18: (635, 95, 140, 40), 116: (260, 100, 520, 40)},
+    # SocialGUI's mail tab, inside FriendsGUI: the inbox and compose
     # toggles with their captions; the list group 76 whose first row 75 (tick cell 66 at its left,
     # the rest opens the mail) stands at the group's origin, its labels a little lower (68 below the
     # group's top asks for the next page); 删除所选 below.
