@@ -73,10 +73,9 @@ PLACE.update({
     'NearbyGUI': {9: (20, 90, 120, 40), 72: (260, 90, 520, 280), 27: (260, 90, 520, 50), 40: (260, 139, 520, 1),
                   32: (262, 92, 46, 46), 48: (312, 95, 150, 40), 16: (465, 95, 80, 40), 4: (545, 95, 90, 40),
                   18: (635, 95, 140, 40), 116: (260, 100, 520, 40)},
-    # SocialGUI's mail tab, inside FriendsGUI: the inbox and compose
-    # toggles with their captions; the list group 76 whose first row 75 (tick cell 66 at its left,
-    # the rest opens the mail) stands at the group's origin, its labels a little lower (68 below the
-    # group's top asks for the next page); 删除所选 below.
+    # SocialGUI's mail tab, inside FriendsGUI: the inbox and compose toggles with their captions; the list
+    # group 76 whose first row 75 (tick cell 66 at its left, the rest opens the mail) stands at the group's
+    # origin, its labels a little lower (68 below the group's top asks for the next page); 删除所选 below.
     'MailBoxGUI': {47: (20, 90, 120, 40), 48: (20, 90, 120, 40), 53: (20, 140, 120, 40), 54: (20, 140, 120, 40),
                    76: (260, 90, 440, 280), 75: (260, 90, 440, 40), 65: (260, 90, 440, 40), 66: (260, 90, 40, 40),
                    10: (260, 90, 40, 40), 67: (305, 95, 110, 30), 68: (420, 95, 180, 30), 69: (605, 95, 90, 30),
