@@ -725,10 +725,11 @@ public class MessageEvents : IMessageEvent
 	 */
 	public void OnConnected(bool ok)
 	{
-		// On success this immediately selects the last server recorded in the server list, with no
-		// user choice.
+		// On success this selects the server just connected to: SaveCurLoginServer finds it in the
+		// server list by the connected address.
 		if (ok){
 			//连接成功
+			MessageHandler.serverList.SaveCurLoginServer();
 			Control.messageHandler.SelectServer(MessageHandler.serverList.LastServerID());
 		}else{
 			//提示错误信息

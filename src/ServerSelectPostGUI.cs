@@ -25,14 +25,12 @@ public class ServerSelectPostGUI : IGUI
         gdata.x = (Screen.width - gdata.width) / 2;
         gdata.y = (Screen.height - gdata.height) / 2;
         // Rewrites the shared announcement in place, turning each '|' into a blank-line break.
-        // Every Init repeats this, appending another "\n\n" after each part, so the text grows
-        // each time.
         if (MessageHandler.serverList.ServerAnnouncement.Length > 0)
         {
             listPostContents = new List<string>();
             string[] ss = MessageHandler.serverList.ServerAnnouncement.Split('|');
-            // Split always returns at least one element, so this is always true.
-            if(ss.Length>0)
+            // Only a text that still holds a '|': once rewritten it has none, so a later Init keeps it.
+            if(ss.Length>1)
             {
                 MessageHandler.serverList.ServerAnnouncement = string.Empty;
                 for(int i =0; i< ss.Length;i++)

@@ -238,8 +238,15 @@ public class LoginTests
         Assert.True(GameFixture.Shows("桃园"));
         Assert.True(GameFixture.Shows("欢迎\n\n维护公告\n\n"));
 
+        // Opened again from the server choice, the announcement reads the same.
         LoginFlow.CloseAnnouncement();
+        Assert.True(GameFixture.Click("UI3/ServerFirstChoiceGUI_11"));
+        Assert.True(GameFixture.Frames(10, () => GameFixture.Shows("欢迎\n\n维护公告\n\n")));
+        LoginFlow.CloseAnnouncement();
+        // A new account (no last server): the select-server request names the server picked, 桃园 (1).
+        GameFixture.Server.Clear();
         LoginFlow.EnterAndCreate();
+        Assert.Equal(1, GameFixture.Server.Expect(MessageHandler.C2S_SELECT_SERVER).GetByte());
         Assert.Equal("无名侠客", PlayerManager.player.strName);
     }
 
