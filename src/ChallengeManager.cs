@@ -204,11 +204,11 @@ public class ChallengeManager
             buyBundleNum = msg.GetByte();
             buyBundlePrice = msg.GetByte();
             buyBundleType = msg.GetByte();
-            // Values below TiLi are moved up into the player-value range by adding TiLi, so the
-            // cast to EnumPlayerValue and the lookup in strEnumReward later in BuyChallengeNum
-            // both use the shifted value.
-            if (buyBundleType < (int)PlayerManager.EnumPlayerValue.TiLi)//3
-                buyBundleType += (int)PlayerManager.EnumPlayerValue.TiLi;
+            // Values below Huangjin (3) are moved up into the player-value range by adding 3 (0 黄金,
+            // 1 银元宝, 2 金元宝), so the cast to EnumPlayerValue and the lookup in strEnumReward
+            // later in BuyChallengeNum both use the shifted value.
+            if (buyBundleType < (int)PlayerManager.EnumPlayerValue.Huangjin)//3
+                buyBundleType += (int)PlayerManager.EnumPlayerValue.Huangjin;
             buyBundleChance = msg.GetInt();
             challengeRewardTime = msg.GetInt();
             challengeTime = msg.GetInt();

@@ -268,14 +268,14 @@ public class BagTests
         CloseAll();
     }
 
-    /// <summary>The VIP permissions the server sends (11800), the warehouse (10020) allowed. The game
-    /// still asks for them where it did before (the VIP windows).</summary>
-    static void AllowWarehouse()
+    /// <summary>The VIP permissions the server sends (11800), one allowed (the warehouse, 10020, by
+    /// default). The game still asks for them where it did before (the VIP windows).</summary>
+    internal static void AllowVip(short permission = 10020)
     {
         Message m = Reply(0);
         m.PutByte(0); m.PutInt(0); m.PutInt(0);
         m.PutShort(1);
-        m.PutShort(10020); m.PutByte(1); m.PutShort(0); m.PutShort(0); m.PutByte(0); m.PutShort(0); m.PutByte(1); m.PutInt(0);
+        m.PutShort(permission); m.PutByte(1); m.PutShort(0); m.PutShort(0); m.PutByte(0); m.PutShort(0); m.PutByte(1); m.PutInt(0);
         bool needUpdate = VIPManager.isNeedUpdateVipPermission;
         GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITVIP, m);
         GameFixture.Frames(10, () => false);
@@ -286,7 +286,7 @@ public class BagTests
     public void TheWarehouseButtonFetchesTheWarehouseAndOpensItWithEveryItemOfTheReply()
     {
         PackageManager.warehouseProps = null;
-        AllowWarehouse();
+        AllowVip();
         OpenBag();
         Assert.True(Press("仓库"));
         Assert.Equal(2, GameFixture.Server.Expect(1300).GetByte());
@@ -343,7 +343,7 @@ public class BagTests
     [Fact]
     public void DraggingABagItemOntoAWarehouseCellSendsBothSlotsAndTheReplyChangesBothPackages()
     {
-        AllowWarehouse();
+        AllowVip();
         PushSlot(1, 1, 7008, 508, "绳索", 2);
         OpenBag();
         Assert.True(Press("仓库"));

@@ -499,6 +499,27 @@ public class DungeonTests : IDisposable
     }
 
     [Fact]
+    public void ABundleOfChallengesIsBoughtInTheCurrencyTheDataNames()
+    {
+        // The data sells 1 challenge for 10 of currency type 2: 金元宝.
+        BagTests.AllowVip(10021);
+        GameFixture.Server.Clear();
+        Control.guiManager.OpenGUI(new ChallengeGUI(0));
+        GameFixture.Server.Expect(MessageID.ChallengeDataReq);
+        GameFixture.Server.Send(MessageID.ChallengeDataRes, ChallengeData());
+        Assert.True(GameFixture.Frames(100, () => GameFixture.Shows("张飞")));
+        PlayerManager.player.iYinPiao = 0;
+        PlayerManager.player.iIngot = 15;
+        Assert.True(GameFixture.Click("增加挑战次数"));
+        Assert.True(GameFixture.Frames(5, () => Find(e => e.Text != null && e.Text.Contains("10金元宝")) != null));
+        Assert.True(GameFixture.Click("确定"));
+        Assert.Equal(1, GameFixture.Server.Expect(MessageID.ChallengeBuyNumReq).GetInt());
+        GameFixture.Server.Send(MessageID.ChallengeBuyNumRes, m => { m.PutShort(0); m.PutInt(6); });
+        Assert.True(GameFixture.Frames(100, () => PlayerManager.player.iIngot == 5));
+        Control.guiManager.CloseGUI(GUIDef.GUI_ChallengeGUI);
+    }
+
+    [Fact]
     public void AChallengeOnAStaleRankShowsWhyAndFetchesTheListAgain()
     {
         Control.guiManager.isShowTipsInfoGUI = false;

@@ -244,9 +244,11 @@ public class LoginTests
         Assert.True(GameFixture.Frames(10, () => GameFixture.Shows("欢迎\n\n维护公告\n\n")));
         LoginFlow.CloseAnnouncement();
         // A new account (no last server): the select-server request names the server picked, 桃园 (1).
+        Assert.True(GameFixture.Frames(200, () => Control.guiManager.tipsInfoGUI == null));
         GameFixture.Server.Clear();
-        LoginFlow.EnterAndCreate();
+        Assert.True(GameFixture.Click("进入游戏"));
         Assert.Equal(1, GameFixture.Server.Expect(MessageHandler.C2S_SELECT_SERVER).GetByte());
+        LoginFlow.CreateOffered();
         Assert.Equal("无名侠客", PlayerManager.player.strName);
     }
 
