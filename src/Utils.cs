@@ -823,7 +823,7 @@ public class Utils
         int ihh = imm / 60;
         imm %= 60;
 
-		return (bForceShowH || iSecond > 3600 ? string.Format("{0:D2}:", ihh) : string.Empty) + string.Format("{0:D2}:",imm) + string.Format("{0:D2}",iSecond % 60);
+		return (bForceShowH || iSecond >= 3600 ? string.Format("{0:D2}:", ihh) : string.Empty) + string.Format("{0:D2}:",imm) + string.Format("{0:D2}",iSecond % 60);
     }
 
     /// <summary>

@@ -214,6 +214,7 @@ public class ShopTests
         OpenAuction();
         Assert.True(GameFixture.Shows("青钢剑"));
         Assert.True(GameFixture.Shows("紫金冠"));
+        Assert.True(GameFixture.Shows("01:00:00"));      // each listing's 3600 s left
         int ingot = PlayerManager.player.iIngot;
         PlayerManager.player.iIngot = 100;
         try
