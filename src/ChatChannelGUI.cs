@@ -95,9 +95,8 @@ public class ChatChannelGUI : IGUI
         float y=0;
         for (short i = 0; i < ChatSystemGUI.channel_can_talk.Count; i++)
         {
-            // Compares the list index with the channel's enum value to skip the current channel,
-            // which is only correct while the two line up.
-            if(i==(short)sendChannel)
+            // Skips the current channel, which is drawn last.
+            if(ChatSystemGUI.channel_can_talk[i]==sendChannel)
                 continue;
             if (GUI.Button(new Rect(0, y, btnWidth, btnHeight), ChatSystemGUI.ChatChannelTitle[ChatSystemGUI.channel_can_talk[i]], CommonStyle.buttonStyle2))
             {
