@@ -10,12 +10,15 @@ using Xunit;
 [Collection("game")]
 public class WeaponForgeTests
 {
-    /// <summary>The 16300 reply with weapon 9001 in that state, no materials, cost 500 gold.</summary>
-    static Message WeaponsList(WeaponState.State state)
+    /// <summary>The 16300 reply with weapon 9001 in that state, no materials (or 2 神兵石 and 1 精铁),
+    /// cost 500 gold.</summary>
+    static Message WeaponsList(WeaponState.State state, bool materials = false)
     {
         Message m = new Message();
         m.PutShort(0); m.PutShort(1);
-        m.PutInt(9001); m.PutByte(0); m.PutShort(0);
+        m.PutInt(9001); m.PutByte(0);
+        if (materials) { m.PutShort(2); m.PutInt(801); m.PutString("icon_801"); m.PutByte(2); m.PutShort(2); m.PutInt(802); m.PutString("icon_802"); m.PutByte(3); m.PutShort(1); }
+        else m.PutShort(0);
         m.PutByte(3); m.PutInt(500);
         m.PutShort((short)state); m.PutShort(0); m.PutInt(100); m.PutInt(0);
         m.PutShort(0); m.PutShort(1); m.PutInt(0);
@@ -26,13 +29,13 @@ public class WeaponForgeTests
     /// <summary>Opens the window as the HUD menu's 神兵 button does once its module is open
     /// (FightGUI.SwitchModule; the menu is not loaded in the new role's first instance) and answers its
     /// 6300 with the list.</summary>
-    static WeaponForgeGUI Open(WeaponState.State state)
+    static WeaponForgeGUI Open(WeaponState.State state, bool materials = false)
     {
         BagTests.CloseAll();
         GameFixture.Server.Clear();
         Control.guiManager.OpenGUI(new WeaponForgeGUI());
         GameFixture.Server.Expect(6300);
-        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITSG, WeaponsList(state));
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITSG, WeaponsList(state, materials));
         Assert.True(GameFixture.Frames(60, () => WeaponForgeManager.WeaponsState.Count == 1
             && WeaponForgeManager.WeaponsState[0].state == state));
         GameFixture.Frames(3, () => false);
@@ -82,6 +85,57 @@ public class WeaponForgeTests
             Assert.True(GameFixture.Shows("打造成功！"), GUIRecord.Print());
             Assert.True(GameFixture.Shows("强化"));
             Assert.True(GameFixture.Shows("50"));
+        });
+    }
+
+    /// <summary>The push of one bag slot holding a weapon star material (big type 3, kind 14), or emptied.</summary>
+    static void PushMaterial(short slot, long id, int propsId, string name, short stack)
+    {
+        Message m = new Message();
+        m.PutShort(1); m.PutByte(1); m.PutShort(slot); m.PutLong(id);
+        if (id != -1) BagTests.PutPropsData(m, propsId, 3, 14, 0, name, stack);
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_PACKAGECHANGE, m);
+        Assert.True(GameFixture.Frames(60, () => PackageManager.packageProps[slot - 1].id == id && (id == -1 || PackageManager.packageProps[slot - 1].iCurStack == stack)));
+    }
+
+    [Fact]
+    public void TheForgeAndStarWindowsCountTheMaterialsAsTheBagChanges()
+    {
+        Run(() =>
+        {
+            PushMaterial(1, 8801, 801, "神兵石", 8);
+            PushMaterial(2, 8802, 802, "精铁", 4);
+            try
+            {
+                Open(WeaponState.State.Forged, true);
+                Assert.True(GameFixture.Shows("8/2") && GameFixture.Shows("4/1"));
+                PushMaterial(1, 8801, 801, "神兵石", 6);
+                Assert.True(GameFixture.ShowsSoon("6/2"));
+
+                Assert.True(GameFixture.Click("升星"));
+                Assert.True(GameFixture.ShowsSoon("精铁"));
+                Assert.True(BagTests.Press("全部喂养", 1));
+                Assert.True(GameFixture.ShowsSoon("确定消耗4个[<color=#ffffffff>精铁</color>]来喂养神兵?"));
+                Assert.True(GameFixture.Click("确定"));
+                Message feed = GameFixture.Server.Expect(6303);
+                Assert.Equal(9001, feed.GetInt());
+                Assert.Equal(8802, feed.GetLong());
+                Assert.Equal(4, feed.GetShort());
+                PushMaterial(2, -1, 0, null, 0);
+                GameFixture.Server.Send(MessageStruct.ID_MESSAGE_JSSG, m =>
+                {
+                    m.PutShort(0); m.PutInt(9001); m.PutShort(0); m.PutInt(40); m.PutInt(100);
+                    m.PutShort(0); m.PutShort(0); m.PutShort(0); m.PutLong(8802); m.PutShort(4);
+                });
+                Assert.True(GameFixture.ShowsSoon("40/100"));
+                Assert.False(GameFixture.Shows("精铁"));
+                Assert.True(GameFixture.Shows("6"));
+            }
+            finally
+            {
+                PushMaterial(1, -1, 0, null, 0);
+                PushMaterial(2, -1, 0, null, 0);
+            }
         });
     }
 
