@@ -501,8 +501,9 @@ public class MoneyTreeTests
 [Collection("game")]
 public class SevenStarTests
 {
-    /// <summary>Opens the seven-star window as its NPC does and answers its scene data: 3 entries left,
-    /// two stages, none passed.</summary>
+    /// <summary>Opens the seven-star window by its id (GUIManager creates it from 552; nothing in the game
+    /// offers it: no NPC function, HUD button or activity entry leads there) and answers its scene data:
+    /// 3 entries left, two stages, none passed.</summary>
     static void OpenWindow()
     {
         Control.sevenStarManager.FreeData();
