@@ -313,7 +313,12 @@ public class GameMenuItem : IMenuItem
                     // The three potion types go through the HP and MP medicine request, and the
                     // holy beast food type feeds the selected beast. Everything else uses one unit
                     // as a normal item.
-                    if (targetProps.iSecondType == PackageManager.iEnumConsumeType[(int)PackageManager.CONSUMEPROPERTY.DI503_LIANGYAO]
+                    if (targetProps.iBigType == PackageManager.iEnumBigType[3] && targetProps.iSecondType == PackageManager.iEnumDebris[3])
+                    {
+                        // A general's skill book (PropsInfoGUI's 学习) opens the skill window.
+                        Control.guiManager.OpenGUI(new GeneralSkillGUI(0, 0));
+                    }
+                    else if (targetProps.iSecondType == PackageManager.iEnumConsumeType[(int)PackageManager.CONSUMEPROPERTY.DI503_LIANGYAO]
                         || targetProps.iSecondType == PackageManager.iEnumConsumeType[(int)PackageManager.CONSUMEPROPERTY.DI504_YUEYAO]
                         || targetProps.iSecondType == PackageManager.iEnumConsumeType[(int)PackageManager.CONSUMEPROPERTY.DI505_HUOYAO])
                     {

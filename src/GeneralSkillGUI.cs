@@ -300,15 +300,29 @@ public class GeneralSkillGUI : IGUI {
             } else if (eventType == 3) {
                 Control.packageManager.SetPropsDrag(firstSkillProps.id, true);
                 firstSkillProps = null;
-            } else if (eventType == 4) {
-
+            } else if (eventType == 4 && mainProps.aSkills[0].iSkillId != -2) {
+                // The card's own skill: the removal cost is asked, its reply (SetRemoveCostInfo)
+                // asks the player before removing.
+                iRemoveHole = 1;
+                Control.generalManager.GeneralRemoveSkillCost(true, mainProps.aStones[0].iPropsId, null);
             } else if (eventType == 5) {
                 Control.packageManager.SetPropsDrag(secondSkillProps.id, true);
                 secondSkillProps = null;
-            } else if (eventType == 6) {
-
-            } else if (eventType == 7) {
-
+            } else if (eventType == 6 && mainProps.aSkills[1].iSkillId != -2) {
+                iRemoveHole = 2;
+                Control.generalManager.GeneralRemoveSkillCost(true, mainProps.aStones[1].iPropsId, null);
+            } else if (eventType == 7 && mainProps != null) {
+                // Each slotted book is learnt into its hole (1-based); the slots go back empty.
+                if (firstSkillProps != null) {
+                    Control.generalManager.GeneralLearnSkill(true, mainProps.id, firstSkillProps.id, 1, null);
+                    Control.packageManager.SetPropsDrag(firstSkillProps.id, true);
+                    firstSkillProps = null;
+                }
+                if (secondSkillProps != null) {
+                    Control.generalManager.GeneralLearnSkill(true, mainProps.id, secondSkillProps.id, 2, null);
+                    Control.packageManager.SetPropsDrag(secondSkillProps.id, true);
+                    secondSkillProps = null;
+                }
             } else if (eventType == 8) {//整理
                 ReleseProps();
                 // Slots are emptied before sorting, because sorting rearranges the bag the props
@@ -475,8 +489,10 @@ public class GeneralSkillGUI : IGUI {
 
     //========拆除武将技能========
     private List<RemoveCost> removeCost;
+    private int iRemoveHole;
     /// <summary>
-    /// Appends one cost entry per call, and nothing here clears the list.
+    /// Appends one cost entry per call, and nothing here clears the list. Asks whether to pay the
+    /// cost and remove the skill of the hole clicked.
     /// </summary>
     public void SetRemoveCostInfo(int iBookId, int iCostProps, string strCostName, int iCostNum) {
         if (removeCost == null) {
@@ -489,6 +505,23 @@ public class GeneralSkillGUI : IGUI {
         change.iCostNum = iCostNum;
         removeCost.Add(change);
         change = null;
+        Control.guiManager.OpenGUI(new QuestionGUI(string.Format("移除该技能需要消耗{0}个[{1}]，是否移除？", iCostNum, strCostName),
+            new RemoveSkillQuestion(mainProps.id, iRemoveHole)));
+    }
+    private class RemoveSkillQuestion : IGUIEvent {
+        private long generalGuid;
+        private int skillHole;
+        public RemoveSkillQuestion(long generalGuid, int skillHole) {
+            this.generalGuid = generalGuid;
+            this.skillHole = skillHole;
+        }
+        public void ProcessOK() {
+            Control.generalManager.GeneralRemoveSkill(true, generalGuid, skillHole, null);
+            Control.guiManager.CloseGUI(2);
+        }
+        public void ProcessCancel() {
+            Control.guiManager.CloseGUI(2);
+        }
     }
     private class RemoveCost {
         public int iBookID;

@@ -1046,6 +1046,12 @@ public class PropsInfoGUI : IGUI
                 }
                 if (props.iBigType == PackageManager.iEnumBigType[3])
                 {
+                    // A general's skill book is learnt in the skill window (GeneralSkillGUI).
+                    if (props.iSecondType == PackageManager.iEnumDebris[3])     //武将技能书
+                    {
+                        allMenus[EnumMenu.UseProps] = "学习";
+                        indexList.Add(EnumMenu.UseProps);
+                    }
                     // Two debris subtypes can be contributed, but only while the player is in a
                     // guild.
                     if (props.iSecondType == PackageManager.iEnumDebris[7] || props.iSecondType == PackageManager.iEnumDebris[10])     //宝箱碎片

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -31,7 +32,7 @@ public class GeneralTests : IDisposable
     }
 
     /// <summary>A bag item as PackageManager.ReadPropsData reads it (after its position and id).</summary>
-    public static void Item(Message m, long id, string name, int bigType = 7, int quality = 6, int level = 1, int binding = 4, int secondType = 1, int propsId = 100, int count = 1)
+    public static void Item(Message m, long id, string name, int bigType = 7, int quality = 6, int level = 1, int binding = 4, int secondType = 1, int propsId = 100, int count = 1, int holes = 0)
     {
         m.PutLong(id); m.PutInt(propsId); m.PutShort((short)bigType); m.PutShort((short)secondType); m.PutShort(3);
         m.PutString(name); m.PutString("wj1"); m.PutString("m"); m.PutString("des");
@@ -42,7 +43,10 @@ public class GeneralTests : IDisposable
         m.PutInt(300); m.PutInt(3); m.PutInt(40); m.PutInt(4); m.PutInt(50); m.PutInt(60);
         m.PutFloat(1f); m.PutFloat(2f);
         m.PutInt(7); m.PutInt(8); m.PutInt(9); m.PutInt(10);
-        m.PutShort(0); m.PutShort(0);
+        m.PutShort((short)holes);
+        for (int i = 0; i < holes; i++) { m.PutInt(0); m.PutString(""); }                                  // no book in the hole
+        m.PutShort((short)holes);
+        for (int i = 0; i < holes; i++) { m.PutInt(-2); m.PutString(""); m.PutByte(0); m.PutString(""); m.PutString(""); }   // an open skill hole
         m.PutInt(20); m.PutInt(100); m.PutByte(1); m.PutFloat(0f); m.PutFloat(0f);
     }
 
@@ -405,36 +409,65 @@ public class GeneralTests : IDisposable
         finally { Close(); }
     }
 
+    /// <summary>The skill window's first bag cell (the bag window lies under it).</summary>
+    static Rect FirstCell()
+    {
+        return GUIRecord.Entries.SkipWhile(e => e.Text != "技能装配").First(e => e.TextureName == "UI3/sys1_wupinkuang").Rect;
+    }
+
     [Fact]
-    public void ALearnedSkillFillsItsHoleAndARemovedOneEmptiesIt()
+    public void ASkillBookIsLearntThroughTheSkillWindowAndTheSkillRemoved()
     {
         Props[] bag = PackageManager.packageProps;
-        Package(1, m => Item(m, 801, "许褚"));
-        Control.generalManager.GeneralLearnSkill(true, 801, 802, 1, null);
-        Message req = GameFixture.Server.Expect(1508);
-        Assert.Equal(801, req.GetLong());
-        Assert.Equal(802, req.GetLong());
-        Assert.Equal(1, req.GetByte());
-        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_GENERALLEARN, m =>
+        try
         {
-            m.PutShort(0); m.PutLong(801); m.PutLong(802); m.PutByte(2);
-            m.PutInt(9001); m.PutInt(77); m.PutString("jn77"); m.PutByte(1); m.PutString("猛击"); m.PutString("重击");
-        });
-        Props card = Control.packageManager.FoundPropsByGuid(801, PackageManager.iEnumPackage[1]);
-        Assert.True(GameFixture.Frames(30, () => card.aSkills != null && card.aSkills[1] != null));
-        Assert.Equal(77, card.aSkills[1].iSkillId);
-        Assert.Equal("猛击", card.aSkills[1].strName);
-        Assert.Equal(9001, card.aStones[1].iPropsId);
-        Assert.True(GameFixture.ShowsSoon("成功学习该技能！"));
+            Package(1, m => Item(m, 801, "许褚", holes: 2), m => Item(m, 802, "猛击书", bigType: 3, secondType: 3, quality: 2, propsId: 9001));
+            BagTests.OpenBag();
+            BagTests.ClickBagItem(1);
+            Assert.True(GameFixture.Click("学习"));
+            Assert.True(GameFixture.ShowsSoon("技能装配"));
 
-        Control.generalManager.GeneralRemoveSkill(true, 801, 2, null);
-        req = GameFixture.Server.Expect(1510);
-        Assert.Equal(801, req.GetLong());
-        Assert.Equal(2, req.GetByte());
-        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_GENERALREMOVESKILL, m => { m.PutShort(0); m.PutLong(801); m.PutByte(2); });
-        Assert.True(GameFixture.Frames(30, () => card.aSkills[1] == null));
-        PackageManager.packageProps = bag;
-        Control.guiManager.CloseAllGUI();
+            // The card onto the main slot (rect 36, drawn only once it holds a card), the book into the
+            // first skill hole (the button after the 武将卡 caption), then 装配.
+            GUIResource layout = new GUIResource("GeneralSkillGUI", true, 0, 0);
+            Rect main = layout.rects[36];
+            layout.Free();
+            BagTests.Drag(FirstCell(), main);
+            GUIRecord.Entry hole = GUIRecord.Entries.SkipWhile(e => e.Text != "武将卡").First(e => e.Kind == "button");
+            ClickButtonBefore("技能书");
+            BagTests.Drag(FirstCell(), hole.Rect);
+            GameFixture.Server.Clear();
+            Assert.True(GameFixture.Click("装配"));
+            Message req = GameFixture.Server.Expect(1508);
+            Assert.Equal(801, req.GetLong());
+            Assert.Equal(802, req.GetLong());
+            Assert.Equal(1, req.GetByte());
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_GENERALLEARN, m =>
+            {
+                m.PutShort(0); m.PutLong(801); m.PutLong(802); m.PutByte(1);
+                m.PutInt(9001); m.PutInt(77); m.PutString("jn77"); m.PutByte(1); m.PutString("猛击"); m.PutString("重击");
+            });
+            Props card = Control.packageManager.FoundPropsByGuid(801, PackageManager.iEnumPackage[1]);
+            Assert.True(GameFixture.Frames(30, () => card.aSkills[0].iSkillId == 77));
+            Assert.True(GameFixture.ShowsSoon("成功学习该技能！"));
+
+            // The learnt skill clicked: its removal cost, asked, then removed.
+            LoginFlow.ClickControlAfter("武将卡");
+            Assert.Equal(9001, GameFixture.Server.Expect(1509).GetInt());
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_GENERALREMOVESKILLCOST, m => { m.PutShort(0); m.PutInt(0); m.PutInt(0); m.PutString("洗髓丹"); m.PutByte(1); });
+            Assert.True(GameFixture.ShowsSoon("移除该技能需要消耗1个[洗髓丹]，是否移除？"));
+            Assert.True(GameFixture.Click("确定"));
+            req = GameFixture.Server.Expect(1510);
+            Assert.Equal(801, req.GetLong());
+            Assert.Equal(1, req.GetByte());
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_GENERALREMOVESKILL, m => { m.PutShort(0); m.PutLong(801); m.PutByte(1); });
+            Assert.True(GameFixture.Frames(30, () => card.aSkills[0] == null));
+        }
+        finally
+        {
+            PackageManager.packageProps = bag;
+            Control.guiManager.CloseAllGUI();
+        }
     }
 }
 
