@@ -238,8 +238,17 @@ public class LoginTests
         Assert.True(GameFixture.Shows("桃园"));
         Assert.True(GameFixture.Shows("欢迎\n\n维护公告\n\n"));
 
+        // Opened again from the server choice, the announcement reads the same.
         LoginFlow.CloseAnnouncement();
-        LoginFlow.EnterAndCreate();
+        Assert.True(GameFixture.Click("UI3/ServerFirstChoiceGUI_11"));
+        Assert.True(GameFixture.Frames(10, () => GameFixture.Shows("欢迎\n\n维护公告\n\n")));
+        LoginFlow.CloseAnnouncement();
+        // A new account (no last server): the select-server request names the server picked, 桃园 (1).
+        Assert.True(GameFixture.Frames(200, () => Control.guiManager.tipsInfoGUI == null));
+        GameFixture.Server.Clear();
+        Assert.True(GameFixture.Click("进入游戏"));
+        Assert.Equal(1, GameFixture.Server.Expect(MessageHandler.C2S_SELECT_SERVER).GetByte());
+        LoginFlow.CreateOffered();
         Assert.Equal("无名侠客", PlayerManager.player.strName);
     }
 
