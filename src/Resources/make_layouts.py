@@ -39,6 +39,16 @@ PLACE.update({
 SIZES.update({
 })
 PLACE.update({
+    # the bag (PackageGUI.cs:103-112, HandlePackageDrag.Init): a 4x4 page of 72 px cells from rect 29,
+    # stepping by rect 51's size (cell and gap), the count at rect 42 inside the first cell; the page
+    # arrows and number below it, the buttons of each tab (27/32/34/55, 47/43/50) in the bottom row
+    'PackageGUI': {3: (0, 0, 375, 50), 4: (10, 5, 215, 40), 8: (230, 5, 90, 40), 28: (15, 6, 200, 38),
+                   54: (15, 6, 100, 38), 100: (15, 6, 100, 38), 7: (330, 5, 40, 40),
+                   39: (24, 52, 326, 318), 40: (24, 52, 326, 2), 41: (24, 368, 326, 2), 45: (24, 52, 2, 318),
+                   46: (348, 52, 2, 318), 29: (34, 60, 72, 72), 42: (70, 110, 34, 20), 51: (34, 60, 78, 78),
+                   1: (120, 374, 36, 32), 35: (160, 374, 56, 32), 49: (220, 374, 36, 32), 30: (0, 412, 375, 68),
+                   27: (12, 424, 80, 40), 32: (102, 424, 80, 40), 34: (192, 424, 80, 40), 55: (282, 424, 80, 40),
+                   47: (102, 424, 80, 40), 43: (192, 424, 80, 40), 50: (282, 424, 80, 40)},
 })
 
 # -- activities, rewards and instances
