@@ -49,6 +49,9 @@ PLACE.update({
                    1: (120, 374, 36, 32), 35: (160, 374, 56, 32), 49: (220, 374, 36, 32), 30: (0, 412, 375, 68),
                    27: (12, 424, 80, 40), 32: (102, 424, 80, 40), 34: (192, 424, 80, 40), 55: (282, 424, 80, 40),
                    47: (102, 424, 80, 40), 43: (192, 424, 80, 40), 50: (282, 424, 80, 40)},
+    # the item's name; the menu beside the panel starts at its y (PropsInfoGUI.cs:114-115) and holds
+    # up to 10 entries of 42 px, which end above the bottom from y 42
+    'PropsInfoGUI': {26: (10, 40, 320, 30)},
 })
 
 # -- activities, rewards and instances
