@@ -37,6 +37,7 @@ PLACE.update({
 
 # -- items and companions
 SIZES.update({
+    'WeaponAttributesGUI': (440, 400),
 })
 PLACE.update({
     # the bag (PackageGUI.cs:103-112, HandlePackageDrag.Init): a 4x4 page of 72 px cells from rect 29,
@@ -52,6 +53,19 @@ PLACE.update({
     # the item's name; the menu beside the panel starts at its y (PropsInfoGUI.cs:114-115) and holds
     # up to 10 entries of 42 px, which end above the bottom from y 42
     'PropsInfoGUI': {26: (10, 40, 320, 30)},
+    # ten attribute rows, current and next, from rects 101-106 stepping by rect 1's height
+    # (WeaponAttributesGUI.cs:139-150), in a window smaller than the screen: a click outside closes it
+    'WeaponAttributesGUI': {2: (0, 0, 440, 400), 89: (0, 0, 440, 400), 55: (120, 6, 200, 34), 56: (120, 8, 200, 30),
+                            107: (20, 48, 190, 24), 108: (230, 48, 190, 24), 52: (20, 74, 190, 2), 53: (230, 74, 190, 2),
+                            54: (219, 48, 2, 336), 1: (0, 0, 440, 30), 101: (20, 80, 80, 28), 102: (100, 80, 110, 28),
+                            103: (100, 80, 106, 28), 104: (230, 80, 80, 28), 105: (310, 80, 110, 28), 106: (310, 80, 106, 28)},
+    # the materials, five a row stepping by rect 64's size inside the group rect 77, each with its
+    # icon 63, count 78, name 4 on 126 and the buttons 喂养 50 and 全部喂养 5 inside its own cell
+    # (WeaponStarGUI.cs:166-210); the stars centred on rect 81 (:146), the exp bar 1/2/19
+    'WeaponStarGUI': {100: (300, 8, 200, 30), 42: (750, 5, 40, 40), 76: (0, 44, 30, 30), 81: (385, 44, 30, 30),
+                      2: (200, 84, 400, 24), 1: (200, 84, 400, 24), 19: (200, 84, 400, 24), 77: (20, 120, 760, 350),
+                      64: (0, 0, 152, 115), 63: (26, 125, 64, 64), 78: (56, 169, 34, 20), 126: (96, 125, 72, 24),
+                      4: (96, 125, 72, 24), 50: (26, 195, 68, 34), 5: (98, 195, 68, 34)},
 })
 
 # -- activities, rewards and instances
