@@ -39,6 +39,9 @@ PLACE.update({
 SIZES.update({
     'WeaponAttributesGUI': (440, 400),
 })
+SIZES.update((n, (610, 430)) for n in ['FirstPayGUI', 'SinglePayGUI', 'AccumulatedPayGUI', 'DailyFirstPayGUI',
+    'DailyAccumulatedPayGUI', 'MultiDayPayGUI', 'ConsumedGiftGUI', 'ConsumedRankingGUI', 'RelicDiggerGUI',
+    'RechargeRankingGUI', 'MysteryShopGUI'])
 PLACE.update({
     # the bag (PackageGUI.cs:103-112, HandlePackageDrag.Init): a 4x4 page of 72 px cells from rect 29,
     # stepping by rect 51's size (cell and gap), the count at rect 42 inside the first cell; the page
@@ -79,6 +82,30 @@ PLACE.update({
                          102: (262, 114, 98, 20), 59: (240, 136, 20, 20), 103: (262, 136, 98, 20), 97: (170, 160, 95, 22),
                          98: (270, 160, 95, 22), 88: (170, 190, 92, 40), 27: (268, 190, 92, 40),
                          61: (420, 438, 160, 36), 55: (430, 440, 36, 32), 57: (470, 440, 60, 32), 56: (534, 440, 36, 32)},
+    # the pay activities: the chosen activity's panel is drawn in the group rect 72 (PayActivityMainGUI.cs:524),
+    # the activity list (buttons at rect 42's x, half of rect 105's height down, stepping by rect 26's
+    # height inside the group rect 25, :350-357, :470) and 我要充值/VIP特权 beside it, so no control of the
+    # window lies over the panel's; each hosted panel is the size of rect 72
+    'PayActivityMainGUI': {72: (0, 50, 610, 430), 100: (300, 6, 200, 40), 28: (750, 5, 40, 40),
+                           25: (620, 56, 170, 348), 26: (0, 0, 170, 66), 42: (625, 0, 160, 48),
+                           105: (620, 80, 170, 64), 65: (765, 56, 22, 22),
+                           24: (620, 412, 82, 56), 44: (622, 425, 30, 30), 41: (706, 412, 82, 56), 48: (708, 425, 30, 30)},
+    # the mystery shop in that panel: the shown goods stepping by rect 18's width inside the group
+    # rect 17, the goods for sale three a row stepping by rect 20's size inside the group rect 19, each
+    # cell's rects at their offset from rect 19 (MysteryShopGUI.cs:67-109); 刷新 below them; the rules
+    # (rects 120, 32-39) inside their panel rect 40
+    'MysteryShopGUI': {126: (0, 0, 610, 430), 2: (0, 0, 610, 44), 95: (10, 4, 80, 36), 1: (96, 4, 80, 36),
+                       5: (190, 10, 100, 24), 6: (300, 10, 100, 24), 7: (410, 10, 100, 24),
+                       12: (10, 44, 590, 90), 13: (10, 44, 590, 90), 14: (10, 44, 590, 90), 36: (10, 44, 590, 22),
+                       17: (10, 68, 590, 64), 18: (14, 70, 70, 60), 8: (0, 0, 60, 60),
+                       19: (10, 140, 590, 240), 20: (0, 0, 196, 110), 48: (12, 142, 192, 106), 21: (20, 150, 56, 56),
+                       28: (80, 150, 118, 22), 22: (80, 174, 40, 20), 24: (120, 174, 60, 20), 4: (80, 196, 118, 20),
+                       27: (80, 216, 100, 30), 25: (10, 388, 300, 36), 108: (320, 388, 90, 36),
+                       40: (100, 60, 410, 300), 29: (100, 60, 410, 300), 30: (100, 60, 410, 300), 111: (100, 60, 410, 300),
+                       112: (100, 60, 410, 300), 113: (100, 60, 410, 300), 114: (100, 60, 410, 300), 115: (100, 60, 410, 300),
+                       117: (100, 60, 410, 300), 118: (100, 60, 410, 300), 39: (110, 66, 390, 26), 120: (110, 96, 390, 26),
+                       32: (110, 124, 390, 26), 33: (110, 152, 390, 26), 34: (110, 180, 390, 26), 38: (110, 208, 390, 26),
+                       35: (110, 236, 390, 26), 37: (110, 264, 390, 26)},
 })
 
 # -- activities, rewards and instances
