@@ -230,6 +230,11 @@ PLACE.update({
                        1: (170, 150, 200, 36), 3: (170, 150, 200, 36), 4: (374, 150, 36, 36), 6: (20, 196, 150, 36),
                        7: (170, 196, 300, 36), 8: (170, 196, 300, 36), 9: (20, 242, 150, 36), 13: (170, 242, 300, 36),
                        14: (20, 288, 610, 30), 49: (200, 330, 250, 56)},
+    # VIP rewards in the reward window's panel, right of its close button and tabs: the levels three a row
+    # inside the scroll area rect 2, each cell's rects at their offset from rect 2 stepping by rect 153's
+    # size (RewardVIPGUI.cs:60-72), the button beside the icon
+    'RewardVIPGUI': {2: (170, 50, 620, 420), 153: (0, 0, 206, 140), 11: (172, 52, 202, 28), 18: (180, 52, 190, 28),
+                     30: (172, 82, 202, 104), 151: (180, 90, 80, 80), 95: (270, 110, 96, 40)},
 })
 
 # -- activities, rewards and instances
