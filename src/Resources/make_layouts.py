@@ -42,7 +42,7 @@ SIZES.update({
 })
 SIZES.update((n, (610, 430)) for n in ['FirstPayGUI', 'SinglePayGUI', 'AccumulatedPayGUI', 'DailyFirstPayGUI',
     'DailyAccumulatedPayGUI', 'MultiDayPayGUI', 'ConsumedGiftGUI', 'ConsumedRankingGUI', 'RelicDiggerGUI',
-    'RechargeRankingGUI', 'MysteryShopGUI'])
+    'RechargeRankingGUI', 'MysteryShopGUI', 'RelicDiggerDesGUI'])
 PLACE.update({
     # the bag (PackageGUI.cs:103-112, HandlePackageDrag.Init): a 4x4 page of 72 px cells from rect 29,
     # stepping by rect 51's size (cell and gap), the count at rect 42 inside the first cell; the page
@@ -107,6 +107,25 @@ PLACE.update({
                        117: (100, 60, 410, 300), 118: (100, 60, 410, 300), 39: (110, 66, 390, 26), 120: (110, 96, 390, 26),
                        32: (110, 124, 390, 26), 33: (110, 152, 390, 26), 34: (110, 180, 390, 26), 38: (110, 208, 390, 26),
                        35: (110, 236, 390, 26), 37: (110, 264, 390, 26)},
+    # the treasure dig in that panel: the prize pool eight a row inside the group rect 40, each cell's
+    # rects (5, 64, 62) at their offset from rect 41 stepping by rect 43's width and rect 41's height
+    # (RelicDiggerGUI.cs:646-690), the empty pool's frames, the counts and dig buttons below it, then
+    # the two logs in their groups (32, 33)
+    'RelicDiggerGUI': {126: (0, 0, 610, 430), 1: (0, 0, 610, 36), 40: (10, 10, 590, 180), 41: (10, 10, 72, 90),
+                      43: (0, 0, 72, 90), 5: (16, 14, 60, 60), 64: (14, 76, 64, 18), 62: (16, 14, 24, 24),
+                      52: (16, 14, 56, 56), 2: (88, 14, 56, 56), 3: (160, 14, 56, 56), 6: (304, 14, 56, 56),
+                      7: (376, 14, 56, 56), 8: (448, 14, 56, 56), 10: (520, 14, 56, 56), 11: (16, 74, 56, 56),
+                      12: (88, 74, 56, 56), 13: (160, 74, 56, 56), 15: (232, 74, 56, 56), 46: (304, 74, 56, 56),
+                      47: (376, 74, 56, 56), 48: (448, 74, 56, 56), 49: (520, 74, 56, 56), 50: (16, 134, 56, 56),
+                      51: (88, 134, 56, 56), 53: (160, 134, 56, 56), 54: (232, 134, 56, 56), 55: (304, 134, 56, 56),
+                      56: (376, 134, 56, 56), 57: (448, 134, 56, 56), 58: (520, 134, 56, 56),
+                      22: (10, 196, 90, 26), 9: (100, 196, 50, 26), 44: (160, 196, 110, 26), 45: (270, 196, 50, 26),
+                      29: (330, 196, 80, 26), 42: (410, 196, 120, 26), 59: (540, 192, 60, 32), 16: (10, 228, 110, 40),
+                      26: (124, 234, 40, 28), 23: (164, 236, 24, 24), 18: (200, 228, 110, 40), 25: (314, 234, 40, 28),
+                      24: (354, 236, 24, 24), 4: (400, 232, 120, 32), 28: (400, 232, 120, 32), 20: (530, 228, 70, 40),
+                      38: (10, 276, 290, 24), 39: (310, 276, 290, 24), 34: (10, 298, 290, 2), 35: (310, 298, 290, 2),
+                      36: (10, 420, 290, 2), 37: (310, 420, 290, 2), 30: (10, 300, 290, 120), 31: (310, 300, 290, 120),
+                      32: (10, 300, 290, 120), 33: (310, 300, 290, 120)},
     # the NPC shop: nine goods, three a row from the first cell's rects stepping by rect 72's size
     # (NPCBusinessGUI.cs:173-191), right of the money column and 背包/充值; tabs and the close button
     # along the top, the pages under the goods (rects by BusinessEnum)
