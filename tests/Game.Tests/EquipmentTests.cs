@@ -12,12 +12,12 @@ public class EquipmentTests
 {
     /// <summary>An equipment in PackageManager's props record: weapon (position 3) unless said.</summary>
     static void PutEquipData(Message m, int propsId, string name, short level = 1, short position = 3, short maxStreng = 10,
-        short curStreng = 0, byte upLevel = 0, int attack = 30, int[] stones = null)
+        short curStreng = 0, byte upLevel = 0, int attack = 30, int[] stones = null, byte quality = 3)
     {
         m.PutInt(propsId); m.PutShort(1); m.PutShort(position); m.PutShort(0);
         m.PutString(name); m.PutString("icon_" + propsId); m.PutString("wq_" + propsId); m.PutString(name + "的说明");
         m.PutShort(1); m.PutShort(level); m.PutByte(2); m.PutInt(10); m.PutInt(0);
-        m.PutShort(1); m.PutShort(1); m.PutByte(3); m.PutShort(position); m.PutInt(-1);
+        m.PutShort(1); m.PutShort(1); m.PutByte(quality); m.PutShort(position); m.PutInt(-1);
         m.PutShort(0); m.PutShort(0);
         m.PutInt(0); m.PutString(""); m.PutShort(0); m.PutShort(0);
         m.PutShort(maxStreng); m.PutShort(curStreng); m.PutByte(1);
@@ -31,13 +31,13 @@ public class EquipmentTests
         m.PutInt(0); m.PutInt(0); m.PutByte(upLevel); m.PutFloat(0); m.PutFloat(0);
     }
 
-    static void PushEquip(short slot, long id, int propsId, string name, short level = 1, byte upLevel = 0, int[] stones = null,
-        short curStreng = 0)
+    public static void PushEquip(short slot, long id, int propsId, string name, short level = 1, byte upLevel = 0, int[] stones = null,
+        short curStreng = 0, byte quality = 3)
     {
         Message m = new Message();
         m.PutShort(1);
         m.PutByte(1); m.PutShort(slot); m.PutLong(id);
-        PutEquipData(m, propsId, name, level, curStreng: curStreng, upLevel: upLevel, stones: stones);
+        PutEquipData(m, propsId, name, level, curStreng: curStreng, upLevel: upLevel, stones: stones, quality: quality);
         GameFixture.Server.Send(MessageStruct.ID_MESSAGE_PACKAGECHANGE, m);
         Assert.True(GameFixture.Frames(60, () => PackageManager.packageProps[slot - 1].id == id));
     }
@@ -82,7 +82,7 @@ public class EquipmentTests
 
     /// <summary>Runs the test at that player level, then restores the level, closes the windows,
     /// empties the weapon slot and the bag slots given.</summary>
-    static void WithLevel(int level, System.Action test, params short[] bagSlots)
+    public static void WithLevel(int level, System.Action test, params short[] bagSlots)
     {
         int old = PlayerManager.player.iLevel;
         PlayerManager.player.iLevel = level;

@@ -26,7 +26,7 @@ public class WeaponForgeTests
     /// <summary>Opens the window as the HUD menu's 神兵 button does once its module is open
     /// (FightGUI.SwitchModule; the menu is not loaded in the new role's first instance) and answers its
     /// 6300 with the list.</summary>
-    static WeaponForgeGUI Open(WeaponState.State state)
+    public static WeaponForgeGUI Open(WeaponState.State state)
     {
         BagTests.CloseAll();
         GameFixture.Server.Clear();

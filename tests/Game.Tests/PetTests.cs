@@ -389,9 +389,12 @@ public class PetTests : IDisposable
             InScene(() => Assert.True(GameFixture.Click("传承")));
             Assert.True(GameFixture.Frames(30, () => Control.guiManager.FindGUI((int)GUIDef.GUI_PetInheritGUI) != null && GameFixture.Shows("宠物传承")));
             Assert.True(GameFixture.Shows("小白") && GameFixture.Shows("100"));    // the chosen pet and its normal cost
-            // the receiving pet's list lies outside the generated layout's list area: the confirmation
-            // the window's 传承 builds for 小白 to 小黑, normal
-            Control.guiManager.OpenGUI(new QuestionGUI("普通传承", new PetInheritQuestion(1, 2, 0)));
+            // the receiving side's arrow (drawn after the giving side's) lists 小黑; chosen, 传承 asks
+            Assert.True(GameFixture.Click("sys1_xiadian_up"));
+            Assert.True(GameFixture.ShowsSoon("小黑(1级)"));
+            Assert.True(GameFixture.Click("小黑(1级)"));
+            Assert.True(GameFixture.ShowsSoon("↑1"));
+            InScene(() => Assert.True(GameFixture.Click("传承")));
             GameFixture.Frames(3, () => false);
             Assert.True(GameFixture.Click("确定"));
             Message req = GameFixture.Server.Expect(4219);
