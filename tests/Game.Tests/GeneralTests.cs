@@ -184,11 +184,11 @@ public class GeneralTests : IDisposable
     [Fact]
     public void PuttingABagCardOnFillsTheFirstEmptySlot()
     {
-        GeneralSystemGUI gui = Open(m => Item(m, 601, "马超"));
+        Open(m => Item(m, 601, "马超"));
         try
         {
             ClickFirstBagCell();
-            gui.GUIEvent(8);    // the popup's 装备 (drawn left of the bag, off the generated layout)
+            Assert.True(GameFixture.Click("装备"));    // the popup's, left of the bag cell
             Message req = GameFixture.Server.Expect(1501);
             Assert.Equal(2, req.GetShort());
             Assert.Equal(1, req.GetShort());
@@ -205,18 +205,18 @@ public class GeneralTests : IDisposable
     [Fact]
     public void AnUnboundCardAsksBeforeItIsPutOnAndATooHighOneIsRefused()
     {
-        GeneralSystemGUI gui = Open(m => Item(m, 602, "黄忠", level: 50));
+        Open(m => Item(m, 602, "黄忠", level: 50));
         try
         {
             ClickFirstBagCell();
-            gui.GUIEvent(8);
+            Assert.True(GameFixture.Click("装备"));
             Assert.True(GameFixture.ShowsSoon("等级不足，无法携带！"));
             Assert.False(GameFixture.Server.Sent(1501));
             Control.guiManager.CloseGUI();
 
             Package(4, m => Item(m, 601, "马超", binding: 1));
             ClickFirstBagCell();
-            gui.GUIEvent(8);
+            Assert.True(GameFixture.Click("装备"));
             Assert.True(GameFixture.ShowsSoon("装备后将绑定该武将？"));
             Assert.False(GameFixture.Server.Sent(1501));
             Assert.True(GameFixture.Click("确定"));
@@ -311,11 +311,11 @@ public class GeneralTests : IDisposable
     {
         int jiangLing = PlayerManager.player.iJiangLing;
         PlayerManager.player.iJiangLing = 100;
-        GeneralSystemGUI gui = Open();
+        Open();
         try
         {
             ClickButtonBefore("张飞.Lv1");
-            gui.GUIEvent(10);   // the popup's 升金
+            Assert.True(GameFixture.Click("升金"));   // the popup's, beside the card
             Assert.Equal(501, GameFixture.Server.Expect(1513).GetLong());
             GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITSTARUPGENERAL, m => { m.PutShort(0); m.PutLong(501); m.PutInt(30); m.PutString("金张飞"); m.PutInt(0); m.PutInt(0); });
             Assert.True(GameFixture.ShowsSoon("橙将升金"));
@@ -344,18 +344,18 @@ public class GeneralTests : IDisposable
     {
         int jiangLing = PlayerManager.player.iJiangLing;
         PlayerManager.player.iJiangLing = 100;
-        GeneralSystemGUI gui = Open();
+        Open();
         try
         {
             ClickButtonBefore("张飞.Lv1");
-            gui.GUIEvent(10);
+            Assert.True(GameFixture.Click("升金"));
             GameFixture.Server.Expect(1513);
             GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITSTARUPGENERAL, m => m.PutShort(-4));
             Assert.True(GameFixture.ShowsSoon("该武将已升至满星！"));
             Assert.Null(Control.guiManager.FindGUI(132));
 
             ClickButtonBefore("张飞.Lv1");
-            gui.GUIEvent(10);
+            Assert.True(GameFixture.Click("升金"));
             GameFixture.Server.Expect(1513);
             // no fragment cost, 40 将令: the star-up dialog with life 300 now and 360 after
             GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITSTARUPGENERAL, m => { m.PutShort(0); m.PutLong(501); m.PutInt(0); m.PutString(""); m.PutInt(360); m.PutInt(40); });
