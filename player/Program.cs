@@ -1,5 +1,5 @@
-// The host's part, as Unity's player does it: sets the run folders, creates the object of the first
-// scene (Control) and runs frames, feeding the input that an input script gives.
+// The host's part, as Unity's player does it: sets the run folders, creates what the first scene
+// holds (the Main Camera and the Control object) and runs frames, feeding the input that an input script gives.
 //
 //   dotnet run --project player -- INPUT_SCRIPT [RESOURCES_DIR] [RUN_DIR]
 //
@@ -7,6 +7,14 @@
 //   wait N            run N frames
 //   click X Y         click at the GUI point (X, Y), then run a frame
 //   click "TEXT"      click what the last screen shows with that caption or texture name
+//   tap X Y           tap a finger at (X, Y): a touch, not a mouse click (the game's own buttons, e.g.
+//                     the HUD's attack and skills, answer touches only), then run a frame; the touch
+//                     ends in the next frame
+//   tap "TEXT"        tap what click "TEXT" would click
+//   press X Y         press and hold at (X, Y) (mouse button and finger), then run a frame; it stays
+//                     held through the frames after it (wait N) until a release: the joystick, a drag
+//   release X Y       let the press go at (X, Y), then run a frame; a press, frames, and a release at
+//                     another point make a drag
 //   type TEXT         type TEXT into the open keyboard or the focused field, then run a frame
 //   key NAME          press a key (KeyCode name), then run a frame
 //   screen            print the last frame's screen record
@@ -48,6 +56,10 @@ public static class Program
         Directory.CreateDirectory(Host.DataPath);
         Directory.CreateDirectory(Host.PersistentDataPath);
 
+        // What a new Unity scene holds: the camera tagged MainCamera, and the game's Control object.
+        GameObject camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
         new GameObject("Control").AddComponent<Control>();
         clock = Stopwatch.StartNew();
 
@@ -64,15 +76,26 @@ public static class Program
                     for (int i = int.Parse(rest); i > 0 && !Host.QuitRequested; i--) Frame();
                     break;
                 case "click":
+                case "tap":
                     if (rest.StartsWith("\""))
                     {
-                        if (!GUIRecord.Click(rest.Trim('"'))) Console.WriteLine("# nothing on the screen shows " + rest);
+                        string caption = rest.Trim('"');
+                        if (!(command == "tap" ? GUIRecord.Tap(caption) : GUIRecord.Click(caption)))
+                            Console.WriteLine("# nothing on the screen shows " + rest);
                     }
                     else
                     {
                         string[] xy = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                        GUIRecord.Click(float.Parse(xy[0]), float.Parse(xy[1]));
+                        if (command == "tap") GUIRecord.Tap(float.Parse(xy[0]), float.Parse(xy[1]));
+                        else GUIRecord.Click(float.Parse(xy[0]), float.Parse(xy[1]));
                     }
+                    Frame();
+                    break;
+                case "press":
+                case "release":
+                    string[] at = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    if (command == "press") GUIRecord.Press(float.Parse(at[0]), float.Parse(at[1]));
+                    else GUIRecord.Release(float.Parse(at[0]), float.Parse(at[1]));
                     Frame();
                     break;
                 case "type":
