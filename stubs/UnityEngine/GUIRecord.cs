@@ -61,16 +61,19 @@ namespace UnityEngine
         }
 
         /// <summary>Queues a click at the centre of the last frame's entry with that text or texture
-        /// name (or last part of the texture path); a control is preferred, then the one drawn last.
-        /// False if there is none.</summary>
+        /// name (or last part of the texture path), the one a user sees first: a control is preferred,
+        /// then one that a click at its centre reaches, then the one drawn first. False if there is none.</summary>
         public static bool Click(string captionOrTexture)
         {
             Entry found = null;
-            foreach (Entry e in last)
+            int best = -1;
+            for (int i = 0; i < last.Count; i++)
             {
+                Entry e = last[i];
                 bool match = e.Text == captionOrTexture || e.TextureName != null &&
                     (e.TextureName == captionOrTexture || e.TextureName.EndsWith("/" + captionOrTexture, StringComparison.Ordinal));
-                if (match && (found == null || IsControl(e) || !IsControl(found))) found = e;
+                int rank = (IsControl(e) ? 2 : 0) + (Reaches(i) ? 1 : 0);
+                if (match && rank > best) { found = e; best = rank; }
             }
             if (found == null) return false;
             Click(found.Rect.x + found.Rect.width / 2f, found.Rect.y + found.Rect.height / 2f);
@@ -219,6 +222,19 @@ namespace UnityEngine
             Event e = new Event { type = type, screenPosition = mouse };
             events.Add(e);
             return e;
+        }
+
+        // Whether a click at the centre of the last frame's entry i reaches it: no live control drawn
+        // before it in its pass or window holds that point (the first takes the press), nor a window
+        // drawn after it (windows take input first, the front one first).
+        static bool Reaches(int i)
+        {
+            Vector2 c = last[i].Rect.center;
+            for (int j = last.FindLastIndex(i, e => e.Kind == "window") + 1; j < i; j++)
+                if (IsControl(last[j]) && (last[j].Note == null || !last[j].Note.Contains("disabled")) && last[j].Rect.Contains(c)) return false;
+            for (int j = i + 1; j < last.Count; j++)
+                if (last[j].Kind == "window" && last[j].Rect.Contains(c)) return false;
+            return true;
         }
 
         static bool IsControl(Entry e)

@@ -271,7 +271,7 @@ public class AthleticsTests : IDisposable
         SendClan(3);
         Assert.True(GameFixture.Shows("飞虎队") && GameFixture.Shows("未报名"));
 
-        Assert.True(GameFixture.Click("报名"));
+        LoginFlow.ClickNth("报名", 1);            // the lit one: the first drawn is always grey
         Assert.Equal(3, GameFixture.Server.Expect(MessageType.C_2_S_APPLY_ATHLETICS).GetByte());
         Reply(MessageStruct.ID_MESSAGE_APPLYPVPSCENE, 3);
         Assert.True(GameFixture.Frames(100, () => ClanManager.ClanLevel == 3));
@@ -289,7 +289,7 @@ public class AthleticsTests : IDisposable
         Control.guiManager.OpenGUI(new AthleticsMainGUI());
         GameFixture.Server.Expect(MessageType.C_2_S_GETCLANINFO);
         SendClan(2);
-        Assert.True(GameFixture.Click("报名"));
+        LoginFlow.ClickNth("报名", 1);            // the lit one: the first drawn is always grey
         Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("竞技3V3模式需要至少3个成员才能报名!")));
         Assert.False(GameFixture.Server.Sent(MessageType.C_2_S_APPLY_ATHLETICS));
     }
@@ -300,7 +300,7 @@ public class AthleticsTests : IDisposable
         Control.guiManager.OpenGUI(new AthleticsMainGUI());
         GameFixture.Server.Expect(MessageType.C_2_S_GETCLANINFO);
         SendClan(3);
-        Assert.True(GameFixture.Click("报名"));
+        LoginFlow.ClickNth("报名", 1);            // the lit one: the first drawn is always grey
         GameFixture.Server.Expect(MessageType.C_2_S_APPLY_ATHLETICS);
         Reply(MessageStruct.ID_MESSAGE_APPLYPVPSCENE, -7);
         Assert.True(GameFixture.Frames(100, () => GameFixture.Shows("非3V3比赛日")));

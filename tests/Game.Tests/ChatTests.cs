@@ -165,7 +165,7 @@ public class ChatTests
         Assert.True(GameFixture.Click("世界"));
         Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("[张三]")));
         Assert.Equal(ChatMessageChannel.EMSGTYPE_WORLD, ChatChannelGUI.sendChannel);
-        Assert.True(GameFixture.Click("世界"));          // the talk channel button
+        LoginFlow.ClickNth("世界", 1);                  // the talk channel button, drawn after the tab
         Assert.True(GameFixture.Frames(5, () => Control.guiManager.FindGUI(357) != null));
         GameFixture.Frames(2, () => false);
         Assert.True(GameFixture.Click("附近"));

@@ -23,6 +23,9 @@ public class TestServer
     int session, user;
     volatile bool busy;
     long lastWrite;
+    // Leaving an instance the tests answer themselves, though the example script answers it with the
+    // city: the tests stay in the guide instance and try the leave's own replies.
+    const short Unscripted = MessageType.C_2_S_LOGOUT_FUBEN;
 
     public TestServer(ReplyScript script)
     {
@@ -64,7 +67,7 @@ public class TestServer
                     byte[] body = new byte[frame.Length - 18];
                     Array.Copy(frame, 18, body, 0, body.Length);
                     lock (requests) { requests.Add(new KeyValuePair<short, byte[]>(type, body)); Log.Add(type); }
-                    ScriptBlock block = Script == null ? null : Script.Next(type.ToString());
+                    ScriptBlock block = Script == null || type == Unscripted ? null : Script.Next(type.ToString());
                     if (block != null)
                         foreach (ScriptMessage m in block.Messages) Write(m.Type, m.Body);
                     busy = false;
