@@ -224,18 +224,21 @@ namespace UnityEngine
             return e;
         }
 
-        // Whether a click at the centre of the last frame's entry i reaches it: no live control drawn
-        // before it in its pass or window holds that point (the first takes the press), nor a window
-        // drawn after it (windows take input first, the front one first).
+        // Whether a click at the centre of the last frame's entry i reaches it: it is not disabled, no
+        // live control drawn before it in its pass or window holds that point (the first takes the
+        // press), nor a window drawn after it (windows take input first, the front one first).
         static bool Reaches(int i)
         {
             Vector2 c = last[i].Rect.center;
+            if (Disabled(last[i])) return false;
             for (int j = last.FindLastIndex(i, e => e.Kind == "window") + 1; j < i; j++)
-                if (IsControl(last[j]) && (last[j].Note == null || !last[j].Note.Contains("disabled")) && last[j].Rect.Contains(c)) return false;
+                if (IsControl(last[j]) && !Disabled(last[j]) && last[j].Rect.Contains(c)) return false;
             for (int j = i + 1; j < last.Count; j++)
                 if (last[j].Kind == "window" && last[j].Rect.Contains(c)) return false;
             return true;
         }
+
+        static bool Disabled(Entry e) { return e.Note != null && e.Note.Contains("disabled"); }
 
         static bool IsControl(Entry e)
         {

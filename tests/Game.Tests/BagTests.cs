@@ -376,6 +376,8 @@ public class BagTests
         Assert.True(GameFixture.Frames(60, () => PackageManager.warehouseProps[2].id == 7008));
         Assert.Equal(-1, PackageManager.packageProps[0].id);
         Assert.Equal(EnumFromWhere.WareHouse, PackageManager.warehouseProps[2].iFromWhere);
+        // The warehouse shows it in that cell: an item's button there.
+        Assert.True(GameFixture.Frames(5, () => GUIRecord.Entries.Any(e => e.Kind == "button" && third.Rect.Contains(e.Rect.center))));
         CloseAll();
         PushSlot(2, 3, -1);
     }

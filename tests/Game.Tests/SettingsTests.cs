@@ -118,6 +118,22 @@ public class SettingsTests
     }
 
     [Fact]
+    public void TheLoginSettingsWidenTheCamerasViewRange()
+    {
+        PlayerPrefs.DeleteKey("FieldOfView");
+        LoginFlow.ToLoginWindow();
+        Assert.True(GameFixture.Click("UI3/sys1_shezhi_up"));
+        Assert.True(GameFixture.Frames(10, () => GameFixture.Shows("视野范围")));
+        // Unset (0) the first + gives the least, 30; the second 35, which the camera takes.
+        Assert.True(GameFixture.Click("UI3/sys1_+_up"));
+        Assert.True(GameFixture.Click("UI3/sys1_+_up"));
+        Assert.Equal(35, Config.GetFieldOfView());
+        Assert.Equal(35f, Control.sceneManager.mainCamera.fieldOfView);
+        PlayerPrefs.DeleteKey("FieldOfView");
+        LoginFlow.Relogin();
+    }
+
+    [Fact]
     public void AForgottenPasswordIsAskedForByMailFromTheLoginSettings()
     {
         using (HttpLoginServer http = new HttpLoginServer())

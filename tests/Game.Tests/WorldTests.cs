@@ -17,23 +17,13 @@ public class WorldTests
 
     static Vector3 PlayerPos { get { return PlayerManager.playerState.transform.position; } }
 
-    /// <summary>Holds a finger (the mouse) on the joystick for the frames given.</summary>
-    static void HoldJoystick(int frames)
-    {
-        for (int i = 0; i < frames; i++)
-        {
-            GUIRecord.Click(JoystickX, JoystickY);
-            Host.Frame();
-            System.Threading.Thread.Sleep(1);
-        }
-    }
-
     [Fact]
     public void TheJoystickMovesThePlayerAndTheMoveAndItsStopGoToTheServer()
     {
         Vector3 start = PlayerPos;
         GameFixture.Server.Clear();
-        HoldJoystick(20);
+        GUIRecord.Press(JoystickX, JoystickY);          // a finger held on the joystick
+        GameFixture.Frames(20, () => false);
         Message move = GameFixture.Server.Expect(MessageInfo2.C2S_FUBEN_MOVE);
         Assert.Equal(SceneManager.sceneID, move.GetLong());
         Assert.Equal((int)PlayerManager.player.id, move.GetInt());
@@ -43,6 +33,7 @@ public class WorldTests
 
         // Letting go stops the player where it is and says so.
         GameFixture.Server.Clear();
+        GUIRecord.Release(JoystickX, JoystickY);
         GameFixture.Frames(2, () => false);
         Message stop = GameFixture.Server.Expect(MessageInfo2.C2S_FUBEN_MOVE);
         stop.GetLong(); stop.GetInt();
@@ -181,6 +172,32 @@ public class WorldTests
         Assert.True(GameFixture.Frames(5, () => Control.guiManager.FindGUI(252) != null));
         GameFixture.Frames(2, () => false);
         return (NPCTaskGUI)Control.guiManager.FindGUI(252);
+    }
+
+    static bool ShowsTexture(string name)
+    {
+        return System.Linq.Enumerable.Any(GUIRecord.Entries, e => e.TextureName == name);
+    }
+
+    [Fact]
+    public void InACityTheHudsCrossShowsTheMenuAndAButtonInsideItsGroupsOpensItsWindow()
+    {
+        EnterCity(-4, 0);
+        try
+        {
+            Assert.True(GameFixture.Click("UI3/sys1_zjm_kuozhan_jiahao"));
+            GameFixture.Frames(40, () => false);                    // the menu slides out
+            Assert.True(GameFixture.Click("UI3/sys1_zjm_xitong"));  // drawn inside the menu's right group
+            Assert.True(GameFixture.Frames(10, () => GameFixture.Shows("返回登录")));
+            Control.guiManager.CloseAllGUI();
+            GameFixture.Frames(2, () => false);
+            Assert.True(GameFixture.Click("UI3/sys1_zjm_kuozhan_jiahao"));
+            Assert.True(GameFixture.Frames(40, () => !ShowsTexture("UI3/sys1_zjm_xitong")));
+        }
+        finally
+        {
+            BackToGuide();
+        }
     }
 
     [Fact]
@@ -352,7 +369,9 @@ public class WorldTests
     static void WalkIntoThePortal()
     {
         GameFixture.Server.Clear();
-        for (int i = 0; i < 100 && PlayerPos.x < 35; i++) HoldJoystick(1);
+        GUIRecord.Press(JoystickX, JoystickY);
+        GameFixture.Frames(100, () => PlayerPos.x >= 35);
+        GUIRecord.Release(JoystickX, JoystickY);
         GameFixture.Frames(2, () => false);
     }
 
