@@ -1,12 +1,14 @@
 // The host's part, as Unity's player does it: sets the run folders, creates what the first scene
-// holds (the Main Camera and the Control object) and runs frames, feeding the input that an input script gives.
+// holds (the Main Camera and the Control object) and runs frames, feeding the input that an input
+// script gives.
 //
 //   dotnet run --project player -- INPUT_SCRIPT [RESOURCES_DIR] [RUN_DIR]
 //
 // Input script, one command a line (# starts a comment):
 //   wait N            run N frames
 //   click X Y         click at the GUI point (X, Y), then run a frame
-//   click "TEXT"      click what the last screen shows with that caption or texture name
+//   click "TEXT"      click what the last screen shows with that caption or texture name (a control
+//                     first, the first drawn that a click at its centre reaches), then run a frame
 //   tap X Y           tap a finger at (X, Y): a touch, not a mouse click (the game's own buttons, e.g.
 //                     the HUD's attack and skills, answer touches only), then run a frame; the touch
 //                     ends in the next frame
