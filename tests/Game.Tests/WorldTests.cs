@@ -31,15 +31,19 @@ public class WorldTests
         Assert.Equal(5, (to - from).magnitude, 2);      // heading 5 units the way the stick points
         Assert.True((PlayerPos - start).magnitude > 1);
 
-        // Letting go stops the player where it is and says so.
+        // Letting go stops the player where it is and says so (a move of the held frames, which the
+        // game sends asynchronously with BeginSend, may still reach the server after the Clear).
         GameFixture.Server.Clear();
         GUIRecord.Release(JoystickX, JoystickY);
         GameFixture.Frames(2, () => false);
-        Message stop = GameFixture.Server.Expect(MessageInfo2.C2S_FUBEN_MOVE);
-        stop.GetLong(); stop.GetInt();
-        float sx = stop.GetFloat(), sz = stop.GetFloat();
-        Assert.Equal(sx, stop.GetFloat(), 2);
-        Assert.Equal(sz, stop.GetFloat(), 2);
+        for (int i = 0; i < 3 && (to - from).magnitude > 0.01f; i++)
+        {
+            Message stop = GameFixture.Server.Expect(MessageInfo2.C2S_FUBEN_MOVE);
+            stop.GetLong(); stop.GetInt();
+            from = new Vector2(stop.GetFloat(), stop.GetFloat());
+            to = new Vector2(stop.GetFloat(), stop.GetFloat());
+        }
+        Assert.Equal(0, (to - from).magnitude, 2);
         Vector3 stopped = PlayerPos;
         GameFixture.Frames(20, () => false);
         Assert.Equal(stopped, PlayerPos);
