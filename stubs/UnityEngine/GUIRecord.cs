@@ -72,8 +72,9 @@ namespace UnityEngine
                 Entry e = last[i];
                 bool match = e.Text == captionOrTexture || e.TextureName != null &&
                     (e.TextureName == captionOrTexture || e.TextureName.EndsWith("/" + captionOrTexture, StringComparison.Ordinal));
+                if (!match) continue;
                 int rank = (IsControl(e) ? 2 : 0) + (Reaches(i) ? 1 : 0);
-                if (match && rank > best) { found = e; best = rank; }
+                if (rank > best) { found = e; best = rank; }
             }
             if (found == null) return false;
             Click(found.Rect.x + found.Rect.width / 2f, found.Rect.y + found.Rect.height / 2f);
