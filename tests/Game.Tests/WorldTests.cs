@@ -17,23 +17,13 @@ public class WorldTests
 
     static Vector3 PlayerPos { get { return PlayerManager.playerState.transform.position; } }
 
-    /// <summary>Holds a finger (the mouse) on the joystick for the frames given.</summary>
-    static void HoldJoystick(int frames)
-    {
-        for (int i = 0; i < frames; i++)
-        {
-            GUIRecord.Click(JoystickX, JoystickY);
-            Host.Frame();
-            System.Threading.Thread.Sleep(1);
-        }
-    }
-
     [Fact]
     public void TheJoystickMovesThePlayerAndTheMoveAndItsStopGoToTheServer()
     {
         Vector3 start = PlayerPos;
         GameFixture.Server.Clear();
-        HoldJoystick(20);
+        GUIRecord.Press(JoystickX, JoystickY);          // a finger held on the joystick
+        GameFixture.Frames(20, () => false);
         Message move = GameFixture.Server.Expect(MessageInfo2.C2S_FUBEN_MOVE);
         Assert.Equal(SceneManager.sceneID, move.GetLong());
         Assert.Equal((int)PlayerManager.player.id, move.GetInt());
@@ -41,14 +31,19 @@ public class WorldTests
         Assert.Equal(5, (to - from).magnitude, 2);      // heading 5 units the way the stick points
         Assert.True((PlayerPos - start).magnitude > 1);
 
-        // Letting go stops the player where it is and says so.
+        // Letting go stops the player where it is and says so (a move of the held frames, which the
+        // game sends asynchronously with BeginSend, may still reach the server after the Clear).
         GameFixture.Server.Clear();
+        GUIRecord.Release(JoystickX, JoystickY);
         GameFixture.Frames(2, () => false);
-        Message stop = GameFixture.Server.Expect(MessageInfo2.C2S_FUBEN_MOVE);
-        stop.GetLong(); stop.GetInt();
-        float sx = stop.GetFloat(), sz = stop.GetFloat();
-        Assert.Equal(sx, stop.GetFloat(), 2);
-        Assert.Equal(sz, stop.GetFloat(), 2);
+        for (int i = 0; i < 3 && (to - from).magnitude > 0.01f; i++)
+        {
+            Message stop = GameFixture.Server.Expect(MessageInfo2.C2S_FUBEN_MOVE);
+            stop.GetLong(); stop.GetInt();
+            from = new Vector2(stop.GetFloat(), stop.GetFloat());
+            to = new Vector2(stop.GetFloat(), stop.GetFloat());
+        }
+        Assert.Equal(0, (to - from).magnitude, 2);
         Vector3 stopped = PlayerPos;
         GameFixture.Frames(20, () => false);
         Assert.Equal(stopped, PlayerPos);
@@ -181,6 +176,32 @@ public class WorldTests
         Assert.True(GameFixture.Frames(5, () => Control.guiManager.FindGUI(252) != null));
         GameFixture.Frames(2, () => false);
         return (NPCTaskGUI)Control.guiManager.FindGUI(252);
+    }
+
+    static bool ShowsTexture(string name)
+    {
+        return System.Linq.Enumerable.Any(GUIRecord.Entries, e => e.TextureName == name);
+    }
+
+    [Fact]
+    public void InACityTheHudsCrossShowsTheMenuAndAButtonInsideItsGroupsOpensItsWindow()
+    {
+        EnterCity(-4, 0);
+        try
+        {
+            Assert.True(GameFixture.Click("UI3/sys1_zjm_kuozhan_jiahao"));
+            GameFixture.Frames(40, () => false);                    // the menu slides out
+            Assert.True(GameFixture.Click("UI3/sys1_zjm_xitong"));  // drawn inside the menu's right group
+            Assert.True(GameFixture.Frames(10, () => GameFixture.Shows("返回登录")));
+            Control.guiManager.CloseAllGUI();
+            GameFixture.Frames(2, () => false);
+            Assert.True(GameFixture.Click("UI3/sys1_zjm_kuozhan_jiahao"));
+            Assert.True(GameFixture.Frames(40, () => !ShowsTexture("UI3/sys1_zjm_xitong")));
+        }
+        finally
+        {
+            BackToGuide();
+        }
     }
 
     [Fact]
@@ -352,7 +373,9 @@ public class WorldTests
     static void WalkIntoThePortal()
     {
         GameFixture.Server.Clear();
-        for (int i = 0; i < 100 && PlayerPos.x < 35; i++) HoldJoystick(1);
+        GUIRecord.Press(JoystickX, JoystickY);
+        GameFixture.Frames(100, () => PlayerPos.x >= 35);
+        GUIRecord.Release(JoystickX, JoystickY);
         GameFixture.Frames(2, () => false);
     }
 
