@@ -9,7 +9,7 @@
 //   click X Y         click at the GUI point (X, Y), then run a frame
 //   click "TEXT"      click what the last screen shows with that caption or texture name (a control
 //                     first, the first drawn that a click at its centre reaches), then run a frame
-//   tap X Y           tap a finger at (X, Y): a touch, not a mouse click (the game's own buttons, e.g.
+//   tap X Y           tap a finger at (X, Y): a touch (and mouse button 0), not a GUI click (the game's own buttons, e.g.
 //                     the HUD's attack and skills, answer touches only), then run a frame; the touch
 //                     ends in the next frame
 //   tap "TEXT"        tap what click "TEXT" would click

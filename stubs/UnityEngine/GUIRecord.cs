@@ -95,7 +95,7 @@ namespace UnityEngine
         }
 
         /// <summary>Queues a tap of one finger at a GUI point: the touch begins in the next frame and
-        /// ends there in the frame after. A tap is a touch only (no mouse button, no GUI event).</summary>
+        /// ends there in the frame after. A tap is a touch (and, as on a phone, mouse button 0), no GUI event.</summary>
         public static void Tap(float x, float y)
         {
             queue.Add(new Queued { kind = QueuedKind.Touch, x = x, y = y, phase = TouchPhase.Began });

@@ -8,6 +8,7 @@ namespace UnityEngine
     // press and release of mouse button 0 in that frame, a key press likewise; a tap is a touch that
     // begins in one frame and ends in the next; a press holds button 0 down from its frame until the
     // frame of the release, with the finger of a phone on it (a touch that begins, stays, ends there).
+    // A tap's touch is also mouse button 0, as with Unity's simulateMouseWithTouches.
     // mousePosition has y up and stays at the last click, press or release.
     public static class Input
     {
@@ -40,7 +41,14 @@ namespace UnityEngine
                 }
                 else if (q.kind == GUIRecord.QueuedKind.Key) keys.Add(q.key);
                 else if (q.kind == GUIRecord.QueuedKind.Touch)
-                    touches.Add(new Touch { fingerId = touches.Count, position = new Vector2(q.x, Screen.height - q.y), phase = q.phase });
+                {
+                    // As Unity's Input.simulateMouseWithTouches (on by default), the finger is also
+                    // mouse button 0: down where the touch begins, up where it ends.
+                    mouse = new Vector3(q.x, Screen.height - q.y, 0f);
+                    touches.Add(new Touch { fingerId = touches.Count, position = mouse, phase = q.phase });
+                    if (q.phase == TouchPhase.Began) pressed[0] = down = true;
+                    else up = true;
+                }
             }
             if (held && !down) touches.Add(new Touch { fingerId = touches.Count, position = mouse, phase = TouchPhase.Stationary });
         }

@@ -83,9 +83,8 @@ public class PeopleLayoutTests
         Rect menu = GUIRecord.Entries.Last(e => e.Kind == "window").Rect;
         Assert.True(menu.width < 800 && menu.height < 480);
         Assert.Empty(GameFixture.Unreachable(menu).Where(line => !line.EndsWith("disabled")));     // the rank rows lie behind it
-        // The menu answers a press of the mouse button outside it (a tap, on a phone): the stand-in's
-        // Tap is a touch alone, so the press is given as a click beside the menu.
-        GUIRecord.Click(20, 460);
+        // The menu answers a press of the mouse button outside it: on a phone, a tap.
+        GUIRecord.Tap(20, 460);
         Assert.True(GameFixture.Frames(5, () => Control.guiManager.FindGUI(GUIDef.GUI_PlayerMenuGUI) == null));
         Assert.True(GameFixture.Shows("战力榜"));                  // the rank boards stay
         CloseRankBoards();
