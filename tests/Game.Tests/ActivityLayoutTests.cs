@@ -228,6 +228,11 @@ public class ActivityLayoutTests : IDisposable
         Assert.True(GameFixture.Click("UI3/sys1_zjm_huodong"));
         Assert.True(GameFixture.ShowsSoon("进入"));
         Assert.True(GameFixture.Click("ActivityGUI_61"));
+        // the fourth row's 进入 lies below the grid until the grid is dragged up
+        GUIRecord.Press(260, 400);
+        GameFixture.Frames(3, () => false);
+        GUIRecord.Release(260, 200);
+        Assert.True(GameFixture.ShowsSoon("进入"));
         Assert.True(GameFixture.Click("进入"));
         GameFixture.Server.Expect(MessageType.C_2_S_LIMITTOWER_INFO);
         Message m = new Message();

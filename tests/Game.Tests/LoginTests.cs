@@ -209,10 +209,10 @@ public static class LoginFlow
         Host.Frame();
     }
 
-    /// <summary>Clicks the n-th (from 0) entry of the last screen with that text.</summary>
+    /// <summary>Clicks the n-th (from 0) entry of the last screen with that text or texture name.</summary>
     public static void ClickNth(string caption, int n)
     {
-        GUIRecord.Entry e = GUIRecord.Entries.Where(x => x.Text == caption).ElementAt(n);
+        GUIRecord.Entry e = GUIRecord.Entries.Where(x => x.Text == caption || x.TextureName != null && x.TextureName.EndsWith("/" + caption)).ElementAt(n);
         GUIRecord.Click(e.Rect.x + e.Rect.width / 2, e.Rect.y + e.Rect.height / 2);
         Host.Frame();
     }

@@ -389,8 +389,8 @@ public class PetTests : IDisposable
             InScene(() => Assert.True(GameFixture.Click("传承")));
             Assert.True(GameFixture.Frames(30, () => Control.guiManager.FindGUI((int)GUIDef.GUI_PetInheritGUI) != null && GameFixture.Shows("宠物传承")));
             Assert.True(GameFixture.Shows("小白") && GameFixture.Shows("100"));    // the chosen pet and its normal cost
-            // the receiving side's arrow (drawn after the giving side's) lists 小黑; chosen, 传承 asks
-            Assert.True(GameFixture.Click("sys1_xiadian_up"));
+            // the receiving side's arrow (drawn after the giving side's, which a caption click takes) lists 小黑; chosen, 传承 asks
+            LoginFlow.ClickNth("sys1_xiadian_up", 1);
             Assert.True(GameFixture.ShowsSoon("小黑(1级)"));
             Assert.True(GameFixture.Click("小黑(1级)"));
             Assert.True(GameFixture.ShowsSoon("↑1"));
