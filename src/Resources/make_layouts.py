@@ -324,6 +324,22 @@ PLACE.update({
                             99: (118, 34, 16, 16), 1: (10, 6, 220, 26), 2: (10, 56, 100, 24),
                             5: (110, 56, 120, 24), 3: (10, 82, 100, 24), 6: (110, 82, 120, 24),
                             4: (10, 108, 220, 40), 8: (20, 160, 90, 36), 7: (130, 160, 90, 36)},
+    # the skill window (技能装配, GeneralSkillGUI.cs:140-250): the main slot 36 (card picture 28) and the two
+    # holes 6, 5 inside the frame 4 on the left, each with its caption (56, 57, 58) inside it, 装配 below;
+    # on the right the 武将卡/技能书 tabs and 整理, the bag's 4x4 page from rect 75 stepping by rect 74's
+    # size (HandlePackageDrag.Init), its count at 77, the page arrows, the gold and ingots
+    'GeneralSkillGUI': {50: (0, 0, 800, 480), 2: (280, 4, 240, 40), 66: (300, 6, 200, 36), 7: (750, 5, 40, 40),
+                        67: (10, 5, 40, 40), 54: (0, 46, 800, 2), 47: (8, 50, 384, 424), 48: (408, 50, 384, 424),
+                        4: (20, 60, 360, 330), 36: (140, 76, 120, 120), 28: (150, 86, 100, 100),
+                        56: (140, 168, 120, 26), 6: (60, 230, 100, 100), 57: (60, 302, 100, 26),
+                        5: (240, 230, 100, 100), 58: (240, 302, 100, 26), 164: (120, 404, 160, 56),
+                        165: (130, 410, 140, 44), 45: (408, 50, 384, 50), 43: (420, 56, 110, 40),
+                        46: (420, 56, 110, 40), 44: (420, 56, 110, 40), 51: (540, 56, 110, 40), 53: (540, 56, 110, 40),
+                        52: (540, 56, 110, 40), 8: (660, 54, 124, 44), 25: (667, 56, 110, 40),
+                        75: (436, 104, 72, 72), 74: (436, 104, 84, 76), 77: (472, 154, 34, 20),
+                        35: (520, 410, 36, 32), 39: (560, 410, 70, 32), 49: (634, 410, 36, 32),
+                        27: (420, 446, 170, 28), 31: (422, 448, 24, 24), 18: (448, 446, 138, 28),
+                        26: (604, 446, 170, 28), 32: (606, 448, 24, 24), 34: (632, 446, 138, 28)},
     # recommending generals: two rows of six NPCs from the first NPC's rects stepping by rect 70's size, the
     # second row's 召唤 at rect 108 (RecommendGUI.cs:151-195), the props nine a row from rects 30/50
     # stepping by rect 53's size (:210-220), the buttons with their icons (76-79, 93) in the bottom row

@@ -427,12 +427,9 @@ public class GeneralTests : IDisposable
             Assert.True(GameFixture.Click("学习"));
             Assert.True(GameFixture.ShowsSoon("技能装配"));
 
-            // The card onto the main slot (rect 36, drawn only once it holds a card), the book into the
-            // first skill hole (the button after the 武将卡 caption), then 装配.
-            GUIResource layout = new GUIResource("GeneralSkillGUI", true, 0, 0);
-            Rect main = layout.rects[36];
-            layout.Free();
-            BagTests.Drag(FirstCell(), main);
+            // The card onto the main slot (its 武将卡 caption), the book into the first skill hole (the
+            // button after that caption once the card is in), then 装配.
+            BagTests.Drag(FirstCell(), GUIRecord.Entries.SkipWhile(e => e.Text != "技能装配").First(e => e.Text == "武将卡").Rect);
             GUIRecord.Entry hole = GUIRecord.Entries.SkipWhile(e => e.Text != "武将卡").First(e => e.Kind == "button");
             ClickButtonBefore("技能书");
             BagTests.Drag(FirstCell(), hole.Rect);
