@@ -216,6 +216,7 @@ public class WingTests : IDisposable
             Assert.True(GameFixture.Click("图鉴"));
             Assert.True(GameFixture.ShowsSoon("凤羽之翼") && GameFixture.Shows("青鸾之翼"));
             Assert.True(GameFixture.Shows("7") && GameFixture.Shows("商城购买"));     // the first wing chosen
+            Assert.Empty(GameFixture.Unreachable(new Rect(0, 0, 800, 480)));
             // the second wing's icon: the button drawn before its name
             var es = GUIRecord.Entries;
             int at = 0;
