@@ -452,6 +452,14 @@ PLACE.update({
         (5, (430, 276, 340, 28)), (2, (434, 276, 110, 28)), (1, (544, 276, 220, 28)),
         (6, (430, 308, 340, 28)), (31, (434, 308, 110, 28)), (30, (544, 308, 220, 28)),
         (59, (430, 340, 340, 60)), (61, (434, 340, 110, 28)), (60, (544, 340, 220, 60)), (34, (530, 410, 140, 44))]),
+    # the warehouse, left of the bag: its 4x4 page of 72 px cells from rect 29 stepping by rect 51's size
+    # (cell and gap), the count at rect 42 inside the first cell (WareHouseGUI.cs:67-76, HandlePackageDrag.Init);
+    # the page arrows and number below it, 整理 in the bottom strip, the title and close button along the top
+    'WareHouseGUI': {3: (0, 0, 425, 50), 4: (10, 5, 215, 40), 8: (230, 5, 130, 40), 5: (10, 5, 215, 40),
+                     6: (15, 6, 200, 38), 7: (375, 5, 40, 40), 39: (49, 52, 326, 318), 40: (49, 52, 326, 2),
+                     41: (49, 368, 326, 2), 45: (49, 52, 2, 318), 46: (373, 52, 2, 318), 29: (59, 60, 72, 72),
+                     51: (59, 60, 78, 78), 42: (95, 110, 34, 20), 1: (145, 374, 36, 32), 35: (185, 374, 56, 32),
+                     49: (245, 374, 36, 32), 30: (0, 412, 425, 68), 32: (172, 424, 80, 40)},
 })
 
 # -- activities, rewards and instances

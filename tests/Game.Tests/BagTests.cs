@@ -309,6 +309,8 @@ public class BagTests
         GameFixture.Frames(3, () => false);
         Assert.True(GameFixture.Shows("仓库"));
         Assert.True(GameFixture.Shows("7") && GameFixture.Shows("9"));
+        Assert.Contains(GUIRecord.Entries, c => c.Kind == "button" && c.Rect.x < 425 && c.Rect.Contains(GUIRecord.Entries.Last(e => e.Text == "7").Rect.center));
+        Assert.Empty(GameFixture.Unreachable(new Rect(0, 0, 425, 480)));
         CloseAll();
     }
 
