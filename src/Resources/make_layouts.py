@@ -173,6 +173,8 @@ PLACE.update({
 # -- items and companions
 SIZES.update({
     'WeaponAttributesGUI': (440, 400), 'GeneralAttrFloatGUI': (240, 210),
+    # gem composing stands left of the bag as the LEFT windows do
+    'PropsComposeGUI': (425, 480),
     'AliPayGUI': (650, 408), 'UnionPayGUI': (650, 408), 'ShenzhouPayGUI': (650, 408),
 })
 SIZES.update((n, (610, 430)) for n in ['FirstPayGUI', 'SinglePayGUI', 'AccumulatedPayGUI', 'DailyFirstPayGUI',
@@ -460,6 +462,18 @@ PLACE.update({
                      41: (49, 368, 326, 2), 45: (49, 52, 2, 318), 46: (373, 52, 2, 318), 29: (59, 60, 72, 72),
                      51: (59, 60, 78, 78), 42: (95, 110, 34, 20), 1: (145, 374, 36, 32), 35: (185, 374, 56, 32),
                      49: (245, 374, 36, 32), 30: (0, 412, 425, 68), 32: (172, 424, 80, 40)},
+    # gem composing, left of the bag in the full-screen window (PackageManager's GEM_COMPOSE opens it at
+    # (0, 0) beside PackageGUI(true)): the currencies along the top, the gem to make 20, the three slots from
+    # rect 15 stepping by rect 25's width (PropsComposeGUI.cs:82-97), the rule, the cost, 自动查找 and 合成
+    'PropsComposeGUI': {3: (0, 0, 425, 50), 4: (10, 5, 80, 40), 8: (335, 5, 80, 40), 14: (100, 4, 225, 40),
+                        102: (112, 6, 200, 36), 54: (375, 4, 44, 44), 55: (377, 6, 40, 40), 39: (5, 52, 415, 424),
+                        40: (5, 52, 415, 2), 41: (5, 474, 415, 2), 45: (5, 52, 2, 424), 46: (418, 52, 2, 424),
+                        5: (10, 56, 130, 28), 6: (12, 58, 24, 24), 11: (38, 56, 98, 28), 1: (148, 56, 130, 28),
+                        10: (150, 58, 24, 24), 7: (176, 56, 98, 28), 9: (286, 56, 130, 28), 12: (288, 58, 24, 24),
+                        13: (314, 56, 98, 28), 20: (172, 94, 80, 80), 28: (172, 94, 80, 80), 75: (112, 176, 200, 24),
+                        15: (62, 208, 80, 80), 25: (62, 208, 110, 80), 33: (10, 298, 405, 82), 26: (16, 302, 60, 24),
+                        27: (76, 302, 335, 74), 34: (10, 386, 200, 30), 35: (12, 389, 24, 24), 37: (40, 386, 100, 30),
+                        36: (140, 386, 66, 30), 18: (60, 426, 130, 44), 56: (235, 426, 130, 44)},
 })
 
 # -- activities, rewards and instances

@@ -222,6 +222,7 @@ public class ComposeTests
         Assert.True(BagTests.Press("自动查找"));
         GameFixture.Frames(3, () => false);
         Assert.Equal(3, GUIRecord.Entries.Count(e => e.Text == "点击取回"));
+        Assert.Empty(GameFixture.Unreachable(new Rect(0, 0, 800, 480)));
         FullScreenGUI full = (FullScreenGUI)Control.guiManager.FindGUI(15);
         return full.GetGUIByID(159) as PropsComposeGUI;
     }
