@@ -474,6 +474,17 @@ PLACE.update({
                         15: (62, 208, 80, 80), 25: (62, 208, 110, 80), 33: (10, 298, 405, 82), 26: (16, 302, 60, 24),
                         27: (76, 302, 335, 74), 34: (10, 386, 200, 30), 35: (12, 389, 24, 24), 37: (40, 386, 100, 30),
                         36: (140, 386, 66, 30), 18: (60, 426, 130, 44), 56: (235, 426, 130, 44)},
+    # the pet skill library (技能库 on the pet window's skill tab): the pets or skill kinds listed in the
+    # group 45, a row at rects 108/109/114 less rect 51's origin, stepping by its height (PetSkillDataGUI.cs:
+    # 530-558); the three tabs (grid 84) along the top; the 6x2 skills from rects 11/10/40 stepping by rect
+    # 2's size (:102-117), the page arrows under them, the chosen skill's description below
+    'PetSkillDataGUI': {31: (10, 50, 220, 420), 106: (15, 60, 210, 400), 45: (15, 60, 210, 400),
+                        51: (15, 60, 210, 50), 108: (15, 60, 210, 48), 109: (30, 60, 170, 48),
+                        114: (200, 72, 20, 24), 84: (250, 8, 390, 40), 58: (750, 5, 40, 40),
+                        9: (250, 56, 530, 248), 11: (262, 66, 64, 64), 10: (252, 132, 84, 22),
+                        40: (252, 132, 84, 22), 2: (0, 0, 88, 100), 32: (420, 268, 36, 32),
+                        35: (460, 268, 60, 32), 33: (524, 268, 36, 32), 6: (250, 308, 530, 30),
+                        7: (250, 308, 530, 30), 8: (250, 340, 530, 130), 20: (260, 340, 510, 130)},
 })
 
 # -- activities, rewards and instances

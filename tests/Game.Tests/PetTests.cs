@@ -379,6 +379,25 @@ public class PetTests : IDisposable
     }
 
     [Fact]
+    public void TheSkillLibraryListsEachPetsAndEachKindsSkills()
+    {
+        Open(PetGUI.TAB_SKILL);
+        try
+        {
+            InScene(() => Assert.True(GameFixture.Click("技能库")));
+            Assert.True(GameFixture.ShowsSoon("墨点"));
+            Assert.Empty(GameFixture.Unreachable(new Rect(0, 0, 800, 480)));
+            Assert.True(GameFixture.Click("墨点"));
+            Assert.True(GameFixture.ShowsSoon("撕咬") && !GameFixture.Shows("寒冰"));
+            Assert.True(GameFixture.Click("通用技能"));
+            Assert.True(GameFixture.ShowsSoon("防御"));
+            Assert.True(GameFixture.Click("防御"));
+            Assert.True(GameFixture.ShowsSoon("铁壁") && !GameFixture.Shows("强攻"));
+        }
+        finally { Close(); }
+    }
+
+    [Fact]
     public void InheritingSendsBothPetsAndChargesTheChosenCost()
     {
         int gold = PlayerManager.player.iGold;
