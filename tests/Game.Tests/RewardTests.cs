@@ -452,6 +452,7 @@ public class RewardTests : IDisposable
             // A role of VIP 1 sees his level's privileges from ti_vip, then level 2's.
             Assert.True(GameFixture.Frames(100, () => MessageHandler.isHaveReq() == 0 && GameFixture.Shows("每日领取VIP1礼包")));
             Assert.True(GameFixture.Shows("温馨提示：累计充值10金元宝可升级为VIP1"));
+            Assert.Empty(GameFixture.Unreachable(new Rect(0, 0, 800, 480)));
             Assert.True(GameFixture.Click("sys1_youfanye_up"));
             Assert.True(GameFixture.ShowsSoon("每日领取VIP2礼包"));
         }
