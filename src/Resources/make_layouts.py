@@ -102,8 +102,8 @@ PLACE.update({
     # with 搜索 53, the list or form group 22 below them, 返回 3 and 发送 52 beside it
     'GMMainGUI': {9: (740, 10, 50, 50), 16: (20, 70, 500, 40), 53: (540, 70, 120, 40), 22: (20, 120, 640, 290),
                   3: (680, 310, 100, 40), 52: (680, 370, 100, 40)},
-    # the helper's 助我成长 and 日程助手 (both read HelperGrowGUI) inside HelperMainGUI, whose tab grid
-    # (1,1) and close button (161,1) hold the top left 320x160: the category buttons 42 every 14.height
+    # the helper's 助我成长 and 日程助手 (both read HelperGrowGUI) inside HelperMainGUI, whose tab column
+    # (10,10) and close button (270,10) hold the top left 320x160: the category buttons 42 every 14.height
     # down group 22 (marker 105) and the rows of group 15 every 12.height, their parts at the group's
     # origin (name 28, time 29, description 74, 立即前往 48, level 50, icon 10, stars 30 40 41 43 44)
     'HelperGrowGUI': {22: (10, 170, 150, 300), 42: (10, 170, 140, 44), 14: (10, 170, 140, 50), 105: (10, 170, 8, 44),
@@ -432,11 +432,11 @@ PLACE.update({
                        1: (170, 150, 200, 36), 3: (170, 150, 200, 36), 4: (374, 150, 36, 36), 6: (20, 196, 150, 36),
                        7: (170, 196, 300, 36), 8: (170, 196, 300, 36), 9: (20, 242, 150, 36), 13: (170, 242, 300, 36),
                        14: (20, 288, 610, 30), 49: (200, 330, 250, 56)},
-    # VIP rewards in the reward window's panel, right of its close button and tabs: the levels three a row
-    # inside the scroll area rect 2, each cell's rects at their offset from rect 2 stepping by rect 153's
+    # VIP rewards in the reward window's panel (RewardMainGUI's rects[12], below its tabs): the levels three a
+    # row inside the scroll area rect 2, each cell's rects at their offset from rect 2 stepping by rect 153's
     # size (RewardVIPGUI.cs:60-72), the button beside the icon
-    'RewardVIPGUI': {2: (170, 50, 620, 420), 153: (0, 0, 206, 140), 11: (172, 52, 202, 28), 18: (180, 52, 190, 28),
-                     30: (172, 82, 202, 104), 151: (180, 90, 80, 80), 95: (270, 110, 96, 40)},
+    'RewardVIPGUI': {2: (10, 10, 780, 410), 153: (0, 0, 260, 140), 11: (14, 14, 252, 28), 18: (20, 14, 240, 28),
+                     30: (14, 46, 252, 100), 151: (24, 54, 80, 80), 95: (130, 74, 110, 40)},
     # the wing handbook: 16 icons a page, four a row from rect 52 stepping by rect 51's size, each with its
     # frame (9 ... 50 in drawing order) and its name on 54/55 below it (WingIllustratedGUI.cs:159-181); the
     # page arrows below them; the chosen wing's model 48, speed, source and description on the right
@@ -510,6 +510,9 @@ SIZES.update({
     # An NPC's talk stands at the left as a full-height panel (GUIResource reads NPCTaskGUI as one
     # narrower than 600), the scene beside it.
     'NPCTaskGUI': (400, 480),
+    # The reward window's pages fill its panel below the tabs.
+    **{n: (800, 430) for n in ['RewardOnLineGUI', 'RewardDailyGUI', 'RewardVIPGUI', 'RewardRankGUI', 'RewardInviteGUI',
+                               'RewardActivityGUI']},
 })
 PLACE.update({
     # Five defender cards side by side: card i is the first card's rects (31-39, 78-87) moved right by
@@ -535,6 +538,17 @@ PLACE.update({
         123: (28, 118, 744, 8), 124: (20, 118, 8, 8), 125: (20, 80, 8, 38), 126: (28, 80, 744, 38), 13: (20, 127, 760, 1),
         14: (30, 78, 80, 42), 7: (120, 78, 200, 42), 9: (330, 77, 44, 44), 2: (330, 77, 44, 44), 51: (330, 77, 50, 44),
         136: (660, 82, 100, 36),
+    },
+    # The helper window: its four tabs (grid 5, one column) and the close button in the top left 320x160,
+    # which its pages leave free; each page drawn in the panel 10, the whole window.
+    'HelperMainGUI': {
+        11: (0, 0, 800, 480), 31: (0, 0, 40, 40), 32: (40, 0, 720, 40), 33: (760, 0, 40, 40), 34: (0, 40, 40, 400),
+        35: (40, 40, 720, 400), 36: (760, 40, 40, 400), 37: (0, 440, 40, 40), 38: (40, 440, 720, 40),
+        39: (760, 440, 40, 40), 5: (10, 10, 150, 152), 9: (270, 10, 40, 40), 10: (0, 0, 800, 480),
+    },
+    # The helper's notices, beside its tabs: the lines (rects[74] each) in the group 1.
+    'HelperPostGUI': {
+        12: (330, 4, 466, 472), 10: (330, 4, 466, 30), 56: (335, 4, 455, 30), 1: (335, 40, 455, 430), 74: (0, 0, 455, 30),
     },
     # The daily sign-in page, drawn inside HelperMainGUI's panel (rects[10], the whole window, whose
     # tab grid and close button hold the top left corner): the 7x6 day cells from rects[18], one a
@@ -657,22 +671,43 @@ PLACE.update({
         19: (420, 140, 320, 26), 21: (420, 140, 110, 26), 20: (530, 140, 200, 26),
         159: (520, 300, 150, 44), 30: (430, 380, 120, 40), 33: (600, 380, 120, 40),
     },
-    # The invite rewards, drawn inside RewardMainGUI's panel (rects[12], the whole window, whose close
-    # button and tab grid hold the left edge at the top and bottom): the rows in the group 19, whose
+    # The reward window: its six tabs (grid 84) along the top beside the close button, the chosen tab's
+    # page drawn in the panel 12 below them (each page's layout the panel's size, in its space).
+    'RewardMainGUI': {
+        31: (0, 0, 40, 40), 32: (40, 0, 720, 40), 33: (760, 0, 40, 40), 34: (0, 40, 40, 400), 35: (40, 40, 720, 400),
+        36: (760, 40, 40, 400), 37: (0, 440, 40, 40), 38: (40, 440, 720, 40), 39: (760, 440, 40, 40),
+        84: (10, 6, 720, 40), 9: (750, 5, 40, 40), 12: (0, 50, 800, 430),
+    },
+    # The online rewards in that panel: one chest a round from cell 0 (30, 151, its timer 13 and button 95)
+    # stepping by rects[153].width (RewardOnLineGUI.cs:52-61).
+    'RewardOnLineGUI': {
+        2: (0, 0, 800, 430), 3: (10, 8, 780, 36), 11: (16, 12, 28, 28), 18: (50, 8, 300, 36), 10: (10, 280, 780, 2),
+        153: (20, 60, 130, 200), 30: (20, 60, 124, 200), 151: (42, 76, 80, 80), 13: (32, 160, 100, 26), 95: (32, 200, 100, 40),
+    },
+    # The invite rewards in that panel: the role's data and buttons on top, the rows in the group 19, whose
     # inner group keeps the window's y and the list's x; row i is row 0 (15, 2, 18, 16 and the item
     # slots 30, 29, 5 a rects[151].width apart) moved down by i * rects[153].height.
     'RewardInviteGUI': {
-        3: (170, 10, 300, 26), 6: (170, 10, 300, 26), 7: (170, 40, 300, 26), 8: (170, 40, 300, 26),
-        9: (170, 70, 300, 26), 10: (170, 70, 300, 26), 11: (480, 10, 40, 30), 95: (530, 10, 120, 36), 12: (660, 10, 120, 36),
-        14: (170, 102, 620, 2), 19: (170, 110, 620, 360), 153: (170, 110, 620, 120),
-        15: (0, 112, 620, 28), 2: (0, 112, 620, 28), 18: (8, 112, 400, 28), 16: (480, 150, 120, 40),
-        30: (8, 146, 60, 60), 151: (8, 146, 70, 60), 29: (8, 186, 60, 20), 5: (8, 146, 60, 60),
+        3: (90, 4, 300, 26), 6: (90, 4, 300, 26), 7: (90, 34, 300, 26), 8: (90, 34, 300, 26),
+        9: (90, 64, 300, 26), 10: (90, 64, 300, 26), 11: (400, 4, 40, 30), 95: (450, 4, 120, 36), 12: (580, 4, 120, 36),
+        14: (90, 96, 620, 2), 19: (90, 104, 620, 322), 153: (90, 104, 620, 120),
+        15: (0, 106, 620, 28), 2: (0, 106, 620, 28), 18: (8, 106, 400, 28), 16: (480, 144, 120, 40),
+        30: (8, 140, 60, 60), 151: (8, 140, 70, 60), 29: (8, 180, 60, 20), 5: (8, 140, 60, 60),
     },
-    # The daily rewards, inside RewardMainGUI's panel as the invite rewards: three cells a row in the
-    # group 1 (rects[153] each); cell 0 (11, 18, 30, 151, 95) in window space.
+    # The daily and the rank rewards in that panel: three cells a row in the group 1 (rects[153] each);
+    # cell 0 (11, 18, 30, 151, 95) in window space.
     'RewardDailyGUI': {
-        1: (170, 20, 620, 450), 153: (170, 20, 206, 220), 11: (174, 24, 198, 28), 18: (180, 24, 190, 28),
-        30: (174, 56, 198, 180), 151: (233, 64, 80, 80), 95: (223, 180, 100, 40),
+        1: (10, 10, 780, 410), 153: (10, 10, 260, 205), 11: (14, 14, 252, 28), 18: (20, 14, 240, 28),
+        30: (14, 46, 252, 164), 151: (40, 70, 80, 80), 95: (140, 90, 110, 40),
+    },
+    'RewardRankGUI': {
+        1: (10, 10, 780, 410), 153: (10, 10, 260, 205), 11: (14, 14, 252, 28), 18: (20, 14, 240, 28),
+        30: (14, 46, 252, 164), 151: (40, 70, 80, 80), 95: (140, 90, 110, 40),
+    },
+    # The activity code in that panel: its title, field and 兑换 in a box in the middle.
+    'RewardActivityGUI': {
+        11: (170, 120, 460, 36), 18: (180, 120, 440, 36), 21: (170, 170, 460, 44), 16: (180, 174, 440, 36),
+        95: (330, 240, 140, 44),
     },
 })
 

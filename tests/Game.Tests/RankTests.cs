@@ -118,18 +118,16 @@ public class RankTests : IDisposable
         Control.guiManager.OpenGUI(main);
         // The window's VIP tab asks for the VIP data it lacks and locks the input until an answer:
         // refused here, so the VIP data stays unloaded as it was.
-        GameFixture.Frames(3, () => false);
         foreach (short vip in new short[] { 1800, 1801 })
-            if (GameFixture.Server.Sent(vip))
+            if (GameFixture.Frames(30, () => GameFixture.Server.Sent(vip)))
             {
                 Message no = new Message();
                 no.PutShort(-1);
                 GameFixture.Server.Send((short)(vip + 10000), no);
             }
         Assert.True(GameFixture.Frames(100, () => GameFixture.Shows("战力榜第2名") && GameFixture.Shows("等级榜第5名")));
-        // The panel's 领取 button (RewardRankGUI.GetReward) lies outside the one-row group the
-        // generated layout gives the chest grid, so the test asks as the button does.
-        RankManager.GetRankRewards(true, RankManager.RankRewards[0].bRankType);
+        Assert.Empty(GameFixture.Unreachable(new Rect(0, 0, 800, 480)));
+        Assert.True(GameFixture.Click("领取"));
         Assert.Equal(1, GameFixture.Server.Expect(2603).GetByte());
 
         Message ok = new Message();

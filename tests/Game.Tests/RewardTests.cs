@@ -104,6 +104,7 @@ public class RewardTests : IDisposable
         Assert.Equal(1, OnLineAwardManager.aOnLineRewards[0].iFlag);
         Assert.Equal(2, OnLineAwardManager.aOnLineRewards[1].iFlag);
         Assert.True(GameFixture.Shows("等待"));
+        Assert.Empty(GameFixture.Unreachable(new Rect(0, 0, 800, 480)));     // the tabs, the close button and each round's chest
         Assert.True(GameFixture.Click("领取"));
         Assert.Equal(1, GameFixture.Server.Expect(MessageInfo1.C2S_GET_ONLINE_AWARD).GetByte());
         Message got = new Message();
