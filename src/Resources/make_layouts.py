@@ -510,10 +510,10 @@ SIZES.update({
     # An NPC's talk stands at the left as a full-height panel (GUIResource reads NPCTaskGUI as one
     # narrower than 600), the scene beside it.
     'NPCTaskGUI': (400, 480),
-    # The reward window's pages fill its panel below the tabs.
-    **{n: (800, 430) for n in ['RewardOnLineGUI', 'RewardDailyGUI', 'RewardVIPGUI', 'RewardRankGUI', 'RewardInviteGUI',
-                               'RewardActivityGUI']},
 })
+# The reward window's pages fill its panel below the tabs.
+SIZES.update((n, (800, 430)) for n in ['RewardOnLineGUI', 'RewardDailyGUI', 'RewardVIPGUI', 'RewardRankGUI',
+                                       'RewardInviteGUI', 'RewardActivityGUI'])
 PLACE.update({
     # Five defender cards side by side: card i is the first card's rects (31-39, 78-87) moved right by
     # rects[40/63/96/118].x - rects[31].x; report row i is row 0 (152, 145) moved down by
