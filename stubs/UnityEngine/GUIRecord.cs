@@ -225,10 +225,11 @@ namespace UnityEngine
             return e;
         }
 
-        // Whether a click at the centre of the last frame's entry i reaches it: it is not disabled, no
-        // live control drawn before it in its pass or window holds that point (the first takes the
-        // press), nor a window drawn after it (windows take input first, the front one first).
-        static bool Reaches(int i)
+        /// <summary>Whether a click at the centre of the last frame's entry i (in Entries) reaches it: it
+        /// is not disabled, no live control drawn before it in its pass or window holds that point (the
+        /// first takes the press), nor a window drawn after it (windows take input first, the front one
+        /// first).</summary>
+        public static bool Reaches(int i)
         {
             Vector2 c = last[i].Rect.center;
             if (Disabled(last[i])) return false;
@@ -239,9 +240,10 @@ namespace UnityEngine
             return true;
         }
 
-        static bool Disabled(Entry e) { return e.Note != null && e.Note.Contains("disabled"); }
+        public static bool Disabled(Entry e) { return e.Note != null && e.Note.Contains("disabled"); }
 
-        static bool IsControl(Entry e)
+        /// <summary>Whether the entry is a control: a button, toggle, grid or toolbar cell, or field.</summary>
+        public static bool IsControl(Entry e)
         {
             return e.Kind == "button" || e.Kind == "toggle" || e.Kind == "grid" || e.Kind == "toolbar" || e.Kind == "field";
         }

@@ -65,34 +65,18 @@ public class GameFixture
     }
 
     /// <summary>The controls of the last screen whose centre lies in area that a click can't use: less
-    /// than 8 px wide or high, or with the centre under a live control drawn before them in the same
-    /// pass or window, or under a window drawn after them (windows take input first, the front one
-    /// first). Each as its screen-record line.</summary>
+    /// than 8 px wide or high, or live but not reached by a click at their centre (GUIRecord.Reaches).
+    /// Each as its screen-record line.</summary>
     public static System.Collections.Generic.List<string> Unreachable(Rect area)
     {
         var found = new System.Collections.Generic.List<string>();
-        var entries = GUIRecord.Entries;
-        int segment = 0;
-        for (int i = 0; i < entries.Count; i++)
+        for (int i = 0; i < GUIRecord.Entries.Count; i++)
         {
-            GUIRecord.Entry e = entries[i];
-            if (e.Kind == "window") segment = i;
-            if (!IsControl(e)) continue;
-            Vector2 c = e.Rect.center;
-            if (!area.Contains(c)) continue;
-            bool covered = e.Rect.width < 8 || e.Rect.height < 8;
-            for (int j = segment; j < i && !covered; j++)
-                covered = IsControl(entries[j]) && !(entries[j].Note ?? "").Contains("disabled") && entries[j].Rect.Contains(c);
-            for (int j = i + 1; j < entries.Count && !covered; j++)
-                covered = entries[j].Kind == "window" && entries[j].Rect.Contains(c);
-            if (covered) found.Add(e.ToString());
+            GUIRecord.Entry e = GUIRecord.Entries[i];
+            if (!GUIRecord.IsControl(e) || !area.Contains(e.Rect.center)) continue;
+            if (e.Rect.width < 8 || e.Rect.height < 8 || !GUIRecord.Disabled(e) && !GUIRecord.Reaches(i)) found.Add(e.ToString());
         }
         return found;
-    }
-
-    static bool IsControl(GUIRecord.Entry e)
-    {
-        return e.Kind == "button" || e.Kind == "toggle" || e.Kind == "grid" || e.Kind == "toolbar" || e.Kind == "field";
     }
 
     /// <summary>Clicks what the last screen shows with that caption or texture, then runs a frame.</summary>
