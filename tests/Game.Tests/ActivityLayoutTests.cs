@@ -235,15 +235,7 @@ public class ActivityLayoutTests : IDisposable
         Assert.True(GameFixture.ShowsSoon("进入"));
         Assert.True(GameFixture.Click("进入"));
         GameFixture.Server.Expect(MessageType.C_2_S_LIMITTOWER_INFO);
-        Message m = new Message();
-        m.PutShort(0);
-        m.PutByte(2); m.PutByte(1); m.PutByte(1); m.PutInt(10); m.PutByte(1);
-        m.PutShort(3);
-        m.PutString("极限一层"); m.PutInt(501); m.PutByte(0); m.PutInt(0); m.PutByte(1); m.PutInt(100); m.PutString("");
-        m.PutString("极限二层"); m.PutInt(502); m.PutByte(1); m.PutInt(501); m.PutByte(1); m.PutInt(200); m.PutString("");
-        m.PutString("极限三层"); m.PutInt(503); m.PutByte(2); m.PutInt(502); m.PutByte(1); m.PutInt(300); m.PutString("");
-        m.PutShort(1); m.PutInt(501); m.PutShort(3); m.PutInt(65);
-        GameFixture.Server.Send(MessageType.S_2_C_LIMITTOWER_INFO, m);
+        GameFixture.Server.Send(MessageType.S_2_C_LIMITTOWER_INFO, DungeonTests.LimitTowerInfo());
         Assert.True(GameFixture.ShowsSoon("极限二层"));
         foreach (string floor in new[] { "极限一层", "极限二层" })
             Assert.True(Screen.Contains(GUIRecord.Entries.FirstOrDefault(e => e.Text == floor).Rect.center), floor);

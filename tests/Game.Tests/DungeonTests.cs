@@ -436,18 +436,26 @@ public class DungeonTests : IDisposable
         GameFixture.Server.Clear();
         Control.guiManager.OpenGUI(ChooseLimitTowerGUI.Instance());
         GameFixture.Server.Expect(MessageType.C_2_S_LIMITTOWER_INFO);
+        GameFixture.Server.Send(MessageType.S_2_C_LIMITTOWER_INFO, LimitTowerInfo());
+        Assert.True(GameFixture.Frames(100, () => ChooseLimitTowerGUI.GetCrossingBestTime(501) == 65));
+        Assert.True(GameFixture.Click("进入极限塔"));
+        Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("确认进入极限二层?")));
+        Assert.Equal(502, EnteredInstance(() => GameFixture.Click("确定")));
+    }
+
+    /// <summary>The limit tower's floors (S_2_C_LIMITTOWER_INFO): three, the third locked; floor 501's
+    /// best record 65 s.</summary>
+    internal static Message LimitTowerInfo()
+    {
         Message m = new Message();
         m.PutShort(0);
         m.PutByte(2); m.PutByte(1); m.PutByte(1); m.PutInt(10); m.PutByte(1);
-        m.PutShort(2);
-        m.PutString("一层"); m.PutInt(501); m.PutByte(0); m.PutInt(0); m.PutByte(1); m.PutInt(0); m.PutString("");
-        m.PutString("二层"); m.PutInt(502); m.PutByte(1); m.PutInt(501); m.PutByte(1); m.PutInt(0); m.PutString("");
+        m.PutShort(3);
+        m.PutString("极限一层"); m.PutInt(501); m.PutByte(0); m.PutInt(0); m.PutByte(1); m.PutInt(100); m.PutString("");
+        m.PutString("极限二层"); m.PutInt(502); m.PutByte(1); m.PutInt(501); m.PutByte(1); m.PutInt(200); m.PutString("");
+        m.PutString("极限三层"); m.PutInt(503); m.PutByte(2); m.PutInt(502); m.PutByte(1); m.PutInt(300); m.PutString("");
         m.PutShort(1); m.PutInt(501); m.PutShort(3); m.PutInt(65);
-        GameFixture.Server.Send(MessageType.S_2_C_LIMITTOWER_INFO, m);
-        Assert.True(GameFixture.Frames(100, () => ChooseLimitTowerGUI.GetCrossingBestTime(501) == 65));
-        Assert.True(GameFixture.Click("进入极限塔"));
-        Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("确认进入二层?")));
-        Assert.Equal(502, EnteredInstance(() => GameFixture.Click("确定")));
+        return m;
     }
 
     /// <summary>The hero challenge data (ChallengeDataRes): rank 12, two defenders, one report.</summary>
