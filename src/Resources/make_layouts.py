@@ -505,6 +505,79 @@ PLACE.update({
                   28: (20, 428, 760, 36), 29: (30, 428, 740, 36)},
 })
 
+SIZES.update({
+    # the recharge tiers and the card's face values: boxes in the middle of the screen (each Init centres its window)
+    'RechargeSelectGUI': (640, 400), 'PayAmountGUI': (360, 400),
+})
+# A pay page's row inside its scroll group 1, in the group's space, one a rects[3].height down: the prize strip
+# 14 (a scroll view rects[54].height high), its cells rects[49]'s size a rects[54].width apart, each prize's
+# name 16 and count 56 at their offset from 14 (SinglePayGUI.cs:121-125, :217-285, and the same in the others).
+PAY_ROW = {3: (0, 0, 610, 100), 14: (10, 30, 360, 68), 54: (0, 0, 76, 68), 49: (10, 30, 64, 64), 16: (10, 30, 64, 22),
+           56: (20, 74, 54, 20)}
+PLACE.update({
+    # the eight tiers four a row (RechargeSelectGUI.cs:57-71, one index a tier): the ingots 32/20-26 above the
+    # tier's button 110/28-48, its money icon 27/30-50 and price 111/29-49 drawn on the button; title 44, close 19
+    'RechargeSelectGUI': dict([(7, (0, 0, 640, 400)), (44, (220, 10, 200, 36)), (19, (590, 6, 44, 44))] + [
+        (k, (20 + i % 4 * 152 + dx, 60 + i // 4 * 166 + dy, w, h)) for i, keys in enumerate(zip(
+            [32, 20, 21, 22, 23, 24, 25, 26], [110, 28, 31, 35, 38, 41, 45, 48], [27, 30, 34, 37, 40, 43, 47, 50],
+            [111, 29, 33, 36, 39, 42, 46, 49]))
+        for k, (dx, dy, w, h) in zip(keys, [(0, 0, 144, 28), (0, 30, 144, 120), (16, 108, 32, 32), (52, 108, 80, 32)])]),
+    # the seven face values a row each: the box (2 5 9 12 15 18 24), the tick box (4 8 11 14 17 23 26) and its
+    # amount (3 7 10 13 16 22 25) beside it (PayAmountGUI.cs:116-159); 确定 6 below them, the title 20 above
+    'PayAmountGUI': dict([(1, (0, 0, 360, 400)), (20, (20, 10, 320, 30)), (27, (20, 330, 320, 2)), (6, (120, 340, 120, 44))] + [
+        (k, (x, 48 + i * 40 + dy, w, h)) for i, keys in enumerate(zip([2, 5, 9, 12, 15, 18, 24], [4, 8, 11, 14, 17, 23, 26],
+                                                                      [3, 7, 10, 13, 16, 22, 25]))
+        for k, (x, dy, w, h) in zip(keys, [(20, 0, 320, 36), (32, 4, 28, 28), (70, 0, 200, 36)])]),
+    # the open mail in SocialGUI's mail tab, right of its toggles (SocialGUI.cs:1121-1225): each caption with its
+    # value on its strip (发件人 44/71 on 70, 剩余时间 14/23 on 1, 发件时间 5/13 on 4, 主题 54/73 on 72), the text 91
+    # in 11; below, the money and ingot rows (62/65 and icon 37 on 9, 67/68 and icon 69 on 17) and the three
+    # attachment slots from 6 (picture 8, count 10) a rects[12].width apart; 收件 53, 回复 93, 删除 84 at the bottom
+    'MailContentGUI': {92: (160, 60, 630, 410), 70: (170, 70, 300, 30), 44: (175, 70, 90, 30), 71: (265, 70, 200, 30),
+                       1: (480, 70, 300, 30), 14: (485, 70, 100, 30), 23: (585, 70, 190, 30), 4: (170, 106, 610, 30),
+                       5: (175, 106, 100, 30), 13: (275, 106, 300, 30), 72: (170, 142, 610, 30), 54: (175, 142, 90, 30),
+                       73: (265, 142, 510, 30), 11: (170, 178, 610, 140), 91: (178, 182, 594, 132), 7: (170, 324, 610, 92),
+                       9: (180, 332, 250, 30), 62: (185, 332, 100, 30), 65: (285, 332, 100, 30), 37: (390, 335, 24, 24),
+                       17: (180, 372, 250, 30), 67: (185, 372, 100, 30), 68: (285, 372, 100, 30), 69: (390, 375, 24, 24),
+                       6: (460, 334, 72, 72), 8: (464, 338, 64, 64), 10: (494, 384, 34, 20), 12: (460, 334, 80, 72),
+                       53: (420, 424, 110, 40), 93: (540, 424, 110, 40), 84: (660, 424, 110, 40)},
+    # the officer panel right of the equipment (its rects move with it, GUIResource isNeedSet): each caption with
+    # its value (当前官职 19/22, 官职战力 6/23, 声望 13 with the bar 11/33 and 16 on it, 升官需求 20/21), "?" 94 and
+    # 升官 34 beside; the current and next rank's attribute rows side by side, a caption, box and value each
+    # (PlayerOfficerGUI.cs:186-254); the four links 80 82 84 86 below their line 79; title 100, close 7
+    'PlayerOfficerGUI': dict([(5, (90, 4, 195, 40)), (100, (90, 6, 195, 36)), (7, (330, 5, 40, 40)),
+        (19, (10, 50, 90, 26)), (22, (100, 50, 80, 26)), (6, (185, 50, 90, 26)), (23, (275, 50, 90, 26)),
+        (13, (10, 78, 90, 26)), (11, (100, 81, 220, 20)), (33, (100, 81, 220, 20)), (16, (100, 78, 220, 26)),
+        (94, (330, 76, 36, 30)), (20, (10, 108, 90, 26)), (21, (100, 108, 150, 26)), (34, (270, 104, 96, 34)),
+        (43, (5, 142, 365, 2)), (1, (10, 146, 175, 22)), (9, (190, 146, 175, 22)), (17, (5, 394, 365, 2)),
+        (79, (5, 398, 365, 24)), (80, (8, 428, 84, 40)), (82, (100, 428, 84, 40)), (84, (192, 428, 84, 40)),
+        (86, (284, 428, 84, 40))] + [
+        (k, (x + dx, 170 + i * 22, w, 22)) for x, rows in [(0, [(88, 89, 90), (91, 92, 93), (44, 48, 47), (49, 50, 51),
+            (52, 53, 54), (55, 56, 57), (58, 59, 60), (61, 62, 63), (64, 65, 66), (67, 68, 69)]),
+            (182, [(119, 120, 121), (122, 123, 124), (10, 12, 14), (15, 18, 24), (27, 28, 29), (31, 32, 35), (36, 37, 42),
+                   (70, 71, 72), (73, 74, 75), (76, 77, 78)])]
+        for i, keys in enumerate(rows) for k, (dx, w) in zip(keys, [(10, 72), (82, 100), (82, 100)])]),
+    # 连续充值: the featured pack 0 on top (MultiDayPayGUI.cs:327-420): its box 4 with lines 20/15, name 12, the strip
+    # 8 (cells rects[5]'s size, counts 7 and prize names 9 at their y less 8's) and its 领取 10; the other packs' rows
+    # in the group 1 below
+    'MultiDayPayGUI': {**PAY_ROW, 126: (0, 0, 610, 430), 4: (10, 6, 590, 120), 20: (10, 6, 590, 2), 15: (10, 124, 590, 2),
+                       12: (20, 10, 200, 26), 13: (226, 11, 24, 24), 8: (20, 40, 360, 80), 5: (0, 0, 64, 64),
+                       7: (20, 84, 64, 20), 9: (20, 40, 64, 22), 10: (480, 60, 110, 40), 1: (0, 132, 610, 208),
+                       2: (10, 2, 440, 26), 95: (480, 36, 110, 40), 29: (10, 346, 590, 78)},
+})
+# 单笔充值 and 每日累充 in PayActivityMainGUI's panel: the rows (PAY_ROW) with their pack name 2 and 领取 95 fill
+# the scroll group 1; the activity's text 29 below
+PLACE.update((n, {**PAY_ROW, 126: (0, 0, 610, 430), 1: (0, 0, 610, 340), 2: (10, 2, 440, 26), 95: (480, 36, 110, 40),
+                  29: (10, 346, 590, 78)}) for n in ['SinglePayGUI', 'DailyAccumulatedPayGUI'])
+# the rankings (ConsumedRankingGUI, and RechargeRankingGUI on the same keys, EnumRect.cs): the own ingots and
+# place 2 on top; the prize rows in the group 1 at the left (row back 20, pack name 18, its line 4); the board at
+# the right: ranks 7, "-" 12 and ingots 13 each a row of its own height down (RechargeRankingGUI.cs:341-347)
+# between the lines 10 and 11, the own prize's 领取 95 below it
+PLACE.update((n, {**PAY_ROW, 126: (0, 0, 610, 430), 2: (10, 4, 590, 30), 1: (0, 40, 380, 300), 20: (0, 0, 380, 98),
+                  18: (10, 2, 300, 26), 4: (10, 28, 360, 2), 29: (10, 346, 370, 78), 6: (390, 40, 210, 300),
+                  5: (390, 40, 210, 36), 9: (400, 44, 190, 28), 10: (395, 78, 200, 2), 11: (395, 300, 200, 2),
+                  7: (395, 84, 50, 26), 12: (445, 84, 30, 26), 13: (475, 84, 120, 26), 95: (430, 350, 130, 44)})
+             for n in ['ConsumedRankingGUI', 'RechargeRankingGUI'])
+
 # -- activities, rewards and instances
 SIZES.update({
     # An NPC's talk stands at the left as a full-height panel (GUIResource reads NPCTaskGUI as one
