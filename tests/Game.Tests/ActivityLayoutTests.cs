@@ -281,4 +281,66 @@ public class ActivityLayoutTests : IDisposable
             PlayerManager.player.iGold = gold;
         }
     }
+
+    /// <summary>A pay activity of that type (4900's reply): one pack of one set, 3 回春丹 and 500 gold, to take once.</summary>
+    static Message PayActivity(byte type)
+    {
+        Message m = new Message();
+        m.PutShort(0);
+        m.PutInt(type * 100); m.PutString("活动" + type); m.PutByte(type); m.PutString("说明"); m.PutString("2025-06-01"); m.PutString("2025-06-07");
+        m.PutShort(1);
+        m.PutInt(type * 10); m.PutString("礼包" + type); m.PutString("pic"); m.PutString("礼包"); m.PutString("2025-06-01"); m.PutString("2025-06-07"); m.PutInt(1); m.PutString("1");
+        m.PutShort(1);
+        m.PutInt(type * 10); m.PutInt(1);
+        m.PutShort(1); m.PutInt(7101); m.PutShort(3); m.PutString("icon_dan"); m.PutByte(2); m.PutString("回春丹");
+        m.PutShort(1); m.PutByte((byte)PlayerManager.EnumPlayerValue.Huangjin); m.PutInt(500);
+        m.PutInt(0); m.PutString(""); m.PutString("");
+        return m;
+    }
+
+    [Theory]
+    [InlineData(2)]     // 单笔充值
+    [InlineData(5)]     // 每日累充
+    [InlineData(6)]     // 连续充值
+    [InlineData(8)]     // 消费排行
+    [InlineData(10)]    // 充值排行
+    public void APayPagesPrizeIsShownInItsCellAndItsRewardIsTaken(byte type)
+    {
+        int gold = PlayerManager.player.iGold;
+        Message notify = new Message();
+        notify.PutShort(0); notify.PutShort(1); notify.PutByte(type); notify.PutString("活动" + type); notify.PutByte(1);
+        notify.PutShort(1); notify.PutShort(type); notify.PutShort(1);
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_YBAWARDSYN, notify);
+        try
+        {
+            Assert.True(GameFixture.Frames(100, () => GUIRecord.Entries.Any(e => e.TextureName == "UI3/sys1_zjm_czjl")));
+            Assert.True(GameFixture.Click("UI3/sys1_zjm_czjl"));
+            Assert.Equal(type, GameFixture.Server.Expect(4900).GetByte());
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITYBAWARD, PayActivity(type));
+            if (type >= 8)
+            {
+                Assert.Equal(type, GameFixture.Server.Expect(4903).GetByte());
+                Message ranks = new Message();
+                ranks.PutShort(0); ranks.PutByte(type); ranks.PutInt(900); ranks.PutInt(1); ranks.PutShort(1); ranks.PutInt(1); ranks.PutInt(900);
+                GameFixture.Server.Send(MessageStruct.ID_MESSAGE_YBRANK, ranks);
+            }
+            Assert.True(GameFixture.ShowsSoon("领取(1)"));
+            var prize = GUIRecord.Entries.SkipWhile(e => e.TextureName != "UI3/sys1_cz_libao").ToList();
+            foreach (string text in new[] { "黄金", "500" })
+                Assert.True(prize[0].Rect.Contains(prize.First(e => e.Text == text).Rect.center), text);
+            Assert.Empty(GameFixture.Unreachable(Screen));
+            Assert.True(GameFixture.Click("领取(1)"));
+            Message take = GameFixture.Server.Expect(4901);
+            Assert.Equal(type * 100, take.GetInt());
+            Message taken = new Message();
+            taken.PutShort(0); taken.PutInt(type * 100); taken.PutInt(type * 10); taken.PutInt(1);
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_GETYBAWARD, taken);
+            Assert.True(GameFixture.Frames(100, () => PlayerManager.player.iGold == gold + 500));
+        }
+        finally
+        {
+            PlayerManager.player.iGold = gold;
+            Control.rechargeAwardsManager.ResetActBtns();
+        }
+    }
 }

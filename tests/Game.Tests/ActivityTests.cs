@@ -181,6 +181,9 @@ public class OfficerTests
         PlayerManager.player.iShengWang = 30;
         OpenOfficerPanel();
         Assert.True(GameFixture.Shows("30/10") && GameFixture.Shows("50"));
+        foreach (string[] field in new[] { new[] { "当前官职：", "九品" }, new[] { "声       望：", "30/10" }, new[] { "升官需求：", "100<color=yellow>黄金</color>" }, new[] { "生\u3000\u3000命", "50" } })
+            Assert.True(GameFixture.Beside(field[0], field[1]), field[0]);
+        Assert.Empty(GameFixture.Unreachable(new Rect(425, 0, 375, 480)));
         GameFixture.Server.Clear();
         Assert.True(GameFixture.Click("升官"));
         GameFixture.Server.Expect(1702);

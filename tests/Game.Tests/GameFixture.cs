@@ -79,6 +79,18 @@ public class GameFixture
         return found;
     }
 
+    /// <summary>Whether the last screen shows the caption with the value drawn after it right of it, on its line.</summary>
+    public static bool Beside(string caption, string value)
+    {
+        var all = GUIRecord.Entries;
+        int i = 0, j;
+        while (i < all.Count && all[i].Text != caption) i++;
+        for (j = i + 1; j < all.Count && all[j].Text != value; j++) { }
+        if (j >= all.Count) return false;
+        Rect c = all[i].Rect, v = all[j].Rect;
+        return Math.Abs(c.center.y - v.center.y) < 8 && v.x >= c.xMax - 4 && v.x <= c.xMax + 20;
+    }
+
     /// <summary>Clicks what the last screen shows with that caption or texture, then runs a frame.</summary>
     public static bool Click(string caption)
     {

@@ -118,7 +118,7 @@ public class ItemLayoutTests
     }
 
     [Fact]
-    public void AVipLevelsRechargeLeadsToTheCardTabWhosePayButtonSendsTheCard()
+    public void AVipLevelsRechargeLeadsToTheCardTabWhosePayButtonSendsTheCardAndItsFaceValue()
     {
         bool enablePay = Config.enablePay, vipRewards = VIPManager.isNeedUpdateVipReward, vipPermission = VIPManager.isNeedUpdateVipPermission;
         int channel = Config.CHANNEL_PAY;
@@ -133,14 +133,26 @@ public class ItemLayoutTests
             Assert.True(GameFixture.Click("充值领取"));
             Assert.True(GameFixture.Frames(10, () => Control.guiManager.FindGUI(1302) != null));
             GameFixture.Frames(2, () => false);
-            GUIRecord.Entry tier = GUIRecord.Entries.First(e => e.Kind == "button" && e.TextureName == "UI3/sys1_chongzhi_button_up");
-            GUIRecord.Click(tier.Rect.center.x, tier.Rect.center.y);
+            Assert.Empty(UnreachableInFront());
+            // a tier's button right below its caption
+            Rect caption = GUIRecord.Entries.First(e => e.Text == "500金元宝").Rect;
+            GUIRecord.Click(caption.center.x, caption.yMax + 10);
             Assert.True(GameFixture.Frames(10, () => GameFixture.Shows("简逸支付")));
+            Assert.True(GameFixture.Shows("50"));
             Assert.Empty(UnreachableInFront());      // the alipay tab
 
             Assert.True(GameFixture.Click("充值卡"));
             Assert.True(GameFixture.Frames(10, () => GameFixture.Shows("请输入卡号")));
             Assert.Empty(UnreachableInFront());
+            // the face value: the tick box in the row of its amount
+            Assert.True(GameFixture.Click("UI3/dropdown_normal_up"));
+            Assert.True(GameFixture.ShowsSoon("请选择充值面值"));
+            Assert.Empty(UnreachableInFront());
+            Rect amount = GUIRecord.Entries.First(e => e.Text == "100元").Rect;
+            GUIRecord.Click(amount.x - 24, amount.center.y);
+            GameFixture.Frames(2, () => false);
+            Assert.True(GameFixture.Click("确定"));
+            Assert.True(GameFixture.ShowsSoon("100元"));
             GUIRecord.Entry number = GUIRecord.Entries.First(e => e.Kind == "field");
             GUIRecord.Click(number.Rect.center.x, number.Rect.center.y);
             GUIRecord.Type("1234567890");
@@ -153,7 +165,7 @@ public class ItemLayoutTests
             Assert.True(GameFixture.Click("立即付款"));
             Message order = GameFixture.Server.Expect(4108);
             Assert.Equal(3, order.GetByte());
-            order.GetFloat();
+            Assert.Equal(100f, order.GetFloat());
             Assert.Equal("1234567890", order.GetString());
             Assert.Equal("888", order.GetString());
             GameFixture.Server.Send(MessageStruct.ID_MESSAGE_YBRECHARGE, m =>

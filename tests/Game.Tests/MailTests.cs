@@ -109,6 +109,9 @@ public class MailTests
         Assert.Equal(0, Control.mailManager.NewMailCount);
         Assert.Equal(1, Control.mailManager.RecvMailList[0].ReadStatus);
         Assert.True(GameFixture.Shows("3"));
+        foreach (string[] field in new[] { new[] { "发件人：", "李四" }, new[] { "剩余时间：", "7天" }, new[] { "主    题：", "问候" } })
+            Assert.True(GameFixture.Beside(field[0], field[1]), field[0]);
+        Assert.Empty(GameFixture.Unreachable(new Rect(0, 0, 800, 480)));
 
         Assert.True(GameFixture.Click("收件"));
         req = GameFixture.Server.Expect(3107);
