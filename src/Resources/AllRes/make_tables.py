@@ -52,12 +52,19 @@ TIP = ('游戏中经常用颜色来区分好坏，从低到高依次为：<color
        '<color=#ff6400>橙、</color><color=#ffff00>金。</color>')
 
 TABLES = {
-    # FightGUI.LoadModuleOpenLimits: id, module name, display level, open level, text, reward text
-    'ti_kaifang.dat': table([row('ishhss', int(i), n, 1, 1, '', '') for n, i in zip(FUNC[::2], FUNC[1::2])]),
+    # FightGUI.LoadModuleOpenLimits: id, module name, display level, open level, text, reward text; every
+    # module at level 1 but the stage task list button (68, which no job clicks): it shows and opens at 10
+    'ti_kaifang.dat': table([row('ishhss', int(i), n, lv, lv, '', '')
+                             for n, i in zip(FUNC[::2], FUNC[1::2]) for lv in [10 if n == 'fubentasklistbtn' else 1]]),
+    # TipsGuildManager.LoadData, the tip FightGUI.CheckTipsGuild queues for a module opened by a level-up:
+    # id, type 2 (a module opened), event id (the module), text, module
+    'ti_yindao_tishi.dat': table([row('ibisi', 1, 2, 68, '副本任务列表开放', 68)]),
     # id, module id (-1: none), name, text, stars; HelperGrowGUI opens on category 0
-    'ti_zhushou.dat': table([row('iissi', 1, -1, '助手1', '', 0)]),
-    # id, name, comma-separated assistant ids
-    'ti_zhushou_fenlei.dat': table([row('iss', 1, '分类1', '1')]),
+    'ti_zhushou.dat': table([row('iissi', i, m, n, d, s) for i, m, n, d, s in (
+        (1, 6, '副本', '闯关卡，得经验装备', 3), (2, 8, '商城', '购买道具', 2), (3, 58, '坐骑', '坐骑增加属性', 2),
+        (4, 68, '副本任务', '副本中查看副本任务', 1))]),
+    # id, name, comma-separated assistant ids; a category opens at the lowest open level of its modules
+    'ti_zhushou_fenlei.dat': table([row('iss', 1, '日常成长', '1,2,3'), row('iss', 2, '副本任务', '4')]),
     # EquipmentManager.InitEquipScoreFactor: attribute index, factor, name
     'ti_shuxing_xishu.dat': table([row('bfs', k, 1.0, v) for k, v in ATTR.items()]),
     # PlayerManager.GetLoadingTips: id, text, from level, to level (0: all)
@@ -200,18 +207,24 @@ TABLES = {
     # AlphardSystemManager.InitSpiritQualityExp, read by the swallow question of two spirits (and by
     # the holy beast window): quality 1..7, the exp a spirit of it gives when swallowed
     'ti_jingling_pinzhi_jingyan.dat': table([row('hi', q, 50 * q) for q in range(1, 8)]),
+    # GameStoryManager.InitStoryInfo, opened by CheckPlayStory on entering a stage (the first that fits):
+    # stage, task (-1: none; else while it is accepted), type 2 (dialog), words ('-1' none),
+    # picture-and-words, dialog lines ('|' between; position 0 left, 1 right # portrait # name # words,
+    # 'Player#Player' the role). Stage 101 黄巾之乱: a story while task 912 猎杀山贼 is accepted, else its own.
+    'ti_juqing_xinxi.dat': table([row('iibsss', 101, t, 2, '-1', '-1', d) for t, d in (
+        (912, '1#head_npc#义军校尉#山贼就在营外，杀两个给我看看！|0#Player#Player#看我的！'),
+        (-1, '1#head_npc#义军校尉#黄巾贼作乱，正在攻城！|0#Player#Player#我来助你平乱！'))]),
     # VersionManager.LoadVersionDataFromDat: client data version, file count
     'version.dat': struct.pack('<ih', 0, 0),
 }
 # Read with no row any job needs: material sounds (not heard), the trial tower (nothing opens it), stage
-# monsters (their template's name is shown), guide tips (ti_kaifang opens every module at level 1, so
-# none opens later), model info, scene mechanisms with their requires and functions (the chest of
-# ti_jiguan needs none), stories (a scene's story would play on entering it; no job has one), and skill
-# actions, projectiles, visuals and buff conflicts (skills cast and buffs stack without them).
+# monsters (their template's name is shown), model info, scene mechanisms with their requires and
+# functions (the chest of ti_jiguan needs none), and skill actions, projectiles, visuals and buff
+# conflicts (skills cast and buffs stack without them).
 EMPTY = '''ti_caizhi_yinxiao ti_guanqia_shilianta.dat
-ti_guanqia_guaiwu.dat ti_yindao_tishi.dat
+ti_guanqia_guaiwu.dat
 ti_moxing.dat ti_guanqia_jiguan.dat
-ti_jiguan_tiaojian.dat ti_jiguan_xiaoguo.dat ti_juqing_xinxi.dat
+ti_jiguan_tiaojian.dat ti_jiguan_xiaoguo.dat
 ti_jineng_dongzuo.dat ti_jineng_touzhiwu.dat ti_jineng_texiao.dat
 ti_jineng_chongtu.dat'''.split()
 for name in EMPTY:
