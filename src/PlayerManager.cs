@@ -141,6 +141,7 @@ public class PlayerManager
                         Control.playerManager.InitPlayer(reMsg);
                         GetLoadingTips(true, player.iLevel);
                         Control.npcManager.LoadNPCTalksFromDat();
+                        Control.tipsGuildManager.LoadData();
                         Control.skillManager.LoadResources();
                         Control.sevenStarManager.LoadSevenStarPos();                        
                         Control.sceneManager.GetMigrateData();

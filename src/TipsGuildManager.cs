@@ -152,9 +152,10 @@ public class TipsGuildManager
 
 	/// <summary>
 	/// Builds the event-id lookup from the data file. The table is keyed by eventId, so a duplicate
-	/// event id makes Add throw; the empty catch then keeps only the records read before it.
+	/// event id makes Add throw; the empty catch then keeps only the records read before it. The
+	/// constructor runs before the install puts the table in place, so a role's login reads it again.
 	/// </summary>
-	private void LoadData()
+	public void LoadData()
 	{
 		FileIO fileIO = new FileIO("d", "ti_yindao_tishi.dat", true);
 		if (fileIO.CheckFile())
