@@ -958,6 +958,34 @@ public class ScheduleHelperTests
         GameFixture.Frames(30, () => false);
     }
 
+    /// <summary>助我成长 (make_tables.py, ti_zhushou and ti_zhushou_fenlei): a category whose module opens
+    /// later only tells its level; an open entry's 立即前往 opens its module, 副本's the chapter map.</summary>
+    [Fact]
+    public void TheHelpersGrowTabTellsALockedCategorysLevelAndGoesToAnOpenEntrysModule()
+    {
+        EnterCity();
+        try
+        {
+            FubenMapGUI.ClearFubenInfo();
+            Assert.True(GameFixture.Click("sys1_zjm_xiaozhushou"));
+            Assert.True(ActivityKit.Shown("日常成长"));
+            Assert.True(GameFixture.Click("副本任务"));
+            Assert.True(ActivityKit.Shown("最低开放等级【10】"));
+            Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
+            GameFixture.Frames(3, () => false);
+            GameFixture.Server.Clear();
+            Assert.True(GameFixture.Click("立即前往"));
+            GameFixture.Server.Expect(MessageType.C_2_S_FUBEN);
+            GameFixture.Server.Send(MessageType.S_2_C_FUBEN, OnHookTests.FubenInfo());
+            Assert.True(GameFixture.ShowsSoon("第一章"));
+            ActivityKit.CloseAll();
+        }
+        finally
+        {
+            BackToGuide();
+        }
+    }
+
     [Fact]
     public void TheHelpersScheduleTabAsksForTheScheduleAndListsEachCategorysActivities()
     {

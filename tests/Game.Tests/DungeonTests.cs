@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -213,6 +214,23 @@ public class DungeonTests : IDisposable
         Assert.True(PlayerManager.isInScene);
         Assert.Equal("洛阳", Control.sceneManager.sceneName);
         BackToGuide();
+    }
+
+    /// <summary>Stage 101 has a story (make_tables.py, ti_juqing_xinxi): entering the stage plays its dialog,
+    /// a tap shows the next line, and a tap on the last closes it on the stage.</summary>
+    [Fact]
+    public void EnteringAStageWithAStoryPlaysItToItsEnd()
+    {
+        GameFixture.Server.Send(MessageID.FUBEN_REP, FubenScene(101, "黄巾之乱", 2));
+        Assert.True(SceneReady(101));
+        Assert.True(GameFixture.Frames(30, () => GameFixture.Shows("黄巾贼作乱，正在攻城！")));
+        Assert.True(GameFixture.Shows("义军校尉"));
+        ClickButtonAfter(GUIRecord.Entries.First(e => e.Text != null && e.Text.StartsWith("点击继续")).Text);
+        Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("我来助你平乱！")));
+        Assert.True(GameFixture.Shows(PlayerManager.player.strName));
+        ClickButtonAfter(GUIRecord.Entries.First(e => e.Text != null && e.Text.StartsWith("点击继续")).Text);
+        Assert.Null(Control.guiManager.FindGUI(61));
+        Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("黄巾之乱")));
     }
 
     [Fact]

@@ -10,8 +10,8 @@ using Xunit;
 public class TaskTests
 {
     /// <summary>The task list push (TaskManager.InitTask) with one task: one sub task "kill 2
-    /// monsters" with the count given, and one reward of 10 gold.</summary>
-    static Message TaskList(int id, string name, byte type, byte state, short count, int jie = -1, int jiao = -1, int guide = 0)
+    /// monsters" in the scene given with the count given, and one reward of 10 gold.</summary>
+    static Message TaskList(int id, string name, byte type, byte state, short count, int jie = -1, int jiao = -1, int guide = 0, int scene = 1)
     {
         Message m = new Message();
         m.PutShort(0); m.PutShort(5); m.PutShort(1);
@@ -23,7 +23,7 @@ public class TaskTests
         m.PutShort(0);                                  // value rewards
         m.PutShort(1);
         m.PutString("击败山贼"); m.PutShort(2); m.PutInt(2001); m.PutString(""); m.PutShort(2); m.PutShort(count);
-        m.PutInt(1); m.PutString(""); m.PutInt(-1); m.PutString(""); m.PutInt(0);
+        m.PutInt(scene); m.PutString(""); m.PutInt(-1); m.PutString(""); m.PutInt(0);
         return m;
     }
 
@@ -34,9 +34,9 @@ public class TaskTests
         return m;
     }
 
-    static Task Load(int id, string name, byte type, byte state, short count, int jie = -1, int jiao = -1, int guide = 0)
+    static Task Load(int id, string name, byte type, byte state, short count, int jie = -1, int jiao = -1, int guide = 0, int scene = 1)
     {
-        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITROLETASK, TaskList(id, name, type, state, count, jie, jiao, guide));
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITROLETASK, TaskList(id, name, type, state, count, jie, jiao, guide, scene));
         Assert.True(GameFixture.Frames(30, () => Control.taskManager.tasks.ContainsKey(id)));
         return Control.taskManager.tasks[id];
     }
@@ -276,6 +276,58 @@ public class TaskTests
         finally
         {
             Leave(806);
+        }
+    }
+
+    /// <summary>The server's level-up push (PlayerManager.PlayerLevelUp) to the level given, the role's base
+    /// attributes as they are, and the level and experience sync that answers the game's wish for them.</summary>
+    static void LevelUp(short level)
+    {
+        BasicAttr b = PlayerManager.basicAttr;
+        int exp = PlayerManager.player.iCurExperience, next = PlayerManager.player.iUpdateExperience;
+        Message m = new Message();
+        m.PutShort(0); m.PutInt((int)PlayerManager.player.id); m.PutInt(PlayerManager.player.iTiLi);
+        m.PutShort(level); m.PutInt(exp); m.PutInt(next); m.PutInt(0);
+        m.PutInt(b.iMaxHP); m.PutInt(b.iRecHP); m.PutInt(0); m.PutInt(b.iMaxMP); m.PutInt(b.iRecMP); m.PutInt(b.iAttack); m.PutInt(b.iDefense);
+        m.PutFloat(b.fAttInter); m.PutFloat(b.fBasicVelocity);
+        m.PutInt(b.iPofang); m.PutInt(b.iHit); m.PutInt(b.iDodge); m.PutInt(b.iCrit); m.PutInt(0); m.PutInt(0); m.PutInt(0);
+        m.PutShort(-1);                                 // carried generals unchanged
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_PLAYERLEVELUP, m);
+        Message sync = new Message();
+        sync.PutShort(0); sync.PutInt(exp); sync.PutInt(next); sync.PutInt(level);
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_SYNCLEVELEXP, sync);
+        Assert.True(GameFixture.Frames(30, () => PlayerManager.player.iLevel == level));
+    }
+
+    /// <summary>The stage task list button opens at level 10 (make_tables.py, ti_kaifang): in a stage holding
+    /// a task a level-up to 10 shows it, and back in the city its tip (ti_yindao_tishi) shows.</summary>
+    [Fact]
+    public void ALevelUpToTheStageTaskListsLevelShowsItsButtonAndItsTip()
+    {
+        try
+        {
+            Load(807, "剿灭黄巾", Task.TYPE_MAIN, Task.STATE_ACCEPTED, 0, scene: 102);
+            SceneManager.isReady = false;
+            GameFixture.Server.Send(MessageID.FUBEN_REP, DungeonTests.FubenScene(102, "讨伐张角", 2));
+            Assert.True(DungeonTests.SceneReady(102));
+            GameFixture.Frames(2, () => false);
+            Assert.DoesNotContain(GUIRecord.Entries, e => e.TextureName == "UI3/sys1_zjm_renwu");
+            Message visits = new Message();                 // the visits' levels, which a level-up reads
+            visits.PutShort(0); visits.PutInt(0); visits.PutInt(0); visits.PutInt(0); visits.PutString(""); visits.PutShort(0); visits.PutShort(0);
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITRQ, visits);
+            LevelUp(10);
+            Assert.True(GameFixture.Frames(5, () => GameFixture.Click("UI3/sys1_zjm_renwu")));
+            Assert.True(GameFixture.Frames(10, () => GameFixture.Shows("当前副本任务")));
+            Control.guiManager.CloseAllGUI();
+            EnterCity(DungeonTests.NormalScene(5, "洛阳"), 5);
+            Assert.True(GameFixture.Frames(30, () => GameFixture.Shows("副本任务列表开放")));
+            Assert.True(GameFixture.Frames(200, () => Control.fightGUI.openSystemTipGuild == null));
+        }
+        finally
+        {
+            LevelUp(1);
+            Control.signInManager.Reset();
+            Leave(807);
         }
     }
 }
