@@ -66,11 +66,11 @@ public class GameFixture
 
     /// <summary>The controls of the last screen whose centre lies in area that a click can't use: less
     /// than 8 px wide or high, or live but not reached by a click at their centre (GUIRecord.Reaches).
-    /// Each as its screen-record line.</summary>
-    public static System.Collections.Generic.List<string> Unreachable(Rect area)
+    /// Each as its screen-record line; from the entry given on (a window's, to leave out those under it).</summary>
+    public static System.Collections.Generic.List<string> Unreachable(Rect area, int from = 0)
     {
         var found = new System.Collections.Generic.List<string>();
-        for (int i = 0; i < GUIRecord.Entries.Count; i++)
+        for (int i = from; i < GUIRecord.Entries.Count; i++)
         {
             GUIRecord.Entry e = GUIRecord.Entries[i];
             if (!GUIRecord.IsControl(e) || !area.Contains(e.Rect.center)) continue;

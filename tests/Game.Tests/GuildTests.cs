@@ -140,7 +140,7 @@ public class GuildTests : IDisposable
         Assert.Equal("龙骑", GuildManager.PlayerGuild.guildName);
     }
 
-    static void SendMembers(int guild, params (int id, string name, byte duty, bool online)[] members)
+    internal static void SendMembers(int guild, params (int id, string name, byte duty, bool online)[] members)
     {
         Message m = new Message();
         m.PutShort(0);
@@ -527,6 +527,8 @@ public class GuildTests : IDisposable
         Reply(MessageStruct.ID_MESSAGE_GUILD_MATCHINFO, m);
         Assert.True(GameFixture.Frames(100, () => GuildManager.CurrGuildMatch.all_match_object.Count == 2));
         GameFixture.Frames(3, () => false);
+        Assert.Empty(PeopleLayoutTests.UnreachableOnTop());
+        Assert.True(PeopleLayoutTests.Beside("竞猜金额:", "尚未竞猜"));
         Assert.True(GameFixture.Click("参与竞猜"));
         Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("确定竞猜")));
         ClickRowOf("白虎");
@@ -571,10 +573,13 @@ public class GuildTests : IDisposable
         Reply(MessageStruct.ID_MESSAGE_WN_DETAIL, data);
         Assert.True(GameFixture.Frames(100, () => demesne.biding_curr_gold == 1000));
         GameFixture.Frames(3, () => false);
+        Assert.Empty(PeopleLayoutTests.UnreachableOnTop());
+        Assert.True(PeopleLayoutTests.Beside("军团黄金:", "5000"));
 
         // The opening amount only equals the top bid: refused without a request.
         Assert.True(GameFixture.Click("竞价"));
         Assert.True(ShowsButton("确定"));
+        Assert.Empty(PeopleLayoutTests.UnreachableOnTop());
         Assert.True(GameFixture.Click("确定"));
         Assert.True(GameFixture.Frames(5, () => ShowsPart("您竞价的黄金金额太低")));
         Assert.False(GameFixture.Server.Sent(3352));

@@ -12,6 +12,26 @@ public class PeopleLayoutTests
 {
     static readonly Rect Whole = new Rect(0, 0, 800, 480);
 
+    /// <summary>The controls of the top window (the last drawn) that a click can't use.</summary>
+    internal static System.Collections.Generic.List<string> UnreachableOnTop()
+    {
+        return GameFixture.Unreachable(Whole, GUIRecord.Entries.ToList().FindLastIndex(e => e.Kind == "window"));
+    }
+
+    /// <summary>Whether the top window is a box in the screen, not the whole screen.</summary>
+    static bool ABox()
+    {
+        Rect top = GUIRecord.Entries.Last(e => e.Kind == "window").Rect;
+        return top.width < 800 && top.height < 480;
+    }
+
+    /// <summary>Whether the last screen shows the value on the row of the caption, just right of it.</summary>
+    internal static bool Beside(string caption, string value)
+    {
+        GUIRecord.Entry c = GUIRecord.Entries.LastOrDefault(e => e.Text == caption), v = GUIRecord.Entries.LastOrDefault(e => e.Text == value);
+        return c != null && v != null && Math.Abs(c.Rect.center.y - v.Rect.center.y) < 4 && v.Rect.x >= c.Rect.xMax - 4 && v.Rect.x <= c.Rect.xMax + 40;
+    }
+
     [Fact]
     public void TheSecondServerOfTheListIsPicked()
     {
@@ -143,5 +163,73 @@ public class PeopleLayoutTests
         Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("竞价")));
         FriendTests.Settle();
         GuildManager.Reset();
+    }
+
+    [Fact]
+    public void TheGuildTabsShowEachValueBesideItsCaption()
+    {
+        FriendTests.Settle();
+        GuildManager.Reset();
+        GameFixture.Server.Clear();
+        GuildTests.SendBaseParams(1, 500);
+        GuildTests.SendGuildInfo(77, "龙骑", 1);
+        Control.guiManager.OpenGUI(new GuildGUI(new int[] { 0, 1, 2, 3 }, 0));
+        GameFixture.Frames(3, () => false);
+        Assert.True(Beside("军团名称:", "龙骑") && Beside("军团人数:", "3/30") && Beside("名称:", "无名侠客"));
+        Assert.Empty(GameFixture.Unreachable(Whole));
+
+        Assert.True(GameFixture.Click("成员"));
+        Assert.Equal(77, GameFixture.Server.Expect(3312).GetInt());
+        GuildTests.SendMembers(77, (1001, "无名侠客", 1, true), (2004, "丁", 5, true));
+        Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("丁")));
+        Assert.Empty(GameFixture.Unreachable(Whole));
+        // the leader's 弹劾: the rule in a message box, closed by its 确定
+        Assert.True(GameFixture.Click("弹劾"));
+        Assert.True(GameFixture.Frames(5, () => Control.guiManager.FindGUI(GUIDef.GUI_ShowInfoGUI) != null));
+        Assert.Empty(UnreachableOnTop());
+        Assert.True(ABox());
+        Assert.True(GameFixture.Click("确定"));
+        Assert.True(GameFixture.Frames(5, () => Control.guiManager.FindGUI(GUIDef.GUI_ShowInfoGUI) == null));
+
+        Assert.True(GameFixture.Click("建设"));                 // the upgrade page and the bag's page beside it
+        Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("军团当前等级：")));
+        Assert.Empty(GameFixture.Unreachable(Whole));
+        Assert.True(GameFixture.Click("军团投资"));
+        Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("我的财富")));
+        Assert.Empty(GameFixture.Unreachable(Whole));
+        Control.guiManager.CloseAllGUI();
+        FriendTests.Settle();
+        GuildManager.Reset();
+    }
+
+    [Fact]
+    public void TheOneKeyRefiningChoiceAndItsQuestionAreLaidOut()
+    {
+        PlayerPrefs.DeleteKey("sellBuyOneKey");
+        try
+        {
+            BagTests.OpenBag();
+            Assert.True(GameFixture.Click("提炼"));               // no saved choice yet: the choice itself
+            Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("一键提炼")));
+            Assert.Empty(UnreachableOnTop());
+            Assert.True(ABox());
+            Assert.True(GameFixture.Click("全部选中"));           // the caption is on its tick's button: all unticked
+            Assert.True(GameFixture.Frames(3, () => !GUIRecord.Entries.Any(e => e.TextureName == "UI3/SellBuyOneKeyGUI_2")));
+            LoginFlow.ClickControlAfter("说明：已强化或已镶嵌装备不会被提炼，提炼后装备消失。");      // its close button
+            Assert.True(GameFixture.Frames(5, () => !GameFixture.Shows("一键提炼")));
+
+            Assert.True(GameFixture.Click("提炼"));               // the saved choice: asked first
+            Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("重新配置")));
+            Assert.Empty(UnreachableOnTop());
+            Assert.True(ABox());
+            Assert.True(GameFixture.Click("重新配置"));
+            Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("一键提炼")));
+            Assert.Empty(UnreachableOnTop());
+        }
+        finally
+        {
+            BagTests.CloseAll();
+            PlayerPrefs.DeleteKey("sellBuyOneKey");
+        }
     }
 }

@@ -67,6 +67,8 @@ public class TeamTests
 
         Sync(0, 2002, "张三");
         Assert.True(GameFixture.Frames(30, () => GameFixture.Shows("张三") && GameFixture.Shows("踢出")));
+        Assert.Empty(PeopleLayoutTests.UnreachableOnTop());
+        Assert.True(PeopleLayoutTests.Beside("人数：", "2"));
         Assert.Equal(2, GroupManager.iCount);
         Assert.True(Control.groupManager.IsInTeam(2002));
         Assert.True(TeamSaid("张三加入队伍"));
