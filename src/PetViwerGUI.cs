@@ -259,7 +259,7 @@ public class PetViwerGUI : IGUI
 		}
 		// Passes the pet's id, name, model, scale and skin colour on as a born-sync state of type
 		// 11/904, which drives the preview model.
-		BornSync bornSync = default(BornSync);
+		BornSync bornSync = new BornSync();
 		bornSync.bigType = 11;
 		bornSync.smallType = 904;
 		bornSync.id = this.pet.iRealId;

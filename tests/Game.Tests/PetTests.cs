@@ -554,4 +554,40 @@ public class PetTests : IDisposable
             Close();
         }
     }
+
+    [Fact]
+    public void AnotherPlayersPetOnThePetBoardOpensInTheViewerWithItsAttributes()
+    {
+        RankManager.Clear();
+        Control.guiManager.OpenGUI(new RankBoardGUI(0));
+        GameFixture.Server.Expect(2600);
+        RankTests.SendBoards((4, "宠物榜"));
+        GameFixture.Server.Expect(2601);
+        // the board's row carries the pet's id (3) after 孙权's id, name and the pet's power
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_GETRANKLIST, m => { m.PutShort(0); m.PutByte(4); m.PutShort(1); m.PutInt(5101); m.PutString("孙权"); m.PutInt(3600); m.PutInt(3); });
+        try
+        {
+            Assert.True(GameFixture.ShowsSoon("3600"));
+            Assert.True(GameFixture.Click("3600"));
+            Message req = GameFixture.Server.Expect(4214);
+            Assert.Equal(5101, req.GetInt());
+            Assert.Equal(3, req.GetShort());
+            GameFixture.Server.Send(14214, m =>
+            {
+                m.PutShort(0); m.PutInt(5101); m.PutShort(3); m.PutString("踏雪"); m.PutString("pet_icon"); m.PutString("chongwu");
+                m.PutFloat(1f); m.PutShort(18); m.PutByte(4); m.PutInt(3600); m.PutByte(0);
+                for (int i = 0; i < 20; i++) m.PutInt(100 + i);     // base hp .. crit, aptitudes, hp .. crit
+                m.PutFloat(255f); m.PutFloat(255f); m.PutFloat(255f); m.PutInt(2);
+                m.PutShort(1); m.PutInt(301); m.PutString("踏雪无痕"); m.PutString("-1"); m.PutString("闪避提高10%");
+                m.PutShort(0); m.PutShort(0);
+            });
+            Assert.True(GameFixture.Frames(60, () => Control.guiManager.FindGUI(GUIDef.GUI_PetViwerGUI) != null && GameFixture.Shows("踏雪")));
+            Assert.True(GameFixture.Shows("18") && GameFixture.Shows("112") && GameFixture.Shows("108"));   // level, hp, physique aptitude
+        }
+        finally
+        {
+            RankManager.Clear();
+            Close();
+        }
+    }
 }
