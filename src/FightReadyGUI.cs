@@ -61,6 +61,7 @@ public class FightReadyGUI : IGUI
 		guiData = new GuiData();
 		guiData.isShow = false;
 		guiData.id = 1111;
+		guiData.isSingleUI = true;
 		guiData.x = (int)guiRes.ox;
 		guiData.y = (int)guiRes.oy;
 		guiData.width = guiRes.width;

@@ -507,6 +507,29 @@ public class DungeonTests : IDisposable
     }
 
     [Fact]
+    public void AReadySyncInTheSameBatchAsTheArenasSceneReplyCountsDownInTheOneReadyWindow()
+    {
+        GameFixture.Server.Clear();
+        GameFixture.Server.Send(MessageID.ChallengeStartRes, m => m.PutShort(0));
+        Assert.True(GameFixture.Frames(100, () => SceneManager.NextSceneAutoOpenGUI is FightReadyGUI));
+        GameFixture.Server.Send(MessageID.FUBEN_REP, FubenScene(701, "英雄挑战台", 7));
+        // A notice waits in the queue each frame, so the ready window the arena's load queues is still
+        // unopened when the scene reply (12005) and the ready sync come in one batch.
+        Assert.True(GameFixture.Frames(900, () => GameFixture.Server.Sent(MessageInfo3.C2S_ENTER_SCENE)
+            || Tip(new TipsInfoGUI(1, 2, "进入擂台", false))));
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_CHALLENGEREADY, m => { m.PutInt(1); m.PutInt(60); m.PutLong(Utils.GetMatchTime()); });
+        Assert.True(GameFixture.Frames(300, () => Control.sceneManager.isLimitTime));
+        Assert.Null(Control.guiManager.FindGUI(GUIDef.GUI_FightReadyGUI));
+        Control.guiManager.isShowTipsInfoGUI = false;
+    }
+
+    static bool Tip(IGUI tip)
+    {
+        Control.guiManager.OpenGUI(tip);
+        return false;
+    }
+
+    [Fact]
     public void ABundleOfChallengesIsBoughtInTheCurrencyTheDataNames()
     {
         // The data sells 1 challenge for 10 of currency type 2: 金元宝.
