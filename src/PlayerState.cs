@@ -1535,7 +1535,7 @@ public class PlayerState : MilitaryState
                     }
 
                     //增益类技能无法作用于增益否
-                    if (isPositive == (iResult == 1))
+                    if (isPositive != (iResult == 1))
                     {
                         continue;
                     }

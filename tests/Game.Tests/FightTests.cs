@@ -115,6 +115,27 @@ public class FightTests
     }
 
     [Fact]
+    public void TheAttackTurnsToAMonsterFourUnitsAwayAndHitsIt()
+    {
+        Vector3 home = PlayerManager.playerPos.position;
+        MonsterState monster = Spawn(6005, dx: 4);
+        GameFixture.Server.Clear();
+        Assert.True(GUIRecord.Tap("UI3/sys1_zjm_gongjikuang"), GUIRecord.Print());
+        Message attack = GameFixture.Server.Expect(MessageType.C_2_S_ATTACK);
+        attack.GetLong(); attack.GetInt(); attack.GetInt(); attack.GetInt();
+        Assert.Equal(monster.transform.position.x, attack.GetFloat(), 2);     // the goal: the monster
+        Assert.Equal(monster.transform.position.z, attack.GetFloat(), 2);
+        Message hit = GameFixture.Server.Expect(MessageType.C_2_S_HIT);
+        hit.GetLong(); hit.GetInt(); hit.GetInt(); hit.GetInt();
+        Assert.Equal(0, hit.GetShort());
+        Assert.Equal(1, hit.GetShort());
+        Assert.Equal(6005, hit.GetLong());
+        Assert.True(PlayerManager.playerState.transform.forward.x > 0.9f);   // turned to it
+        Remove(6005);
+        PlayerManager.playerPos.position = home;
+    }
+
+    [Fact]
     public void ARejectedAttackTakesBackTheDamageTheClientShowed()
     {
         MonsterState monster = Spawn(6003);
