@@ -826,8 +826,6 @@ public class GUIManager : MonoBehaviour
                 return new FeteSubmitGUI(0, 0);
             case GUIDef.GUI_MentorshipRegisterGUI:
                 return MentorshipRegisterGUI.Instance();
-            case GUIDef.GUI_SEVENSTARGUI:
-                return new SevenStarGUI(parm);
 			default:
 				break;
 		}

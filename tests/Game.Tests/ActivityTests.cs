@@ -499,14 +499,14 @@ public class MoneyTreeTests
 [Collection("game")]
 public class SevenStarTests
 {
-    /// <summary>Opens the seven-star window by its id (GUIManager creates it from 552; nothing in the game
-    /// offers it: no NPC function, HUD button or activity entry leads there) and answers its scene data:
-    /// 3 entries left, two stages, none passed.</summary>
-    static void OpenWindow()
+    /// <summary>Asks whether the scene's 七星台 is underway, as its portal does (StarPortalState): with no
+    /// data yet it is not, and the scene's data is asked for (2035) and answered: 3 entries left, two
+    /// stages, none passed; the start check (2036) follows.</summary>
+    static void AskUnderway()
     {
         Control.sevenStarManager.FreeData();
         GameFixture.Server.Clear();
-        Control.guiManager.OpenGUI(GUIDef.GUI_SEVENSTARGUI, 0);
+        Assert.False(Control.sevenStarManager.IsSevenStarUnderway(SceneManager.serverSceneID));
         GameFixture.Server.Expect(2035);
         Message m = ActivityKit.Reply(0);
         m.PutInt(SceneManager.serverSceneID); m.PutShort(3);
@@ -516,36 +516,30 @@ public class SevenStarTests
         m.PutInt(-1); m.PutByte(0);
         GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITSTAR, m);
         Assert.True(GameFixture.Frames(30, () => Control.sevenStarManager.GetSurplusTime(SceneManager.serverSceneID) == 3));
-        Assert.True(ActivityKit.Shown("进入七星台") && ActivityKit.Shown("3"));
+        GameFixture.Server.Expect(2036);
     }
 
     [Fact]
-    public void EnteringWhenTheServerSaysItHasStartedOpensTheStagesAndClosesTheWindow()
+    public void WhenTheServerSaysItHasStartedItIsUnderwayWithNoStagePassed()
     {
-        OpenWindow();
-        Assert.True(GameFixture.Click("进入七星台"));
-        GameFixture.Server.Expect(2036);
+        AskUnderway();
         Assert.False(Control.sevenStarManager.IsSevenStarUnderway(SceneManager.serverSceneID, false));
         Message m = ActivityKit.Reply(0);
         m.PutInt(600);
         GameFixture.Server.Send(MessageStruct.ID_MESSAGE_CHECKSTART, m);
         Assert.True(GameFixture.Frames(30, () => Control.sevenStarManager.IsSevenStarUnderway(SceneManager.serverSceneID, false)));
-        Assert.True(GameFixture.Frames(10, () => Control.guiManager.FindGUI(GUIDef.GUI_SEVENSTARGUI) == null));
         Assert.False(Control.sevenStarManager.IsSevenStarCompleted(SceneManager.serverSceneID, 801));
         Control.sevenStarManager.FreeData();
         ActivityKit.CloseAll();
     }
 
     [Fact]
-    public void BeforeTheStartTheWindowStaysAndShowsTheTip()
+    public void BeforeTheStartItShowsTheTipAndIsNotUnderway()
     {
-        OpenWindow();
-        Assert.True(GameFixture.Click("进入七星台"));
-        GameFixture.Server.Expect(2036);
+        AskUnderway();
         GameFixture.Server.Send(MessageStruct.ID_MESSAGE_CHECKSTART, ActivityKit.Reply(-1));
         Assert.True(ActivityKit.Shown("活动还未开始"));
         Assert.False(Control.sevenStarManager.IsSevenStarUnderway(SceneManager.serverSceneID, false));
-        Assert.NotNull(Control.guiManager.FindGUI(GUIDef.GUI_SEVENSTARGUI));
         Control.sevenStarManager.FreeData();
         ActivityKit.CloseAll();
     }
