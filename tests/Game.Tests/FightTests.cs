@@ -211,6 +211,57 @@ public class FightTests
     }
 
     [Fact]
+    public void TheRolesSecondSkillIsEquippedInTheSkillWindowAndCastFromItsHudSlotInAStage()
+    {
+        // The select-role reply's second skill, 火球术 (2), learned and in no slot; slot 1 opens at level 2.
+        DungeonTests.EnterCity();
+        PlayerManager.player.iLevel = 2;
+        try
+        {
+            GameFixture.Frames(5, () => false);
+            Assert.True(GameFixture.Click("UI3/sys1_zjm_kuozhan_jiahao"));
+            GameFixture.Frames(20, () => false);
+            Assert.True(GameFixture.Click("UI3/sys1_zjm_jineng"));
+            GameFixture.Server.Expect(1040);
+            GameFixture.Server.Send(11040, m => { m.PutShort(0); m.PutShort(0); });
+            Assert.True(GameFixture.Frames(20, () => GameFixture.Shows("已分配技能")));
+            GUIRecord.Click(495, 102);                  // 火球术's icon, the second of the row
+            Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("火球术 Lv1")));
+            Assert.True(GameFixture.Click("装备"));
+            Message equip = GameFixture.Server.Expect(1003);
+            Assert.Equal(1, equip.GetByte());
+            Assert.Equal(2, equip.GetInt());
+            Assert.Equal(1, equip.GetByte());
+            Assert.Equal(1, equip.GetByte());           // into slot 1
+            GameFixture.Server.Send(11003, m => { m.PutShort(0); m.PutByte(1); m.PutInt(2); m.PutByte(1); m.PutByte(1); });
+            Assert.True(GameFixture.Frames(30, () => PlayerManager.skillEquip[1] == 1));
+            Control.guiManager.CloseAllGUI();
+
+            GameFixture.Server.Send(MessageID.FUBEN_REP, DungeonTests.FubenScene(101, "黄巾之乱", 2));
+            Assert.True(DungeonTests.SceneReady(101));
+            Spawn(6006);
+            GameFixture.Frames(2, () => false);
+            GameFixture.Server.Clear();
+            GUIRecord.Tap(753, 289);                    // HUD slot 1
+            Message attack = GameFixture.Server.Expect(MessageType.C_2_S_ATTACK);
+            attack.GetLong();
+            Assert.Equal(2, attack.GetInt());
+            Message hit = GameFixture.Server.Expect(MessageType.C_2_S_HIT);
+            hit.GetLong();
+            Assert.Equal(2, hit.GetInt());
+            Remove(6006);
+        }
+        finally
+        {
+            GameFixture.Server.Send(11003, m => { m.PutShort(0); m.PutByte(1); m.PutInt(2); m.PutByte(0); m.PutByte(1); });
+            Assert.True(GameFixture.Frames(30, () => PlayerManager.skillEquip[1] == -1));
+            PlayerManager.player.iLevel = 1;
+            Control.guiManager.CloseAllGUI();
+            DungeonTests.BackToGuide();
+        }
+    }
+
+    [Fact]
     public void ThePlayerKilledInTheInstanceRevivesAtTownFromTheReliveWindow()
     {
         ReliveGUI.fLastFeeReliveTime = Time.time - 20;     // no paid revive in the last 20 s

@@ -522,6 +522,23 @@ public class ServerTests
         LoginFlow.CreateOffered();
     }
 
+    [Fact]
+    public void TheStartsSecondServerHasAnAddressOfItsOwnAndIsSelectedByIt()
+    {
+        // The example replies' login answer: 一区 桃园 at 127.0.0.1, 二区 赤壁 at localhost, both the stand-in.
+        string reply = GameServer.ReplyScript.Load(Path.Combine(GameFixture.Repo, "stubs", "GameServer", "example.replies"))
+            .Next("http login").Json.ToString().Replace(",7102,", "," + GameFixture.Server.Port + ",");
+        LogIn(reply);
+        LoginFlow.CloseAnnouncement();
+        Assert.True(GameFixture.Click("点击换区"));
+        Assert.True(GameFixture.Frames(10, () => GameFixture.Shows("服务器列表")));
+        GameFixture.Server.Clear();
+        Assert.True(GameFixture.Click("二区 赤壁"));
+        Assert.Equal(2, GameFixture.Server.Expect(MessageHandler.C2S_SELECT_SERVER).GetByte());
+        LoginFlow.CreateOffered();
+        Assert.Equal("二区 赤壁", MessageHandler.serverList.GetCurLoginSever().name);
+    }
+
     [Theory]
     [InlineData(2, 2, 1, "二区")]     // the last server, whatever its type
     [InlineData(-1, 1, 0, "二区")]    // else the first busy one (type 0)
