@@ -14,9 +14,11 @@
 //                     ends in the next frame
 //   tap "TEXT"        tap what click "TEXT" would click
 //   press X Y         press and hold at (X, Y) (mouse button and finger), then run a frame; it stays
-//                     held through the frames after it (wait N) until a release: the joystick, a drag
-//   release X Y       let the press go at (X, Y), then run a frame; a press, frames, and a release at
-//                     another point make a drag
+//                     held through the frames after it (wait N) until a release: the joystick, a drag,
+//                     a GUI button held down
+//   release X Y       let the press go at (X, Y), then run two frames; a press, frames, and a release at
+//                     another point make a drag: the finger moves there in the first frame and is
+//                     lifted in the second
 //   type TEXT         type TEXT into the open keyboard or the focused field, then run a frame
 //   key NAME          press a key (KeyCode name), then run a frame
 //   screen            print the last frame's screen record
@@ -99,6 +101,7 @@ public static class Program
                     if (command == "press") GUIRecord.Press(float.Parse(at[0]), float.Parse(at[1]));
                     else GUIRecord.Release(float.Parse(at[0]), float.Parse(at[1]));
                     Frame();
+                    if (command == "release") Frame();
                     break;
                 case "type":
                     GUIRecord.Type(rest);

@@ -7,10 +7,11 @@ namespace UnityEngine
 {
     // A draw of the Repaint pass goes into the frame's record (GUIRecord) with its screen rect: moved by
     // groups, scroll views and windows and clipped to them, then put through GUI.matrix. Controls answer
-    // input as Unity's do: a press in a control makes it the hot control and is used up; the release
-    // then completes the click if it falls in the control. Windows run after the rest of a Layout or
-    // Repaint pass, back to front; an input event goes to the windows first, front to back, and one
-    // that falls in a window is used up there. A press brings its window to the front.
+    // input as Unity's do: a press in a control makes it the hot control and is used up; it stays the
+    // hot control while the button is held, and the release then completes the click if it falls in
+    // the control. Windows run after the rest of a Layout or Repaint pass, back to front; an input
+    // event goes to the windows first, front to back, and one that falls in a window is used up
+    // there. A press brings its window to the front.
     public static class GUI
     {
         public delegate void WindowFunction(int id);
@@ -37,7 +38,7 @@ namespace UnityEngine
         static readonly List<Clip> clips = new List<Clip>();
         static (int, int) container;            // (0, 0) outside windows, (1, id) in window id
         static int counter;                     // controls so far in the container
-        static (int, int, int) hot;             // the control a press went to
+        static (int, int, int) hot;             // the control a press went to, until the release
         static Vector2? focus;                  // the screen point of the last press on a text field
         static List<Win> passWindows = new List<Win>();
         static List<Win> layoutWindows = new List<Win>();
@@ -204,7 +205,7 @@ namespace UnityEngine
 
         internal static void EndFrame()
         {
-            hot = default;
+            if (!Input.held) hot = default;
             order.RemoveAll(id => !called.Contains(id));
             called.Clear();
         }

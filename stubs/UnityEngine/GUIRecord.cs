@@ -36,7 +36,7 @@ namespace UnityEngine
             static string N(float v) { return Math.Round(v).ToString(CultureInfo.InvariantCulture); }
         }
 
-        internal enum QueuedKind { Click, Type, Key, Touch, Press, Release }
+        internal enum QueuedKind { Click, Type, Key, Touch, Press, Release, Move }
 
         internal struct Queued
         {
@@ -53,6 +53,7 @@ namespace UnityEngine
         static List<Entry> building = new List<Entry>();
         static List<Entry> last = new List<Entry>();
         static Vector2 mouse;
+        static Vector2? finger;     // where the held press is
 
         /// <summary>Queues a click (press and release of the left button) at a GUI point.</summary>
         public static void Click(float x, float y)
@@ -88,7 +89,9 @@ namespace UnityEngine
             queue.Add(new Queued { kind = QueuedKind.Press, x = x, y = y });
         }
 
-        /// <summary>Queues the release of the held left button at a GUI point (where the drag ends).</summary>
+        /// <summary>Queues the release of the held left button at a GUI point (where the drag ends): away
+        /// from the press, the finger moves there in the next frame (TouchPhase.Moved, a MouseDrag) and
+        /// is lifted in the frame after.</summary>
         public static void Release(float x, float y)
         {
             queue.Add(new Queued { kind = QueuedKind.Release, x = x, y = y });
@@ -155,10 +158,10 @@ namespace UnityEngine
                     AddEvent(events, EventType.MouseDown);
                     AddEvent(events, EventType.MouseUp);
                 }
-                else if (q.kind == QueuedKind.Press || q.kind == QueuedKind.Release)
+                else if (q.kind == QueuedKind.Press || q.kind == QueuedKind.Release || q.kind == QueuedKind.Move)
                 {
                     mouse = new Vector2(q.x, q.y);
-                    AddEvent(events, q.kind == QueuedKind.Press ? EventType.MouseDown : EventType.MouseUp);
+                    AddEvent(events, q.kind == QueuedKind.Press ? EventType.MouseDown : q.kind == QueuedKind.Move ? EventType.MouseDrag : EventType.MouseUp);
                 }
                 else if (q.kind == QueuedKind.Key)
                 {
@@ -192,9 +195,21 @@ namespace UnityEngine
                 inputFrame = Time.frameCount;
                 frameInput = new List<Queued>(queue);
                 queue.Clear();
-                foreach (Queued q in frameInput)
+                for (int i = 0; i < frameInput.Count; i++)
+                {
+                    Queued q = frameInput[i];
                     if (q.kind == QueuedKind.Touch && q.phase == TouchPhase.Began)
                         queue.Add(new Queued { kind = QueuedKind.Touch, x = q.x, y = q.y, phase = TouchPhase.Ended });
+                    else if (q.kind == QueuedKind.Press) finger = new Vector2(q.x, q.y);
+                    else if (q.kind == QueuedKind.Release && finger.HasValue && (finger.Value.x != q.x || finger.Value.y != q.y))
+                    {
+                        // As a finger does, it moves to where it is lifted before it is lifted there.
+                        finger = new Vector2(q.x, q.y);
+                        frameInput[i] = new Queued { kind = QueuedKind.Move, x = q.x, y = q.y };
+                        queue.Add(q);
+                    }
+                    else if (q.kind == QueuedKind.Release) finger = null;
+                }
                 Input.SetFrame(frameInput);
             }
             return frameInput;

@@ -7,13 +7,15 @@ namespace UnityEngine
     // The state of the frame comes from the input the host queued for it (GUIRecord). A click is a
     // press and release of mouse button 0 in that frame, a key press likewise; a tap is a touch that
     // begins in one frame and ends in the next; a press holds button 0 down from its frame until the
-    // frame of the release, with the finger of a phone on it (a touch that begins, stays, ends there).
+    // frame of the release, with the finger of a phone on it (a touch that begins, stays, ends there);
+    // a release away from the finger first moves it there (GUIRecord.FrameInput): a touch that moves.
     // A tap's touch is also mouse button 0, as with Unity's simulateMouseWithTouches.
-    // mousePosition has y up and stays at the last click, press or release.
+    // mousePosition has y up and stays at the last click, press, move or release.
     public static class Input
     {
         static readonly bool[] pressed = new bool[3];
-        static bool held, down, up;
+        internal static bool held;  // button 0 and the finger down, from a press until its release
+        static bool down, up;
         static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
         static Vector3 mouse;
         static readonly List<Touch> touches = new List<Touch>();
@@ -25,6 +27,7 @@ namespace UnityEngine
             touches.Clear();
             pressed[0] = held;
             down = up = false;
+            bool moved = false;
             foreach (GUIRecord.Queued q in input)
             {
                 if (q.kind == GUIRecord.QueuedKind.Click)
@@ -39,6 +42,13 @@ namespace UnityEngine
                     mouse = new Vector3(q.x, Screen.height - q.y, 0f);
                     touches.Add(new Touch { fingerId = touches.Count, position = mouse, phase = held ? TouchPhase.Began : TouchPhase.Ended });
                 }
+                else if (q.kind == GUIRecord.QueuedKind.Move)
+                {
+                    Vector3 from = mouse;
+                    mouse = new Vector3(q.x, Screen.height - q.y, 0f);
+                    touches.Add(new Touch { fingerId = touches.Count, position = mouse, deltaPosition = mouse - from, phase = TouchPhase.Moved });
+                    moved = true;
+                }
                 else if (q.kind == GUIRecord.QueuedKind.Key) keys.Add(q.key);
                 else if (q.kind == GUIRecord.QueuedKind.Touch)
                 {
@@ -50,7 +60,7 @@ namespace UnityEngine
                     else up = true;
                 }
             }
-            if (held && !down) touches.Add(new Touch { fingerId = touches.Count, position = mouse, phase = TouchPhase.Stationary });
+            if (held && !down && !moved) touches.Add(new Touch { fingerId = touches.Count, position = mouse, phase = TouchPhase.Stationary });
         }
 
         public static Vector3 mousePosition { get { GUIRecord.FrameInput(); return mouse; } }

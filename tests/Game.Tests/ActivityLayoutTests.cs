@@ -232,7 +232,7 @@ public class ActivityLayoutTests : IDisposable
         GUIRecord.Press(260, 400);
         GameFixture.Frames(3, () => false);
         GUIRecord.Release(260, 200);
-        Assert.True(GameFixture.ShowsSoon("进入"));
+        GameFixture.Frames(10, () => false);
         Assert.True(GameFixture.Click("进入"));
         GameFixture.Server.Expect(MessageType.C_2_S_LIMITTOWER_INFO);
         GameFixture.Server.Send(MessageType.S_2_C_LIMITTOWER_INFO, DungeonTests.LimitTowerInfo());
