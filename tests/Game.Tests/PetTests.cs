@@ -438,6 +438,32 @@ public class PetTests : IDisposable
         }
     }
 
+    [Fact]
+    public void ASwipeOnThePetDungeonListBringsTheNextForwardAndItsQuickEntrySendsItsId()
+    {
+        GameFixture.Server.Clear();
+        Control.guiManager.OpenGUI(PetFubenGUI.Instance());         // as 驯兽师's 宠物副本 does
+        GameFixture.Server.Expect(MessageType.FB_PET_GETINFO);
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_GETSELFINFO, m =>
+        {
+            m.PutShort(0); m.PutInt(0); m.PutShort(2);
+            m.PutString("灵狐巢穴"); m.PutInt(3101); m.PutString("pfb1"); m.PutByte(1); m.PutString("击退偷袭的狐群。");
+            m.PutString("猛虎山"); m.PutInt(3102); m.PutString("pfb2"); m.PutByte(1); m.PutString("猛虎出没。");
+        });
+        try
+        {
+            Assert.True(GameFixture.ShowsSoon("击退偷袭的狐群。"));
+            GUIRecord.Press(550, 180);                              // on the list's touch area, to the left
+            GameFixture.Frames(5, () => false);
+            GUIRecord.Release(400, 180);
+            Assert.True(GameFixture.ShowsSoon("猛虎出没。"), GUIRecord.Print());
+            Assert.True(GameFixture.Click("快速"));
+            Assert.Equal(3102, GameFixture.Server.Expect(MessageID.FUBEN_REQ).GetInt());
+            Assert.True(DungeonTests.SceneReady(1));               // the script answers with the guide instance
+        }
+        finally { Close(); }
+    }
+
     /// <summary>The summon reply (12302) as HandleCallPet reads it: the player's pet 90001, 小白, brave,
     /// one unit beside the player; in an instance the skill visuals follow (none).</summary>
     static void SummonReply(Vector3 at)

@@ -147,11 +147,21 @@ public class SpiritTests : IDisposable
         try
         {
             OpenSpirits();
-            HoldTrain();
+            Assert.True(GameFixture.Click("修炼"));
+            GameFixture.Frames(2, () => false);
+            Vector2 at = Button("修炼").Rect.center;
+            // held, the bar grows frame by frame up to the 80 still needed; nothing is sent yet
+            GUIRecord.Press(at.x, at.y);
+            GameFixture.Frames(3, () => false);
+            int early = Control.spiritManager.tempCurrentJianghun;
+            GameFixture.Frames(5, () => false);
+            Assert.InRange(early, 71, 99);
+            Assert.True(GameFixture.Shows("100<color=yellow>/100</color>"), GUIRecord.Print());
+            Assert.False(GameFixture.Server.Sent(4301));
+            GUIRecord.Release(at.x, at.y);
             Message req = GameFixture.Server.Expect(4301);
             Assert.Equal(1, req.GetShort());
-            int amount = req.GetInt();
-            Assert.InRange(amount, SpiritManager.JIANGHUN_STEP, 80);
+            Assert.Equal(80, req.GetInt());
             GameFixture.Server.Send(MessageStruct.ID_MESSAGE_LHWGETSPIRIT, m => { m.PutShort(0); m.PutShort(1); m.PutInt(60); });
             Assert.True(GameFixture.ShowsSoon("80<color=yellow>/100</color>"), GUIRecord.Print());
             Assert.Equal(80, QingLong.current_jianghun);
