@@ -168,7 +168,7 @@ public class DungeonTests : IDisposable
     {
         OpenStageChoice(FubenInfo());
         Assert.Empty(PeopleLayoutTests.UnreachableOnTop());
-        Assert.True(PeopleLayoutTests.Beside("推荐战力：", "0"));
+        Assert.True(GameFixture.Beside("推荐战力：", "0"));
         ClickButtonBefore("讨伐张角(5体力)");
         GameServer.ReplyScript script = GameFixture.Server.Script;
         GameFixture.Server.Script = null;

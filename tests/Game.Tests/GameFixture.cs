@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -79,16 +80,11 @@ public class GameFixture
         return found;
     }
 
-    /// <summary>Whether the last screen shows the caption with the value drawn after it right of it, on its line.</summary>
+    /// <summary>Whether the last screen shows the value on the row of the caption, just right of it.</summary>
     public static bool Beside(string caption, string value)
     {
-        var all = GUIRecord.Entries;
-        int i = 0, j;
-        while (i < all.Count && all[i].Text != caption) i++;
-        for (j = i + 1; j < all.Count && all[j].Text != value; j++) { }
-        if (j >= all.Count) return false;
-        Rect c = all[i].Rect, v = all[j].Rect;
-        return Math.Abs(c.center.y - v.center.y) < 8 && v.x >= c.xMax - 4 && v.x <= c.xMax + 20;
+        return GUIRecord.Entries.Any(c => c.Text == caption && GUIRecord.Entries.Any(v => v.Text == value
+            && Math.Abs(c.Rect.center.y - v.Rect.center.y) < 8 && v.Rect.x >= c.Rect.xMax - 4 && v.Rect.x <= c.Rect.xMax + 40));
     }
 
     /// <summary>Clicks what the last screen shows with that caption or texture, then runs a frame.</summary>

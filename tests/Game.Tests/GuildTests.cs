@@ -528,7 +528,7 @@ public class GuildTests : IDisposable
         Assert.True(GameFixture.Frames(100, () => GuildManager.CurrGuildMatch.all_match_object.Count == 2));
         GameFixture.Frames(3, () => false);
         Assert.Empty(PeopleLayoutTests.UnreachableOnTop());
-        Assert.True(PeopleLayoutTests.Beside("竞猜金额:", "尚未竞猜"));
+        Assert.True(GameFixture.Beside("竞猜金额:", "尚未竞猜"));
         Assert.True(GameFixture.Click("参与竞猜"));
         Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("确定竞猜")));
         ClickRowOf("白虎");
@@ -574,7 +574,7 @@ public class GuildTests : IDisposable
         Assert.True(GameFixture.Frames(100, () => demesne.biding_curr_gold == 1000));
         GameFixture.Frames(3, () => false);
         Assert.Empty(PeopleLayoutTests.UnreachableOnTop());
-        Assert.True(PeopleLayoutTests.Beside("军团黄金:", "5000"));
+        Assert.True(GameFixture.Beside("军团黄金:", "5000"));
 
         // The opening amount only equals the top bid: refused without a request.
         Assert.True(GameFixture.Click("竞价"));

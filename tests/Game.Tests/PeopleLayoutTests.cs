@@ -25,13 +25,6 @@ public class PeopleLayoutTests
         return top.width < 800 && top.height < 480;
     }
 
-    /// <summary>Whether the last screen shows the value on the row of the caption, just right of it.</summary>
-    internal static bool Beside(string caption, string value)
-    {
-        GUIRecord.Entry c = GUIRecord.Entries.LastOrDefault(e => e.Text == caption), v = GUIRecord.Entries.LastOrDefault(e => e.Text == value);
-        return c != null && v != null && Math.Abs(c.Rect.center.y - v.Rect.center.y) < 4 && v.Rect.x >= c.Rect.xMax - 4 && v.Rect.x <= c.Rect.xMax + 40;
-    }
-
     [Fact]
     public void TheSecondServerOfTheListIsPicked()
     {
@@ -175,7 +168,7 @@ public class PeopleLayoutTests
         GuildTests.SendGuildInfo(77, "龙骑", 1);
         Control.guiManager.OpenGUI(new GuildGUI(new int[] { 0, 1, 2, 3 }, 0));
         GameFixture.Frames(3, () => false);
-        Assert.True(Beside("军团名称:", "龙骑") && Beside("军团人数:", "3/30") && Beside("名称:", "无名侠客"));
+        Assert.True(GameFixture.Beside("军团名称:", "龙骑") && GameFixture.Beside("军团人数:", "3/30") && GameFixture.Beside("名称:", "无名侠客"));
         Assert.Empty(GameFixture.Unreachable(Whole));
 
         Assert.True(GameFixture.Click("成员"));

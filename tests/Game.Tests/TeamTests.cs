@@ -68,7 +68,7 @@ public class TeamTests
         Sync(0, 2002, "张三");
         Assert.True(GameFixture.Frames(30, () => GameFixture.Shows("张三") && GameFixture.Shows("踢出")));
         Assert.Empty(PeopleLayoutTests.UnreachableOnTop());
-        Assert.True(PeopleLayoutTests.Beside("人数：", "2"));
+        Assert.True(GameFixture.Beside("人数：", "2"));
         Assert.Equal(2, GroupManager.iCount);
         Assert.True(Control.groupManager.IsInTeam(2002));
         Assert.True(TeamSaid("张三加入队伍"));
@@ -275,8 +275,18 @@ public class TeamTests
         try
         {
             GameFixture.Server.Clear();
-            Assert.True(GameFixture.Click("开始副本"));
-            Assert.Equal(Scene, GameFixture.Server.Expect(2001).GetInt());
+            // the script would answer with the guide instance too: two scenes in one frame queue the role twice
+            GameServer.ReplyScript script = GameFixture.Server.Script;
+            GameFixture.Server.Script = null;
+            try
+            {
+                Assert.True(GameFixture.Click("开始副本"));
+                Assert.Equal(Scene, GameFixture.Server.Expect(2001).GetInt());
+            }
+            finally
+            {
+                GameFixture.Server.Script = script;
+            }
             GameFixture.Server.Send(MessageID.FUBEN_REP, m =>
             {
                 m.PutShort(0);
