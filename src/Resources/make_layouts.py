@@ -712,6 +712,141 @@ PLACE.update({
 })
 
 
+# Left panels beside the bag (FullScreenGUI), pop-ups and the windows with rows, links and panels
+# computed from their rects.
+SIZES.update({
+    # fashion and crystal composing stand left of the bag as gem composing does (PackageManager.cs:1460-1484,
+    # SetLeftIGUI); another player's equipment is the left panel of his view, his attributes the right one
+    # (PlayerManager.cs:5190-5193, OtherPlayerAttributeGUI(425, 0), whose rects GUIResource moves by x 425)
+    'FashionComposeGUI': (425, 480), 'CrystalComposeGUI': (425, 480),
+    'OtherPlayerEquipGUI': (425, 480), 'OtherPlayerAttributeGUI': (375, 480),
+    # pop-ups: the fight's result grows by a row for each reward past the first (FightOverGUI.cs:34);
+    # the feedback window takes its size from its background rect 31 (FeedbackGUI.cs:35-36); the
+    # raise-power links
+    'FightOverGUI': (320, 190), 'FeedbackGUI': (600, 400), 'RaiseZhanLiGUI': (600, 360),
+})
+# the top bar, frame, currencies, the item to make and its name of gem composing, which the other
+# left panels of the bag share
+LEFT_PARTS = {k: PLACE['PropsComposeGUI'][k] for k in (3, 4, 8, 14, 102, 54, 55, 39, 40, 41, 45, 46, 5, 6, 11, 1,
+                                                       10, 7, 9, 12, 13, 20, 28, 75)}
+PLACE.update({
+    # the role rows inside group 7 (window space less 7's origin): box 5 with portrait 4, level 1 and
+    # name 19 on it, the empty row's + 6 beside it, each row a rects[20].height down (SelectRoleGUI.cs:152-162);
+    # 返回 15, the title 17, 删除 53 and 开始 2; the model turns by a drag in 10
+    'SelectRoleGUI': {15: (10, 5, 60, 50), 17: (200, 8, 390, 34), 10: (0, 50, 500, 420),
+                      7: (520, 50, 260, 330), 20: (520, 50, 260, 110), 5: (520, 50, 190, 104), 4: (528, 62, 80, 80),
+                      1: (614, 62, 92, 36), 19: (614, 102, 92, 36), 6: (716, 72, 60, 60),
+                      53: (420, 400, 150, 50), 2: (590, 400, 150, 50)},
+    # the stones: the equipment 20 (its score 28 when inlaying), the five holes from rect 15 stepping by
+    # rect 25's width (EquipRemoveStonesGUI.cs:63, EquipInsertStonesGUI.cs:94) below it, the stone's name
+    # 26 and text 27, the gold cost (removing), the buttons
+    'EquipRemoveStonesGUI': {**LEFT_PARTS, 15: (22, 214, 64, 64), 25: (22, 214, 78, 64), 33: (10, 298, 405, 82),
+                             26: (16, 302, 395, 24), 27: (16, 328, 395, 48), 34: (10, 386, 200, 30),
+                             35: (12, 389, 24, 24), 37: (40, 386, 100, 30), 36: (140, 386, 66, 30),
+                             28: (60, 426, 130, 44), 56: (235, 426, 130, 44)},
+    'EquipInsertStonesGUI': {**LEFT_PARTS, 28: (112, 200, 200, 22), 15: (22, 230, 64, 64), 25: (22, 230, 78, 64),
+                             33: (10, 306, 405, 110), 26: (16, 310, 395, 24), 27: (16, 336, 395, 76),
+                             56: (147, 426, 130, 44)},
+    # fashion composing: three slots from rect 15 stepping by rect 25's width (FashionComposeGUI.cs:60-69);
+    # crystal composing: its two slots 15 and 17 (CrystalComposeGUI.cs:65-68); the rule, 自动查找 and 合成
+    'FashionComposeGUI': {**LEFT_PARTS, 15: (62, 208, 80, 80), 25: (62, 208, 110, 80), 33: (10, 298, 405, 120),
+                          26: (16, 302, 60, 24), 27: (76, 302, 335, 112), 18: (60, 426, 130, 44), 56: (235, 426, 130, 44)},
+    'CrystalComposeGUI': {**LEFT_PARTS, 15: (102, 208, 80, 80), 17: (242, 208, 80, 80), 33: (10, 298, 405, 120),
+                          26: (16, 302, 60, 24), 27: (76, 302, 335, 112), 18: (60, 426, 130, 44), 56: (235, 426, 130, 44)},
+    # the bags, one a rects[4].height down from row 0 (4, icon 5, name 6, text 7, rewards 8, time 9 and
+    # its button 10: LotteryGUI.cs:96-134), under the title, close and the takes left
+    'LotteryGUI': {0: (0, 0, 800, 480), 1: (250, 8, 300, 36), 2: (750, 4, 46, 46), 3: (20, 52, 500, 30),
+                   4: (20, 88, 760, 92), 5: (30, 94, 80, 80), 6: (120, 94, 220, 28), 7: (120, 124, 380, 24),
+                   8: (120, 150, 380, 24), 9: (510, 112, 120, 40), 10: (640, 110, 120, 44)},
+    # the result's badge (16/15/21) on top, the rewards from 13/14 (line 10) each a rects[20].height down;
+    # the lower line 8, the background 5 and 确定 17 move down (or grow) by the rows past the first
+    # (FightOverGUI.cs:81-109)
+    'FightOverGUI': {5: (0, 0, 320, 190), 7: (60, 6, 200, 56), 16: (110, 4, 100, 60), 15: (110, 4, 100, 60),
+                     21: (110, 4, 100, 60), 6: (10, 68, 300, 2), 9: (10, 72, 300, 2), 12: (10, 80, 80, 30),
+                     20: (0, 80, 320, 34), 13: (90, 80, 130, 30), 14: (220, 80, 90, 30), 10: (90, 110, 220, 2),
+                     8: (10, 124, 300, 2), 17: (100, 134, 120, 44)},
+    # 消费有礼 in the pay activities' panel: the rows in group 1, each a rects[3].height down, their parts
+    # placed from row 3 at the group's origin (ConsumedGiftGUI.cs:93-101): the pack's name 18, its items
+    # and prizes in the strip 14 (cells 49 stepping by rect 54's width, prize names 16, counts 56), 领取 95
+    'ConsumedGiftGUI': {126: (0, 0, 610, 430), 2: (0, 0, 610, 40), 1: (5, 44, 600, 300), 3: (5, 44, 600, 100),
+                        20: (5, 44, 600, 98), 18: (15, 48, 440, 26), 14: (15, 76, 440, 62), 54: (0, 0, 66, 62),
+                        49: (15, 76, 60, 60), 16: (15, 76, 60, 22), 56: (41, 116, 34, 20), 95: (470, 70, 120, 40),
+                        4: (5, 142, 600, 2), 29: (5, 350, 600, 76)},
+    # feedback: the background 31 is the window; title and close along the top, the five types in a row
+    # (frame, tick and caption inside each one's button), 内容： beside the text area 20, 取消 and 发送
+    'FeedbackGUI': {31: (0, 0, 600, 400), 46: (5, 94, 590, 240), 32: (0, 0, 600, 50), 33: (10, 4, 42, 42),
+                    34: (14, 8, 34, 34), 35: (200, 8, 200, 34), 97: (200, 8, 200, 34), 98: (550, 4, 46, 46),
+                    96: (10, 60, 26, 26), 117: (10, 58, 66, 30), **{k: (76, 56, 514, 34) for k in (36, 37, 38, 39)},
+                    1: (80, 58, 100, 30), 11: (84, 60, 26, 26), 24: (84, 60, 26, 26), 3: (112, 58, 68, 30),
+                    16: (180, 58, 100, 30), 14: (184, 60, 26, 26), 10: (184, 60, 26, 26), 5: (212, 58, 68, 30),
+                    18: (280, 58, 100, 30), 17: (284, 60, 26, 26), 13: (284, 60, 26, 26), 4: (312, 58, 68, 30),
+                    19: (380, 58, 100, 30), 25: (384, 60, 26, 26), 15: (384, 60, 26, 26), 6: (412, 58, 68, 30),
+                    30: (480, 58, 100, 30), 29: (484, 60, 26, 26), 27: (484, 60, 26, 26), 28: (512, 58, 68, 30),
+                    2: (10, 100, 66, 30), 21: (80, 100, 500, 196), 20: (86, 104, 488, 188),
+                    26: (10, 302, 66, 26), 49: (80, 304, 24, 24), 51: (108, 302, 472, 26),
+                    54: (0, 336, 600, 64), 55: (0, 336, 600, 4), 23: (290, 346, 130, 44), 8: (290, 346, 130, 44),
+                    22: (450, 346, 130, 44), 57: (450, 346, 130, 44), 9: (450, 346, 130, 44)},
+    # another player's equipment: his eight slots (OtherPlayerEquipGUI.cs:51-59) in two columns, his name,
+    # picture, guild and two fashions between them (时装 on each), his generals four a row from rect 1
+    # stepping by rect 12's size with the level 36 in the cell (:69-78); 天机 50, 灵刃 51, 武器 54
+    'OtherPlayerEquipGUI': {**{k: LEFT_PARTS[k] for k in (3, 4, 8, 14, 39, 40, 41, 45, 46)},
+                            16: (16, 56, 64, 64), 22: (16, 124, 64, 64), 15: (16, 192, 64, 64), 20: (16, 260, 64, 64),
+                            17: (345, 56, 64, 64), 21: (345, 124, 64, 64), 18: (345, 192, 64, 64), 19: (345, 260, 64, 64),
+                            48: (90, 56, 245, 270), 25: (100, 58, 225, 28), 27: (100, 58, 225, 28), 47: (100, 88, 225, 136),
+                            44: (100, 226, 225, 28), 49: (100, 226, 225, 28), 37: (130, 258, 64, 64), 42: (130, 258, 64, 64),
+                            38: (230, 258, 64, 64), 43: (230, 258, 64, 64),
+                            1: (16, 334, 64, 64), 12: (0, 0, 70, 70), 36: (16, 376, 62, 20),
+                            50: (300, 334, 56, 56), 51: (360, 334, 56, 56), 54: (300, 400, 56, 56)},
+    # his attributes beside it (window space; GUIResource adds x 425): his column and the role's, each a
+    # header (type icon, name, 等级：) and twelve rows of caption, value box and value
+    'OtherPlayerAttributeGUI': {3: (0, 0, 375, 50), 8: (0, 0, 375, 50), 4: (10, 5, 40, 40), 5: (90, 6, 195, 38),
+                                100: (90, 6, 195, 38), 7: (320, 4, 50, 44), 39: (5, 52, 365, 424), 40: (5, 52, 365, 2),
+                                41: (5, 474, 365, 2), 45: (5, 52, 2, 424), 46: (368, 52, 2, 424), 30: (8, 54, 359, 60),
+                                18: (12, 58, 26, 26), 11: (42, 58, 140, 26), 102: (42, 86, 56, 26), 1: (98, 86, 80, 26),
+                                29: (190, 58, 26, 26), 88: (220, 58, 140, 26), 19: (220, 86, 56, 26), 20: (276, 86, 80, 26),
+                                43: (188, 439, 178, 27),
+                                **{k: r for i, (a, b, v, sa, sb, sv) in enumerate([
+                                    (9, 16, 14, 21, 22, 23), (12, 17, 15, 24, 27, 28), (44, 48, 47, 31, 32, 33),
+                                    (49, 50, 51, 34, 35, 36), (52, 53, 54, 37, 38, 42), (55, 56, 57, 70, 71, 72),
+                                    (58, 59, 60, 73, 74, 75), (61, 62, 63, 76, 77, 78), (64, 65, 66, 79, 80, 81),
+                                    (67, 68, 69, 82, 83, 84), (6, 13, 10, 85, 86, 87), (25, 26, 89, 90, 91, 92)])
+                                   for k, r in ((a, (10, 120 + 29 * i, 76, 27)), (b, (88, 121 + 29 * i, 92, 25)),
+                                                (v, (88, 120 + 29 * i, 88, 27)), (sa, (190, 120 + 29 * i, 76, 27)),
+                                                (sb, (268, 121 + 29 * i, 92, 25)), (sv, (268, 120 + 29 * i, 88, 27)))}},
+    # the register: the master rows in group 10 and the apprentice rows in group 11, each from its row
+    # template (5, 8) at the group's origin, a row's height down (MentorshipRegisterGUI.cs:366-441), with
+    # their column headers above; the chosen row's details below them, the buttons along the bottom
+    'MentorshipRegisterGUI': {**{k: (0, 0, 800, 480) for k in range(31, 40)}, 4: (250, 4, 300, 42),
+                              100: (300, 8, 200, 36), 9: (750, 4, 46, 46),
+                              3: (20, 52, 370, 28), 1: (410, 52, 370, 28),
+                              **{k: (20, 82, 370, 210) for k in (12, 111, 112, 113, 114, 115, 62, 117, 118)},
+                              **{k: (20, 82, 370, 30) for k in (41, 43, 58)},
+                              61: (20, 82, 110, 30), 13: (130, 82, 2, 30), 63: (132, 82, 70, 30), 64: (202, 82, 2, 30),
+                              79: (204, 82, 90, 30), 80: (294, 82, 2, 30), 81: (296, 82, 94, 30),
+                              10: (20, 114, 370, 176), 5: (20, 114, 370, 44), 17: (20, 114, 110, 44),
+                              18: (132, 114, 70, 44), 19: (204, 114, 90, 44), 20: (296, 114, 94, 44),
+                              **{k: (410, 82, 370, 210) for k in (16, 21, 22, 23, 24, 26, 27, 28, 29)},
+                              30: (410, 82, 370, 30), 42: (410, 82, 150, 30), 44: (560, 82, 2, 30),
+                              45: (562, 82, 100, 30), 46: (662, 82, 2, 30), 54: (664, 82, 116, 30),
+                              11: (410, 114, 370, 176), 8: (410, 114, 370, 44), 55: (410, 114, 150, 44),
+                              56: (562, 114, 100, 44), 59: (664, 114, 116, 44),
+                              **{k: (20, 296, 760, 126) for k in (60, 65, 66, 67, 68, 72, 74, 75, 77)},
+                              78: (20, 300, 760, 28), 82: (20, 332, 760, 28), 83: (20, 364, 760, 28),
+                              84: (30, 300, 70, 28), 85: (100, 300, 150, 28), 86: (260, 300, 80, 28),
+                              87: (340, 300, 80, 28), 88: (430, 300, 60, 28), 89: (490, 300, 130, 28),
+                              90: (30, 332, 100, 28), 91: (130, 332, 640, 86), 92: (20, 424, 760, 2),
+                              6: (20, 430, 130, 44), 93: (160, 430, 130, 44), 97: (500, 430, 130, 44),
+                              95: (640, 430, 130, 44)},
+    # the raise-power links: slot i's icon 2 and button 13 (placed from slot 14 at the strip group 15's
+    # origin) i * rects[14].width along the strip (RaiseZhanLiGUI.cs:393-406); the title, text and buttons
+    'RaiseZhanLiGUI': {24: (0, 0, 600, 360), 129: (10, 50, 580, 300), 3: (0, 0, 600, 50), 4: (10, 5, 40, 40),
+                       8: (150, 4, 300, 42), 42: (150, 4, 300, 42), 47: (200, 8, 200, 34), 29: (550, 4, 46, 46),
+                       39: (5, 52, 590, 304), 40: (5, 52, 590, 2), 41: (5, 354, 590, 2), 45: (5, 52, 2, 304),
+                       46: (593, 52, 2, 304), 22: (20, 58, 560, 30), 131: (20, 96, 560, 2), 132: (20, 262, 560, 2),
+                       15: (30, 104, 540, 154), 14: (30, 104, 135, 154), 2: (52, 110, 90, 90), 13: (47, 206, 100, 44),
+                       77: (10, 280, 580, 70), 35: (130, 292, 150, 44), 56: (320, 292, 150, 44)},
+})
+
 def strip(text):
     """Comments and (for `code`) string contents blanked, offsets kept: returns (with_strings, code)."""
     keep, code = list(text), list(text)

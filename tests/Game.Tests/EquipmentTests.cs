@@ -384,29 +384,31 @@ public class EquipmentTests
             Assert.True(GameFixture.Click("镶嵌"));
             GameFixture.Frames(3, () => false);
             Assert.True(GameFixture.Shows("宝石镶嵌"));
-            // the bag now shows equipment and stones: the stone is its second item
+            Assert.True(GameFixture.Frames(300, () => !GameFixture.Shows("亲，请将宝石拖入左侧孔内进行镶嵌！")));     // the window's hint passes
+            Assert.Empty(GameFixture.Unreachable(new Rect(0, 0, 800, 480)));
+            // the bag now shows equipment and stones: the stone is its second item; the second hole
             GUIRecord.Entry stone = GUIRecord.Entries.Where(e => e.Kind == "button" && e.Text == "" && string.IsNullOrEmpty(e.TextureName) && e.Rect.x >= 425).ElementAt(1);
-            GUIRecord.Entry hole = GUIRecord.Entries.First(e => e.TextureName == "UI3/EquipInsertStonesGUI_15");
+            GUIRecord.Entry hole = GUIRecord.Entries.Where(e => e.TextureName == "UI3/EquipInsertStonesGUI_15").ElementAt(1);
             BagTests.Drag(stone.Rect, hole.Rect);
             Assert.True(GameFixture.Shows("点击取回"));
             Assert.True(BagTests.Press("镶嵌"));
             Message req = GameFixture.Server.Expect(1105);
             Assert.Equal(8011, req.GetLong());
             Assert.Equal(1, req.GetShort());
-            Assert.Equal(1, req.GetByte());
+            Assert.Equal(2, req.GetByte());
             Assert.Equal(2, req.GetShort());
             Message reply = Reply(0);
             reply.PutShort(0);
             reply.PutLong(8011);
-            reply.PutShort(1); reply.PutByte(1); reply.PutShort(2);
+            reply.PutShort(1); reply.PutByte(2); reply.PutShort(2);
             reply.PutInt(0); reply.PutInt(0); reply.PutInt(0); reply.PutInt(0); reply.PutInt(45); reply.PutInt(0);
             reply.PutFloat(0); reply.PutFloat(0);
             for (int i = 0; i < 4; i++) reply.PutInt(0);
             GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INSERTSTONE, reply);
             Assert.True(GameFixture.Frames(60, () => PackageManager.packageProps[0].iAttack == 45));
             Assert.Equal(2, PackageManager.packageProps[1].iCurStack);
-            Assert.Equal(721, PackageManager.packageProps[0].aStones[0].iPropsId);
-            Assert.Equal(-1, PackageManager.packageProps[0].aStones[1].iPropsId);
+            Assert.Equal(-1, PackageManager.packageProps[0].aStones[0].iPropsId);
+            Assert.Equal(721, PackageManager.packageProps[0].aStones[1].iPropsId);
         }, 1, 2);
     }
 
@@ -415,11 +417,13 @@ public class EquipmentTests
     {
         WithLevel(1, () =>
         {
-            PushEquip(1, 8012, 612, "宝石剑", stones: new[] { 721, -1 });
+            PushEquip(1, 8012, 612, "宝石剑", stones: new[] { -1, 721 });
             BagTests.OpenBag();
             BagTests.ClickBagItem();
             Assert.True(GameFixture.Click("摘除"));
             GameFixture.Frames(3, () => false);
+            Assert.Empty(GameFixture.Unreachable(new Rect(0, 0, 800, 480)));
+            // the equipment's button, then the stone's in the second hole
             GUIRecord.Entry hole = GUIRecord.Entries.Where(e => e.Kind == "button" && e.Text == "" && e.Rect.x < 425).ElementAt(1);
             GUIRecord.Click(hole.Rect.center.x, hole.Rect.center.y);
             GameFixture.Frames(2, () => false);
@@ -427,22 +431,22 @@ public class EquipmentTests
             Message des = Reply(0);
             des.PutInt(721); des.PutString("攻击宝石"); des.PutString("攻击+10"); des.PutShort(1); des.PutShort(1); des.PutByte(3);
             GameFixture.Server.Send(MessageStruct.ID_MESSAGE_GETPROPSDES, des);
-            Assert.True(GameFixture.Frames(60, () => PackageManager.packageProps[0].aStones[0].strName == "攻击宝石"));
+            Assert.True(GameFixture.Frames(60, () => PackageManager.packageProps[0].aStones[1].strName == "攻击宝石"));
             GUIRecord.Click(hole.Rect.center.x, hole.Rect.center.y);
             GameFixture.Frames(2, () => false);
             int gold = PlayerManager.player.iGold;
             Assert.True(BagTests.Press("拆除选中"));
             Message req = GameFixture.Server.Expect(1106);
             Assert.Equal(8012, req.GetLong());
-            Assert.Equal(1, req.GetShort());
+            Assert.Equal(2, req.GetShort());
             Message reply = Reply(0);
-            reply.PutLong(8012); reply.PutShort(1); reply.PutInt(90);
+            reply.PutLong(8012); reply.PutShort(2); reply.PutInt(90);
             reply.PutInt(0); reply.PutInt(0); reply.PutInt(0); reply.PutInt(0); reply.PutInt(30); reply.PutInt(0);
             reply.PutFloat(0); reply.PutFloat(0);
             for (int i = 0; i < 4; i++) reply.PutInt(0);
             GameFixture.Server.Send(MessageStruct.ID_MESSAGE_REMOVESTONE, reply);
             Assert.True(GameFixture.Frames(60, () => PlayerManager.player.iGold == gold - 90));
-            Assert.NotEqual(721, PackageManager.packageProps[0].aStones[0].iPropsId);
+            Assert.NotEqual(721, PackageManager.packageProps[0].aStones[1].iPropsId);
             PlayerManager.player.iGold = gold;
         }, 1);
     }

@@ -119,12 +119,16 @@ public class MentorshipTests
         Message m = ActivityKit.Reply(0);
         m.PutShort(1);
         m.PutInt(Master); m.PutString("老师傅"); m.PutInt(40); m.PutInt(2); m.PutByte(1); m.PutInt(5); m.PutString("收徒");
-        m.PutShort(0);
+        m.PutShort(1);
+        m.PutInt(3001); m.PutString("小徒弟"); m.PutInt(10); m.PutByte(3); m.PutByte(1); m.PutString("求名师指点");
         GameFixture.Server.Send(MessageID.MentorshipGetRoundupDataReq + 10000, m);
         GameFixture.Server.Expect(MessageID.MentorshipGetSelfDataReq);
         GameFixture.Server.Send(MessageID.MentorshipGetSelfDataReq + 10000, SelfData(false, 0));
         Assert.True(GameFixture.Frames(30, () => MentorshipManager.hadLoadSelfData) && ActivityKit.Shown("LV40"));
         Assert.True(MentorshipManager.canRegisterPrentice);
+        Assert.Empty(GameFixture.Unreachable(new Rect(0, 0, 800, 480)));
+        Assert.True(GameFixture.Click("小徒弟"));          // the apprentice list's row, by its name
+        Assert.True(ActivityKit.Shown("求名师指点"));
 
         Assert.True(ActivityKit.ClickAfter("LV40"));
         Assert.True(ActivityKit.Shown("收徒"));

@@ -38,7 +38,7 @@ public class PeopleLayoutTests
     }
 
     /// <summary>The rank boards with 战力榜 (its list: 甲 900, 乙 700) and 等级榜.</summary>
-    static void OpenRankBoards()
+    internal static void OpenRankBoards()
     {
         FriendTests.Settle();
         RankManager.Clear();
@@ -51,7 +51,7 @@ public class PeopleLayoutTests
         Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("900") && GameFixture.Shows("700")));
     }
 
-    static void CloseRankBoards()
+    internal static void CloseRankBoards()
     {
         Control.guiManager.CloseAllGUI();
         RankManager.Clear();

@@ -287,7 +287,7 @@ public class RewardTests : IDisposable
     }
 
     /// <summary>A lottery bag as the server writes it (4400's reply, and 4401's after the type).</summary>
-    static void Bag(Message m, byte type, string name, int gold, int remain, bool icon = true)
+    internal static void Bag(Message m, byte type, string name, int gold, int remain, bool icon = true)
     {
         if (icon) m.PutByte(type);
         m.PutString("icon_bag"); m.PutString(name); m.PutString(name + "的锦囊"); m.PutInt(1); m.PutByte(2);

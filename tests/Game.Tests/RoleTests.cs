@@ -167,12 +167,13 @@ public class RoleTests
             Assert.True(GameFixture.Frames(60, () => GameFixture.Shows("赵云") && Enabled("开始")));
             Assert.Null(Control.guiManager.FindGUI(GUIDef.GUI_CreateRoleGUI));
 
-            // The second row (the first not selected): its model shows, then 开始 selects that role.
-            GUIRecord.Entry button = GUIRecord.Entries.First(e => e.Kind == "button" && e.TextureName == "UI3/sys1_jsxe_up");
-            GUIRecord.Click(button.Rect.x + button.Rect.width / 2, button.Rect.y + button.Rect.height / 2);
-            Host.Frame();
+            // The second row (the first not selected), picked by its name on its box: its model shows,
+            // then 开始 selects that role.
+            Assert.Empty(GameFixture.Unreachable(new Rect(0, 0, 800, 480)));
+            GUIRecord.Entry row = GUIRecord.Entries.First(e => e.Text == "赵云");
+            Assert.True(GameFixture.Click("赵云"));
             Assert.True(GameFixture.Frames(60, () => Enabled("开始") &&
-                GUIRecord.Entries.Any(e => e.TextureName == "UI3/sys1_jsxe_down" && e.Rect.y == button.Rect.y)));
+                GUIRecord.Entries.Any(e => e.TextureName == "UI3/sys1_jsxe_down" && e.Rect.Contains(row.Rect.center))));
             Assert.Equal("猛将", PlayerManager.curShowRoleGameObj.name.Replace("(Clone)", ""));
             GameFixture.Server.Script = script;
             GameFixture.Server.Clear();

@@ -28,7 +28,7 @@ public class SpiritTests : IDisposable
     /// <summary>The init reply (14300): 500 将魂, cool-down costs 20 silver, the cool-down and its lock
     /// as given, and the eight spirits the window draws: 青龙 open (bar 20/100, strengthening costs 50
     /// gold), the other seven still locked.</summary>
-    static void SpiritInitReply(int jianghun = 500, int current = 20, int coolDown = 0, short coolLock = 0)
+    internal static void SpiritInitReply(int jianghun = 500, int current = 20, int coolDown = 0, short coolLock = 0)
     {
         GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITLHW, m =>
         {
