@@ -178,9 +178,10 @@ public class RoleTests
             GameFixture.Server.Script = script;
             GameFixture.Server.Clear();
             Assert.True(GameFixture.Click("开始"));
-            Assert.Equal(1002, GameFixture.Server.Expect(MessageType.C_2_S_SELECT_ROLE).GetInt());
+            // read before the script's reply (role 1001) is handled
             Assert.Equal(1002, NetManager.roleid);
             Assert.Equal(101, PlayerManager.player.iGeneralID);
+            Assert.Equal(1002, GameFixture.Server.Expect(MessageType.C_2_S_SELECT_ROLE).GetInt());
 
             // A role that was played before goes back to its scene, which it asks the server for
             // (the answer refuses it, so no field scene is entered here).
