@@ -325,8 +325,8 @@ public class MessageHandler {
 			dic ["params"] =log_content;
 			dic ["options"] = options;
 			string json = JsonMapper.ToJson(dic);//转成JSON字符串
-			NetManager.socketManager.HttpRequest(json);
 			EnableSendingStatus(method);
+			NetManager.socketManager.HttpRequest(json);
 			dic = null;
 			log_content = null;
 			json = null;
@@ -354,8 +354,8 @@ public class MessageHandler {
 			dic ["params"] =log_content;
 			dic ["options"] = options;
 			string json = JsonMapper.ToJson(dic);//转成JSON字符串
-			NetManager.socketManager.HttpRequest(json);
 			EnableSendingStatus(method);
+			NetManager.socketManager.HttpRequest(json);
 			dic = null;
 			log_content = null;
 			json = null;
@@ -398,8 +398,8 @@ public class MessageHandler {
 			dic ["params"] =log_content;
 			dic ["options"] = options;
 			string json = JsonMapper.ToJson(dic);//转成JSON字符串
-			NetManager.socketManager.HttpRequest(json);
 			EnableSendingStatus(method);
+			NetManager.socketManager.HttpRequest(json);
 			dic = null;
 			log_content = null;
 			json = null;
@@ -432,8 +432,8 @@ public class MessageHandler {
 		dic ["params"] =log_content;
 		dic ["options"] = options;
 		string json = JsonMapper.ToJson(dic);//转成JSON字符串
-		NetManager.socketManager.HttpRequest(json);
 		EnableSendingStatus(method);
+		NetManager.socketManager.HttpRequest(json);
 		dic = null;
 		log_content = null;
 		json = null;
@@ -448,8 +448,8 @@ public class MessageHandler {
 		dic ["params"] =log_content;
 		dic ["options"] = options;
 		string json = JsonMapper.ToJson(dic);//转成JSON字符串
-		NetManager.socketManager.HttpRequest(json);
 		EnableSendingStatus(method);
+		NetManager.socketManager.HttpRequest(json);
 		dic = null;
 		log_content = null;
 		json = null;

@@ -313,7 +313,7 @@ public class ActivityLayoutTests : IDisposable
         GameFixture.Server.Send(MessageStruct.ID_MESSAGE_YBAWARDSYN, notify);
         try
         {
-            Assert.True(GameFixture.Frames(100, () => GUIRecord.Entries.Any(e => e.TextureName == "UI3/sys1_zjm_czjl")));
+            Assert.True(GameFixture.Frames(100, () => Control.rechargeAwardsManager.actBtnList.Count > 0));
             Assert.True(GameFixture.Click("UI3/sys1_zjm_czjl"));
             Assert.Equal(type, GameFixture.Server.Expect(4900).GetByte());
             GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITYBAWARD, PayActivity(type));

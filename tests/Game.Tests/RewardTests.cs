@@ -184,7 +184,7 @@ public class RewardTests : IDisposable
         // gold, 5 visits 250 gold, and so on for 20 tiers.
         Message data = new Message();
         data.PutShort(0); data.PutInt(3); data.PutInt(0); data.PutInt(3); data.PutString("");
-        data.PutShort(1); data.PutShort(1); data.PutInt(10);
+        data.PutShort(1); data.PutShort(1); data.PutInt(5);
         data.PutShort(20);
         foreach (int visits in new[] { 2, 5, 10, 15, 20, 25, 30, 35, 40, 45, 50, 55, 60, 65, 70, 75, 80, 85, 90, 95 })
         {

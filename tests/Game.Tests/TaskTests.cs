@@ -300,7 +300,8 @@ public class TaskTests
     }
 
     /// <summary>The stage task list button opens at level 10 (make_tables.py, ti_kaifang): in a stage holding
-    /// a task a level-up to 10 shows it, and back in the city its tip (ti_yindao_tishi) shows.</summary>
+    /// a task a level-up to 10 shows it, and back in the city its tip (ti_yindao_tishi) shows; the HUD's
+    /// visits window shows the daily cap the level-up read.</summary>
     [Fact]
     public void ALevelUpToTheStageTaskListsLevelShowsItsButtonAndItsTip()
     {
@@ -312,9 +313,6 @@ public class TaskTests
             Assert.True(DungeonTests.SceneReady(102));
             GameFixture.Frames(2, () => false);
             Assert.DoesNotContain(GUIRecord.Entries, e => e.TextureName == "UI3/sys1_zjm_renwu");
-            Message visits = new Message();                 // the visits' levels, which a level-up reads
-            visits.PutShort(0); visits.PutInt(0); visits.PutInt(0); visits.PutInt(0); visits.PutString(""); visits.PutShort(0); visits.PutShort(0);
-            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITRQ, visits);
             LevelUp(10);
             Assert.True(GameFixture.Frames(5, () => GameFixture.Click("UI3/sys1_zjm_renwu")));
             Assert.True(GameFixture.Frames(10, () => GameFixture.Shows("当前副本任务")));
@@ -322,11 +320,14 @@ public class TaskTests
             EnterCity(DungeonTests.NormalScene(5, "洛阳"), 5);
             Assert.True(GameFixture.Frames(30, () => GameFixture.Shows("副本任务列表开放")));
             Assert.True(GameFixture.Frames(200, () => Control.fightGUI.openSystemTipGuild == null));
+            // the level-up read the visits' daily cap the start's push gave (5 from level 1)
+            Assert.True(GameFixture.Click("UI3/sys1_zjm_qiandao"));
+            Assert.True(GameFixture.ShowsSoon("本日拜访：0/5"));
         }
         finally
         {
+            Control.guiManager.CloseAllGUI();
             LevelUp(1);
-            Control.signInManager.Reset();
             Leave(807);
         }
     }
