@@ -730,6 +730,53 @@ PLACE.update({
         (5, (430, 276, 340, 28)), (2, (434, 276, 110, 28)), (1, (544, 276, 220, 28)),
         (6, (430, 308, 340, 28)), (31, (434, 308, 110, 28)), (30, (544, 308, 220, 28)),
         (59, (430, 340, 340, 60)), (61, (434, 340, 110, 28)), (60, (544, 340, 220, 60)), (34, (530, 410, 140, 44))]),
+    # the spirits (SpiritGUI draws the three layouts in its one 800x480 window): its own rects the gold and
+    # blessing (each caption left of its value), the 强化/修炼 tabs (toolbar 84) and close 9 along the top;
+    # SpiritXiulianGUI's ring on the left: the eight slots clockwise from the top, centred on the x, y of 52,
+    # 72, 92, 76, 56, 86, 89, 63 (SpiritGUI.cs:107-160), each a square of rect 51's width (frame), 69's (spirit
+    # and its button) or 101's (lock and its button), its name (16, 30, 41, 75, 84, 83, 40, 17) below it;
+    # 加成倍率 and 战力 under the ring
+    'SpiritGUI': {3: (20, 8, 190, 36), 79: (28, 11, 70, 30), 11: (98, 11, 104, 30), 2: (220, 8, 190, 36),
+                  10: (228, 11, 70, 30), 6: (298, 11, 104, 30), 84: (440, 8, 240, 40), 9: (750, 5, 40, 40)},
+    'SpiritXiulianGUI': dict([e for i, (k, n) in enumerate(zip([52, 72, 92, 76, 56, 86, 89, 63],
+                                                                [16, 30, 41, 75, 84, 83, 40, 17]))
+        for x, y in [(210 + round(135 * math.sin(i * math.pi / 4)), 235 - round(135 * math.cos(i * math.pi / 4)))]
+        for e in [(k, (x, y, 72, 72)), (n, (x - 45, y + 37, 90, 22))]] + [
+        (20, (60, 85, 300, 300)), (51, (0, 0, 72, 72)), (69, (0, 0, 64, 64)), (101, (0, 0, 48, 48)),
+        (18, (20, 432, 190, 36)), (2, (28, 435, 90, 30)), (3, (118, 435, 84, 30)),
+        (24, (220, 432, 190, 36)), (25, (228, 435, 60, 30)), (26, (288, 435, 114, 30)),
+        # the 修炼 tab's panel on the right: the spirit (centred on 93's x, y) in its frame, its tier, the total
+        # tiers and the 将魂 left (each caption left of its value), the bar (57 cut to the share trained) with
+        # its count, 修炼 (held) and its note, the line on the tiers, 获取将魂 and 元神说明 in the bottom row
+        (64, (425, 56, 365, 414)), (28, (440, 62, 335, 28)), (27, (570, 94, 80, 80)), (93, (610, 134, 64, 64)),
+        (109, (440, 178, 335, 30)), (59, (445, 212, 80, 26)), (60, (525, 212, 60, 26)), (65, (600, 212, 96, 26)),
+        (66, (696, 212, 80, 26)), (110, (440, 246, 335, 2)), (55, (450, 256, 315, 26)), (57, (452, 258, 311, 22)),
+        (58, (450, 256, 315, 26)), (45, (530, 292, 150, 48)), (23, (440, 344, 335, 24)), (116, (440, 376, 335, 2)),
+        (79, (445, 382, 330, 30)), (21, (445, 420, 140, 44)), (81, (625, 420, 150, 44)),
+        # 元神说明's box (15 the area whose clicks keep it open, SpiritGUI.cs:311-318) over the ring and the
+        # panel above the bottom row: its frame pieces, 说明 and the lines on the left, the tiers and their
+        # rates in two columns (119, 6) on the right, a row every 119.height down (:494-499)
+        (15, (20, 56, 760, 358)), (5, (20, 56, 760, 358)), (111, (20, 56, 760, 358)), (112, (20, 56, 760, 358)),
+        (113, (20, 56, 760, 358)), (114, (20, 56, 760, 358)), (115, (20, 56, 760, 358)), (117, (20, 56, 760, 358)),
+        (118, (20, 56, 760, 358)), (13, (36, 60, 200, 30)), (14, (30, 94, 550, 2)), (4, (588, 92, 2, 316)),
+        (120, (36, 100, 550, 26)), (7, (36, 128, 550, 26)), (8, (56, 156, 530, 26)), (9, (36, 184, 550, 26)),
+        (12, (56, 212, 530, 26)), (10, (36, 240, 550, 26)), (11, (36, 268, 550, 26)), (19, (56, 296, 530, 26)),
+        (119, (600, 92, 80, 20)), (6, (690, 92, 80, 20))]),
+    # the 强化 tab's panel in the same place: the spirit in its frame, its level and the total (two digit images
+    # each, 105 between), its bonus; the gold (40, its mark 46) and blessing (57, its mark 108) choices, each
+    # caption left of it, 获取祝福; the costs (2/3 with gold, 79/80 and 111/112 with blessing, its - and +),
+    # the chance 115; the cool-down and 强化 (or 重置) 81 at the bottom
+    'SpiritQianghuaGUI': {64: (425, 56, 365, 414), 28: (440, 62, 335, 28), 27: (570, 94, 80, 80),
+                          93: (610, 134, 64, 64), 103: (566, 180, 16, 24), 104: (582, 180, 16, 24),
+                          105: (600, 180, 20, 24), 106: (622, 180, 16, 24), 107: (638, 180, 16, 24),
+                          59: (445, 210, 130, 26), 60: (575, 210, 100, 26), 110: (440, 242, 335, 2),
+                          55: (440, 252, 50, 36), 40: (494, 252, 36, 36), 46: (500, 258, 24, 24),
+                          109: (540, 252, 50, 36), 57: (594, 252, 36, 36), 108: (600, 258, 24, 24),
+                          6: (660, 250, 115, 40), 2: (445, 298, 100, 28), 3: (545, 298, 90, 28),
+                          79: (445, 298, 100, 28), 80: (545, 298, 90, 28), 111: (445, 330, 100, 28),
+                          112: (545, 330, 60, 28), 113: (610, 328, 32, 32), 114: (650, 328, 32, 32),
+                          115: (690, 314, 85, 30), 116: (440, 368, 335, 2), 58: (445, 376, 100, 28),
+                          67: (545, 376, 100, 28), 81: (535, 416, 150, 48)},
     # the warehouse, left of the bag: its 4x4 page of 72 px cells from rect 29 stepping by rect 51's size
     # (cell and gap), the count at rect 42 inside the first cell (WareHouseGUI.cs:67-76, HandlePackageDrag.Init);
     # the page arrows and number below it, 整理 in the bottom strip, the title and close button along the top

@@ -126,6 +126,35 @@ public class SpiritTests : IDisposable
         finally { Restore(); }
     }
 
+    /// <summary>The controls of the last screen whose rect shares area with another control's.</summary>
+    static string[] OnAnother()
+    {
+        var c = GUIRecord.Entries.Where(GUIRecord.IsControl).ToList();
+        return c.Where(a => c.Any(b => b != a && a.Rect.xMin < b.Rect.xMax && b.Rect.xMin < a.Rect.xMax
+            && a.Rect.yMin < b.Rect.yMax && b.Rect.yMin < a.Rect.yMax)).Select(e => e.ToString()).ToArray();
+    }
+
+    [Fact]
+    public void Layout_NoControlOfEitherPanelLiesOnAnotherAndTheRingsLockedSlotsAnswer()
+    {
+        try
+        {
+            OpenSpirits();
+            Assert.Empty(OnAnother());
+            Assert.True(GameFixture.Click("修炼"));
+            GameFixture.Frames(2, () => false);
+            Assert.Empty(OnAnother());
+            // each locked slot of the ring tells the level it opens at
+            foreach (GUIRecord.Entry slot in GUIRecord.Entries.Where(e => e.TextureName == "UI3/sys1_zhuangbei_suo").ToList())
+            {
+                GUIRecord.Click(slot.Rect.center.x, slot.Rect.center.y);
+                Assert.True(GameFixture.ShowsSoon("1级开放！"), GUIRecord.Print());
+                Assert.True(GameFixture.Frames(150, () => !Control.guiManager.isShowTipsInfoGUI));
+            }
+        }
+        finally { Restore(); }
+    }
+
     [Fact]
     public void Init_ClosedSystemShowsTipAndOpensNothing()
     {
