@@ -376,6 +376,12 @@ PLACE.update({
         6: (420, 400, 370, 2), 109: (420, 412, 86, 44), 107: (512, 412, 86, 44), 95: (604, 412, 86, 44),
         29: (696, 412, 90, 44),
     },
+    # moving a facility (FacilityMoveGUI, drawn straight on the homeland's screen with its HUD hidden): a strip
+    # along the bottom, clear of the rod's 钓鱼/收杆 (496,92 and 496,156) and of the crops' buttons over the
+    # middle: the held turn arrows 3 and 4, the held move arrows 7, 5, 6, 8 (left, forward, back, right),
+    # then 保存 9 and 取消 32 (FacilityMoveGUI.cs:256-318)
+    'FacilityMoveGUI': {3: (75, 404, 64, 64), 4: (145, 404, 64, 64), 7: (235, 404, 64, 64), 5: (305, 404, 64, 64),
+                        6: (375, 404, 64, 64), 8: (445, 404, 64, 64), 9: (535, 414, 90, 44), 32: (635, 414, 90, 44)},
     # the fishpond: on the left its level, farming counts, the next level's need (gold 55 and ingots 60 right of
     # their icons 44, 57/101, the role level right of its caption, the props 61/64/67 with counts 63/66/69),
     # 升级 and 说明; on the right the fry list: four cells from 49 stepping by 51.width, each name 113 on 112
