@@ -888,6 +888,26 @@ PLACE.update({
         14: (30, 78, 80, 42), 7: (120, 78, 200, 42), 9: (330, 77, 44, 44), 2: (330, 77, 44, 44), 51: (330, 77, 50, 44),
         136: (660, 82, 100, 36),
     },
+    # The festivals (FestivalActivityGUI.cs:152-283): the left panel's frame (6-14) round the list group 25,
+    # whose buttons (rect 42's size) step down by rects[26].height, the chosen one's mark 45 centred on its
+    # row (45.y less half its height); the right panel's frame (15-23) round the title 40, the text lines
+    # (rects[74] each, at 74.x less 72.x) in the group 72 and the prize band 97: 有几率获得： 38 beside the
+    # strip group 41 of six cells stepping by rects[54].width, each cell's count 56 and name 35 at their
+    # offset from the first cell 32, the frame 33/34 of a longer strip; 参与活动 95 below it, the title 100
+    # and the close button 28 along the top.
+    'FestivalActivityGUI': {
+        1: (0, 0, 800, 480), 100: (300, 6, 200, 40), 28: (750, 5, 40, 40),
+        6: (10, 50, 12, 12), 7: (22, 50, 156, 12), 8: (178, 50, 12, 12), 9: (10, 62, 12, 396), 10: (22, 62, 156, 396),
+        11: (178, 62, 12, 396), 12: (10, 458, 12, 12), 13: (22, 458, 156, 12), 14: (178, 458, 12, 12),
+        15: (200, 50, 12, 12), 16: (212, 50, 566, 12), 17: (778, 50, 12, 12), 18: (200, 62, 12, 396),
+        19: (212, 62, 566, 396), 20: (778, 62, 12, 396), 21: (200, 458, 12, 12), 22: (212, 458, 566, 12),
+        23: (778, 458, 12, 12),
+        25: (20, 60, 160, 400), 26: (20, 60, 160, 60), 42: (20, 60, 160, 56), 45: (20, 88, 160, 56),
+        40: (212, 62, 566, 60), 72: (212, 128, 566, 170), 74: (222, 128, 546, 28),
+        97: (212, 306, 566, 96), 38: (222, 341, 110, 26), 41: (334, 319, 420, 70), 54: (334, 319, 70, 70),
+        32: (334, 319, 70, 70), 56: (368, 369, 34, 18), 35: (334, 343, 70, 22), 33: (330, 315, 428, 78),
+        34: (758, 340, 16, 28), 95: (620, 410, 140, 44),
+    },
     # The helper window: its four tabs (grid 5, one column) and the close button in the top left 320x160,
     # which its pages leave free; each page drawn in the panel 10, the whole window.
     'HelperMainGUI': {

@@ -48,6 +48,46 @@ public class ActivityLayoutTests : IDisposable
         SceneManager.NextSceneAutoGUIBigTypeLimit = 0;
     }
 
+    [Fact]
+    public void TheFestivalsSecondTabAndFirstPrizeAnswerTheirClicksAndItsCloseButtonClosesIt()
+    {
+        // The festival list (16200): the HUD icon, 端午节 with its prize 回春丹 (7101), and 七夕节.
+        Message fests = new Message();
+        fests.PutShort(0); fests.PutString("icon_jieri"); fests.PutShort(2);
+        fests.PutInt(1); fests.PutInt(6); fests.PutString("端午节"); fests.PutString(""); fests.PutString("端午佳节"); fests.PutString("赛龙舟");
+        fests.PutShort(1); fests.PutInt(7101); fests.PutShort(3); fests.PutString("icon_dan"); fests.PutShort(2); fests.PutString("回春丹");
+        fests.PutShort(0);
+        fests.PutInt(2); fests.PutInt(26); fests.PutString("七夕节"); fests.PutString(""); fests.PutString("七夕情缘"); fests.PutString("采纳锦囊双倍奖励");
+        fests.PutShort(0); fests.PutShort(0);
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITJDACTIVITY, fests);
+        Assert.True(GameFixture.Frames(100, () => Control.festEventsManger.fests.Count == 2));
+        try
+        {
+            GameFixture.Frames(5, () => false);
+            GUIRecord.Click(686, 113);                  // the HUD's festival icon
+            Assert.True(GameFixture.ShowsSoon("节日活动"));
+            Assert.Empty(GameFixture.Unreachable(Screen));
+            Assert.True(GameFixture.Click("七夕节"));
+            Assert.True(GameFixture.ShowsSoon("采纳锦囊双倍奖励"));
+            Assert.True(GameFixture.Click("端午节"));
+            Assert.True(GameFixture.ShowsSoon("赛龙舟"));
+            DungeonTests.ClickButtonAfter("赛龙舟");    // the first prize's cell
+            Message ask = GameFixture.Server.Expect((short)(MessageStruct.ID_MESSAGE_INITSEELECTEDPROPS - 10000));
+            ask.GetLong();
+            Assert.Equal(7101, ask.GetInt());
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITSEELECTEDPROPS, m => { m.PutShort(0); GeneralTests.Item(m, -1, "回春丹", bigType: 2, propsId: 7101); });
+            Assert.True(GameFixture.ShowsSoon("回春丹（1级）"));
+            DungeonTests.ClickButtonBefore("回春丹（1级）"); // the details' close button
+            Assert.True(GameFixture.Frames(10, () => Control.guiManager.FindGUI(GUIDef.GUI_PropsInfoGUI) == null));
+            Assert.True(GameFixture.Click("UI3/sys1_guanbi_up"));
+            Assert.True(GameFixture.Frames(10, () => Control.guiManager.FindGUI(2051) == null));
+        }
+        finally
+        {
+            Control.festEventsManger.Reset();
+        }
+    }
+
     /// <summary>The daily-login data the server pushes (14550) for a 30-day month beginning on a
     /// Saturday, today the given day, the days signed listed; one month reward for 3 days signed;
     /// the seven-day gifts, day 1 taken, the days up to sevenDay to claim, the later ones not yet.</summary>
