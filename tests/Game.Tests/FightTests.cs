@@ -225,7 +225,7 @@ public class FightTests
             GameFixture.Server.Expect(1040);
             GameFixture.Server.Send(11040, m => { m.PutShort(0); m.PutShort(0); });
             Assert.True(GameFixture.Frames(20, () => GameFixture.Shows("已分配技能")));
-            GUIRecord.Click(495, 102);                  // 火球术's icon, the second of the row
+            GUIRecord.Click(212, 102);                  // 火球术's icon, the second of the row
             Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("火球术 Lv1")));
             Assert.True(GameFixture.Click("装备"));
             Message equip = GameFixture.Server.Expect(1003);
@@ -255,6 +255,50 @@ public class FightTests
         {
             GameFixture.Server.Send(11003, m => { m.PutShort(0); m.PutByte(1); m.PutInt(2); m.PutByte(0); m.PutByte(1); });
             Assert.True(GameFixture.Frames(30, () => PlayerManager.skillEquip[1] == -1));
+            PlayerManager.player.iLevel = 1;
+            Control.guiManager.CloseAllGUI();
+            DungeonTests.BackToGuide();
+        }
+    }
+
+    [Fact]
+    public void AtLevelEightSlotThreeTakesASkillByEquipAndLevelUpStillLevelsTheChosenSkill()
+    {
+        // Slot 3 opens at level 8. The server has put 火球术 (1) in slot 1 and 落石 (3) in slot 2 and teaches
+        // 雷击 (2), which opens the skill window with its tip.
+        DungeonTests.EnterCity();
+        PlayerManager.player.iLevel = 8;
+        try
+        {
+            GameFixture.Server.Send(11003, m => { m.PutShort(0); m.PutByte(1); m.PutInt(2); m.PutByte(1); m.PutByte(1); });
+            GameFixture.Server.Send(11003, m => { m.PutShort(0); m.PutByte(3); m.PutInt(4); m.PutByte(1); m.PutByte(2); });
+            GameFixture.Server.Send(11004, m => { m.PutShort(0); m.PutByte(1); m.PutByte(2); m.PutInt(3); });
+            Assert.True(GameFixture.Frames(30, () => GameFixture.Shows("已分配技能")));
+            Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
+            GameFixture.Frames(3, () => false);
+            GUIRecord.Click(332, 102);                  // 雷击's icon, the third of the row
+            Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("雷击 Lv1")));
+            Assert.True(GameFixture.Click("装备"));
+            Message equip = GameFixture.Server.Expect(1003);
+            Assert.Equal(2, equip.GetByte());
+            Assert.Equal(3, equip.GetInt());
+            Assert.Equal(1, equip.GetByte());
+            Assert.Equal(3, equip.GetByte());           // into slot 3
+            GameFixture.Server.Send(11003, m => { m.PutShort(0); m.PutByte(2); m.PutInt(3); m.PutByte(1); m.PutByte(3); });
+            Assert.True(GameFixture.Frames(30, () => PlayerManager.skillEquip[3] == 2));
+            GUIRecord.Click(212, 102);                  // 火球术's icon
+            Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("火球术 Lv1")));
+            Assert.True(GameFixture.Click("升级"));
+            Message up = GameFixture.Server.Expect(1002);
+            Assert.Equal(1, up.GetByte());
+            Assert.Equal(2, up.GetInt());
+        }
+        finally
+        {
+            foreach (var (index, id, slot) in new[] { (1, 2, 1), (3, 4, 2), (2, 3, 3) })
+                GameFixture.Server.Send(11003, m => { m.PutShort(0); m.PutByte((byte)index); m.PutInt(id); m.PutByte(0); m.PutByte((byte)slot); });
+            Assert.True(GameFixture.Frames(30, () => PlayerManager.skillEquip[1] == -1 && PlayerManager.skillEquip[3] == -1));
+            PlayerManager.initiativeSkillData[2].isLearn = false;
             PlayerManager.player.iLevel = 1;
             Control.guiManager.CloseAllGUI();
             DungeonTests.BackToGuide();
