@@ -267,7 +267,7 @@ public class FightTests
         // Slot 3 opens at level 8. The server has put 火球术 (1) in slot 1 and 落石 (3) in slot 2 and teaches
         // 雷击 (2), which opens the skill window with its tip.
         DungeonTests.EnterCity();
-        PlayerManager.player.iLevel = 8;
+        TaskTests.LevelUp(8);
         try
         {
             GameFixture.Server.Send(11003, m => { m.PutShort(0); m.PutByte(1); m.PutInt(2); m.PutByte(1); m.PutByte(1); });
@@ -299,8 +299,8 @@ public class FightTests
                 GameFixture.Server.Send(11003, m => { m.PutShort(0); m.PutByte((byte)index); m.PutInt(id); m.PutByte(0); m.PutByte((byte)slot); });
             Assert.True(GameFixture.Frames(30, () => PlayerManager.skillEquip[1] == -1 && PlayerManager.skillEquip[3] == -1));
             PlayerManager.initiativeSkillData[2].isLearn = false;
-            PlayerManager.player.iLevel = 1;
             Control.guiManager.CloseAllGUI();
+            TaskTests.LevelUp(1);
             DungeonTests.BackToGuide();
         }
     }

@@ -281,7 +281,7 @@ public class TaskTests
 
     /// <summary>The server's level-up push (PlayerManager.PlayerLevelUp) to the level given, the role's base
     /// attributes as they are, and the level and experience sync that answers the game's wish for them.</summary>
-    static void LevelUp(short level)
+    internal static void LevelUp(short level)
     {
         BasicAttr b = PlayerManager.basicAttr;
         int exp = PlayerManager.player.iCurExperience, next = PlayerManager.player.iUpdateExperience;
