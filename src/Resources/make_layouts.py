@@ -80,8 +80,13 @@ PLACE.update({
                    76: (260, 90, 440, 280), 75: (260, 90, 440, 40), 65: (260, 90, 440, 40), 66: (260, 90, 40, 40),
                    10: (260, 90, 40, 40), 67: (305, 95, 110, 30), 68: (420, 95, 180, 30), 69: (605, 95, 90, 30),
                    73: (260, 129, 440, 1), 83: (560, 390, 140, 40)},
-    # the compose form's 好友 button, off the close button's corner
-    'MailEditGUI': {20: (600, 100, 100, 40)},
+    # SocialGUI's compose form, right of the mail toggles where the open mail stands (MailContentGUI;
+    # SocialGUI.cs:1227-1262): each caption with its field on its strip (收件人 17/19 on 16, 好友 20 at the
+    # strip's end; 主题 28/29 on 27), the text 91 in 30, the fee tip 1 below it, 发送 93 and 取消 85 at the bottom
+    'MailEditGUI': {92: (160, 60, 630, 410), 16: (170, 70, 610, 36), 17: (175, 70, 90, 36), 19: (265, 72, 395, 32),
+                    20: (670, 68, 100, 40), 27: (170, 116, 610, 36), 28: (175, 116, 90, 36), 29: (265, 118, 505, 32),
+                    30: (170, 162, 610, 200), 91: (178, 166, 594, 192), 1: (170, 370, 610, 30),
+                    93: (540, 424, 110, 40), 85: (660, 424, 110, 40)},
     # the mentorship tab: the 同门/徒弟 toggles with their captions; the list group 72 whose first row 76
     # (apprentice: name 69, level 70, profession 71, 师缘 73, since 85, last login 89; fellow: 53, 54, 66;
     # divider 75) stands at its origin; the apprentice buttons below it, the master's on the left.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -244,6 +245,52 @@ public class MailTests
         Assert.True(GameFixture.Click("确定"));
         GameFixture.Frames(2, () => false);
         Assert.False(GameFixture.Shows("明日城外一战"));       // the form starts empty again
+        PlayerManager.player.iGold = gold;
+        Close(gui);
+    }
+
+    [Fact]
+    public void AMailToAFriendPickedByTheFriendsButtonCarriesTheFriendsIdAndTheTypedTopic()
+    {
+        int gold = PlayerManager.player.iGold;
+        SocialGUI gui = OpenMailBox(0, 0);
+        foreach (GUIRecord.Entry e in GUIRecord.Entries)
+            if (e.Kind == "toggle" && e.Note != null && e.Note.Contains("off")) { GUIRecord.Click(e.Rect.center.x, e.Rect.center.y); break; }
+        Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("收件人：")));
+        // 好友 (a caption of the friends tab too) lies on no other control of the form
+        Rect pick = GUIRecord.Entries.Last(e => e.Kind == "button" && e.Text == "好友").Rect;
+        Assert.Single(GUIRecord.Entries, e => GUIRecord.IsControl(e) && e.Rect.xMin < pick.xMax && pick.xMin < e.Rect.xMax && e.Rect.yMin < pick.yMax && pick.yMin < e.Rect.yMax);
+        GameFixture.Server.Clear();
+        GUIRecord.Click(pick.center.x, pick.center.y);
+        GameFixture.Server.Expect(3206);
+        GameFixture.Server.Send(13206, m => { m.PutShort(0); m.PutByte(1); m.PutByte(0); m.PutByte(0); m.PutByte(0); m.PutByte(1); m.PutByte(0); m.PutByte(0); m.PutByte(0); m.PutByte(3); });
+        GameFixture.Server.Expect(3203);
+        GameFixture.Server.Send(13203, m => { m.PutShort(0); m.PutByte(0); m.PutByte(1); m.PutShort(1); m.PutByte(1); m.PutInt(5301); m.PutString("孙尚香"); m.PutInt(20); m.PutString("江东"); m.PutString(""); m.PutByte(1); });
+        Assert.True(GameFixture.ShowsSoon("孙尚香"));
+        Rect row = GUIRecord.Entries.Last(e => e.Kind == "button" && e.Text == "" && string.IsNullOrEmpty(e.TextureName)).Rect;
+        GUIRecord.Click(row.center.x, row.center.y);
+        Assert.True(GameFixture.Frames(10, () => GUIRecord.Entries.Any(e => e.Kind == "field" && e.Text == "孙尚香")));
+        List<GUIRecord.Entry> fields = GUIRecord.Entries.Where(e => e.Kind == "field").ToList();
+        string[] typed = { "邀约", "明日校场比武" };
+        for (int i = 0; i < 2; i++)
+        {
+            GUIRecord.Click(fields[i + 1].Rect.center.x, fields[i + 1].Rect.center.y);
+            GameFixture.Frames(1, () => false);
+            GUIRecord.Type(typed[i]);
+            GameFixture.Frames(1, () => false);
+        }
+
+        PlayerManager.player.iGold = 5000;
+        Assert.True(GameFixture.Click("发送"));
+        Message req = GameFixture.Server.Expect(3100);
+        Assert.Equal(5301, req.GetInt());
+        Assert.Equal("孙尚香", req.GetString());
+        Assert.Equal("邀约", req.GetString());
+        Assert.Equal("明日校场比武", req.GetString());
+        GameFixture.Server.Send(13100, m => m.PutShort(0));
+        Assert.True(GameFixture.Frames(30, () => GameFixture.Shows("邮件发送成功")));
+        Assert.True(GameFixture.Click("确定"));
+        GameFixture.Frames(2, () => false);
         PlayerManager.player.iGold = gold;
         Close(gui);
     }
