@@ -140,6 +140,32 @@ public class WeaponForgeTests
     }
 
     [Fact]
+    public void TheForgeButtonAndEachMaterialAnswerTheirOwnClick()
+    {
+        Run(() =>
+        {
+            Open(WeaponState.State.UnLocked, true);
+            // each material (its count "have/need" on it) lies on no other control; 打造 asks, a material opens its info
+            foreach (string count in new[] { "0/2", "0/1" })
+            {
+                Rect r = GUIRecord.Entries.First(e => e.Kind == "label" && e.Text == count).Rect;
+                Assert.Single(GUIRecord.Entries, e => GUIRecord.IsControl(e) && e.Rect.xMin < r.xMax && r.xMin < e.Rect.xMax && e.Rect.yMin < r.yMax && r.yMin < e.Rect.yMax);
+            }
+            Assert.True(GameFixture.Click("打造"));
+            Assert.True(GameFixture.ShowsSoon("你确定花费500黄金打造[青龙刀]?"));
+            Assert.True(GameFixture.Click("取消"));
+            GameFixture.Frames(3, () => false);
+            GameFixture.Server.Clear();
+            Assert.True(GameFixture.Click("0/1"));
+            Message req = GameFixture.Server.Expect(1200);
+            Assert.Equal(-1L, req.GetLong());
+            Assert.Equal(802, req.GetInt());
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITSEELECTEDPROPS, m => { m.PutShort(0); m.PutLong(-1); BagTests.PutPropsData(m, 802, 3, 14, 0, "精铁", 1); });
+            Assert.True(GameFixture.ShowsSoon("精铁"));
+        });
+    }
+
+    [Fact]
     public void AForgeRefusedForWantOfMoneyShowsItsTipAndChangesNothing()
     {
         Run(() =>
