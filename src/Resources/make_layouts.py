@@ -669,6 +669,19 @@ PLACE.update({
                         76: (500, 362, 60, 30), 93: (566, 363, 28, 28), 117: (270, 404, 60, 30),
                         118: (330, 404, 60, 30), 119: (400, 402, 80, 34), 136: (490, 402, 80, 34),
                         145: (600, 110, 180, 120), 148: (600, 110, 180, 120)},
+    # the skill tab (PetGUI.cs:842-1025) in the panel right of the pet list: 主动技能 over the two inborn slots
+    # from rect 11 and the two universal ones from rect 59, each stepping by rect 2's/63's width with its name
+    # 10/73 below (PetGUI.cs:169-175), each box's 洗炼 (45, 76) beside its stone and count (62/56, 81/79);
+    # 被动技能 over the four passive slots from rect 13 (names 41); 技能库 69 at the bottom
+    'PetSkillGUI': {3: (270, 36, 520, 28), 60: (270, 36, 520, 28), 4: (270, 64, 255, 2), 5: (535, 64, 255, 2),
+                    55: (270, 70, 255, 200), 66: (270, 70, 255, 24), 65: (535, 70, 255, 200), 83: (535, 70, 255, 24),
+                    11: (290, 98, 80, 80), 2: (0, 0, 110, 110), 10: (280, 180, 100, 24), 40: (280, 180, 100, 24),
+                    59: (555, 98, 80, 80), 63: (0, 0, 110, 110), 73: (545, 180, 100, 24), 72: (545, 180, 100, 24),
+                    24: (275, 210, 120, 52), 62: (275, 212, 120, 24), 56: (275, 236, 120, 24), 45: (410, 216, 100, 40),
+                    82: (540, 210, 120, 52), 81: (540, 212, 120, 24), 79: (540, 236, 120, 24), 76: (675, 216, 100, 40),
+                    6: (270, 276, 520, 28), 7: (270, 276, 520, 28), 8: (270, 304, 255, 2), 9: (535, 304, 255, 2),
+                    78: (270, 308, 520, 120), 13: (300, 318, 80, 80), 41: (290, 400, 100, 24), 30: (290, 400, 100, 24),
+                    80: (270, 432, 520, 44), 69: (645, 434, 130, 40)},
     # inheriting: the giving pet (slot 2, its arrow 82) on the left and the receiving one (slot 9, arrow
     # 83) on the right, each list dropping below its slot inside its group (rects 45/64), the rows at
     # rect 38/62 less the group's first row 43/63, stepping by its height (PetInheritGUI.cs:367-393,

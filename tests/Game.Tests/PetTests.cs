@@ -35,7 +35,7 @@ public class PetTests : IDisposable
     }
 
     /// <summary>One pet record of the list reply.</summary>
-    public static void Pet(Message m, short id, string name, bool battle = false, int level = 1, int loyalty = 100, bool locked = false, int culture = 5)
+    public static void Pet(Message m, short id, string name, bool battle = false, int level = 1, int loyalty = 100, bool locked = false, int culture = 5, string inborn = "天生一")
     {
         m.PutShort(id); m.PutString(name); m.PutString("pet_icon"); m.PutString("chongwu"); m.PutByte((byte)(locked ? 1 : 0));
         m.PutFloat(1f); m.PutFloat(1f); m.PutShort((short)level);
@@ -51,7 +51,7 @@ public class PetTests : IDisposable
         m.PutInt(1); m.PutInt(culture); m.PutInt(50); m.PutInt(10); m.PutInt(100);     // order, culture, to grow: 50 culture, level 10, 100 gold
         m.PutInt(9105); m.PutString("升阶石"); m.PutString("i5");
         m.PutFloat(1f);
-        m.PutShort(1); m.PutInt(301); m.PutString("天生一"); m.PutString(""); m.PutString("d");
+        m.PutShort(1); m.PutInt(301); m.PutString(inborn); m.PutString(""); m.PutString("d");
         m.PutShort(1); m.PutInt(401); m.PutString("通用一"); m.PutString(""); m.PutString("d");
         m.PutShort(0);
         m.PutInt(9106); m.PutString("天生洗炼书"); m.PutString("i6"); m.PutInt(1);
@@ -67,7 +67,7 @@ public class PetTests : IDisposable
 
     /// <summary>Opens the pet window on a tab as the HUD does; with the data forgotten (as at a new
     /// login) it asks for all pets (4200), answered with 小白 in battle and 小黑.</summary>
-    static PetGUI Open(int tab = 0, int blackLevel = 3, int blackCulture = 5)
+    static PetGUI Open(int tab = 0, int blackLevel = 3, int blackCulture = 5, string blackInborn = "天生一")
     {
         PlayerManager.petManager.FreeData();
         GameFixture.Server.Clear();
@@ -78,7 +78,7 @@ public class PetTests : IDisposable
             PetListHeader(m);
             m.PutShort(2);
             Pet(m, 1, "小白", battle: true);
-            Pet(m, 2, "小黑", level: blackLevel, culture: blackCulture);
+            Pet(m, 2, "小黑", level: blackLevel, culture: blackCulture, inborn: blackInborn);
         });
         Assert.True(GameFixture.Frames(60, () => PetManager.isHadGetInfo && GameFixture.Shows("小黑")));
         return (PetGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI);
@@ -376,6 +376,22 @@ public class PetTests : IDisposable
             Close();
             PackageManager.packageProps = bag;
         }
+    }
+
+    [Fact]
+    public void TheSecondPetsRowShowsItsSkillsBesideTheList()
+    {
+        Open(PetGUI.TAB_SKILL, blackInborn: "墨影");
+        try
+        {
+            Assert.True(GameFixture.Click("小黑"));
+            Assert.True(GameFixture.ShowsSoon("墨影"));
+            // its row (the button under its name) lies on no other control: the skill slots stand beside the list
+            Rect name = GUIRecord.Entries.First(e => e.Kind == "label" && e.Text == "小黑").Rect;
+            Rect row = GUIRecord.Entries.First(e => e.Kind == "button" && e.Rect.Contains(name.center)).Rect;
+            Assert.Single(GUIRecord.Entries, e => GUIRecord.IsControl(e) && e.Rect.xMin < row.xMax && row.xMin < e.Rect.xMax && e.Rect.yMin < row.yMax && row.yMin < e.Rect.yMax);
+        }
+        finally { Close(); }
     }
 
     [Fact]
