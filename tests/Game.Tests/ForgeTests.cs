@@ -149,7 +149,7 @@ public class WeaponForgeTests
             foreach (string count in new[] { "0/2", "0/1" })
             {
                 Rect r = GUIRecord.Entries.First(e => e.Kind == "label" && e.Text == count).Rect;
-                Assert.Single(GUIRecord.Entries, e => GUIRecord.IsControl(e) && e.Rect.xMin < r.xMax && r.xMin < e.Rect.xMax && e.Rect.yMin < r.yMax && r.yMin < e.Rect.yMax);
+                Assert.Single(GameFixture.Overlapping(r));
             }
             Assert.True(GameFixture.Click("打造"));
             Assert.True(GameFixture.ShowsSoon("你确定花费500黄金打造[青龙刀]?"));

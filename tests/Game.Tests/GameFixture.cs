@@ -80,6 +80,14 @@ public class GameFixture
         return found;
     }
 
+    /// <summary>The controls of the last screen whose rect shares area with the rect given (a control's own
+    /// rect finds the control itself too).</summary>
+    public static System.Collections.Generic.List<GUIRecord.Entry> Overlapping(Rect r)
+    {
+        return GUIRecord.Entries.Where(e => GUIRecord.IsControl(e) && e.Rect.xMin < r.xMax && r.xMin < e.Rect.xMax
+            && e.Rect.yMin < r.yMax && r.yMin < e.Rect.yMax).ToList();
+    }
+
     /// <summary>Whether the last screen shows the value on the row of the caption, just right of it.</summary>
     public static bool Beside(string caption, string value)
     {

@@ -259,7 +259,7 @@ public class MailTests
         Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("收件人：")));
         // 好友 (a caption of the friends tab too) lies on no other control of the form
         Rect pick = GUIRecord.Entries.Last(e => e.Kind == "button" && e.Text == "好友").Rect;
-        Assert.Single(GUIRecord.Entries, e => GUIRecord.IsControl(e) && e.Rect.xMin < pick.xMax && pick.xMin < e.Rect.xMax && e.Rect.yMin < pick.yMax && pick.yMin < e.Rect.yMax);
+        Assert.Single(GameFixture.Overlapping(pick));
         GameFixture.Server.Clear();
         GUIRecord.Click(pick.center.x, pick.center.y);
         GameFixture.Server.Expect(3206);

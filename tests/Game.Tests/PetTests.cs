@@ -389,7 +389,7 @@ public class PetTests : IDisposable
             // its row (the button under its name) lies on no other control: the skill slots stand beside the list
             Rect name = GUIRecord.Entries.First(e => e.Kind == "label" && e.Text == "小黑").Rect;
             Rect row = GUIRecord.Entries.First(e => e.Kind == "button" && e.Rect.Contains(name.center)).Rect;
-            Assert.Single(GUIRecord.Entries, e => GUIRecord.IsControl(e) && e.Rect.xMin < row.xMax && row.xMin < e.Rect.xMax && e.Rect.yMin < row.yMax && row.yMin < e.Rect.yMax);
+            Assert.Single(GameFixture.Overlapping(row));
         }
         finally { Close(); }
     }

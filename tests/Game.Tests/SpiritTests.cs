@@ -129,9 +129,7 @@ public class SpiritTests : IDisposable
     /// <summary>The controls of the last screen whose rect shares area with another control's.</summary>
     static string[] OnAnother()
     {
-        var c = GUIRecord.Entries.Where(GUIRecord.IsControl).ToList();
-        return c.Where(a => c.Any(b => b != a && a.Rect.xMin < b.Rect.xMax && b.Rect.xMin < a.Rect.xMax
-            && a.Rect.yMin < b.Rect.yMax && b.Rect.yMin < a.Rect.yMax)).Select(e => e.ToString()).ToArray();
+        return GUIRecord.Entries.Where(a => GUIRecord.IsControl(a) && GameFixture.Overlapping(a.Rect).Count > 1).Select(e => e.ToString()).ToArray();
     }
 
     [Fact]
