@@ -101,6 +101,30 @@ public class ChatTests
         ChatSystemManager.LastSendTime[channel] = -30f;
     }
 
+    /// <summary>In a main stage the HUD's chat button opens the chat, and the auto fight button beside it
+    /// its settings (from level 4): neither lies on the other.</summary>
+    [Fact]
+    public void InAStageTheHudChatButtonOpensTheChatAndTheAutoFightButtonItsSettings()
+    {
+        int own = PlayerManager.player.iLevel;
+        try
+        {
+            GameFixture.Server.Send(MessageID.FUBEN_REP, DungeonTests.FubenScene(102, "讨伐张角", 2));
+            Assert.True(DungeonTests.SceneReady(102));
+            PlayerManager.player.iLevel = 4;
+            OpenChat();
+            CloseChat();
+            Assert.True(GameFixture.Click("UI3/sys1_zhujiemian_zdzd_down"));
+            Assert.True(GameFixture.Frames(5, () => Control.guiManager.FindGUI(GUIDef.GUI_AutoFightSetGUI) != null));
+        }
+        finally
+        {
+            PlayerManager.player.iLevel = own;
+            Control.guiManager.CloseAllGUI();
+            DungeonTests.BackToGuide();
+        }
+    }
+
     [Fact]
     public void TypedMessageGoesOutOnTheChannelAndTheEchoShowsInTheWindowAndTheMiniWindow()
     {
