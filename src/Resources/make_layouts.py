@@ -920,6 +920,14 @@ PLACE.update({
         18: (300, 6, 200, 30), 19: (750, 4, 46, 46), 27: (40, 60, 720, 400), 153: (40, 60, 180, 200),
         30: (44, 64, 172, 192), 151: (90, 74, 80, 80), 14: (54, 160, 100, 24), 15: (154, 160, 50, 24), 95: (80, 200, 100, 40),
     },
+    # The stage story's dialog (GameStroyGUI.DrawDialogs): the black cover 7 over the whole screen, and the
+    # continue button drawn over it as large; the left speaker's portrait 1, name 5 and words 3 at the bottom
+    # left, the right one's (2, 6, 8) mirrored at the bottom right; 点击继续 9 and its blinking arrow 4 below
+    # the words in the middle, clear of both portraits.
+    'GameStoryGUI_Dialog': {
+        7: (0, 0, 800, 480), 1: (20, 180, 220, 300), 5: (250, 310, 300, 30), 3: (250, 345, 520, 90),
+        2: (560, 180, 220, 300), 6: (30, 310, 300, 30), 8: (30, 345, 520, 90), 9: (320, 446, 150, 26), 4: (470, 446, 24, 24),
+    },
     # The stage result: currency rows (name 14, count 16) a rects[18].y - rects[14].y apart, their lines
     # a rects[12].y - rects[11].y; six prop slots from 151/34 a rects[153].width apart; five stars.
     'CompleteFubenGUI': {

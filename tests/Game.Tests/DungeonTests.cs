@@ -219,7 +219,7 @@ public class DungeonTests : IDisposable
     }
 
     /// <summary>Stage 101 has a story (make_tables.py, ti_juqing_xinxi): entering the stage plays its dialog,
-    /// a tap shows the next line, and a tap on the last closes it on the stage.</summary>
+    /// a click anywhere on it (a corner, the middle) shows the next line, and one on the last closes it on the stage.</summary>
     [Fact]
     public void EnteringAStageWithAStoryPlaysItToItsEnd()
     {
@@ -227,10 +227,12 @@ public class DungeonTests : IDisposable
         Assert.True(SceneReady(101));
         Assert.True(GameFixture.Frames(30, () => GameFixture.Shows("黄巾贼作乱，正在攻城！")));
         Assert.True(GameFixture.Shows("义军校尉"));
-        ClickButtonAfter(GUIRecord.Entries.First(e => e.Text != null && e.Text.StartsWith("点击继续")).Text);
+        GUIRecord.Click(4, 476);
+        Host.Frame();
         Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("我来助你平乱！")));
         Assert.True(GameFixture.Shows(PlayerManager.player.strName));
-        ClickButtonAfter(GUIRecord.Entries.First(e => e.Text != null && e.Text.StartsWith("点击继续")).Text);
+        GUIRecord.Click(400, 240);
+        Host.Frame();
         Assert.Null(Control.guiManager.FindGUI(61));
         Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("黄巾之乱")));
     }
