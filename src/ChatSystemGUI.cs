@@ -31,11 +31,11 @@ public static class ChatSystemGUI
     public static Texture2D windowFrmUp;
     public static Rect phraseBtnRect = new Rect();
 
-    // 聊天按钮, 位于右上角按钮行之下 (小助手挂在它下面): 避开左上的体力/自动战斗/宠物行为按钮、
-    // 首领血条 (244-557) 和副本的药品按钮 (从618起)
+    // 聊天按钮, 位于右上角按钮行左端 (279) 之下, 小助手挂在它下面: 避开左上的体力/自动战斗按钮
+    // (195-255) 与宠物行为按钮 (195-227), 以及副本任务按钮 (264,6 60x60)
     public static Rect hideBtnRect
     {
-        get { return new Rect(557f * Utils.scaleX, 65f * Utils.scaleX, 61f * Utils.scaleX, 61f * Utils.scaleX); }
+        get { return new Rect(279f * Utils.scaleX, 66f * Utils.scaleX, 61f * Utils.scaleX, 61f * Utils.scaleX); }
     }
 
     // 可发言频道, 顺序与频道值一致
