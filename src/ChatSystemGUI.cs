@@ -31,11 +31,11 @@ public static class ChatSystemGUI
     public static Texture2D windowFrmUp;
     public static Rect phraseBtnRect = new Rect();
 
-    // 聊天按钮, 位于右上角按钮行左端 (279) 之下, 小助手挂在它下面: 避开左上的体力/自动战斗按钮
-    // (195-255) 与宠物行为按钮 (195-227), 以及副本任务按钮 (264,6 60x60)
+    // 聊天按钮, 位于右上角按钮行 (594 一格) 之下, 小助手挂在它下面: 避开左上的体力/自动战斗按钮
+    // (195-255)、宠物行为按钮 (195-227), 屏幕中间的提示条 (多在 250-550) 和右边的活动/队友 (从652起)
     public static Rect hideBtnRect
     {
-        get { return new Rect(279f * Utils.scaleX, 66f * Utils.scaleX, 61f * Utils.scaleX, 61f * Utils.scaleX); }
+        get { return new Rect(590f * Utils.scaleX, 65f * Utils.scaleX, 61f * Utils.scaleX, 61f * Utils.scaleX); }
     }
 
     // 可发言频道, 顺序与频道值一致
