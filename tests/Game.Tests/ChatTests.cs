@@ -106,12 +106,12 @@ public class ChatTests
     [Fact]
     public void InAStageTheHudChatButtonOpensTheChatAndTheAutoFightButtonItsSettings()
     {
-        int own = PlayerManager.player.iLevel;
+        short own = (short)PlayerManager.player.iLevel;
         try
         {
             GameFixture.Server.Send(MessageID.FUBEN_REP, DungeonTests.FubenScene(102, "讨伐张角", 2));
             Assert.True(DungeonTests.SceneReady(102));
-            PlayerManager.player.iLevel = 4;
+            TaskTests.LevelUp(4);
             OpenChat();
             CloseChat();
             Assert.True(GameFixture.Click("UI3/sys1_zhujiemian_zdzd_down"));
@@ -119,8 +119,8 @@ public class ChatTests
         }
         finally
         {
-            PlayerManager.player.iLevel = own;
             Control.guiManager.CloseAllGUI();
+            TaskTests.LevelUp(own);
             DungeonTests.BackToGuide();
         }
     }
