@@ -11,6 +11,16 @@ using Xunit;
 [Collection("game")]
 public class MailTests
 {
+    /// <summary>The empty mail box, then its "写邮件" toggle (its caption is a label of its own): the form.</summary>
+    static SocialGUI OpenCompose()
+    {
+        SocialGUI gui = OpenMailBox(0, 0);
+        foreach (GUIRecord.Entry e in GUIRecord.Entries)
+            if (e.Kind == "toggle" && e.Note != null && e.Note.Contains("off")) { GUIRecord.Click(e.Rect.center.x, e.Rect.center.y); break; }
+        Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("收件人：")));
+        return gui;
+    }
+
     static SocialGUI OpenMailBox(short count, short unread, params Message[] pages)
     {
         FriendTests.Settle();
@@ -204,11 +214,7 @@ public class MailTests
     public void AWrittenMailIsPostedForItsFeeAndTooLittleGoldRefuses()
     {
         int gold = PlayerManager.player.iGold;
-        SocialGUI gui = OpenMailBox(0, 0);
-        // the "写邮件" toggle (its caption is a label of its own)
-        foreach (GUIRecord.Entry e in GUIRecord.Entries)
-            if (e.Kind == "toggle" && e.Note != null && e.Note.Contains("off")) { GUIRecord.Click(e.Rect.center.x, e.Rect.center.y); break; }
-        Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("收件人：")));
+        SocialGUI gui = OpenCompose();
         List<GUIRecord.Entry> fields = new List<GUIRecord.Entry>();
         foreach (GUIRecord.Entry e in GUIRecord.Entries)
             if (e.Kind == "field") fields.Add(e);
@@ -253,10 +259,7 @@ public class MailTests
     public void AMailToAFriendPickedByTheFriendsButtonCarriesTheFriendsIdAndTheTypedTopic()
     {
         int gold = PlayerManager.player.iGold;
-        SocialGUI gui = OpenMailBox(0, 0);
-        foreach (GUIRecord.Entry e in GUIRecord.Entries)
-            if (e.Kind == "toggle" && e.Note != null && e.Note.Contains("off")) { GUIRecord.Click(e.Rect.center.x, e.Rect.center.y); break; }
-        Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("收件人：")));
+        SocialGUI gui = OpenCompose();
         // 好友 (a caption of the friends tab too) lies on no other control of the form
         Rect pick = GUIRecord.Entries.Last(e => e.Kind == "button" && e.Text == "好友").Rect;
         Assert.Single(GameFixture.Overlapping(pick));
