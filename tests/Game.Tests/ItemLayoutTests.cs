@@ -303,7 +303,7 @@ public class ItemLayoutTests
             {
                 m.PutShort(0); m.PutShort(1); m.PutByte(7); m.PutString("消费有礼"); m.PutByte(1); m.PutShort(1); m.PutShort(7); m.PutShort(1);
             });
-            Assert.True(GameFixture.Frames(100, () => GUIRecord.Entries.Any(e => e.TextureName == "UI3/sys1_zjm_czjl")));
+            Assert.True(GameFixture.Frames(100, () => Control.rechargeAwardsManager.actBtnList.Count > 0));      // the HUD button is always drawn: wait for the notify itself
             GameFixture.Server.Clear();
             Assert.True(GameFixture.Click("UI3/sys1_zjm_czjl"));
             Assert.Equal(7, GameFixture.Server.Expect(4900).GetByte());
