@@ -39,8 +39,7 @@ public class AccumulatedPayGUI : IGUI {
 		labelStyle.font = CommonFont.commonFont;
 		labelStyle.fontSize = CommonFont.smallSize;
 
-		// Only activity 3 is read. If it is absent, act stays null and ShowArea reads act.packs
-		// without a check.
+		// Only activity 3 is read. If it is absent, act stays null and Draw skips ShowArea.
 		if(Control.rechargeAwardsManager.acts.TryGetValue(3,out act)){
 			int count = 0;
 			if(act.packs != null){
@@ -123,7 +122,7 @@ public class AccumulatedPayGUI : IGUI {
 	}
 	
 	public void Draw(){
-		if(gdata != null && gdata.isShow){
+		if(gdata != null && gdata.isShow && act != null){
 			ShowArea();
 		}
 	}
