@@ -2398,7 +2398,7 @@ using UnityEngine;
 					sms.speed = new Vector3(msg.GetFloat(), 0, msg.GetFloat());
 					sms.fAcceleration = msg.GetFloat();
 					sms.fMaxDis = msg.GetFloat();
-					IMonoBehaviour script = allActorScript[sms.lRoleId];
+					IMonoBehaviour script = FindActorScript(sms.lRoleId);
 					break;
 				case -1:
 					break;
