@@ -311,6 +311,7 @@ public class AlphardSystemGUI : IGUI
         CommonTexture2.LoadSelectFrameSquare(true);
 
         Control.alphardSystemManager.InitSpiritQualityExp();//初始化品质升级经验
+        iSelectHolyBeastIndex = 0;
         // Type 1 is the beast at index 0 under the type = index + 1 rule.
         AlphardSystemManager.iSelectHolyBeastType = 1;//每次开启界面的时候默认当前选项为青龙圣兽
 
@@ -514,7 +515,8 @@ public class AlphardSystemGUI : IGUI
     private bool CheckStartMove(Vector2 position)
     {
         // Picks the spirit under the cursor, checking equipped slots first and then unequipped
-        // ones. Empty slots (null or id < 0) cannot be picked.
+        // ones. Empty slots (null, or id <= 0 for equipped and id < 0 for unequipped) cannot be
+        // picked.
         if (AlphardSystemManager.aHolyBeast==null||AlphardSystemManager.aHolyBeast[iSelectHolyBeastIndex] == null)
             return false;
         //圣兽头像上的精灵
@@ -522,7 +524,7 @@ public class AlphardSystemGUI : IGUI
         {
             for (int i = 0; i < AlphardSystemManager.aHolyBeast[iSelectHolyBeastIndex].EquipSpirits.Length; i++)
             {
-                if (AlphardSystemManager.aHolyBeast[iSelectHolyBeastIndex].EquipSpirits[i] == null || AlphardSystemManager.aHolyBeast[iSelectHolyBeastIndex].EquipSpirits[i].id < 0)
+                if (AlphardSystemManager.aHolyBeast[iSelectHolyBeastIndex].EquipSpirits[i] == null || AlphardSystemManager.aHolyBeast[iSelectHolyBeastIndex].EquipSpirits[i].id <= 0)
                     continue;
                 if (rectSpiritIcon[i].Contains(position) && rectSpiritIcon[i].Contains(startposition))
                 {
@@ -2031,6 +2033,7 @@ public class AlphardSystemGUI : IGUI
                                 Resource.FreeIcon(p.strPictureName + "_big");
                             }
                             p.texPicture = null;
+                            p.texBigPicture = null;
                         }
                     }
                 }
@@ -2049,6 +2052,7 @@ public class AlphardSystemGUI : IGUI
                                 Resource.FreeIcon(p.strPictureName + "_big");
                             }
                             p.texPicture = null;
+                            p.texBigPicture = null;
                         }
                     }
                 }
