@@ -517,6 +517,7 @@ public class AlphardSystemManager
 
                             // 装备栏精灵
                             int equipCount = reMsg.GetShort();
+                            aHolyBeast[i].EquipSpirits = null;
                             if (equipCount > 0)
                             {
                                 aHolyBeast[i].EquipSpirits = new Props[equipCount];
@@ -562,6 +563,10 @@ public class AlphardSystemManager
                                     aHolyBeast[i].UnPickSpirits[j].iCurExp = reMsg.GetInt();
                                     aHolyBeast[i].UnPickSpirits[j].iUpdateExp = reMsg.GetInt();
                                 }
+                            }
+                            else
+                            {
+                                aHolyBeast[i].UnPickSpirits = null;
                             }
                             break;
                         }
