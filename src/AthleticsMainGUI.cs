@@ -109,6 +109,7 @@ public class AthleticsMainGUI : IGUI
         buttonStyle = null;
         mainGUIRes.Free();
         topGUIRes.Free();
+        desRes.Free();
     }
 
     public void Open()
