@@ -200,6 +200,7 @@ public class AthleticsResultsGUI : IGUI
                 // Set to -1 before the close calls so that this branch runs once. It also makes
                 // ReadyNextBureauAthletics count a full 11 seconds as spent.
                 fAutoClose = -1f;
+                isAutoOpen = false;
 
                 if (isAthleticsEnd)
                 {
@@ -419,6 +420,7 @@ public class AthleticsResultsGUI : IGUI
             // message, so manual opens just close.
             if (isAutoOpen)
             {
+                isAutoOpen = false;
                 if (isAthleticsEnd)
                 {//在结算界面十秒自己关闭  防止玩家不点确定；
                     Control.fightGUI.SpectatorInfoReset();
