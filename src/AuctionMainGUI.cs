@@ -798,7 +798,7 @@ public class AuctionMainGUI : IGUI
 			// The confirmed big type stores the category value from iBigType, not the dropdown
 			// index.
 			confirmBigTypeIndex = iBigType[selectBigTypeIndex];
-			confirmSmallTypeIndex = selectSmallTypeIndex;
+			confirmSmallTypeIndex = iSmallType[selectSmallTypeIndex];
 			confirmQualityIndex = selectQualityIndex;
 			confirmLevelIndex = selectLevelIndex;
 			confirmPropsName = enterPropsName;
@@ -809,7 +809,7 @@ public class AuctionMainGUI : IGUI
 		// cached pages belong to the previous filters.
 		case 7:
 			confirmBigTypeIndex = iBigType[selectBigTypeIndex];
-			confirmSmallTypeIndex = selectSmallTypeIndex;
+			confirmSmallTypeIndex = iSmallType[selectSmallTypeIndex];
 			confirmQualityIndex = selectQualityIndex;
 			confirmLevelIndex = selectLevelIndex;
 			confirmPropsName = enterPropsName;
@@ -1013,7 +1013,7 @@ public class AuctionMainGUI : IGUI
 				minLevel = 1 + (confirmLevelIndex - 1) * 10;
 				maxLevel = confirmLevelIndex * 10;
 			}
-			Control.businessManager.RequestAuctionList(true, (byte)PackageManager.iEnumBigType[confirmBigTypeIndex], (byte)iSmallType[confirmSmallTypeIndex], (byte)iPropsQuality[confirmQualityIndex], (short)minLevel, (short)maxLevel, confirmPropsName, (byte)pageCount, checkPage, null);
+			Control.businessManager.RequestAuctionList(true, (byte)PackageManager.iEnumBigType[confirmBigTypeIndex], (byte)confirmSmallTypeIndex, (byte)iPropsQuality[confirmQualityIndex], (short)minLevel, (short)maxLevel, confirmPropsName, (byte)pageCount, checkPage, null);
 		}
 	}
 
