@@ -754,6 +754,13 @@ public class AudioManager : MonoBehaviour
     /// </summary>  
     public void ClearAllAudio()
     {
+		foreach (LoadItem item in loadList)
+		{
+			if (item.audioType == EAUDIO_TYPE.EAUDIO_SOUND)
+				sourceOccupy[item.source] = false;
+			else if (item.audioType == EAUDIO_TYPE.EAUDIO_MUSIC)
+				isSwitching = false;
+		}
 		loadList.Clear();
 		
         foreach (AudioSource source in soundSources)
