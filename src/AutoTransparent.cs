@@ -15,7 +15,10 @@ public class AutoTransparent : MonoBehaviour
 		Renderer[] rs = GetComponents<Renderer>();
 		renderers.AddRange(rs);
 		rs = GetComponentsInChildren<Renderer>();
-		renderers.AddRange(rs);
+		foreach (Renderer r in rs)
+		{
+			if (!renderers.Contains(r)) renderers.Add(r);
+		}
         foreach (Renderer renderer in renderers)
         {
             if (!sharedMaterials.ContainsKey(renderer))
