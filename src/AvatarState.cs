@@ -158,8 +158,8 @@ public class AvatarState : MonoBehaviour
         }
 
         // Blocked check: on each frame speed stays under 0.1 units/s, the counter rises, and the
-        // third such frame stops the move at the current spot. The counter is not cleared when
-        // movement resumes.
+        // third such frame stops the move at the current spot. The counter is cleared when
+        // movement resumes or the move ends.
         Vector3 diff = (this.trans.position - this.lastPos) / Time.deltaTime;
         diff.y = 0;
 
@@ -177,6 +177,7 @@ public class AvatarState : MonoBehaviour
         else
         {
             this.lastPos = this.trans.position;
+            this.iStayCount = 0;
         }
 
         this.trans.forward = movement;
@@ -228,6 +229,7 @@ public class AvatarState : MonoBehaviour
     private void FinishMove()
     {
         this.isMoving = false;
+        this.iStayCount = 0;
         Control.actorManager.moveTarget.SetActive(false);
         this.animationControl.DisplayIdle(false, 0);
     }
