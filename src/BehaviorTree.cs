@@ -57,11 +57,16 @@ public class BehaviorTree {
 			return result;
 		}
 		else if (node.type == EBehaviorNodeType.SelectWeight) {
-			int index = Random.Range(0, node.weight);
+			int total = 0;
 			foreach (BTNode child in nodes) {
-				if (Mathf.Abs(child.weight - index) < 2) {
+				total += child.weight;
+			}
+			int index = Random.Range(0, total);
+			foreach (BTNode child in nodes) {
+				if (index < child.weight) {
 					return ProcessChild(child);
 				}
+				index -= child.weight;
 			}
 		}
 		else if (node.type == EBehaviorNodeType.Sequence) {
@@ -146,8 +151,8 @@ public class BehaviorTree {
 
 		BTNode tmp = null;
 		for (int i = 0; i < 5; i++) {
-			int index1 = Random.Range(0, nodes.Count - 2);
-			int index2 = index1 + 1;
+			int index1 = Random.Range(0, nodes.Count);
+			int index2 = Random.Range(0, nodes.Count);
 			tmp = nodes[index1];
 			nodes[index1] = nodes[index2];
 			nodes[index2] = tmp;
