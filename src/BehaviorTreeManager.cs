@@ -336,7 +336,7 @@ public class BehaviorTreeManager
                 {
                     num += node.parmStr.Length;
                 }
-                if (param == num)
+                if ((param == num) && (node.parmV != null) && (node.parmV.Length > 0))
                 {
                     return node.parmV[node.parmV.Length - 1];
                 }
