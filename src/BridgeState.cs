@@ -36,6 +36,9 @@ public class BridgeState : MonoBehaviour
             }
         }
 
+        is_started = false;
+        is_reached = false;
+
         // 重置成将上未上的状态
         if (LouTi)
         {
