@@ -197,9 +197,12 @@ public class BufferManager
                     }
                 }
                 // 去掉buff的视效  
-                ResultantManager.RemoveVisual(buf.strStartVisual, buf.script.gameObject);
-                ResultantManager.RemoveVisual(buf.strLastingVisual, buf.script.gameObject);
-                ResultantManager.RemoveVisual(buf.strEndVisual, buf.script.gameObject);
+                if (buf.script != null)
+                {
+                    ResultantManager.RemoveVisual(buf.strStartVisual, buf.script.gameObject);
+                    ResultantManager.RemoveVisual(buf.strLastingVisual, buf.script.gameObject);
+                    ResultantManager.RemoveVisual(buf.strEndVisual, buf.script.gameObject);
+                }
                 Resource.FreeIcon(buf.strIcon);
                 allBuffers[roleId].Remove(buf);
                 break;
@@ -254,15 +257,18 @@ public class BufferManager
                         break;
                     case EEffectType.EDeBuff:
                         // Debuffs are applied once, so the difference is not multiplied by a tick
-                        // count; the sign follows the same rule as hurt.
-                        buf.fFirAffectValue += Mathf.Abs(buf.fFirProValue) - firValue;
-                        buf.script.ModifyProperty(buf.firProperty, Mathf.Abs(buf.fFirProValue) - firValue, true, 1.1f);                        
-                        buf.fFirProValue = -firValue;
+                        // count; the sign follows the same rule as hurt, except speed reduction,
+                        // which is stored positive.
+                        float firDelta = buf.firProperty == EMiliAttr.EVelReduction ? firValue - buf.fFirProValue : Mathf.Abs(buf.fFirProValue) - firValue;
+                        buf.fFirAffectValue += firDelta;
+                        buf.script.ModifyProperty(buf.firProperty, firDelta, true, 1.1f);                        
+                        buf.fFirProValue = buf.firProperty == EMiliAttr.EVelReduction ? firValue : -firValue;
                         if (buf.isAffSecPro)
                         {
-                            buf.fSecAffectValue += Mathf.Abs(buf.fSecProValue) - secValue;
-                            buf.script.ModifyProperty(buf.secProperty, Mathf.Abs(buf.fSecProValue) - secValue, true, 1.1f);                            
-                            buf.fSecProValue = -secValue;
+                            float secDelta = buf.secProperty == EMiliAttr.EVelReduction ? secValue - buf.fSecProValue : Mathf.Abs(buf.fSecProValue) - secValue;
+                            buf.fSecAffectValue += secDelta;
+                            buf.script.ModifyProperty(buf.secProperty, secDelta, true, 1.1f);                            
+                            buf.fSecProValue = buf.secProperty == EMiliAttr.EVelReduction ? secValue : -secValue;
                         }
                         break;
                     case EEffectType.EGainBuff:
