@@ -329,10 +329,10 @@ public class CameraCut : CameraAnimationBase
 		// The sine returns to zero at each shot boundary, giving a full black at every cut. For
 		// example, with 3 shots alpha is 1 at 0, 1/3, 2/3 and 1.
 		float alphaV = 1.0f - Mathf.Abs(Mathf.Sin(Percent*Mathf.PI*this.posList.Count));
-		if(bIsStartFade || isEnded)
+		if((bIsStartFade && isPlaying) || (bIsEndFade && !isPlaying))
 		{
 			GUI.color = new Color(1.0f, 1.0f, 1.0f, alphaV);
-			GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height), this.stColor, ScaleMode.StretchToFill, true);
+			GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height), isPlaying ? this.stColor : this.etColor, ScaleMode.StretchToFill, true);
 			GUI.color = Color.white;
 		}
 	}
