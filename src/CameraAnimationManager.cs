@@ -21,6 +21,7 @@ public class CameraAnimationManager : MonoBehaviour
         public bool isAttachment = false;
         public bool needLoad = false; // 是否需要额外加载
         public GameObject animationObject = null; // 播放的动画对象
+        public bool isCustom = false;
         public CameraAnimationBase animation = null;
 
         public string animationName = string.Empty;
@@ -167,7 +168,10 @@ public class CameraAnimationManager : MonoBehaviour
                 currCameraStep.animation.Play(); // 播放动画
             }
             else {
+                GameObject.DestroyImmediate(currCameraStep.animationObject);
+                currCameraStep = null;
                 StopAll();
+                return;
             }
 
             currCameraStep.needLoad = false;
@@ -275,6 +279,7 @@ public class CameraAnimationManager : MonoBehaviour
         step.targetObject = go;
         step.animationObject = animationObject;
         step.animation = animationObject.GetComponent<CameraAnimationBase>();
+        step.isCustom = true;
         if (null != step.targetObject)
         {
             step.isAttachment = true;
@@ -536,9 +541,9 @@ public class CameraAnimationManager : MonoBehaviour
             return;
         }
         currCameraStep.animation.Stop();
-        if (currCameraStep.needLoad)
+        if (!currCameraStep.isCustom)
         {
-            // Only steps still flagged needLoad destroy their object here.
+            // Objects passed in by the caller are not destroyed here.
             GameObject.DestroyImmediate(currCameraStep.animationObject);
         }
         currCameraStep.animation = null;
