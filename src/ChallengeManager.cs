@@ -530,7 +530,7 @@ public class ChallengeManager
             short Count = msg.GetShort();
             if (Count > 0)
             {
-                // A new Reward is built only when currency entries are present. When both counts
+                // A new Reward is built when currency or item entries are present. When both counts
                 // are 0, the previous challengeRewards stays unchanged.
                 challengeRewards = new Reward();
                 for (int i = 0; i < Count; i++)
@@ -543,7 +543,7 @@ public class ChallengeManager
             short CountProp = msg.GetShort();
             if (CountProp > 0)
             {
-                if (challengeRewards == null)
+                if (challengeRewards == null || Count <= 0)
                     challengeRewards = new Reward();
                 challengeRewards.aAwardProps = new Reward.Prop[CountProp];
                 for (int i = 0; i < CountProp; i++)
