@@ -57,10 +57,10 @@ public class ChooseBaitGUI : IGUI
 			ChooseBaitGUI.ComputePropCount();
 		}
 		this.clickRect = this.guiRes.rects[146];
-		// clickRect is moved into window-local coordinates by subtracting the window origin.
+		// clickRect is moved into screen coordinates by adding the window origin.
 		// Action tests GetTruePosition against it, and a press outside it closes the window.
-		this.clickRect.x -= (float)this.guiData.x;
-		this.clickRect.y -= (float)this.guiData.y;
+		this.clickRect.x += (float)this.guiData.x;
+		this.clickRect.y += (float)this.guiData.y;
 		CommonTexture2.LoadSelectFrameSquare(true);
 	}
 
