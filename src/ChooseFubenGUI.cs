@@ -108,11 +108,10 @@ public class ChooseFubenGUI : IGUI
 		if (sub != null) {
 			for(int i=0; i<sub.Count; ++i){
 				SubFuben sf = FubenMapGUI.GetSubFuben (sub[i]);
-				// The selected index counts positions in the id list, including ids whose stage
-				// lookup returns null. Those ids are never added to subs, so the index can point
-				// past a later stage in subs.
-				if (sub [i] == selected) {
-					iSelectedNormalSub = i;
+				// The selected index counts positions in subs, so ids whose stage lookup returns
+				// null are not counted.
+				if (sf != null && sub [i] == selected) {
+					iSelectedNormalSub = subs.Count;
 				}
 				// An id with no stage is skipped before any icon is loaded.
 				if (sf == null){
