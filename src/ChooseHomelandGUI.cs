@@ -241,6 +241,7 @@ public class ChooseHomelandGUI : IGUI
 						int num = iLoadedFirstIcon - 1;
 						if (num >= 0)
 						{
+							FacilityNeed.ComputeNeed(ref homeLands[num].buyNeed, -1);
 							LoadHomelandIcon(homeLands[num]);
 							iLoadedFirstIcon = num;
 						}
@@ -251,6 +252,7 @@ public class ChooseHomelandGUI : IGUI
 						int num2 = iLoadedLastIcon + 1;
 						if (num2 < homeLands.Count)
 						{
+							FacilityNeed.ComputeNeed(ref homeLands[num2].buyNeed, -1);
 							LoadHomelandIcon(homeLands[num2]);
 							iLoadedLastIcon = num2;
 						}
@@ -669,8 +671,8 @@ public class ChooseHomelandGUI : IGUI
 		}
 		if (homeLands.Count > num2)
 		{
-			// The unlock cost is computed only for entries inside this preload window; buyNeed of
-			// other entries is left as it was.
+			// The unlock cost is computed here for entries inside this preload window; other
+			// entries get theirs when their icons are loaded during a swipe.
 			FacilityNeed.ComputeNeed(ref homeLands[num2].buyNeed, -1);
 			LoadHomelandIcon(homeLands[num2]);
 			iLoadedFirstIcon = num2;
