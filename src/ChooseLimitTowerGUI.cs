@@ -230,9 +230,8 @@ public class ChooseLimitTowerGUI : IGUI
         if (Control.guiManager.GetCurrentGUI().GetGUIData().id != guiData.id)   //若当前已打开GUI不是自身
             return;
 
-        // iClickCrossingIndex is the last clicked floor index, so the local rank only refreshes
-        // while it is 0.
-        if (iClickCrossingIndex == 0)
+        // The local rank only refreshes while the local rank tab is selected.
+        if (iCurrTopIndex == CrossingRankTabs.LocalRank)
         {
             if (RankManager.limitTowerRankBoards != null
                 && RankManager.limitTowerRankBoards.Length > 0)
@@ -1041,6 +1040,9 @@ public class ChooseLimitTowerGUI : IGUI
                         allCrossings[i + 1].state = 0;
                     }
 
+                    allCrossings[i].iCompleteTime = time;
+                    allCrossings[i].strCompleteTime = Utils.IntTimeFormate(time);
+
                     // myBest is only replaced by a strictly higher floor index, so clearing a
                     // lower floor later leaves it unchanged.
                     if (iMyBestCrossing < i)
@@ -1049,9 +1051,6 @@ public class ChooseLimitTowerGUI : IGUI
                         myBest = string.Format("{0}层-{1}",
                             iMyBestCrossing + 1, allCrossings[i].strCompleteTime);
                     }
-
-                    allCrossings[i].iCompleteTime = time;
-                    allCrossings[i].strCompleteTime = Utils.IntTimeFormate(time);
                 }
 
                 break;
