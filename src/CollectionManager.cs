@@ -240,8 +240,8 @@ public class CollectionManager
             }
         }
         // This runs on both the request and the reply paths, even on failure, so the point's
-        // collect visuals are always reset; it throws if sceneCollections is null.
-        for (int i = 0; i < sceneCollections.Length; i++)
+        // collect visuals are always reset; it is skipped if sceneCollections is null.
+        for (int i = 0; sceneCollections != null && i < sceneCollections.Length; i++)
         {
             if (iTarget == sceneCollections[i].xuhao)
             {
@@ -298,11 +298,10 @@ public class CollectionManager
                 Control.guiManager.OpenGUI(gui);
                 gui = null;
             }
-            // This runs whatever the result code is, so a failed completion still disables the
-            // point and destroys its object.
-            for (int i = 0; i < sceneCollections.Length; i++)
+            // Only a successful completion disables the point and destroys its object.
+            for (int i = 0; sceneCollections != null && i < sceneCollections.Length; i++)
             {
-                if ((sceneCollections[i] != null) && (num2 == sceneCollections[i].xuhao))
+                if ((num == 0) && (sceneCollections[i] != null) && (num2 == sceneCollections[i].xuhao))
                 {
                     IMonoBehaviour behaviour;
                     if (Control.actorManager.allActorScript.TryGetValue(sceneCollections[i].guid, out behaviour))
@@ -316,8 +315,8 @@ public class CollectionManager
                 }
             }
             // A second pass calls StartCollection(false) on the same script to end the collect
-            // state after the object is marked for destruction.
-            for (int i = 0; i < sceneCollections.Length; i++)
+            // state, after the object is marked for destruction on success.
+            for (int i = 0; sceneCollections != null && i < sceneCollections.Length; i++)
             {
                 IMonoBehaviour behaviour2;
                 if ((sceneCollections[i] != null) && (num2 == sceneCollections[i].xuhao) && Control.actorManager.allActorScript.TryGetValue(sceneCollections[i].guid, out behaviour2))
