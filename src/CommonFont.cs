@@ -16,6 +16,12 @@ public class CommonFont
     public static int smallSize = 12;
     public static int miniSize = 10;
 
+    private const int baseBigSize = 20;
+    private const int baseNormalSize = 16;
+    private const int baseLittleSize = 14;
+    private const int baseSmallSize = 12;
+    private const int baseMiniSize = 10;
+
     /// <summary>
     /// 加载
     /// </summary>
@@ -27,13 +33,13 @@ public class CommonFont
             {
                 commonFont = Resources.Load("Font/Font", typeof(Font)) as Font;
             }
-            // The current values are multiplied. For example, with scaleX 1.5 bigSize 20 becomes
+            // The base values are multiplied. For example, with scaleX 1.5 bigSize 20 becomes
             // 30, and the int cast truncates, so 1.25 * 14 gives 17.
-            bigSize = (int)(Utils.scaleX * bigSize);
-            normalSize = (int)(Utils.scaleX * normalSize);
-            littleSize = (int)(Utils.scaleX * littleSize);
-            smallSize = (int)(Utils.scaleX * smallSize);
-            miniSize = (int)(Utils.scaleX * miniSize);
+            bigSize = (int)(Utils.scaleX * baseBigSize);
+            normalSize = (int)(Utils.scaleX * baseNormalSize);
+            littleSize = (int)(Utils.scaleX * baseLittleSize);
+            smallSize = (int)(Utils.scaleX * baseSmallSize);
+            miniSize = (int)(Utils.scaleX * baseMiniSize);
         }
         else
         {
