@@ -253,6 +253,7 @@ public class CompleteLimitTowerGUI : IGUI
 		{
 			fAutoClose = 10.0f;
 			fFlopTime = 90.0f;
+			isFinishShowApp = true;
 		}
 			
 		
