@@ -144,8 +144,10 @@ public class ConsumedRankingGUI : IGUI {
 		act_id = act.id;
 		// Claiming always sends the first pack and its first suit; this needs at least one pack
 		// holding at least one suit.
-		pack_id = act.packs [0].id;
-		set_id = act.packs [0].suits [0].id;
+		if (act.packs != null && act.packs.Length > 0 && act.packs [0].suits != null && act.packs [0].suits.Count > 0) {
+			pack_id = act.packs [0].id;
+			set_id = act.packs [0].suits [0].id;
+		}
 		sliderControl.SlideToTop();
 	}
 
