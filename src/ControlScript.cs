@@ -362,7 +362,7 @@ public class FollowCamera : MonoBehaviour
         switch (followMode)
         {
             case FollowMode.Billboard:
-                trans.LookAt(cameraToLookAt.position - trans.position);
+                trans.LookAt(cameraToLookAt.position);
                 break;
 
             case FollowMode.XZ_Y:
@@ -509,13 +509,13 @@ public class ParticleControl : MonoBehaviour
                 // units per second.
                 float sizeGrow = Time.deltaTime * (firstSizeGrow / firstGrowTime);
                 sizeGrow = particles[i].size > firstSizeGrow ? -sizeGrow : sizeGrow;
-                particles[i].size += Time.deltaTime * (firstSizeGrow / firstGrowTime);
+                particles[i].size += sizeGrow;
             }
             else
             {
                 float sizeGrow = Time.deltaTime * (secondSizeGrow / secondGrowTime);
                 sizeGrow = particles[i].size > secondSizeGrow ? -sizeGrow : sizeGrow;
-                particles[i].size -= Time.deltaTime * (secondSizeGrow / secondGrowTime);
+                particles[i].size += sizeGrow;
             }
         }
 
