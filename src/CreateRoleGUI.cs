@@ -621,6 +621,10 @@ public class CreateRoleGUI : IGUI
 
 	public void AddWeapon()
 	{
+		if(PlayerManager.CanCreateRoleList == null || curSelectRoleIndex < 0)
+		{
+			return;
+		}
 		Role role = PlayerManager.CanCreateRoleList[curSelectRoleIndex];
 		WeaponForgeManager.SetWeaponToEvent(new WeaponToGameObejctEvent (PlayerManager.curShowRoleGameObj), role.iGeneralID, 0);
 	}
@@ -635,8 +639,8 @@ public class CreateRoleGUI : IGUI
 		MouShiIndexs = new List<int>();
 		WuJiIndexs = new List<int>();
 
-		// A null role list leaves the index at -1; the description label in ShowWindow checks for
-		// this, but AddWeapon, which runs next, does not.
+		// A null role list leaves the index at -1; the description label in ShowWindow and
+		// AddWeapon, which runs next, both check for this.
 		if(PlayerManager.CanCreateRoleList == null)
 		{
 			curSelectRoleIndex = -1;
