@@ -316,9 +316,9 @@ public class DailyLoginManager
                     iTotalSignDays++;
                     aLoginDays[iDay-1].isSign = true;
                     // Unlocks every month reward whose day threshold is now reached, turning 2
-                    // into 1. Rewards already claimed (0) are left alone. This assumes an earlier
+                    // into 1. Rewards already claimed (0) are left alone. Skipped when no earlier
                     // init filled aMonthLoginRewards.
-                    for (int i = 0; i < aMonthLoginRewards.Length; i++)
+                    for (int i = 0; aMonthLoginRewards != null && i < aMonthLoginRewards.Length; i++)
                     {
                         if (iTotalSignDays >= aMonthLoginRewards[i].iLoginDays)
                         {
