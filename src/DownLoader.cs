@@ -343,6 +343,7 @@ public class Downloader : MonoBehaviour
     public int GetDownloadCount()
     {
         // Progress runs from 0 to 1, so 0.42 gives 42.
+        if (www == null) return 100;
         return (int) (www.progress*100);
     }
 
