@@ -91,7 +91,7 @@ public class EventTimerManager : MonoBehaviour
 				
 				isWorking = false;
 
-				// Removals queued by Del are applied only here, after this tick's loop.
+				// Removals queued by Del during the loop are applied only here, after this tick's loop.
 				foreach (EventTimer e in needDelEvents) {
 					allEvents.Remove (e);
 				}
@@ -121,7 +121,11 @@ public class EventTimerManager : MonoBehaviour
 
 	public void Del (EventTimer e)
 	{
-		needDelEvents.Add (e);
+		if (isWorking) {
+			needDelEvents.Add (e);
+		} else {
+			allEvents.Remove (e);
+		}
 	}
 
 	public int GetCount ()
