@@ -67,7 +67,7 @@ public class FacilityMoveGUI : IGUI
 
 	private float fRadius;									//设施长宽中最长的边长的一半
 	private float fLength;									//设施在X轴上的长度
-	private float fWidth;									//设施在Y轴上的宽度
+	private float fWidth;									//设施在Z轴上的宽度
 	private float fHeight;									//设施在Y轴上的高度
 
 	private bool isFrist;									//是否第一次点击移动按纽
@@ -105,7 +105,7 @@ public class FacilityMoveGUI : IGUI
 
 		BoxCollider boxCollider = trans.gameObject.GetComponent<BoxCollider>();
 		fLength = boxCollider.size.x;
-		fWidth = boxCollider.size.y;
+		fWidth = boxCollider.size.z;
 
 		pos = lastPos;
 		dir = lastDir;
@@ -349,6 +349,7 @@ public class FacilityMoveGUI : IGUI
 				{
 					// Snaps pos to the terrain before sending. The GUI closes later through
 					// FinishSavePos, not here.
+					pos = trans.position;
 					Utils.GetTerrainPos(ref pos);
 					Control.homelandManager.HandleSetFacilityPos(true, iGuid, 1, pos, dir);
 				}
