@@ -21,7 +21,7 @@ public class FadeInOut : MonoBehaviour {
     {
         // Alpha moves toward target at 0.3 per second and is clamped, so a full fade takes about
         // 3.3 seconds.
-        if (alpha != target)
+        if (alpha != target && Event.current.type == EventType.Repaint)
         {
             alpha += fadeDir * fadeSpeed * Time.deltaTime;
             alpha = Mathf.Clamp01(alpha);
