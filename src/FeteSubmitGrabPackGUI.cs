@@ -82,8 +82,8 @@ public class FeteSubmitGrabPackGUI : IGUI
         y3 = guiRes.rects[36].y - guiRes.rects[2].y;
 		
         sliderControl = new SliderControl(new Rect(guiRes.rects[2].x + TEMP_X, guiRes.rects[2].y + TEMP_Y, guiRes.rects[2].width, guiRes.rects[2].height), Control.inputManager, 12f);
-        // Scroll range is fixed here from the pack count at Init; if libaos changes size later,
-        // the range stays as it was until the next Init.
+        // Initial scroll range from the pack count at Init; Action refreshes it as libaos changes
+        // size.
         sideHeight = FeteManager.libaos.Count * gapHeight;
 
         // Area of the help panel; a left click outside it while focused hides the help text in
@@ -104,6 +104,7 @@ public class FeteSubmitGrabPackGUI : IGUI
 	{
         // The returned offset is used as the y of the inner group in Window, which scrolls every
         // row together.
+        sideHeight = FeteManager.libaos.Count * gapHeight;
         sliderY = sliderControl.SliderUpDown(sideHeight, 0, false);
 		
 		if (Control.feteManager.fgtTimer != null) {
