@@ -719,8 +719,9 @@ public partial class FightGUI : MonoBehaviour
                 events = fubenActionEvent;
             }
 
-            // The range check is made on iSelectedAction, but the label is read with iCurrAction.
-            if (iSelectedAction > -1 && iSelectedAction < names.Length)
+            // The range check covers both iSelectedAction and iCurrAction, which is used to read the label.
+            if (iSelectedAction > -1 && iSelectedAction < names.Length &&
+                iCurrAction > -1 && iCurrAction < names.Length)
             {
                 if (GUI.Button(petAiRect[0], names[iCurrAction], petAiStyle))
                 {
