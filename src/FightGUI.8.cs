@@ -360,8 +360,8 @@ public partial class FightGUI : MonoBehaviour
 		allBtns.Add(btnItem23.func, btnItem23);
 		BtnItem btnItem24 = new BtnItem();
 		btnItem24.texture = (Texture2D)Resources.Load("UI3/sys1_zjm_zuoqi", typeof(Texture2D));
-		// This reads the display level of id 9, the same id as the jishou button, not a zuoqi id.
-		btnItem24.level = mols[9].display_level;
+		// This reads the display level of the zuoqi id.
+		btnItem24.level = mols[58].display_level;
 		btnItem24.showArea = ShowArea.bottom_1;
 		btnItem24.func = Func.zuoqi;
 		allBtns.Add(btnItem24.func, btnItem24);
