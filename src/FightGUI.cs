@@ -91,7 +91,7 @@ public partial class FightGUI : MonoBehaviour
     int[] fubenActionEvent = { (int)EPetAiType.Brave, (int)EPetAiType.Timid, (int)EPetAiType.Flyness };
 
 	//装X系统变量
-	Color guiColorStore = GUI.color;
+	Color guiColorStore = Color.white;
 	
     /// <summary>
     /// Unity creates MonoBehaviour instances itself, so this constructor runs when the engine
