@@ -137,7 +137,7 @@ public class FightReadyGUI : IGUI
 		if(float.IsNaN(ready_time))
 		{
 			//位即战斗
-			GUI.DrawTexture(guiRes.rects[2],guiRes.images[3]);
+			GUI.DrawTexture(guiRes.rects[2],guiRes.images[2]);
 		}
 		else if(ready_time>1)
 		{
