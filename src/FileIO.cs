@@ -97,7 +97,7 @@ public class FileIO
 	public void WriteData ()
 	{
 		if (!isread) {
-			fs = File.OpenWrite (file);
+			fs = File.Create (file);
 			byte[] data = ms.ToArray ();
 			fs.Write (ms.ToArray (), 0, data.Length);
 		}
