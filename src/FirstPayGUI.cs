@@ -60,7 +60,7 @@ public class FirstPayGUI : IGUI
             image_1 = Resource.GetIcon(act.image_1);
             image_2 = Resource.GetIcon(act.image_2);
 
-            if (act.packs.Length > 0)
+            if (act.packs != null && act.packs.Length > 0)
             {
                 suit = act.packs[0].suits[0];
             }
@@ -75,7 +75,11 @@ public class FirstPayGUI : IGUI
         int TEMP_Y = pam.GetGUIData().y + (int)pam.SonGUIRect.y;
         sliderControl = new SliderControl(new Rect(guiRes.rects[25].x + TEMP_X, guiRes.rects[25].y + TEMP_Y, guiRes.rects[25].width, guiRes.rects[25].height), Control.inputManager);
 
-        if (suit.prizes != null)
+        if (suit == null)
+        {
+            sideWidth = 0;
+        }
+        else if (suit.prizes != null)
         {
             // Extra scroll width beyond the visible strip. pas[0] is drawn apart in the large
             // slot, so the strip holds pas.Length - 1 item cells plus one cell per prize. With 4
@@ -88,7 +92,10 @@ public class FirstPayGUI : IGUI
         }
         sliderW = 0;
 
-        actTimeDes = string.Format("活动时间：<color=lime>{0}</color> 至 <color=lime>{1}</color>", act.start_time, act.end_time);
+        if (act != null)
+        {
+            actTimeDes = string.Format("活动时间：<color=lime>{0}</color> 至 <color=lime>{1}</color>", act.start_time, act.end_time);
+        }
 
         // Count and name label offsets measured from the strip origin, because cells inside the
         // group use group-local coordinates.
@@ -117,8 +124,11 @@ public class FirstPayGUI : IGUI
         labelStyle = null;
 
         // Icons are released by the same act image names that Init loaded them with.
-        Resource.FreeIcon(act.image_1);
-        Resource.FreeIcon(act.image_2);
+        if (act != null)
+        {
+            Resource.FreeIcon(act.image_1);
+            Resource.FreeIcon(act.image_2);
+        }
         image_1 = null;
         image_2 = null;
 
@@ -157,8 +167,9 @@ public class FirstPayGUI : IGUI
 
     public void Draw()
     {
-        // Drawing is skipped after Close, which sets gdata to null, and before Open.
-        if (gdata == null || gdata.isShow == false) return;
+        // Drawing is skipped after Close, which sets gdata to null, before Open, and when the
+        // activity has no suit to show.
+        if (gdata == null || gdata.isShow == false || suit == null) return;
 
         ShowArea();
     }
