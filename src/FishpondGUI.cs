@@ -1105,6 +1105,11 @@ public class FishpondGUI : IGUI
             {
                 FacilityNeed.ComputeNeed(ref levelUpNeed.levelUpNeed, PlayerManager.player.iLevel);
                 FacilityNeed.LoadIcon(ref levelUpNeed.levelUpNeed, false);
+
+                if (iCurrLevel >= Control.homelandManager.iMaxFishpondLevel)
+                {
+                    levelUpNeed.isFullLevel = true;
+                }
             }
         }
     }
