@@ -205,8 +205,8 @@ public class FlutterResultSync : IResultSync
                     fSync.rolesHadDodge.Remove(hit);
                     continue;
                 }
-                // Assumes fSync.hitResult is non-null whenever this side has results.
-                if (fSync.hitResult.ContainsKey(hit))
+                // The server side may have no results at all, e.g. when it holds only dodges.
+                if (fSync.hitResult != null && fSync.hitResult.ContainsKey(hit))
                 {
                     //修正结果
                     CorrectResults(state, hitResult[hit], fSync.hitResult[hit]);
@@ -252,7 +252,7 @@ public class FlutterResultSync : IResultSync
         }
 
         //4.回滚剩余的数据
-        if (hitResult.Count > 0)
+        if (hitResult != null && hitResult.Count > 0)
         {
             RecoverData();
         }
