@@ -31,8 +31,8 @@ public class ForProtestStatus : BaseStatus
     }
 
     /// <summary>
-    /// When no friend was found, target stays -1 and the actor keeps the run animation without
-    /// moving.
+    /// When no friend was found, target stays -1 and the round ends at once with the actor
+    /// returning to idle.
     /// </summary>
     public override void Execute()
     {
@@ -44,6 +44,11 @@ public class ForProtestStatus : BaseStatus
                 target = -1;
                 obj.Idle(0.0f);
             }
+        }
+        else
+        {
+            obj.SetCurrRoundStatus(true, -1);
+            obj.Idle(0.0f);
         }
     }
 
