@@ -576,8 +576,7 @@ public class FubenMapGUI : IGUI
                 if (subSplit != null)
                 {
                     // If a part cannot be parsed, parsing stops at that part and the IDs read
-                    // before it are kept. The continue still adds this main stage, because it
-                    // skips only the end of the empty try block.
+                    // before it are kept. The main stage is still added before the continue.
                     try
                     {
 
@@ -588,6 +587,7 @@ public class FubenMapGUI : IGUI
                     }
                     catch (Exception)
                     {
+                        chapter.mainFuben.Add(mainFuben);
                         continue;
                     }
                 }
@@ -1203,7 +1203,7 @@ public class FubenMapGUI : IGUI
         {
             // An iEnterTime of -1 means no limit on entries. Normal stages never read this field
             // from the message, so they keep whatever default SubFuben has.
-            if (cross.iEnterTime != -1 && cross.iEnterTime <= 0)
+            if (cross.iEnterTime != -1 && cross.iSurpTime <= 0)
             {
                 if (showWrongTip)
                 {
