@@ -254,6 +254,8 @@ public class GMMainGUI : IGUI
 				{
 					groupID = item.Value;
 					GUIEvent(4);
+					GUI.EndGroup();
+					GUI.EndGroup();
 					return;
 				}
 				num++;
@@ -292,6 +294,8 @@ public class GMMainGUI : IGUI
 				{
 					commandID = item2.Value;
 					GUIEvent(4);
+					GUI.EndGroup();
+					GUI.EndGroup();
 					return;
 				}
 				num2++;
@@ -410,8 +414,8 @@ public class GMMainGUI : IGUI
 			{
 				slider = 0f;
 				UI_FLAG = 2;
-				isNeedCalcHeight = true;
 			}
+			isNeedCalcHeight = true;
 			break;
 		}
 		case 3:
