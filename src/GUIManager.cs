@@ -229,11 +229,17 @@ public class GUIManager : MonoBehaviour
 				
 			}
 			
-			// Reusing the slot of an existing single-instance window replaces it in place; the
-			// decrement cancels the increment below so the count stays the same.
+			// An existing single-instance window is replaced without its Close (which may fire
+			// events, such as a ready window's start of the fight): it is removed, the windows above
+			// it move down, and the new one goes on top; the decrement cancels the increment below
+			// so the count stays the same.
 			if(index2!=-1)//如果是单界面，并且要打开的界面已经存在
 			{
-				index = index2;
+				for(int i=index2;i<guiShowCount-1;i++)
+				{
+					allGUI[i] = allGUI[i+1];
+				}
+				index = guiShowCount-1;
 				guiShowCount--;
 			}
 			//显示
@@ -304,8 +310,8 @@ public class GUIManager : MonoBehaviour
 				{
 					// With is_close_prev the window below the first empty slot is closed and the
 					// new window takes its place, so the count is unchanged; when slot 0 is
-					// already empty nothing is stored, yet the window is still opened and focused.
-					if(is_close_prev)//关闭上一个界面
+					// already empty the window is simply stored there.
+					if(is_close_prev && i>0)//关闭上一个界面
 					{
 						if((i-1)>=0)
 						{
