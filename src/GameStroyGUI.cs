@@ -321,6 +321,8 @@ public class GameStroyGUI : IGUI
 				if(this.storyInfo.picAndWordsInfos[this.iCurPicIndex].iTime != -1)
 				{
 					++this.iCurPicIndex;
+					if(this.iCurPicIndex >= this.storyInfo.picAndWordsInfos.Length)
+						return;
 					if(this.iCurPicIndex < this.storyInfo.picAndWordsInfos.Length)
 					{
 						this.storyInfo.picAndWordsInfos[this.iCurPicIndex].isPicShow = true;
