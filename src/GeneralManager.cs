@@ -124,8 +124,8 @@ public class GeneralManager
                         int propsWeizhi = reMsg.GetShort();
                         int propsWeizhi2 = reMsg.GetShort();
                         // Slot numbers from the server are 1-based and are used as kaCao-1. A
-                        // value of 0 passes this check but would index -1.
-                        if (kaCao < 0 || kaCao > secondaryGeneralCard.Length)
+                        // value of 0 fails this check, so it never indexes -1.
+                        if (kaCao < 1 || kaCao > secondaryGeneralCard.Length)
                         {
                             //错误的载入位置
                             return;
@@ -368,7 +368,7 @@ public class GeneralManager
                             MainGeneralCard.iCrit = reMsg.GetInt();
                         }
                         //副将
-                        else
+                        else if (SecondaryGeneralCard != null)
                         {
                             // The matching slot consumes that card's fields. If the guid matches
                             // no slot, its fields are not read and every later entry becomes
@@ -1538,6 +1538,7 @@ public class GeneralManager
         }
 
         int leveladd = general.iPropsLevel;
+        int curExp = general.iCurExp;
         // This walks the level table upward from the current level, using the exp in hand for each
         // step. A zero entry means there is no next level, so -1 is returned to signal max level.
         // For example, at level 3 with iCurExp 20, a table entry of 100 for level 3, and igetExp
@@ -1552,9 +1553,10 @@ public class GeneralManager
             {
                 return -1;
             }
-            if (general.iCurExp + igetExp - aLevelExp[i] >= 0)
+            if (curExp + igetExp - aLevelExp[i] >= 0)
             {
-                igetExp -= (aLevelExp[i] - general.iCurExp);
+                igetExp -= (aLevelExp[i] - curExp);
+                curExp = 0;
                 leveladd++;
             }
             else
