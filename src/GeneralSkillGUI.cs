@@ -437,7 +437,7 @@ public class GeneralSkillGUI : IGUI {
         // Only general cards (big type 7) and the matching skill books are accepted. Anything else
         // shows a tip and returns false.
         if (dragProps.iBigType == PackageManager.iEnumBigType[7] || (dragProps.iBigType == PackageManager.iEnumBigType[3] && dragProps.iSecondType == PackageManager.iEnumDebris[3])) {
-            if (mainPropsRect.Contains(mousePosition)) {
+            if (mainPropsRect.Contains(mousePosition) && dragProps.iBigType == PackageManager.iEnumBigType[7]) {
                 if (mainProps == null) {
                     mainProps = dragProps;
                 }
