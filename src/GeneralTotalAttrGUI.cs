@@ -106,7 +106,7 @@ public class GeneralTotalAttrGUI: IGUI {
 		if(Control.inputManager.GetMouseButtonDown(0)){
 			// A click outside the window starts the slide-out. The panel stays open until that
 			// slide finishes.
-			if(!rectWindow.Contains(mousePosition)){
+			if(!new Rect(gdata.x+rectWindow.x,gdata.y+rectWindow.y,rectWindow.width,rectWindow.height).Contains(mousePosition)){
 			   GUIEvent(1);
 			   return;
 			}
