@@ -307,7 +307,7 @@ public class GrabBagGUI : IGUI
         // props give 2 rows of 5, 14 props give 3 rows of 5. Having no more than 4 props still
         // gives one row, never zero.
         row = Mathf.Max((props.Count + 1) / 5, 1);
-        col = (props.Count + 1) / row;
+        col = Mathf.Max((props.Count + 1) / row, (props.Count + row - 1) / row);
         select_bag = bag;
         select_bundle = bundle;
         for (int i = 0; i < props.Count; i++)
