@@ -433,24 +433,30 @@ public class Graphics
         {
             GUI.BeginGroup(new Rect(x + i * iWidth, y, iWidth, iWidth));
             GUI.DrawTexture(new Rect(-iWidth, 0, iWidth, iWidth), tex);
+            GUI.EndGroup();
             GUI.BeginGroup(new Rect(x + i * iWidth, y + height - iWidth, iWidth, iWidth));
             GUI.DrawTexture(new Rect(-iWidth, -(iWidth + iWidth), iWidth, iWidth), tex);
+            GUI.EndGroup();
         }
         for (int i = 0; i < iHeightN; i++)
         {
             GUI.BeginGroup(new Rect(x, y + i * iWidth, iWidth, iWidth));
             GUI.DrawTexture(new Rect(0, -iWidth, iWidth, iWidth), tex);
+            GUI.EndGroup();
             GUI.BeginGroup(new Rect(x + width - iWidth, y + i * iWidth, iWidth, iWidth));
             GUI.DrawTexture(new Rect(-(iWidth + iWidth), -iWidth, iWidth, iWidth), tex);
+            GUI.EndGroup();
         }
-        GUI.EndGroup();
 
         GUI.BeginGroup(new Rect(x, y, iWidth, iWidth));
         GUI.DrawTexture(new Rect(0, 0, iWidth, iWidth), tex);
+        GUI.EndGroup();
         GUI.BeginGroup(new Rect(x + width - iWidth, y, iWidth, iWidth));
         GUI.DrawTexture(new Rect(-(tex.width - iWidth), 0, iWidth, iWidth), tex);
+        GUI.EndGroup();
         GUI.BeginGroup(new Rect(x, y + height - iWidth, iWidth, iWidth));
         GUI.DrawTexture(new Rect(0, -(tex.height - iWidth), iWidth, iWidth), tex);
+        GUI.EndGroup();
         GUI.BeginGroup(new Rect(x + width - iWidth, y + height - iWidth, iWidth, iWidth));
         GUI.DrawTexture(new Rect(-(tex.width - iWidth), -(tex.height - iWidth), iWidth, iWidth), tex);
 
