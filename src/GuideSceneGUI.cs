@@ -103,29 +103,29 @@ public class GuideSceneGUI : IGUI {
 				InputManager.joySticks.SetActive(false);
 			}
 			fCloseWindowTime = 3f;
-			rectUseHPMedicine[0] = new Rect(guiRes.rects[53].x * Utils.scaleX, guiRes.rects[53].y * Utils.scaleX, guiRes.rects[53].width * Utils.scaleX, guiRes.rects[53].height * Utils.scaleX);
+			rectUseHPMedicine[0] = new Rect(guiRes.rects[53].x * Utils.scaleX, guiRes.rects[53].y * Utils.scaleY, guiRes.rects[53].width * Utils.scaleX, guiRes.rects[53].height * Utils.scaleX);
 			gdata.x = (int)rectUseHPMedicine[0].x;
 			gdata.y = (int)rectUseHPMedicine[0].y;
 			gdata.width = (int)rectUseHPMedicine[0].width;
 			gdata.height = (int)rectUseHPMedicine[0].height;
-			rectUseHPMedicine[1] = new Rect((guiRes.rects[18].x - guiRes.rects[53].x) * Utils.scaleX, (guiRes.rects[18].y - guiRes.rects[53].y) * Utils.scaleX, guiRes.rects[18].width * Utils.scaleX, guiRes.rects[18].height * Utils.scaleX);
-			rectUseHPMedicine[2] = new Rect((guiRes.rects[35].x - guiRes.rects[53].x) * Utils.scaleX, (guiRes.rects[35].y - guiRes.rects[53].y) * Utils.scaleX, guiRes.rects[35].width * Utils.scaleX, guiRes.rects[35].height * Utils.scaleX);
-			rectUseHPMedicine[3] = new Rect((guiRes.rects[33].x - guiRes.rects[53].x) * Utils.scaleX, (guiRes.rects[33].y - guiRes.rects[53].y) * Utils.scaleX, guiRes.rects[33].width * Utils.scaleX, guiRes.rects[33].height * Utils.scaleX);
-			rectUseHPMedicine[4] = new Rect((guiRes.rects[40].x - guiRes.rects[53].x) * Utils.scaleX, (guiRes.rects[40].y - guiRes.rects[53].y) * Utils.scaleX, guiRes.rects[40].width * Utils.scaleX, guiRes.rects[40].height * Utils.scaleX);
+			rectUseHPMedicine[1] = new Rect((guiRes.rects[18].x - guiRes.rects[53].x) * Utils.scaleX, (guiRes.rects[18].y - guiRes.rects[53].y) * Utils.scaleY, guiRes.rects[18].width * Utils.scaleX, guiRes.rects[18].height * Utils.scaleX);
+			rectUseHPMedicine[2] = new Rect((guiRes.rects[35].x - guiRes.rects[53].x) * Utils.scaleX, (guiRes.rects[35].y - guiRes.rects[53].y) * Utils.scaleY, guiRes.rects[35].width * Utils.scaleX, guiRes.rects[35].height * Utils.scaleX);
+			rectUseHPMedicine[3] = new Rect((guiRes.rects[33].x - guiRes.rects[53].x) * Utils.scaleX, (guiRes.rects[33].y - guiRes.rects[53].y) * Utils.scaleY, guiRes.rects[33].width * Utils.scaleX, guiRes.rects[33].height * Utils.scaleX);
+			rectUseHPMedicine[4] = new Rect((guiRes.rects[40].x - guiRes.rects[53].x) * Utils.scaleX, (guiRes.rects[40].y - guiRes.rects[53].y) * Utils.scaleY, guiRes.rects[40].width * Utils.scaleX, guiRes.rects[40].height * Utils.scaleX);
 		}else if (iEnumStep == GuideSceneManager.EnumStep.FoundMonster) {			//寻找怪物
 			if (InputManager.joySticks != null) {
 				InputManager.joySticks.SetActive(false);
 			}
 			fCloseWindowTime = 5f;
-			rectFoundMonster[0] = new Rect(guiRes.rects[54].x * Utils.scaleX, guiRes.rects[54].y * Utils.scaleX, guiRes.rects[54].width * Utils.scaleX, guiRes.rects[54].height * Utils.scaleX);
+			rectFoundMonster[0] = new Rect(guiRes.rects[54].x * Utils.scaleX, guiRes.rects[54].y * Utils.scaleY, guiRes.rects[54].width * Utils.scaleX, guiRes.rects[54].height * Utils.scaleX);
 			gdata.x = (int)rectFoundMonster[0].x;
 			gdata.y = (int)rectFoundMonster[0].y;
 			gdata.width = (int)rectFoundMonster[0].width;
 			gdata.height = (int)rectFoundMonster[0].height;
-			rectFoundMonster[1] = new Rect((guiRes.rects[19].x - guiRes.rects[54].x) * Utils.scaleX, (guiRes.rects[19].y - guiRes.rects[54].y) * Utils.scaleX, guiRes.rects[19].width * Utils.scaleX, guiRes.rects[19].height * Utils.scaleX);
-			rectFoundMonster[2] = new Rect((guiRes.rects[48].x - guiRes.rects[54].x) * Utils.scaleX, (guiRes.rects[48].y - guiRes.rects[54].y) * Utils.scaleX, guiRes.rects[48].width * Utils.scaleX, guiRes.rects[48].height * Utils.scaleX);
-			rectFoundMonster[3] = new Rect((guiRes.rects[41].x - guiRes.rects[54].x) * Utils.scaleX, (guiRes.rects[41].y - guiRes.rects[54].y) * Utils.scaleX, guiRes.rects[41].width * Utils.scaleX, guiRes.rects[41].height * Utils.scaleX);
-			rectFoundMonster[4] = new Rect((guiRes.rects[49].x - guiRes.rects[54].x) * Utils.scaleX, (guiRes.rects[49].y - guiRes.rects[54].y) * Utils.scaleX, guiRes.rects[49].width * Utils.scaleX, guiRes.rects[49].height * Utils.scaleX);
+			rectFoundMonster[1] = new Rect((guiRes.rects[19].x - guiRes.rects[54].x) * Utils.scaleX, (guiRes.rects[19].y - guiRes.rects[54].y) * Utils.scaleY, guiRes.rects[19].width * Utils.scaleX, guiRes.rects[19].height * Utils.scaleX);
+			rectFoundMonster[2] = new Rect((guiRes.rects[48].x - guiRes.rects[54].x) * Utils.scaleX, (guiRes.rects[48].y - guiRes.rects[54].y) * Utils.scaleY, guiRes.rects[48].width * Utils.scaleX, guiRes.rects[48].height * Utils.scaleX);
+			rectFoundMonster[3] = new Rect((guiRes.rects[41].x - guiRes.rects[54].x) * Utils.scaleX, (guiRes.rects[41].y - guiRes.rects[54].y) * Utils.scaleY, guiRes.rects[41].width * Utils.scaleX, guiRes.rects[41].height * Utils.scaleX);
+			rectFoundMonster[4] = new Rect((guiRes.rects[49].x - guiRes.rects[54].x) * Utils.scaleX, (guiRes.rects[49].y - guiRes.rects[54].y) * Utils.scaleY, guiRes.rects[49].width * Utils.scaleX, guiRes.rects[49].height * Utils.scaleX);
 		}else if (iEnumStep == GuideSceneManager.EnumStep.RotateCamera) {			//环绕视点并缩放
 			if (InputManager.joySticks != null) {
 				InputManager.joySticks.SetActive(false);
