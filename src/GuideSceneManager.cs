@@ -46,6 +46,7 @@ public class GuideSceneManager
             iCurNPCTallkNumber = 1;
             listEnumSteps = null;
             listStartNextStep = null;
+            isProcessingOneStep = false;
         }
     }
 
