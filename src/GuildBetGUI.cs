@@ -316,7 +316,7 @@ public class GuildBetGUI : IGUI
 			break;
 		}
 
-		if (bet_data == null) 
+		if (bet_data == null && eventType != 0) 
 		{
 			return;
 		}
@@ -362,7 +362,7 @@ public class GuildBetGUI : IGUI
 		case 3:
 				// Confirming is skipped when bet_index falls outside the tier list, which an empty
 				// list always causes.
-				if (bet_index < 0 || bet_index >= bet_data.Count)
+				if (bet_index < 0 || bet_index >= bet_data.Count || select_guild_id == -1)
 				{
 				    break;
 				}
