@@ -59,7 +59,7 @@ public class GuildDemesneGUI : IGUI
         this.rewards_slider = new Slide(new Rect(this.guiData.x + this.guiRes.rects[0x7f].x, this.guiData.y + this.guiRes.rects[0x7f].y, this.guiRes.rects[0x7f].width, this.guiRes.rects[0x7f].height), Control.inputManager, this.guiRes.rects[0x7d].height, SlideType.UpDown, 1000f);
         // This is the page count, rounded up to whole pages of three cards and never less than 1.
         // For example, 7 territories give 2 + 1 = 3 pages and 0 territories give 1 page. It is
-        // computed only here, so a list that grows or shrinks after Init keeps the old page count.
+        // computed again on each draw, so it follows a list that grows or shrinks after Init.
         this.max_demesnes_page = Mathf.Max(1, GuildManager.AllGuildDemesnes.Count / 3 + ((GuildManager.AllGuildDemesnes.Count % 3) <= 0 ? 0 : 1));
     }
 
@@ -225,6 +225,7 @@ public class GuildDemesneGUI : IGUI
         GUI.EndGroup();
         // The scroll length is the card count times the card width.
         this.demesnes_Slide.MaxLength = num * this.guiRes.rects[0x80].width;
+        this.max_demesnes_page = Mathf.Max(1, num / 3 + ((num % 3) <= 0 ? 0 : 1));
         GUI.DrawTexture(this.guiRes.rects[0x91], this.guiRes.images[0x91]);
         GUI.DrawTexture(this.guiRes.rects[0x92], this.guiRes.images[0x91]);
         if (GUI.Button(this.guiRes.rects[0x63], string.Empty, CommonStyle.leftPageButtonStyle2))
