@@ -64,7 +64,7 @@ public class GuildGUI : IGUI {
     };
     /// <summary>
     /// One fetch flag per tab. Once a tab's data has been requested, this window instance does not
-    /// request it again.
+    /// request it again until Close clears the cached member data.
     /// </summary>
     private bool[] isDirty = new bool[] {
         true,
@@ -283,6 +283,7 @@ public class GuildGUI : IGUI {
         this.routineRes.Free();
         this.activityRes.Free();
         GuildManager.ClearMemberCache();
+        this.isDirty[1] = true;
         GuildManager.ClearFlagList();
         for (int i = 1; i < 13; i++)
         {
