@@ -1098,14 +1098,13 @@ public class GuildDemesne
     }
 
     /// <summary>
-    /// icon_file is freed without checking whether it was loaded, and icon_texture keeps its
-    /// reference. The icon getter can then return the freed texture.
+    /// FreeIcon runs before icon_file is cleared, because it frees by that name.
     /// </summary>
     public void Reset()
     {
         id = -1;
         name = string.Empty;
-        Resource.FreeIcon(icon_file);
+        FreeIcon();
         icon_file = string.Empty;
         desc = string.Empty;
         level = 0;
