@@ -129,7 +129,11 @@ public class HandlePackageDrag
 	// 图像的格式
 	public void SetUnitFormat (bool isSquare, int iAppendType = 0)
 	{
-		this.isSquare = isSquare;
+		if (this.isSquare != isSquare) {
+			LoadUnitTextures (false);
+			this.isSquare = isSquare;
+			LoadUnitTextures (true);
+		}
 		switch (iAppendType) {
 		case 1:
 			isPagShowLevel = true;
@@ -143,6 +147,26 @@ public class HandlePackageDrag
 		case 4:
 			isPagShowNameLevel = true;
 			break;
+		}
+	}
+	private void LoadUnitTextures (bool isLoad)
+	{
+		if (isSquare) {
+			CommonTexture2.LoadPropsColorBGSquare (isLoad);
+			CommonTexture2.LoadPropsBGSquare (isLoad);
+			CommonTexture2.LoadSelectFrameSquare (isLoad);
+			CommonTexture2.LoadMoveToFrameSquare (isLoad);
+			CommonTexture2.LoadRedCoverSquare (isLoad);
+			CommonTexture2.LoadGrayCoverSquare (isLoad);
+			CommonTexture2.LoadPropsBGLockSquare (isLoad);
+		} else {
+			CommonTexture2.LoadPropsColorBGRound (isLoad);
+			CommonTexture2.LoadPropsBGRound (isLoad);
+			CommonTexture2.LoadSelectFrameRound (isLoad);
+			CommonTexture2.LoadMoveToFrameRound (isLoad);
+			CommonTexture2.LoadRedCoverRound (isLoad);
+			CommonTexture2.LoadGrayCoverRound (isLoad);
+			CommonTexture2.LoadPropsBGLockRound (isLoad);
 		}
 	}
 	//传入包裹坐标rect范围类容，整体（无用），左右按钮位置，当前第一页，传入wholerect，leftrect，currentrect，rightrect
@@ -416,9 +440,9 @@ public class HandlePackageDrag
 		isHavePropsInBag = false;
 		if (iCurShowType == -1) {
 			for (int z=0; z<allPropsIndex.Length; z++) {
-				// Index 0 is a real array slot, so the filtered check counts only indexes above 0
+				// Index 0 is a real array slot, so the filtered check counts every index from 0 up
 				// as holding an item.
-				if (allPropsIndex [z] > 0) {
+				if (allPropsIndex [z] >= 0) {
 					isHavePropsInBag = true;
 					break;
 				}
@@ -1105,8 +1129,8 @@ public class HandlePackageDrag
 			return null;
 		}
 		
-		// Negative markers (-1, -2, -3) are not rejected here and would throw on the array access.
-		if (aCurProps == null || curPagePropsIndex [row] [col] >= aCurProps.Length) {
+		// Negative markers (-1, -2, -3) mark cells without an item and return null.
+		if (aCurProps == null || curPagePropsIndex [row] [col] < 0 || curPagePropsIndex [row] [col] >= aCurProps.Length) {
 			return null;
 		}
 		return aCurProps [curPagePropsIndex [row] [col]];
