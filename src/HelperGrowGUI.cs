@@ -323,6 +323,8 @@ public class HelperGrowGUI : IGUI
                         {
                             Control.guiManager.OpenGUI(new TipsInfoGUI(1, 1, "亲，先完成新手引导！", Color.red, false));
                         }
+                        GUI.EndGroup();
+                        GUI.EndGroup();
                         return;
                     }
                     // An open_level of 1 or below counts as having no requirement and shows
