@@ -339,7 +339,7 @@ public class InputManager:MonoBehaviour
      }
      else if(Input.touchCount==1)
      {
-         if(timeTouchCount<0.3)
+         if(Input.GetTouch(0).phase==TouchPhase.Ended&&(Time.time-timeTouchDown<0.3))
              return true;
      }
 
