@@ -466,7 +466,7 @@ public class MailManager : IMailManager
                 sendMsg.PutLong(mailID);
             }
             sendMsg.Send();
-            // The IDs are kept until the success reply, because the delete reply carries only a
+            // The IDs are kept until the reply, because the delete reply carries only a
             // result code and not which mails were removed.
             lastDelList.AddRange(mailIDs);
             MessageHandler.EnableSendingStatus(13108);
@@ -477,7 +477,7 @@ public class MailManager : IMailManager
             switch (result)
             {
                 case 0:                 
-                    // The count drops by every ID sent since the last successful delete, including
+                    // The count drops by every ID sent in the request, including
                     // IDs that are not in the loaded list; the loop below only touches mails that
                     // are loaded.
                     recvMailCount -= lastDelList.Count;
@@ -508,6 +508,7 @@ public class MailManager : IMailManager
                     Control.guiManager.OpenGUI(new ShowInfoGUI(false, "服务器错误!"));
                     break;
             }
+            lastDelList.Clear();
         }
     }
     public void CheckMailAttach(Mail mail)
