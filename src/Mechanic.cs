@@ -39,9 +39,9 @@ public class Mechanic
 	public static bool IsInterruptSteal(int curMechanic)
 	{	
 		bool bRet = false;
-		bRet |= ( MECHANIC_DINGSHEN & curMechanic ) == 0;
-		bRet |= ( MECHANIC_CHENMO & curMechanic ) == 0;
-		bRet |= ( MECHANIC_HUNSHUI & curMechanic ) == 0;
+		bRet |= ( MECHANIC_DINGSHEN & curMechanic ) != 0;
+		bRet |= ( MECHANIC_CHENMO & curMechanic ) != 0;
+		bRet |= ( MECHANIC_HUNSHUI & curMechanic ) != 0;
 		return bRet;
 	}
 	
