@@ -269,10 +269,12 @@ public class MechanismManager : MonoBehaviour
                 {
                     RiddlesMechanisms.Add(info.riddleGroup, new List<long>());
                 }
-                // Ids are appended in sorted spawn order, not in riddleIndex order. TipRiddles and
+                // Ids are inserted in riddleIndex order, not in sorted spawn order. TipRiddles and
                 // the reset loop in UseMechanism read this list by position, so they rely on the
                 // two orders matching.
-                RiddlesMechanisms[info.riddleGroup].Add(mechanism.id);
+                List<long> groupIDs = RiddlesMechanisms[info.riddleGroup];
+                int insertAt = groupIDs.FindIndex(mid => Mechanisms[mid].riddleIndex > mechanism.riddleIndex);
+                groupIDs.Insert(insertAt < 0 ? groupIDs.Count : insertAt, mechanism.id);
             }
             if (bs.prefabName.Length == 0)
             {
@@ -642,9 +644,9 @@ public class MechanismManager : MonoBehaviour
                 MechanismStage stage = allStages[stageID];
                 MechanismStages.Add(stageID, stage);
                 if (stage.requireID != -1 && !needLoadRequire.Contains(stage.requireID)) { needLoadRequire.Add(stage.requireID); }
-                // Only the normal function is queued here. errorFunctionID is linked later only if
-                // that function happens to be loaded already.
+                // Both the normal function and the error function are queued here.
                 if (stage.functionID != -1 && !needLoadFunction.Contains(stage.functionID)) { needLoadFunction.Add(stage.functionID); }
+                if (stage.errorFunctionID != -1 && !needLoadFunction.Contains(stage.errorFunctionID)) { needLoadFunction.Add(stage.errorFunctionID); }
                 if (stage.nextStageID != -1) { nextStageIDs.Add(stage.nextStageID); }
             }
         }
