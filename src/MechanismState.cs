@@ -101,12 +101,16 @@ public class MechanismState : MonoBehaviour, IMonoBehaviour
 		}
 		animation.Stop();
 
-		// The object's own renderers are also found by GetComponentsInChildren, so the key check
-		// stops the same renderer being added twice. All renderers start hidden until a fade-in.
+		// The object's own renderers are also found by GetComponentsInChildren, so the contains
+		// check stops the same renderer being added twice. All renderers start hidden until a fade-in.
 		Renderer[] rs = GetComponents<Renderer>();
 		renderers.AddRange(rs);
 		rs = GetComponentsInChildren<Renderer>();
-		renderers.AddRange(rs);
+		foreach(Renderer cr in rs)
+		{
+			if(!renderers.Contains(cr))
+				renderers.Add(cr);
+		}
 		foreach(Renderer r in renderers)
 		{
 			if(!sharedMaterials.ContainsKey(r))
@@ -276,7 +280,7 @@ public class MechanismState : MonoBehaviour, IMonoBehaviour
 		{
 			if(c && c.name.ToLower().Contains(key))
 			{
-				animation.wrapMode = loop?WrapMode.Loop:WrapMode.ClampForever;
+				animation.wrapMode = loop?WrapMode.Loop:WrapMode.Once;
 				animation.clip = c;
 				animation.Play();
 				break;
@@ -350,7 +354,8 @@ public class MechanismState : MonoBehaviour, IMonoBehaviour
 	float	fDelayStart = 0f;
 	public void ResetStage()
 	{	
-		StopStage();
+		if(currentStage != null)
+			StopStage();
 		StopAction(true);
 		SetupStage(MechanismManager.MechanismStages[mechanismInfo.initStageID]);
 	}
