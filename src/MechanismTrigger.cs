@@ -95,7 +95,8 @@ public class MechanismTrigger : MonoBehaviour
             { 
                 // The mechanism is told about the entry before the requirement check, even when
                 // the unit doesn't match.
-                mechanismState.OnPlayerEnter(other.gameObject);
+                if (mechanismState != null)
+                    mechanismState.OnPlayerEnter(other.gameObject);
 
                 // 若机关指定了要求，则检测NPC是否符合触发要求
                 if (mechanismRequire != null)
@@ -118,7 +119,7 @@ public class MechanismTrigger : MonoBehaviour
         {
             // 离开探知区域
             PlayerState ps = other.GetComponent<PlayerState>();
-            if (ps)
+            if (ps && mechanismState != null)
                 mechanismState.OnPlayerLeave(other.gameObject);
         }
     }
