@@ -37,6 +37,9 @@ public class MentorshipRegisterGUI : IGUI
     {
         int num = msg.GetShort();
         masters.Clear();
+        hadRegister = false;
+        isRegisterMaster = false;
+        iRegisterIndex = 0;
         // With a count of zero or less the list stays cleared and MaxLength keeps its old value,
         // so the scroll range can still reflect an earlier, longer list.
         if (num > 0)
@@ -53,9 +56,8 @@ public class MentorshipRegisterGUI : IGUI
                 mentorship.strDes = msg.GetString();
                 mentorship.isMaster = true;
                 masters.Add(mentorship);
-                // Registration flags are only ever set here, never cleared, so a refresh that no
-                // longer contains the local player leaves hadRegister and iRegisterIndex from
-                // before.
+                // Registration flags are cleared before the lists are read and set here only when
+                // the refreshed list contains the local player.
                 if (mentorship.isLocalPlayer)
                 {
                     hadRegister = true;
@@ -84,7 +86,7 @@ public class MentorshipRegisterGUI : IGUI
                 mentorship2.strDes = msg.GetString();
                 prentice.Add(mentorship2);
                 // Apprentice entries leave isRegisterMaster untouched; it stays whatever an
-                // earlier master entry or FinishRegister set.
+                // earlier master entry in this message set.
                 if (mentorship2.isLocalPlayer)
                 {
                     hadRegister = true;
