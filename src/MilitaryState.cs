@@ -546,6 +546,7 @@ public class MilitaryState : MonoBehaviour, IMonoBehaviour
         {
             return;
         }
+        this.iTransfiguration = -1;
 
         // Active children are copied into a list first because destroying while enumerating the
         // transform would change the collection being iterated.
@@ -976,20 +977,26 @@ public class MilitaryState : MonoBehaviour, IMonoBehaviour
         // extra role visuals. Fashion below is applied regardless.
         if (!Control.sceneManager.SceneLimit(SceneManager.EnumSceneLimitType.NotRoleExtraVisual))
         {
+            // On a second run (after a transformation) the visual already tracked in a slot is
+            // passed as oldGb, so it is replaced instead of left behind untracked.
+            GameObject oldGb;
             //金将
-            this.extraVisual.Add(ExtraVisual.EGoldenGeneral, ResultantManager.ModifyActorExtraVisual(ExtraVisual.EGoldenGeneral,
+            this.extraVisual.TryGetValue(ExtraVisual.EGoldenGeneral, out oldGb);
+            this.extraVisual[ExtraVisual.EGoldenGeneral] = ResultantManager.ModifyActorExtraVisual(ExtraVisual.EGoldenGeneral,
                 this.gameObject, 0, militaryData.iGoldenGeneral,
-                militaryData.fSize));
+                militaryData.fSize, oldGb);
 
             //强化等级
-            this.extraVisual.Add(ExtraVisual.EStrengthen, ResultantManager.ModifyActorExtraVisual(ExtraVisual.EStrengthen,
+            this.extraVisual.TryGetValue(ExtraVisual.EStrengthen, out oldGb);
+            this.extraVisual[ExtraVisual.EStrengthen] = ResultantManager.ModifyActorExtraVisual(ExtraVisual.EStrengthen,
                 this.gameObject, 0, militaryData.iEnhancedLevel,
-                militaryData.fSize));
+                militaryData.fSize, oldGb);
 
             //心法
-            this.extraVisual.Add(ExtraVisual.ESpirit, ResultantManager.ModifyActorExtraVisual(ExtraVisual.ESpirit,
+            this.extraVisual.TryGetValue(ExtraVisual.ESpirit, out oldGb);
+            this.extraVisual[ExtraVisual.ESpirit] = ResultantManager.ModifyActorExtraVisual(ExtraVisual.ESpirit,
                 this.gameObject, 0, militaryData.iSpirit,
-                militaryData.fSize));
+                militaryData.fSize, oldGb);
         }
 
         //时装
@@ -1458,8 +1465,8 @@ public class MilitaryState : MonoBehaviour, IMonoBehaviour
 
     protected GameObject ModifyGoldenGeneralCount(int count, GameObject oldGb)
     {
-        // The visual is rebuilt only when the count changes. Otherwise null is returned, and
-        // ModifyExtraVisual stores that null as the slot's object.
+        // The visual is rebuilt only when the count changes. Otherwise the existing object is
+        // returned, and ModifyExtraVisual keeps it as the slot's object.
         if (count != this.militaryData.iGoldenGeneral)
         {
             int temp = this.militaryData.iGoldenGeneral;
@@ -1469,7 +1476,7 @@ public class MilitaryState : MonoBehaviour, IMonoBehaviour
                 this.militaryData.fSize, oldGb);
         }
 
-        return null;
+        return oldGb;
     }
 
     protected GameObject ModifyStrengthenLevel(int level, GameObject oldGb)
@@ -1483,7 +1490,7 @@ public class MilitaryState : MonoBehaviour, IMonoBehaviour
                       this.militaryData.fSize, oldGb);
         }
 
-        return null;
+        return oldGb;
     }
 
     protected GameObject ModifySpiritLevel(int level, GameObject oldGb)
@@ -1497,7 +1504,7 @@ public class MilitaryState : MonoBehaviour, IMonoBehaviour
                       this.militaryData.fSize, oldGb);
         }
 
-        return null;
+        return oldGb;
     }
 
     public BaseObject GetData()
@@ -3110,8 +3117,8 @@ public class MilitaryState : MonoBehaviour, IMonoBehaviour
                     {
                         this.CheckHurtOrCure(ref ef.fSecValue);
                         secCompute = ef.fSecValue;
-                        // Both cure parts are applied to firProperty.
-                        ef.fSecValue = this.ModifyProperty(ef.firProperty, ef.fSecValue, true);
+                        // The second cure part is applied to secProperty.
+                        ef.fSecValue = this.ModifyProperty(ef.secProperty, ef.fSecValue, true);
 
                         if (ef.firProperty == ef.secProperty)
                         {
@@ -6023,7 +6030,7 @@ public class MilitaryState : MonoBehaviour, IMonoBehaviour
 
     public bool ResetCounter()
     {
-        foreach (int i in this.counterDict.Keys)
+        foreach (int i in new List<int>(this.counterDict.Keys))
         {
             int num = this.counterDict[i];
             if (num != -1)
