@@ -368,9 +368,8 @@ public class MinimapGUI : IGUI
                     GetImageXY(role.transform.position.x, role.transform.position.z, out tbx, out tby);
                     tbx += ox;
                     tby += oy;
-                    // Unlike the other markers, NPC icons also add the window origin
-                    // gdata.x/gdata.y.
-                    GUI.DrawTexture(new Rect(tbx - minimap.NpcLogoWidth / 2 + gdata.x, tby - minimap.NpcLogoHeight / 2 + gdata.y, minimap.NpcLogoWidth, minimap.NpcLogoHeight), minimap.NpcLogo);
+                    // Like the other markers, NPC icons are placed relative to the display group.
+                    GUI.DrawTexture(new Rect(tbx - minimap.NpcLogoWidth / 2, tby - minimap.NpcLogoHeight / 2, minimap.NpcLogoWidth, minimap.NpcLogoHeight), minimap.NpcLogo);
 
                     if (tbhp.npc.headTaskStatus > 0)
                     {
@@ -459,9 +458,9 @@ public class MinimapGUI : IGUI
 
                 if (role != null)
                 {
-                    // This position is worked out inline rather than through GetImageXY and adds a
-                    // full mapPicWidth on x, so it does not match the other markers.
-                    float tbx = ox + role.transform.position.x / sceneWidth * mapPicWidth + mapPicWidth;
+                    // This position is worked out inline rather than through GetImageXY, giving
+                    // the same result as the other markers.
+                    float tbx = ox + role.transform.position.x / sceneWidth * mapPicWidth;
                     float tby = oy + (mapPicHeight - role.transform.position.z / sceneHeight * mapPicHeight);
 
                     GUI.DrawTexture(new Rect(tbx - minimap.tpLogoWidth / 2, tby - minimap.tpLogoHeight / 2, minimap.tpLogoWidth, minimap.tpLogoHeight), minimap.tpLogo);
@@ -610,7 +609,7 @@ public class MinimapGUI : IGUI
         float rky = py + oy;
         // The rotation pivots on the player icon's centre so it turns in place to show heading.
         // The matrix reset below stops that rotation from reaching later GUI drawing.
-        GUIUtility.RotateAroundPivot(minimap.playerPos.eulerAngles.y, new Vector2(rkx, rky));
+        GUIUtility.RotateAroundPivot(minimap.playerPos != null ? minimap.playerPos.eulerAngles.y : 0f, new Vector2(rkx, rky));
 
         GUI.DrawTexture(new Rect(rkx - minimap.playerLogoWidth / 2, rky - minimap.playerLogoHeight / 2, minimap.playerLogoWidth, minimap.playerLogoHeight), minimap.playerLogo);
 
