@@ -9,6 +9,8 @@ public class ModelView
 {
     // 单例计数
     private static int InstanceCount = 0;
+    // 下一个分配的id
+    private static int NextInstanceID = 0;
     // 每个View 分配的不同id
     private int currInstaceID;
 
@@ -74,9 +76,10 @@ public class ModelView
     public ModelView(Rect screenRect, GameObject gameObject, float modelDistance = 5.5f,
         ViewMode viewMode = ViewMode.ViewPortMode, float modelHeight = 0.7f)
     {
-        // The live count is shared across instances. IDs come from the running count, so after a
-        // Free a new view can reuse an ID still held by another live view.
-        currInstaceID = InstanceCount++;
+        // The live count is shared across instances. IDs come from a separate counter that only
+        // grows, so a new view never reuses an ID still held by another live view.
+        currInstaceID = NextInstanceID++;
+        InstanceCount++;
 
         this.viewMode = viewMode;
         if (this.viewMode == ViewMode.RenderBufferMode)
@@ -255,6 +258,8 @@ public class ModelView
         if (modelObject)
         {
             ResetGameObjectLayer();
+            modelObject.transform.position = modelPosition;
+            modelObject.transform.rotation = modelRotation;
         }
 
         modelObject = gameObject;
