@@ -94,7 +94,7 @@ public class MoneyTreeGUI : IGUI
         }
 
         // When the window is unfocused, the whole screen is dimmed with the fade overlay.
-        if (!guiData.isFocus)
+        if (guiData != null && guiData.isShow && !guiData.isFocus)
         {
             FadeInOut.DrawAlpha(new Rect(0, 0, Screen.width, Screen.height));
         }
