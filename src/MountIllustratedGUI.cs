@@ -376,6 +376,12 @@ public class MountIllustratedGUI : IGUI
                 continue;
             if (allIllustrated[i].modelShow != null)
             {
+                if (allIllustrated[i] == selectedIllustrated)
+                {
+                    if (player != null)
+                        player.transform.parent = null;
+                    modelView.SetModel(null);
+                }
                 UnityEngine.Object.Destroy(allIllustrated[i].modelShow);
                 allIllustrated[i].modelShow = null;
             }
@@ -386,6 +392,12 @@ public class MountIllustratedGUI : IGUI
                 continue;
             if (allIllustrated[i].modelShow != null)
             {
+                if (allIllustrated[i] == selectedIllustrated)
+                {
+                    if (player != null)
+                        player.transform.parent = null;
+                    modelView.SetModel(null);
+                }
                 UnityEngine.Object.Destroy(allIllustrated[i].modelShow);
                 allIllustrated[i].modelShow = null;
             }
