@@ -12,6 +12,7 @@ public class MultiDayPayGUI : IGUI
     private GuiData gdata = null;
 
     private PayActivityMainGUI pam = null;
+    private PayActivityMainGUI parentGUI = null;
     private SliderControl sliderControl = null;
     private float sliderY = 0;
     private float sideHeight = 0;
@@ -43,6 +44,7 @@ public class MultiDayPayGUI : IGUI
 
     public MultiDayPayGUI(PayActivityMainGUI mainGUI){
         pam = mainGUI;
+        parentGUI = mainGUI;
     }
     /// <summary>
     /// Must run before Open and Draw. Close calls Free, so the panel has to be re-initialised
@@ -118,6 +120,7 @@ public class MultiDayPayGUI : IGUI
 
         // Screen position of this panel. The slider tests raw input, so it needs its rect in
         // screen space rather than in the nested group coordinates used for drawing.
+        pam = parentGUI;
         TEMP_X = pam.GetGUIData().x + (int)pam.SonGUIRect.x;
         TEMP_Y = pam.GetGUIData().y + (int)pam.SonGUIRect.y;
 
