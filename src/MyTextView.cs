@@ -201,6 +201,7 @@ public class MyTextView
                             break;
                         }
                     }
+                    fTmpHeight = 0;
                 }
             }
         }
@@ -594,7 +595,7 @@ public class MyTextView
                         }
                         else
                         {
-                            for (int j = saveCount; j < i + 1; j++)
+                            for (int j = saveCount; j < i; j++)
                             {
                                 DoSetChar(content[j], stackOfAttrId[stackOfAttrId.Count - 1]);
                             }
@@ -680,8 +681,9 @@ public class MyTextView
             if (charData[i].attrId != charData[i - 1].attrId || isBreakToNewLine)
             {
                 // When the run overshoots the limit, its last character is pushed back so it
-                // begins the next run.
-                if (realWidth > fWidth && isFixedWidth)
+                // begins the next run; a lone character at the start of a line stays, even if it
+                // is wider than the limit.
+                if (realWidth > fWidth && isFixedWidth && (str.Length > 1 || width > 0))
                 {
                     i--;
                     str = str.Substring(0, str.Length - 1);
@@ -731,8 +733,8 @@ public class MyTextView
                 str += charData[i].c;
             }
         }
-        // Flushes the trailing run unless the last cut already ended on the final character.
-        if (saveCount != charData.Count - 1)
+        // Flushes the trailing run that is still being built.
+        if (str.Length > 0)
         {
             MyString myString = new MyString();
             myString.txt = str;
@@ -749,7 +751,8 @@ public class MyTextView
                 height = myString.height;
             }            
             //增加总高度
-            fHeight += height;
+            if (!isFixedHeight)
+                fHeight += height;
             fRealHeight += height;
             //增加总宽度
             if (!isFixedWidth)
