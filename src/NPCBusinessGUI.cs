@@ -837,7 +837,7 @@ public class NPCBusinessGUI : IGUI
     /// </summary>
     public void SetNPCSellList()
     {
-        HandleSelectionGridChange(0);
+        HandleSelectionGridChange(selectGridInt);
     }
 
     public void ClearNPCSellList()
@@ -906,7 +906,7 @@ public class NPCBusinessGUI : IGUI
     /// <summary>
     /// The page, the range and the icons are reset before the lists are swapped, so no texture from
     /// the old tab stays loaded. showType follows the grid index, while the list is chosen by type.
-    /// SetNPCSellList passes 0 whatever tab is selected.
+    /// SetNPCSellList passes the selected tab, so that tab is refreshed with the new lists.
     /// </summary>
     private void HandleSelectionGridChange(int type)
     {
