@@ -8,6 +8,7 @@ public class NPCMaidanGUI : IGUI {
 	private GUIResource guiRes;
 	GUIStyle textInfoStyle;
 	private Texture2D texPhoto;
+	private string photoName;
 
 	/// <summary>
 	/// Team size for the arena this NPC hosts: 1 for one-on-one, 3 for three-on-three. CheckType
@@ -59,7 +60,8 @@ public class NPCMaidanGUI : IGUI {
 		textInfoStyle.padding = new RectOffset ((int)X_16, (int)X_16, (int)X_16, (int)X_16);
 
 		if(Control.npcManager.currentNPC != null) {
-			texPhoto = Resource.GetIcon (Control.npcManager.currentNPC.strPhoto, 78, 78);
+			photoName = Control.npcManager.currentNPC.strPhoto;
+			texPhoto = Resource.GetIcon (photoName, 78, 78);
 		}
 
 		// Clan membership and clan level are requested on open. They gate the enter and sign-up
@@ -75,10 +77,11 @@ public class NPCMaidanGUI : IGUI {
 			gdata = null;
 			guiRes.Free ();
 		}
-		// The photo is released by the current NPC's name. This must still be the same NPC that
-		// was used when Init loaded it.
+		// The photo is released by the name Init loaded it with.
 		if (texPhoto) {
-			Resource.FreeIcon (Control.npcManager.currentNPC.strPhoto);
+			Resource.FreeIcon (photoName);
+			texPhoto = null;
+			photoName = null;
 		}
 	}
 
