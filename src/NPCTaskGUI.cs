@@ -380,8 +380,10 @@ public class NPCTaskGUI : IGUI
                     if (!Control.inputManager.GetState() || sliderControl.IsClick)
                     {
                         GUIEvent(i);
-                        // The return skips the EndGroup calls. This happens after GUIEvent has
+                        // The groups are closed before returning. This happens after GUIEvent has
                         // switched the view or closed the window.
+                        GUI.EndGroup();
+                        GUI.EndGroup();
                         return;
                     }
                 }
