@@ -15,6 +15,7 @@ public class NetManager {
 	public static long offsetTime;
 	
 	public static Timer reconnectTimer;
+	private static readonly System.Object reconnectLock = new System.Object();
 	private int reConnectCount = 0;
 	public NetManager(MessageHandler messageHandler,MessageQueue msgQueue){
 		this.messageHandler = messageHandler;		
@@ -47,28 +48,42 @@ public class NetManager {
 		reConnectCount = 0;
 	}
 	public  void  StartReconnect(){
-		if (reconnectTimer == null) {
-			InitReconnect();
+		lock (reconnectLock) {
+			if (reconnectTimer == null) {
+				InitReconnect();
+			}
+			reconnectTimer.Start ();
 		}
-		reconnectTimer.Start ();
 	}
 	public void StopReconnect(){
-		if (reconnectTimer != null) {
-			reconnectTimer.Stop();
-			reconnectTimer = null;
+		lock (reconnectLock) {
+			if (reconnectTimer != null) {
+				reconnectTimer.Stop();
+				reconnectTimer = null;
+			}
 		}
 	}
 	private void Reconnect(System.Object source, ElapsedEventArgs e){
-		reConnectCount ++;
-		if (reConnectCount >= 3) {
-			reconnectTimer.Stop ();
-			reconnectTimer = null;
+		bool failed = false;
+		lock (reconnectLock) {
+			if (reconnectTimer == null || reconnectTimer != source) return;
+			reConnectCount ++;
+			if (reConnectCount >= 3) {
+				reconnectTimer.Stop ();
+				reconnectTimer = null;
+				failed = true;
+			}
+		}
+		if (failed) {
 			messageHandler.OnReconnect(false);
 			return;
 		}
 		if (socketManager.ConnectSocket (ip, port)) {
-			reconnectTimer.Stop ();
-			reconnectTimer = null;
+			lock (reconnectLock) {
+				if (reconnectTimer == null || reconnectTimer != source) return;
+				reconnectTimer.Stop ();
+				reconnectTimer = null;
+			}
 			messageHandler.OnReconnect(true);
 		}
 	}
