@@ -126,10 +126,10 @@ public class OfficerManager
                         }
                     }
 
-                    // The rank table is loaded only on a successful reply. ReadOfficerAttr is not
-                    // called here, so curOfficerAttr and nextOfficerAttr are only set after a
-                    // promotion.
+                    // The rank table is loaded only on a successful reply, then curOfficerAttr and
+                    // nextOfficerAttr are pointed at the rows for the loaded level.
                     LoadOfficerData(true);
+                    ReadOfficerAttr();
                     break;
                 case -1: //操作失败
                     strOFC = "初始化官职数据，操作失败！";
