@@ -65,7 +65,7 @@ public class OnLineAwardManager
                             // A round with flag 0 still spends its time from the budget even
                             // though it needs no timer, so later rounds only see what is left
                             // after it.
-                            iOffLineSecond -= tempOnLine.iOnLineTotalTime;
+                            iOffLineSecond = Math.Max(0, iOffLineSecond - tempOnLine.iOnLineTotalTime);
                         }
                         else
                         {
