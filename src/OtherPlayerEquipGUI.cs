@@ -122,9 +122,19 @@ public class OtherPlayerEquipGUI : IGUI {
          PlayerManager.otherPlayerEquip = null;
       }
 
-      // Unlike the arrays above, otherPlayerAttr is not null-checked here, and it is nulled only
-      // after its icon name has been used.
-      Resource.FreeIcon(PlayerManager.otherPlayerAttr.strIcon + "_big");
+      if (PlayerManager.otherPlayerFashionDress != null) {
+         for (int i = 0; i < PlayerManager.otherPlayerFashionDress.Length; i ++) {
+            if (PlayerManager.otherPlayerFashionDress[i] != null && PlayerManager.otherPlayerFashionDress[i].texPicture != null) {
+               Resource.FreeIcon(PlayerManager.otherPlayerFashionDress[i].strPictureName);
+               PlayerManager.otherPlayerFashionDress[i].texPicture = null;
+            }
+         }
+      }
+
+      // otherPlayerAttr is nulled only after its icon name has been used.
+      if (PlayerManager.otherPlayerAttr != null) {
+         Resource.FreeIcon(PlayerManager.otherPlayerAttr.strIcon + "_big");
+      }
       RoleBigPicture = null;
       PlayerManager.otherPlayerAttr = null;
 
