@@ -146,6 +146,7 @@ public class PetForCatch : MilitaryState
 					PlayerManager.playerState.DisplayAction("yinchang", WrapMode.Loop, 5);
 					startUseTime = Time.time;
 					iCatchState = 2;
+					isPayForCatchPet = false;
 
 					PlayerManager.petManager.currCatchPet = this;
 				}
@@ -190,7 +191,7 @@ public class PetForCatch : MilitaryState
 	// 候选宠使用银子抓取
 	public void PayForCatchPet()
 	{
-		// The paid flag is never cleared, so every later catch on this pet is sent as a paid one.
+		// The paid flag stays set until a catch is started again from the button.
 		isPayForCatchPet = true;
 		PlayerManager.playerState.DisplayAction("yinchang", WrapMode.Loop, 5);
 		startUseTime = Time.time;
