@@ -176,6 +176,11 @@ public class PetFubenGUI : IGUI {
 					// centre index goes down; the clamp keeps it a valid index into allFubens.
 					iMiddle -= iChange;
 					iMiddle = Mathf.Clamp(iMiddle, 0, allFubens.Count - 1);
+					for (int i = Mathf.Max(0, iMiddle - 2); i <= Mathf.Min(allFubens.Count - 1, iMiddle + 2); i++) {
+						LoadCrossingIcon(allFubens[i]);
+					}
+					iLoadedFirstIcon = Mathf.Min(iLoadedFirstIcon, Mathf.Max(0, iMiddle - 2));
+					iLoadedLastIcon = Mathf.Max(iLoadedLastIcon, Mathf.Min(allFubens.Count - 1, iMiddle + 2));
 					
 					// The offset is cleared after every release, so the next drag starts from the
 					// snapped layout.
