@@ -200,7 +200,7 @@ public class PetGUI : IGUI
 				// flag; the battle pet found last becomes the default. From level 30 on, the loop
 				// stops at the first battle pet.
 				foreach(Pet curr in PetManager.allPets) {
-					if(curr==null) continue;
+					if(curr==null) { defaultIndex++; continue; }
 					curr.resetInbornSkillNeedGoods.HaveCount = Control.packageManager.GetPropsNumByID(curr.resetInbornSkillNeedGoods.iGoods,1);
 					curr.resetUniversalSkillNeedGoods.HaveCount = Control.packageManager.GetPropsNumByID(curr.resetUniversalSkillNeedGoods.iGoods,1);
 					if(PlayerManager.player.iLevel < 30){
@@ -220,7 +220,7 @@ public class PetGUI : IGUI
 						}
 					}
 					// defaultIndex must count null entries too, so it keeps matching list
-					// positions; that is why the increment comes after the null skip.
+					// positions; that is why the null skip increments it as well.
 					defaultIndex++;
 				}
 				// Falls back to the first entry, which may itself be null; SetCurrPetInfo then
@@ -1019,10 +1019,10 @@ public class PetGUI : IGUI
 	
 	/// <summary>
 	/// Refreshes the selected pet from the shared list after a server update. The bound check
-	/// guards against a shorter list, but not against an index of -1.
+	/// guards against a shorter list and against an index of -1.
 	/// </summary>
 	public void ModifyCurrPetInfo(bool resetCulture=false) {
-		if(PetManager.allPets != null && PetManager.allPets.Count > iSelectedPetIndex) {
+		if(PetManager.allPets != null && iSelectedPetIndex >= 0 && PetManager.allPets.Count > iSelectedPetIndex) {
 			SetCurrPetInfo(PetManager.allPets[iSelectedPetIndex],iSelectedPetIndex);
 		}
 		if(resetCulture){
