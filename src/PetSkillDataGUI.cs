@@ -267,7 +267,7 @@ public class PetSkillDataGUI : IGUI {
                         }
                     }
                     // The arrays are built only when the whole loop succeeds. After an exception
-                    // they keep their previous values and the method still returns true.
+                    // the universal table is cleared so the file is parsed again, and the method returns false.
                     allPet = _allPet.ToArray();
                     allUniversalSkillType = _allUniversalSkillType.ToArray();
                     showLeftTags = allPet;
@@ -275,12 +275,13 @@ public class PetSkillDataGUI : IGUI {
                 }
                 catch (System.Exception)
                 {
+                    universalSkills.Clear();
+                    return false;
                 }
             }
             else
             {
-                // Only a missing file reports false. Parse failures inside the try are treated as
-                // loaded.
+                // A missing file shows an alert and reports false.
                 Control.guiManager.OpenGUI(new TipsInfoGUI(TipsInfoGUI.TYPE_STRING, TipsInfoType.MessageThenClose, "宠物技能库数据加载失败!请重新登录再试!"));
                 return false;
             }
@@ -457,7 +458,7 @@ public class PetSkillDataGUI : IGUI {
                     string _allPet = allPet[iSelectedLeftTag];
                     if (!inBornSkills.ContainsKey(_allPet))
                     {
-                        return;
+                        inBornSkills.Add(_allPet, new List<PetSkill>());
                     }
                     SetShowSkill(inBornSkills[_allPet]);
 
@@ -680,7 +681,7 @@ public class PetSkillDataGUI : IGUI {
                             string _allPet = allPet[iSelectedLeftTag];
                             if (!inBornSkills.ContainsKey(_allPet))
                             {
-                                return;
+                                inBornSkills.Add(_allPet, new List<PetSkill>());
                             }
                             SetShowSkill(inBornSkills[_allPet]);
                             break;
@@ -701,7 +702,10 @@ public class PetSkillDataGUI : IGUI {
                 SetSelectedTag();
 				// The scroll range is recomputed after a tab change because the left list may now
 				// have a different length.
-				petSlide.MaxLength = guiRes.rects[51].height * showLeftTags.Length;
+				if (showLeftTags != null)
+				{
+					petSlide.MaxLength = guiRes.rects[51].height * showLeftTags.Length;
+				}
                 break;
             case (int)GUIEventType.CLICK_PAGE:
                 break;
