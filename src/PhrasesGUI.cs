@@ -227,7 +227,7 @@ public    class PhrasesGUI : IGUI
 				
 				// Clicking anywhere on the row picks the phrase; sending is deferred until after
 				// the loop so every row finishes drawing this pass.
-				if(GUI.Button(OffsetRect(guiRes.rects[24], offset), string.Empty,string.Empty))
+				if(GUI.Button(OffsetRect(guiRes.rects[24], offset), string.Empty,string.Empty) && editIndex == -1)
 				{
 					usePhrases = ChatSystemManager.phraseList[i];
 				}
