@@ -735,6 +735,8 @@ public class PlantCropGUI : IGUI
             {
                 FacilityNeed.ComputeNeed(ref levelUpNeed.levelUpNeed, PlayerManager.player.iLevel);
                 FacilityNeed.LoadIcon(ref levelUpNeed.levelUpNeed, false);
+                if (iCurrLevel == Control.homelandManager.iMaxLandLevel)
+                    levelUpNeed.isFullLevel = true;
             }
 
             // This is the same clamp as in InitAttribute, and it keeps the landLevel index within
