@@ -3917,7 +3917,7 @@ public class PlayerManager
     public void HandleInformAthleticsReady(Message reMsg)
     {
         int result = reMsg.GetShort();
-        if (result == 0 && isInScene)
+        if (result == 0)
         {
             int time = reMsg.GetInt();
             if (isInScene)
