@@ -279,6 +279,8 @@ public class PlayerMenuGUI : IGUI
 			if(GUI.Button(new Rect(0,j*guiRes.rects[10].height,guiRes.rects[9].width,guiRes.rects[9].height),strMenus[j],buttonStyle) && sliderControl.IsClick && menuItem != null){
 				menuItem.Call(menuEvents[j]);
 				Control.guiManager.CloseGUI();
+				GUI.EndGroup();
+				GUI.EndGroup();
 				return;
 			}
 		}
