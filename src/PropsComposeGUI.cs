@@ -716,9 +716,22 @@ public class PropsComposeGUI : IGUI
 		}
 		else
 		{
-			// A stack of N can fill at most N empty slots. The same Props reference goes into each
-			// one, and the stack's own count is not changed here.
+			// A stack of N can fill at most N slots in total, counting slots it already holds. The
+			// same Props reference goes into each one, and the stack's own count is not changed here.
 			int iCount = stone.iCurStack;
+			if (firstProps != null && firstProps.id == stone.id)
+			{
+				iCount -= 1;
+			}
+			if (secondProps != null && secondProps.id == stone.id)
+			{
+				iCount -= 1;
+			}
+			if (thirdProps != null && thirdProps.id == stone.id)
+			{
+				iCount -= 1;
+			}
+			int iStartCount = iCount;
 			if (firstProps == null && iCount > 0)
 			{
 				firstProps = stone;
@@ -734,9 +747,9 @@ public class PropsComposeGUI : IGUI
 				thirdProps = stone;
 				iCount -= 1;
 			}
-			// The stone was placed at least once if the remaining count differs from the stack
-			// size. If no slot was free, the "full" tip is shown instead of locking the stone.
-			if (iCount != stone.iCurStack)
+			// The stone was placed at least once if the remaining count differs from the count
+			// before placing. If no slot was free, the "full" tip is shown instead of locking the stone.
+			if (iCount != iStartCount)
 			{
 				tmp = true;
 			}
