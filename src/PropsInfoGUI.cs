@@ -964,6 +964,7 @@ public class PropsInfoGUI : IGUI
     private void SetMenu(Props props)
     {
         if (!isNeedUpdataMenu || props == null) return;
+        indexList.Clear();
         GameMenuItem.targetProps = props;
         bool canTakeOffEquip = true;
         bool isEnableOpenUI = true;
@@ -1341,13 +1342,23 @@ public class PropsInfoGUI : IGUI
 
             // Shifts the main resource into the right half before the compare resource is loaded.
             // The compare resource keeps the original left-hand positions.
-            mainGuiRes.Replace(false, width, height);
-            // A fresh copy of the same layout is loaded for the left panel. Free() releases it
-            // again together with the main one.
-            compareGuiRes = new GUIResource("PropsInfoGUI", true);
+            if (compareGuiRes == null)
+            {
+                mainGuiRes.Replace(false, width, height);
+                // A fresh copy of the same layout is loaded for the left panel. Free() releases it
+                // again together with the main one.
+                compareGuiRes = new GUIResource("PropsInfoGUI", true);
+            }
         }
         else if (itype == 3)		//单个弹出面板
         {
+            FreeIcons(false);
+            if (compareGuiRes != null)
+            {
+                compareGuiRes.Free(); compareGuiRes = null;
+                mainGuiRes.Free();
+                mainGuiRes = new GUIResource("PropsInfoGUI", true);
+            }
             gdata.x = (Screen.width - mainGuiRes.width) / 2;
             gdata.y = (Screen.height - mainGuiRes.height) / 2;
             gdata.width = mainGuiRes.width;
