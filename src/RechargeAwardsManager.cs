@@ -225,7 +225,7 @@ public class RechargeAwardsManager
                     // dropped. A duplicate pack and suit key throws from Dictionary.Add.
                     if (allPacks.TryGetValue(suit.pack_id, out pack1)) {
                         pack1.suits.Add(suit);
-                        allSuits.Add(suit.pack_id.ToString() + suit.id.ToString(), suit);
+                        allSuits.Add(suit.pack_id.ToString() + "_" + suit.id.ToString(), suit);
                     }
                 }
 
@@ -309,7 +309,7 @@ public class RechargeAwardsManager
                             Control.fightGUI.HandleMultiTwinkler(FightGUI.Func.chongzhijiangli, false, 1);
                             Suit suit1;
                             Pack pack1;
-                            if (allSuits.TryGetValue(geted_pack_id.ToString() + geted_set_id.ToString(), out suit1) && allPacks.TryGetValue(suit1.pack_id, out pack1)) {
+                            if (allSuits.TryGetValue(geted_pack_id.ToString() + "_" + geted_set_id.ToString(), out suit1) && allPacks.TryGetValue(suit1.pack_id, out pack1)) {
                                 if (suit1.prizes != null) {
                                     for (int i = 0; i < suit1.prizes.Length; i++)
                                     {
@@ -335,7 +335,7 @@ public class RechargeAwardsManager
                         else {
                             Suit suit1;
                             Pack pack1;
-                            if (allSuits.TryGetValue(geted_pack_id.ToString() + geted_set_id.ToString(), out suit1) && allPacks.TryGetValue(suit1.pack_id, out pack1)) {
+                            if (allSuits.TryGetValue(geted_pack_id.ToString() + "_" + geted_set_id.ToString(), out suit1) && allPacks.TryGetValue(suit1.pack_id, out pack1)) {
                                 if (suit1.prizes != null) {
                                     for (int i = 0; i < suit1.prizes.Length; i++)
                                     {
