@@ -127,13 +127,15 @@ public class RechargeRankingGUI : IGUI {
 
 				// A claim always sends the first pack and its first suit. This line needs at least
 				// one pack with at least one suit.
-				act_id = act.id; pack_id = act.packs[0].id;set_id = act.packs[0].suits[0].id;
+				act_id = act.id;
+				if (act.packs != null) {
+						pack_id = act.packs[0].id;set_id = act.packs[0].suits[0].id;
+				}
 				sliderControl.SlideToTop();
 		}
 		
 		
 		private void Free () {
-				pam = null;
 				if (guiRes != null) {
 						guiRes.Free ();
 						guiRes = null;
