@@ -486,6 +486,7 @@ public class RelicDiggerGUI:IGUI
     public void Free()
     {
         guiRes.Free();
+        desRes.Free();
         LoadPropIcon(true);
         croplandGUI = null;
         Graphics.FreeFlyIconAndString();
