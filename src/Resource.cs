@@ -594,7 +594,7 @@ public class Resource
 	// 分析登陆服务器列表的数据
 	public static void ReadLoginServerList(){
 		// login_server holds entries of the form "ip:port" joined by '|'; for example "a:1|b:2"
-		// gives the list {a, b} and the ports {1, 2}. An entry without ':' makes ip_port[1] throw.
+		// gives the list {a, b} and the ports {1, 2}. An entry without ':' takes LOGIN_SERVER_PORT.
 		string[] loginServerList = NetworkConfig.LOGIN_SERVER_IP.Split('|');
 		if(loginServerList!=null && loginServerList.Length>0){
 			NetworkConfig.LOGIN_SERVER_LIST = new string[loginServerList.Length];
@@ -604,7 +604,7 @@ public class Resource
 				 ip_port = loginServerList[i].Split(':');
 				if(ip_port!=null && ip_port.Length>0){
 					NetworkConfig.LOGIN_SERVER_LIST[i] = ip_port[0];
-					NetworkConfig.PORT_LIST[i] = int.Parse(ip_port[1]);
+					NetworkConfig.PORT_LIST[i] = ip_port.Length>1 ? int.Parse(ip_port[1]) : NetworkConfig.LOGIN_SERVER_PORT;
 				}
 			}
 			ip_port = null;
