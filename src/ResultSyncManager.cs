@@ -64,6 +64,7 @@ public class ResultSyncManager
             if (rs.lCastRole == role && rs.iAttackNumber == attack && rs.iSkillId == skillId)
             {
                 rs.RecoverData();
+                hitResultInClient.Remove(rs);
                 return;
             }
         }
