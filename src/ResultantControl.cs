@@ -644,7 +644,7 @@ public class ResultantControl : MonoBehaviour
 						v1.y = 0f;
 
 						// 计算技能位移方向上的距离是否符合
-						float dotF = Vector3.Dot(forward, closePos);
+						float dotF = Vector3.Dot(forward, closePos - v1);
 						if (dotF < 0 || dotF > fRadius)
 						{
 							continue;
