@@ -122,7 +122,7 @@ public class RewardInviteGUI : IGUI
         }
         gdata = null;
         // Icons are released only for props whose texIcon was loaded by ShowArea. texIcon itself
-        // is not cleared here.
+        // is cleared here so ShowArea loads it again on the next open.
         if (DailyLoginManager.aInviteReward != null)
         {
             for (int i = 0; i < DailyLoginManager.aInviteReward.Length; i++)
@@ -134,6 +134,7 @@ public class RewardInviteGUI : IGUI
                         if (DailyLoginManager.aInviteReward[i].aAwardProps[j] != null && DailyLoginManager.aInviteReward[i].aAwardProps[j].texIcon != null)
                         {
                             Resource.FreeIcon(DailyLoginManager.aInviteReward[i].aAwardProps[j].strIcon);
+                            DailyLoginManager.aInviteReward[i].aAwardProps[j].texIcon = null;
                         }
                     }
                 }
