@@ -201,7 +201,8 @@ public class SafeZoneState : MonoBehaviour
                 {
                     if (((MilitaryState)v).Camp == ParamData.MilitaryCamp_Right ||
                         ((MilitaryState)v).Camp == ParamData.MilitaryCamp_Monster ||
-                        ((MilitaryState)v).Camp == MilitaryState.Camp_Other_Right)
+                        ((MilitaryState)v).Camp == MilitaryState.Camp_Other_Right ||
+                        in_this_obj.Contains(((MilitaryState)v).gameObject))
                     {
                         MilitaryState state = (MilitaryState)v;
                         if (IsInSafeZone(state))
