@@ -31,13 +31,12 @@ public class ScrollControl {
 		{
 			if(Input.GetTouch(0).phase == TouchPhase.Moved)
 			{
-				// A new reference point is taken at most every 0.15 s, so drag deltas are measured
-				// over that window.
+				// The reference point is taken when the drag starts; drag deltas are then measured
+				// from the previous frame's position.
 				if(Time.time - storehavemovetimeleft > 0.15f)
 				{
 					iskeepmoving = true;
 					storehavemovetimeleft = Time.time;
-					prevposition = Input.GetTouch(0).position;
 				}
 				
 				isStartmove = true;
@@ -45,10 +44,11 @@ public class ScrollControl {
 				{
 					startmovetime = Time.time;
 					havestorestartmovetime = true;	
+					startmovePosition = Input.GetTouch(0).position;
+					prevposition = Input.GetTouch(0).position;
 				}		
-				startmovePosition = Input.GetTouch(0).position;				
 			}
-			else if(Input.GetTouch(0).phase == TouchPhase.Ended)
+			else if(Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled)
 			{
 				if(isStartmove)
 				{
@@ -57,8 +57,8 @@ public class ScrollControl {
 					
 					Vector2 endTouchPosition = Input.GetTouch(0).position;
 					// Release speed is the vertical distance moved over the elapsed time, divided
-					// by 6. Note that startmovePosition is updated on each move, so the distance
-					// covers only the final stretch.
+					// by 6. Note that startmovePosition is taken when the drag starts, so the distance
+					// covers the whole drag.
 					touchSpeed = (endTouchPosition - startmovePosition).y / (Time.time - startmovetime) / 6.0f;
 					// Each frame removes a tenth of the starting speed, so coasting stops after
 					// about ten frames unless an edge is reached first.
@@ -77,10 +77,15 @@ public class ScrollControl {
 		{
 			if(touchSpeed != 0)
 			{
-				// touchSpeed is not clamped at zero; an exact zero is what ends coasting, and the
+				// touchSpeed is clamped at zero once it would change sign, which ends coasting, and the
 				// edge clamps below also stop it.
 				slidery = slidery + touchSpeed+0.0f;
 				touchSpeed -= messspeed;
+				if(touchSpeed * messspeed <= 0)
+				{
+					touchSpeed = 0;
+					isendmove = false;
+				}
 				if(slidery >= scrollheight)
 				{
 					slidery= scrollheight;
@@ -99,6 +104,7 @@ public class ScrollControl {
 		{
 			// Tracks the finger directly, clamped to the range 0 to scrollheight.
 			slidery = slidery + (Input.GetTouch(0).position - prevposition).y;
+			prevposition = Input.GetTouch(0).position;
 			if(slidery >= scrollheight)
 			{
 				slidery = scrollheight;
