@@ -125,7 +125,7 @@ public class SelectRoleGUI : IGUI
 
 
         // The row count is reset on every Init. It stays 3 unless there are more created roles
-        // than maxCreate, and then there is one row per role. With maxCreate 3 and 5 roles you get
+        // than maxCreate or than 3, and then there is one row per role. With maxCreate 3 and 5 roles you get
         // 5 rows. With 2 roles you get 3 rows, and the last row offers creation.
         iRectLen = 3;
 
@@ -136,7 +136,7 @@ public class SelectRoleGUI : IGUI
             PlayerManager.maxCreate = iRectLen;
         }
 
-        if (PlayerManager.AlreadyCreateRoleList.Count > PlayerManager.maxCreate)
+        if (PlayerManager.AlreadyCreateRoleList.Count > PlayerManager.maxCreate || PlayerManager.AlreadyCreateRoleList.Count > iRectLen)
         {
             iRectLen = PlayerManager.AlreadyCreateRoleList.Count;
         }
