@@ -132,7 +132,7 @@ public class SelectionBoxGUI : IGUI
 
             // Rows start at the slide position within the group. Each row then moves down by one
             // row height.
-            Vector2 posOffset = new Vector2(slide.CurrSlidePos - guiRes.rects[8].x, -guiRes.rects[8].y);
+            Vector2 posOffset = new Vector2(-guiRes.rects[8].x, slide.CurrSlidePos - guiRes.rects[8].y);
             for (int i = 0; i < m_aTipList.Length; i++)
             {
                 int nIndexColor = (int)GUIColor.WillPurple;
