@@ -403,8 +403,9 @@ public class SevenDayRewardGUI : IGUI
                                     rectSelect = rectFirstProps;
                                     iSelectPropsID = DailyLoginManager.aSevenDayRewards[i].aAwardProps[j].iPropsId;
                                     GUIEvent((int)EventID.TO_PROPSINFO);
-                                    // Returning here skips the closing EndGroup calls for the two
-                                    // groups opened above.
+                                    // The two groups opened above are closed before returning.
+                                    GUI.EndGroup();
+                                    GUI.EndGroup();
                                     return;
                                 }
                             }
@@ -429,6 +430,8 @@ public class SevenDayRewardGUI : IGUI
 	                            // not the row index.
 	                            iSelectDay = DailyLoginManager.aSevenDayRewards[i].iCreatRoleDays;
 	                            GUIEvent((int)EventID.GET_DAYREWARD);
+	                            GUI.EndGroup();
+	                            GUI.EndGroup();
 	                            return;
 	                        }
 	                    }
