@@ -83,8 +83,8 @@ public class SinglePayGUI : IGUI
 		this.labelStyle.alignment = TextAnchor.MiddleLeft;
 		this.labelStyle.font = CommonFont.commonFont;
 		this.labelStyle.fontSize = CommonFont.smallSize;
-		// Only the event stored under key 2 is shown; if it is absent, act stays null and ShowArea
-		// will fail on act.packs.
+		// Only the event stored under key 2 is shown; if it is absent, act stays null and the panel
+		// is not drawn.
 		if (Control.rechargeAwardsManager.acts.TryGetValue(2, out this.act))
 		{
 			int num = 0;
@@ -135,7 +135,6 @@ public class SinglePayGUI : IGUI
 
 	private void Free()
 	{
-		this.pam = null;
 		if (this.guiRes != null)
 		{
 			this.guiRes.Free();
@@ -180,7 +179,7 @@ public class SinglePayGUI : IGUI
 
 	public void Draw()
 	{
-		if (this.gdata != null && this.gdata.isShow)
+		if (this.gdata != null && this.gdata.isShow && this.act != null)
 		{
 			this.ShowArea();
 		}
