@@ -133,6 +133,9 @@ public class Slide {
             // Modf works on the absolute value, so the remainder is the distance past the previous
             // cell boundary in the negative direction.
             float num4 = Modf(m_fSlidePos, m_fCellSize);
+            if (num4 < 0f) {
+                num4 += m_fCellSize;
+            }
             if (num4 > 1.5f || num4 < -1.5f) {
                 // Gives an ease-out of twice the remainder per second, with at least 1 pixel per
                 // frame. Remainders of 1.5 or less are left alone to avoid jitter.
