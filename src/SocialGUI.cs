@@ -371,6 +371,10 @@ public class SocialGUI : IGUI
         mailBoxGuiRes = new GUIResource("MailBoxGUI", true, 0, 0);
         mailContentRes = new GUIResource("MailContentGUI", true, 0, 0);
         mailEditRes = new GUIResource("MailEditGUI", true, 0, 0);
+        if (mailToPost == null)
+        {
+            mailToPost = new Mail();
+        }
 
         mentorshipGuiRes = new GUIResource("MentorshipGUI", true, 0, 0);
         desGuiRes = new GUIResource("MentorshipDesGUI");
@@ -421,12 +425,15 @@ public class SocialGUI : IGUI
     /// </summary>
     public void Open()
     {
-        SetTab(SelectTab);
+        int tab = SelectTab;
+        SelectTab = -1;
+        SetTab(tab);
         foreach (List<Friend> socialList in FriendsManager.socialsList)
         {
             socialList.Clear();
         }
         Control.mailManager.RecvMailList.Clear();
+        currMailPage = 1;
         FriendsManager.GetSocialityCount(true);
         Control.mailManager.GetMailCount(true);
         guiData.isShow = true;
