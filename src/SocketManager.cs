@@ -4,7 +4,7 @@ using System.Threading;
 using System.Net;
 
 /// <summary>
-/// Owns one TCP socket and one UDP socket, which share one 64 KB receive buffer. TCP data goes to
+/// Owns one TCP socket and one UDP socket, each with its own 64 KB receive buffer. TCP data goes to
 /// the message queue; UDP data is handled directly in the receive callback.
 /// </summary>
 public class SocketManager
@@ -12,10 +12,12 @@ public class SocketManager
 
 	public const int BUFFERSIZE = 64 * 1024;
 	/// <summary>
-	/// The TCP receive, the ReceiveData loop and the UDP receive all write into this same array, so
+	/// The TCP receive and the ReceiveData loop both write into this same array, so
 	/// each read is copied out before the next receive is started.
 	/// </summary>
 	private byte[] buffer = new byte[SocketManager.BUFFERSIZE];
+	private byte[] udpBuffer = new byte[SocketManager.BUFFERSIZE];
+	private readonly object httpLock = new object ();
 	private Socket socket;
 	private NetManager netManager;
 	private MessageQueue messageQueue;
@@ -104,17 +106,36 @@ public class SocketManager
 	private void ReceiveCallback (IAsyncResult ar)
 	{
 		
-		// A zero-length read stores nothing, but receiving is re-armed for as long as
-		// socket.Connected stays true.
-		int length = socket.EndReceive (ar); //结束接收
+		// A zero-length read means the server closed the connection, so receiving stops and the
+		// socket is marked not ready.
+		Socket s = socket;
+		if (s == null) {
+			return;
+		}
+		int length = 0;
+		try {
+			length = s.EndReceive (ar); //结束接收
+		} catch (Exception e) {
+			return;
+		}
 		
 		if (length > 0) {
 			//保存数据
 			SaveData (buffer, length);
+		} else {
+			if (s == socket) {
+				isSocketReady = false;
+			}
+			return;
 		}
 		
 		// 递归，持续接收数据
-		Receive ();
+		if (s == socket) {
+			try {
+				Receive ();
+			} catch (Exception e) {
+			}
+		}
 	}
 
 	//保存数据
@@ -136,7 +157,7 @@ public class SocketManager
 	public bool IsSocketConnected ()
 	{
 		// This reads the live socket state. IsSocketReady instead returns a flag that only
-		// ConnectSocket, Send and CloseSocket change.
+		// ConnectSocket, Send, CloseSocket and a receive that finds the connection closed change.
 		return (null != socket && socket.Connected);
 	}
 
@@ -285,8 +306,9 @@ public class SocketManager
 			return;
 		}
 
-		// epServer is passed by ref, so the sender's address of each datagram replaces it.
-		udp.BeginReceiveFrom (buffer, 0, BUFFERSIZE, SocketFlags.None, ref epServer, new AsyncCallback (ReceiveCallbackUDP), null);
+		// The sender's address of each datagram is received into a local endpoint.
+		EndPoint epSender = new IPEndPoint (IPAddress.Any, 0);
+		udp.BeginReceiveFrom (udpBuffer, 0, BUFFERSIZE, SocketFlags.None, ref epSender, new AsyncCallback (ReceiveCallbackUDP), null);
 	}
 	
 	private void ReceiveCallbackUDP (IAsyncResult ar)
@@ -306,16 +328,17 @@ public class SocketManager
 		}
 
 		int length = 0;
+		EndPoint epSender = new IPEndPoint (IPAddress.Any, 0);
 		try{
 			// On an exception length stays 0, nothing is handled, and receiving is started again.
-			length = udp.EndReceiveFrom (ar, ref epServer); //结束接收
+			length = udp.EndReceiveFrom (ar, ref epSender); //结束接收
 		}catch(Exception e){
 		}
 
-		if (length > 0) {
+		if (length > 0 && epSender.Equals (epServer)) {
 			//保存数据
 			byte[] tempData = new byte[length];
-			Array.Copy (buffer, tempData, length);
+			Array.Copy (udpBuffer, tempData, length);
 			Message message = new Message (tempData);
 			if (message != null) {
 				// UDP messages skip the queue and are handled on the socket callback thread.
@@ -348,8 +371,12 @@ public class SocketManager
 	/// </summary>
 	public void HttpRequest (string parm)
 	{
-		http_parm = parm;
-		new Thread(new ThreadStart(this.HttpRequest)).Start();
+		new Thread(() => {
+			lock (httpLock) {
+				http_parm = parm;
+				this.HttpRequest ();
+			}
+		}).Start();
 	}
 	
 	private void HttpRequest ()
