@@ -278,6 +278,7 @@ public class SpiritManager
         }
         else
         {
+            isTrainBtnEnable = true;
             if (msg != null)
             {
                 short result = msg.GetShort();
@@ -309,8 +310,8 @@ public class SpiritManager
                             
                             //更新总的将魂值和显示的将魂值
                             UpdateJianghun();
-                            // The button is re-enabled only on this path. Failure replies leave
-                            // isTrainBtnEnable false.
+                            // The button is re-enabled for every reply. Only the automatic
+                            // level-up request disables it again.
                             isTrainBtnEnable = true;
                         }
                     }
