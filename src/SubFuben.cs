@@ -68,6 +68,7 @@ public class SubFuben
         clone.iSurpTime = sub.iSurpTime;
         clone.iSurpBuyTime = sub.iSurpBuyTime;
         clone.iEliteCrossing = sub.iEliteCrossing;
+        clone.strNumeAward = sub.strNumeAward;
         clone.isTeam = sub.isTeam;
         clone.iIndex = sub.iIndex;
         clone.iVipLevel = sub.iVipLevel;
