@@ -504,7 +504,7 @@ public class TaskListGUI : IGUI
 					{
 						if (flagCalc)
 						{
-							height_3 = textInfoStyle.CalcHeight(new GUIContent(data03),contWidth);
+							height_3 = textInfoStyle.CalcHeight(new GUIContent("<color=#debd5c>\n接任务NPC：</color>" + data03),contWidth);
 						}
 						GUI.Label(new Rect(0,y,contWidth,height_3),"<color=#debd5c>\n接任务NPC：</color>" + data03,textInfoStyle);
 						y += height_3;
