@@ -305,7 +305,8 @@ public class TaskManager
 				promptString = "角色等级不满足！";
 				// On a level failure, a branch task is removed from the log. Other task types
 				// stay.
-				Task branchTask = tasks[taskId];
+				Task branchTask;
+				tasks.TryGetValue(taskId, out branchTask);
 				if (branchTask != null && branchTask.type == Task.TYPE_BRANCH)
 				{
 					tasks.Remove(taskId);
