@@ -204,9 +204,8 @@ public class TeamGUI : IGUI
             GUI.Window(guiData.id, new Rect(guiData.x, guiData.y, guiData.width, guiData.height), Window, string.Empty, GUIStyle.none);
             GUI.BringWindowToFront(guiData.id);
         }
-        // guiData is dereferenced outside the null check above, so this throws once Close has set
-        // guiData to null.
-        if (!guiData.isFocus)
+        // guiData is checked again here, since Close sets it to null.
+        if (guiData != null && !guiData.isFocus)
         {
             FadeInOut.DrawAlpha(new Rect(0, 0, Screen.width, Screen.height));
         }
@@ -639,9 +638,11 @@ public class TeamGUI : IGUI
 
 	private void OnSelectPlayer(string strPlayerName, Int32 iPlayerID,int iInviteNeedType, int iInviteNeedValue)
     {
-		// A player already in the party is rejected before any invite state is touched. On this
-		// path isInviting and isInvitingAi stay set until the next selection.
+		// A player already in the party is rejected before any invite is sent. On this path
+		// isInviting and isInvitingAi are cleared as well.
 		if (Control.groupManager.IsInTeam (iPlayerID)) {
+			isInviting = false;
+			isInvitingAi = false;
 			Control.guiManager.OpenGUI (new TipsInfoGUI (1, 2, "邀请对象已经在队伍中了",false));
 			return;
 		}
