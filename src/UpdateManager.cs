@@ -1095,7 +1095,7 @@ public class UpdateManager : MonoBehaviour
 		{
 			if (Application.platform == RuntimePlatform.IPhonePlayer)
 			{
-				Control.updateManager.InstallClient();
+				Application.OpenURL(IOS_URL);
 			}
 			else
 			{
