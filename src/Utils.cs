@@ -537,7 +537,7 @@ public class Utils
 		float length = 0;
 		for(int i = 0; i < txt.Length; ++i)
 		{
-			int code = txt[i].GetHashCode ();
+			int code = (int)txt[i];
 			if(code <= 126)
 			{
 				if(code >= 65 && code <= 90)
