@@ -72,6 +72,7 @@ public class WaveAudio
         // skip is the read step in floats: the rounded frequency ratio times the source channel
         // count. Example: 44100 Hz stereo to 22050 gives (int)(2.0 + 0.5) = 2, times 2 = 4.
         int skip = (int) ((float) Mathf.Max(audioClip.frequency,target_frequency) / (float) target_frequency + 0.5f) * audioClip.channels;
+        source_frequency = audioClip.frequency / (skip / audioClip.channels);
 
 		// サンプリング周波数 * 長さ = サンプリング数
 		int sample_size = (int) (source_frequency * target_length);	
@@ -104,7 +105,7 @@ public class WaveAudio
         mstream.Write(BitConverter.GetBytes(source_frequency * target_channels * 2), 0, 4);
 
 		// block size
-        mstream.Write(BitConverter.GetBytes((short) 2), 0, 2);
+        mstream.Write(BitConverter.GetBytes((short) (target_channels * 2)), 0, 2);
 
 		// bit/sec 
         mstream.Write(BitConverter.GetBytes((short) WAV_FORMAT_SIZE), 0, 2);
@@ -168,12 +169,13 @@ public class WaveAudio
 		
 		CompressedAudio audio_data = new CompressedAudio();
 
- 		// The output rate is the lower of the clip rate and the target.
+ 		// The output rate starts as the lower of the clip rate and the target; the exact rate is set below.
  		audio_data.frequency = Mathf.Min(audioClip.frequency,target_frequency);
 
         // Multiplying by the channel count keeps only the first channel, so the result is mono, as
         // UncompressAudio expects.
         int skip = (int) ((float) Mathf.Max(audioClip.frequency,target_frequency) / (float) target_frequency + 0.5f) * audioClip.channels;
+        audio_data.frequency = audioClip.frequency / (skip / audioClip.channels);
 
 		//
 		// 导入音频道cold
