@@ -578,7 +578,7 @@ public class WeaponForgeGUI : IGUI
 		if (GrabBagManager.GrabBagTable.ContainsKey (1)) {
 			gb_one = GrabBagManager.GrabBagTable [1];
 		}
-		if (gb_one != null) {
+		if (gb_one != null && gb_one.bundles != null && gb_one.bundles.Count > 0) {
 			UnityEngine.Graphics.DrawTexture (guiRes.rects [138], guiRes.images [138], flash_effects[0]);
 			if (gb_one.bundles [0].free_grab_remain > 0) {
 				if (gb_one.bundles [0].free_timer <= 0) { //免费并到时间
@@ -615,7 +615,7 @@ public class WeaponForgeGUI : IGUI
 		if (GrabBagManager.GrabBagTable.ContainsKey (2)) {
 			gb_two = GrabBagManager.GrabBagTable [2];
 		}
-		if (gb_two != null) {
+		if (gb_two != null && gb_two.bundles != null && gb_two.bundles.Count > 0) {
 			UnityEngine.Graphics.DrawTexture (guiRes.rects [139], guiRes.images [138], flash_effects[1]);
 			if (gb_two.bundles [0].free_grab_remain > 0) {
 				if (gb_two.bundles [0].free_timer <= 0) { //免费并到时间
