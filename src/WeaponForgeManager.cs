@@ -43,7 +43,7 @@ public class WeaponForgeManager
 					data.max_intensify_level = dataFile.GetByte();  // 神兵强化最高等级
 					dataFile.GetString();                           // 成长属性(没用)
 					dataFile.GetString();                           // 强化属性(没用)
-					dataFile.GetByte();                             // 星级最高等级
+					data.max_star_level = dataFile.GetByte();       // 星级最高等级
 					dataFile.GetInt();
 					dataFile.GetInt();
 					data.unlock_cost_num = dataFile.GetInt();
@@ -253,7 +253,8 @@ public class WeaponForgeManager
 				}
 
 				// 清空打造材料，重新收集
-				state_1.weapon_data.forge_materials.Clear();
+				if (state_1.weapon_data != null)
+					state_1.weapon_data.forge_materials.Clear();
 
 				// 收集神兵的打造材料
 				short num = msg.GetShort();
@@ -267,7 +268,8 @@ public class WeaponForgeManager
 					data.need_num = msg.GetShort();
 					data.curr_num = Control.packageManager.GetPropsNumByID(data.prop_id, 1);
 
-					state_1.weapon_data.forge_materials.Add(data);
+					if (state_1.weapon_data != null)
+						state_1.weapon_data.forge_materials.Add(data);
 				}
 
 				// 消耗类型及数量
@@ -330,7 +332,8 @@ public class WeaponForgeManager
 					WeaponForgeManager.SetAttribute(ref state_1.next_intensify_att, at_type, at_value);
 				}
 
-				weapons_state.Add(state_1);
+				if (state_1.weapon_data != null)
+					weapons_state.Add(state_1);
 			}
 
 			// 按神兵品阶排序
