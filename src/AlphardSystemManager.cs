@@ -677,6 +677,10 @@ public class AlphardSystemManager
                                     }
                                 }
                             }
+                            else
+                            {
+                                aHolyBeast[i].UnPickSpirits = null;
+                            }
 
                             break;
                         }
