@@ -178,6 +178,35 @@ public class RewardTests : IDisposable
     }
 
     [Fact]
+    public void AChallengeRewardOfItemsOnlyPaysNoGoldOfTheRewardBefore()
+    {
+        // A rank reward of 300 gold, already claimed; then the next one: 3 回春丹 and no currency, not yet claimed.
+        Message before = new Message();
+        before.PutShort(0); before.PutByte(1); before.PutInt(12);
+        before.PutShort(1); before.PutByte((byte)PlayerManager.EnumPlayerValue.Huangjin); before.PutInt(300);
+        before.PutShort(0);
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITCHALLENGEAWARDS, before);
+        Assert.True(GameFixture.Frames(100, () => ChallengeManager.ChallengeRewards != null && ChallengeManager.ChallengeRewards.iChallengeRank == 12));
+        Message award = new Message();
+        award.PutShort(0); award.PutByte(0); award.PutInt(15);
+        award.PutShort(0);
+        award.PutShort(1); award.PutInt(7101); award.PutString("回春丹"); award.PutByte(2); award.PutString("icon_dan"); award.PutShort(3);
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITCHALLENGEAWARDS, award);
+        Assert.True(GameFixture.Frames(100, () => ChallengeManager.ChallengeRewards.iChallengeRank == 15 && ChallengeManager.ChallengeRewards.iFlag == 1));
+        OpenRewards();
+        Assert.True(GameFixture.Click("每日奖励"));
+        Assert.True(GameFixture.Frames(10, () => GameFixture.Shows("挑战奖励")));
+        GameFixture.Server.Clear();
+        Assert.True(GameFixture.Click("领取"));
+        GameFixture.Server.Expect(MessageID.ChallengeGetAwardReq);
+        Message got = new Message();
+        got.PutShort(0);
+        GameFixture.Server.Send(MessageID.ChallengeGetAwardRes, got);
+        Assert.True(GameFixture.Frames(100, () => ChallengeManager.ChallengeRewards.iFlag == 0));
+        Assert.Equal(gold, PlayerManager.player.iGold);
+    }
+
+    [Fact]
     public void VisitsAreExchangedForTheRewardTheyReach()
     {
         // The server's visit data (14500): 3 visits this week, none exchanged; 2 visits give 100
