@@ -420,6 +420,22 @@ public class GatheringTests
     }
 
     [Fact]
+    public void AGatheringTheServerRefusesForAFullBagLeavesTheHerbToGatherAgain()
+    {
+        CollectionState herb = SpawnHerb();
+        Begin();
+        Message m = ActivityKit.Reply(-3);
+        m.PutInt(7);
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_COMPLETEGATHERING, m);
+        Assert.True(ActivityKit.Shown("包裹空间不足，采集失败！"));
+        Assert.True(GameFixture.Click("确定"));
+        Assert.False(CollectionManager.STATE_COLLECTING);
+        Assert.True(herb.isCanBeCollected);
+        Assert.True(GameFixture.Frames(5, HandShown));
+        Clear();
+    }
+
+    [Fact]
     public void MovingWhileGatheringTellsTheServerToStopAndTheHandComesBack()
     {
         SpawnHerb();
