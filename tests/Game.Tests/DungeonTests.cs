@@ -465,6 +465,21 @@ public class DungeonTests : IDisposable
         Assert.Equal(502, EnteredInstance(() => GameFixture.Click("确定")));
     }
 
+    [Fact]
+    public void ALimitTowerFloorClearedWithoutStarsStillCountsDownToItsCards()
+    {
+        GameFixture.Server.Send(MessageID.FUBEN_REP, FubenScene(502, "极限二层", 21));
+        Assert.True(SceneReady(502));
+        // The server's result: no stars, 80 s, 100 experience, 50 gold, one free flop and one card.
+        Message done = new Message();
+        done.PutByte(0); done.PutInt(80); done.PutInt(0); done.PutInt(100); done.PutInt(50);
+        done.PutByte(1); done.PutByte(0); done.PutInt(10);
+        done.PutShort(1); done.PutInt(3001); done.PutString("铜钱"); done.PutString("icon_money"); done.PutByte(1); done.PutInt(2);
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_BEASTFUBENCOMPLETE, done);
+        Assert.True(GameFixture.Frames(600, () => GameFixture.Shows("通关<color=yellow>极限二层</color>")));
+        Assert.True(GameFixture.Frames(10, () => GameFixture.Shows("预览倒计时：")));
+    }
+
     /// <summary>The limit tower's floors (S_2_C_LIMITTOWER_INFO): three, the third locked; floor 501's
     /// best record 65 s.</summary>
     internal static Message LimitTowerInfo()
