@@ -470,14 +470,41 @@ public class DungeonTests : IDisposable
     {
         GameFixture.Server.Send(MessageID.FUBEN_REP, FubenScene(502, "极限二层", 21));
         Assert.True(SceneReady(502));
-        // The server's result: no stars, 80 s, 100 experience, 50 gold, one free flop and one card.
-        Message done = new Message();
-        done.PutByte(0); done.PutInt(80); done.PutInt(0); done.PutInt(100); done.PutInt(50);
-        done.PutByte(1); done.PutByte(0); done.PutInt(10);
-        done.PutShort(1); done.PutInt(3001); done.PutString("铜钱"); done.PutString("icon_money"); done.PutByte(1); done.PutInt(2);
-        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_BEASTFUBENCOMPLETE, done);
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_BEASTFUBENCOMPLETE, LimitTowerDone(0, 8000));
         Assert.True(GameFixture.Frames(600, () => GameFixture.Shows("通关<color=yellow>极限二层</color>")));
         Assert.True(GameFixture.Frames(10, () => GameFixture.Shows("预览倒计时：")));
+    }
+
+    [Fact]
+    public void TheLimitTowersBestRecordShowsTheTimeOfAFloorClearedTheFirstTime()
+    {
+        ChooseLimitTowerGUI.FreeData();
+        GameFixture.Server.Clear();
+        Control.guiManager.OpenGUI(ChooseLimitTowerGUI.Instance());
+        GameFixture.Server.Expect(MessageType.C_2_S_LIMITTOWER_INFO);
+        GameFixture.Server.Send(MessageType.S_2_C_LIMITTOWER_INFO, LimitTowerInfo());
+        Assert.True(GameFixture.Frames(100, () => ChooseLimitTowerGUI.GetCrossingBestTime(501) == 65));
+        Control.guiManager.CloseAllGUI();
+        GameFixture.Server.Send(MessageID.FUBEN_REP, FubenScene(502, "极限二层", 21));
+        Assert.True(SceneReady(502));
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_BEASTFUBENCOMPLETE, LimitTowerDone(2, 8000));
+        Assert.True(GameFixture.Frames(600, () => GameFixture.Shows("通关<color=yellow>极限二层</color>")));
+        Control.guiManager.CloseAllGUI();
+        Control.guiManager.OpenGUI(ChooseLimitTowerGUI.Instance());
+        Assert.True(GameFixture.Frames(30, () => GameFixture.Shows("排行榜")));
+        Assert.True(GameFixture.Click("排行榜"));
+        Assert.True(GameFixture.Frames(10, () => GameFixture.Shows("2层-1:20:00")), GUIRecord.Print());
+    }
+
+    /// <summary>A limit tower floor's result (16011): the stars and time given, 100 experience, 50 gold,
+    /// one free flop and one card.</summary>
+    static Message LimitTowerDone(byte stars, int time)
+    {
+        Message done = new Message();
+        done.PutByte(stars); done.PutInt(time); done.PutInt(0); done.PutInt(100); done.PutInt(50);
+        done.PutByte(1); done.PutByte(0); done.PutInt(10);
+        done.PutShort(1); done.PutInt(3001); done.PutString("铜钱"); done.PutString("icon_money"); done.PutByte(1); done.PutInt(2);
+        return done;
     }
 
     /// <summary>The limit tower's floors (S_2_C_LIMITTOWER_INFO): three, the third locked; floor 501's
