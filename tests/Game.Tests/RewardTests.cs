@@ -461,6 +461,31 @@ public class RewardTests : IDisposable
     }
 
     [Fact]
+    public void AFirstRechargeActivityWithoutGiftPacksStillOpensItsWindow()
+    {
+        AnnounceFirstPay();
+        try
+        {
+            Assert.True(GameFixture.Frames(10, () => HasTexture("sys1_zjm_czjl")));
+            GameFixture.Server.Clear();
+            Assert.True(GameFixture.Click("sys1_zjm_czjl"));
+            Assert.Equal(1, GameFixture.Server.Expect(4900).GetByte());
+            Message m = new Message();
+            m.PutShort(0);
+            m.PutInt(101); m.PutString("首充礼包"); m.PutByte(1); m.PutString("首次充值即可领取"); m.PutString("2024-01-01"); m.PutString("2030-01-01");
+            m.PutShort(0);               // no gift packs
+            m.PutShort(0);               // no sets
+            m.PutInt(0); m.PutString(""); m.PutString("");
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITYBAWARD, m);
+            Assert.True(GameFixture.Frames(100, () => GameFixture.Shows("精彩活动")));
+        }
+        finally
+        {
+            Control.rechargeAwardsManager.ResetActBtns();
+        }
+    }
+
+    [Fact]
     public void VipPrivilegesShowTheLevelsRowsAndPageToTheNextLevel()
     {
         AnnounceFirstPay();
