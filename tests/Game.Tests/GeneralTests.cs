@@ -298,6 +298,35 @@ public class GeneralTests : IDisposable
         finally { Close(); }
     }
 
+    [Fact]
+    public void TheSwallowPreviewCountsTheSurvivorsExpOnlyOnce()
+    {
+        Control.generalManager.Reset();
+        GameFixture.Server.Clear();
+        Control.generalManager.InitSecondaryGeneral();
+        GameFixture.Server.Expect(1500);
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_QUERYALLGENERAL, m =>
+        {
+            m.PutShort(0); m.PutShort(4);
+            Card(m, 501, "张飞", quality: 3, exp: 240); Card(m, -1); Card(m, -2); Card(m, -2);
+        });
+        Assert.True(GameFixture.Frames(60, () => Control.guiManager.FindGUI(126) != null));
+        if (GameFixture.Server.Sent(1300))
+            Assert.Equal(4, GameFixture.Server.Expect(1300).GetByte());
+        Package(4, m => Item(m, 601, "马超", quality: 6));
+        GeneralSystemGUI gui = (GeneralSystemGUI)Control.guiManager.FindGUI(126);
+        try
+        {
+            var slot = GUIRecord.Entries[IndexOfLabelButton("张飞.Lv1")].Rect;
+            gui.ReceiveDragProps(PackageManager.generalPackageProps[0], slot.center);
+            // 马超 (20 exp) swallows 张飞: 240 + 30 exp; 80 take him to level 2, the 190 left fall
+            // short of the 200 that level 2 needs
+            Assert.True(GameFixture.ShowsSoon("确定"));
+            Assert.Contains(GUIRecord.Entries, e => e.Text != null && e.Text.Contains("<color=green>270</color>") && e.Text.Contains("等级提升至2级"));
+        }
+        finally { Close(); }
+    }
+
     static int IndexOfLabelButton(string caption)
     {
         var es = GUIRecord.Entries;
