@@ -275,7 +275,9 @@ public class HelperScheduleGUI : IGUI
                             Control.guiManager.OpenGUI(new TipsInfoGUI(1, 1, "亲，先完成新手引导！", Color.red, false));
                         }
                         // Leaves the draw pass at once because the window was just closed or a tip
-                        // opened. The EndGroup calls below are skipped for this frame.
+                        // opened. Both groups are closed first, as the end of the draw does.
+                        GUI.EndGroup();
+                        GUI.EndGroup();
                         return;
                     }
 
