@@ -181,6 +181,42 @@ public class MailTests
     }
 
     [Fact]
+    public void AFailedDeleteKeepsItsMailWhenALaterDeleteSucceeds()
+    {
+        SocialGUI gui = OpenMailBox(2, 0, Page(1,
+            new object[] { 901L, (byte)0, "甲", "留下", (byte)1, (byte)0 },
+            new object[] { 902L, (byte)0, "乙", "删掉", (byte)1, (byte)0 }));
+        ClickRow("留下", true);
+        GameFixture.Server.Clear();
+        Assert.True(GameFixture.Click("删除所选"));
+        Message req = GameFixture.Server.Expect(3108);
+        Assert.Equal((short)1, req.GetShort());
+        Assert.Equal(901L, req.GetLong());
+        Message failed = new Message();
+        failed.PutShort(-1);
+        GameFixture.Server.Send(13108, failed);
+        Assert.True(GameFixture.Frames(30, () => GameFixture.Shows("删除邮件失败!")));
+        Assert.True(GameFixture.Click("确定"));
+        GameFixture.Frames(2, () => false);
+
+        ClickRow("留下", true);         // unticked
+        ClickRow("删掉", true);
+        GameFixture.Server.Clear();
+        Assert.True(GameFixture.Click("删除所选"));
+        req = GameFixture.Server.Expect(3108);
+        Assert.Equal((short)1, req.GetShort());
+        Assert.Equal(902L, req.GetLong());
+        Message deleted = new Message();
+        deleted.PutShort(0);
+        GameFixture.Server.Send(13108, deleted);
+        Assert.True(GameFixture.Frames(30, () => Control.mailManager.RecvMailList.Count == 1));
+        Assert.Equal(901L, Control.mailManager.RecvMailList[0].MailID);
+        Assert.Equal(1, Control.mailManager.RecvMailCount);
+        Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("留下")));
+        Close(gui);
+    }
+
+    [Fact]
     public void AnAttachmentThatCannotBeTakenShowsWhyAndStaysInTheMail()
     {
         SocialGUI gui = OpenMailBox(1, 1, Page(1, new object[] { 701L, (byte)0, "李四", "礼物", (byte)0, (byte)1 }));
