@@ -384,8 +384,10 @@ public class ActivityGUI : IGUI
                         if (sliderControl_1.IsClick)
                         {
                             GUIEvent(items[i].id);
-                            // Stops drawing for this frame, because GUIEvent has just closed this
-                            // GUI and its state may now be null.
+                            // Closes both groups and stops drawing for this frame, because
+                            // GUIEvent has just closed this GUI and its state may now be null.
+                            GUI.EndGroup();
+                            GUI.EndGroup();
                             return;
                         }
                     }
