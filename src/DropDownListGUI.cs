@@ -156,8 +156,10 @@ public class DropDownListGUI : IGUI {
                 {
                     selectIndex = i;
                     GUIEvent((int)DropDownListStatue.LEFT_MOUSE_BUTTON_CLICK);
-					// Returning at once skips drawing the remaining rows for this frame, since the
-					// list has just been closed.
+					// Returning at once, after closing both groups, skips drawing the remaining rows
+					// for this frame, since the list has just been closed.
+					GUI.EndGroup();
+					GUI.EndGroup();
 					return;
                 }
             }
