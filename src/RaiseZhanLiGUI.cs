@@ -183,8 +183,10 @@ public class RaiseZhanLiGUI : IGUI
 					if (GUI.Button(lRaiseTarget[i].rectBtn, string.Empty, btnStyle) && sliderControl.IsClick)
 					{
 						GUIEvent((int)lRaiseTarget[i].iEnventType);
-						// The GUI stack has just been replaced, so the rest of this panel is not
-						// drawn this frame.
+						// The GUI stack has just been replaced, so both groups are closed and the
+						// rest of this panel is not drawn this frame.
+						GUI.EndGroup();
+						GUI.EndGroup();
 						return;
 					}
 				}
