@@ -256,11 +256,14 @@ public class SignInGUI : IGUI
 			if (GUI.Button(new Rect(this.rect_6.x, this.rect_6.y + (float)num * (this.guiRes.rects[82].height + this.Y_10), this.rect_6.width, this.rect_6.height), "自动追踪", CommonStyle.buttonStyle2))
 			{
 				// Tracking starts only on a real click, not a scroll drag; the window closes first
-				// and the method returns at once, so drawing stops after the window is gone.
+				// and the method returns at once, after closing both groups, so drawing stops after
+				// the window is gone.
 				if (this.sliderControl_2.IsClick)
 				{
 					Control.guiManager.CloseGUI();
 					Control.npcManager.TrackNPC((int)npcstate.npc.id);
+					GUI.EndGroup();
+					GUI.EndGroup();
 					return;
 				}
 			}
