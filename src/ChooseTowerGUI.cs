@@ -285,6 +285,12 @@ public class ChooseTowerGUI : IGUI
                         // Clamping keeps iMiddle a valid index even after a long drag past either
                         // end of the list.
                         iMiddle = Mathf.Clamp(iMiddle, 0, allTowers.Count - 1);
+                        for (int i = Mathf.Max(0, iMiddle - 2); i <= Mathf.Min(allTowers.Count - 1, iMiddle + 2); i++)
+                        {
+                            LoadCrossingIcon(allTowers[i]);
+                        }
+                        iLoadedFirstIcon = Mathf.Min(iLoadedFirstIcon, Mathf.Max(0, iMiddle - 2));
+                        iLoadedLastIcon = Mathf.Max(iLoadedLastIcon, Mathf.Min(allTowers.Count - 1, iMiddle + 2));
                         // The drag offset is dropped once it has been folded into iMiddle, so the
                         // row snaps to the new centre stage.
                         fStartX = 0;
