@@ -126,6 +126,27 @@ public class ShopTests
         BagTests.CloseAll();
     }
 
+    [Fact]
+    public void AListArrivingWhileTheBuyBackTabIsOpenShowsTheBuyBackGoodsThere()
+    {
+        OpenNPCShop();
+        Assert.True(GameFixture.Click("回购"));
+        GameFixture.Frames(2, () => false);
+        Message list = Reply(0);
+        list.PutInt(Control.npcManager.GetCurrentNPCID());
+        list.PutShort(1);
+        PutNPCGoods(list, 11, 801, "金疮药", 1, 50);
+        list.PutShort(1);
+        list.PutLong(7302); list.PutInt(804); list.PutString("icon_804"); list.PutString("铁矿"); list.PutByte(2); list.PutByte(0);
+        list.PutShort(1); list.PutShort(1); list.PutInt(20); list.PutShort(0); list.PutShort(0);
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_STORE, list);
+        Assert.True(GameFixture.Frames(60, () => BusinessManager.NPCGetBackList != null));
+        GameFixture.Frames(3, () => false);
+        Assert.True(GameFixture.Shows("铁矿"));
+        Assert.False(GameFixture.Shows("金疮药"));
+        BagTests.CloseAll();
+    }
+
     /// <summary>One entry of the store list (BusinessManager.RequestStoreSellList).</summary>
     static void PutStoreGoods(Message m, int bianHao, int propsId, string name, byte moneyType, int price)
     {
