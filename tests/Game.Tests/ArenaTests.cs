@@ -341,6 +341,18 @@ public class AthleticsTests : IDisposable
         Assert.Equal(gold + 60, PlayerManager.player.iGold);
         Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("1胜2负")));
     }
+
+    [Fact]
+    public void ARoundAnnouncedOutsideTheCityLeavesANoticeToGoBack()
+    {
+        Assert.False(PlayerManager.isInScene);       // the tests stay in the guide instance
+        Message m = new Message();
+        m.PutShort(0); m.PutInt(30);
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_REMINDPVPREADY, m);
+        GameFixture.Frames(5, () => false);
+        GUIRecord.Click((Screen.width - 86) / 2 + 22, 122);     // the notice mark at the top
+        Assert.True(GameFixture.Frames(10, () => GameFixture.Shows("还有30秒本轮竞技就开始了,还不快回主城参加!")));
+    }
 }
 
 /// <summary>Cross-server battle: the activity menu, the team of the config window, matching, rooms, reports and bets.</summary>
