@@ -383,4 +383,34 @@ public class ActivityLayoutTests : IDisposable
             Control.rechargeAwardsManager.ResetActBtns();
         }
     }
+
+    [Fact]
+    public void ARechargeRankingWithoutPrizePacksStillShowsItsPage()
+    {
+        Message notify = new Message();
+        notify.PutShort(0); notify.PutShort(1); notify.PutByte(10); notify.PutString("活动10"); notify.PutByte(1);
+        notify.PutShort(1); notify.PutShort(10); notify.PutShort(0);
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_YBAWARDSYN, notify);
+        try
+        {
+            Assert.True(GameFixture.Frames(100, () => Control.rechargeAwardsManager.actBtnList.Count > 0));
+            Assert.True(GameFixture.Click("UI3/sys1_zjm_czjl"));
+            Assert.Equal(10, GameFixture.Server.Expect(4900).GetByte());
+            Message m = new Message();
+            m.PutShort(0);
+            m.PutInt(1000); m.PutString("活动10"); m.PutByte(10); m.PutString("说明"); m.PutString("2025-06-01"); m.PutString("2025-06-07");
+            m.PutShort(0); m.PutShort(0);       // no packs, no sets
+            m.PutInt(0); m.PutString(""); m.PutString("");
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITYBAWARD, m);
+            Assert.Equal(10, GameFixture.Server.Expect(4903).GetByte());
+            Message ranks = new Message();
+            ranks.PutShort(0); ranks.PutByte(10); ranks.PutInt(900); ranks.PutInt(1); ranks.PutShort(1); ranks.PutInt(1); ranks.PutInt(900);
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_YBRANK, ranks);
+            Assert.True(GameFixture.ShowsSoon("活动期间你充值的金元宝：900        你的排名：1"));
+        }
+        finally
+        {
+            Control.rechargeAwardsManager.ResetActBtns();
+        }
+    }
 }
