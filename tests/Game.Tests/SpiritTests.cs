@@ -235,6 +235,26 @@ public class SpiritTests : IDisposable
     }
 
     [Fact]
+    public void Training_ARefusedTrainingLeavesTheButtonToTrainAgain()
+    {
+        try
+        {
+            OpenSpirits();
+            HoldTrain();
+            GameFixture.Server.Expect(4301);
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_LHWGETSPIRIT, m => m.PutShort(-2));
+            Assert.True(GameFixture.ShowsSoon("服务器错误！"));
+            Assert.True(GameFixture.Frames(150, () => !Control.guiManager.isShowTipsInfoGUI));
+            GameFixture.Server.Clear();
+            HoldTrain();
+            Assert.Equal(1, GameFixture.Server.Expect(4301).GetShort());
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_LHWGETSPIRIT, m => m.PutShort(-2));
+            Assert.True(GameFixture.Frames(30, () => Control.spiritManager.isTrainBtnEnable));
+        }
+        finally { Restore(); }
+    }
+
+    [Fact]
     public void LevelUp_FullBarButtonSendsSpiritAndReplyRaisesItsTier()
     {
         try
