@@ -173,6 +173,32 @@ public class TaskTests
         if (SceneManager.serverSceneID != 1) DungeonTests.BackToGuide();
     }
 
+    /// <summary>The giver line is a blank line and then the NPC, so its row is measured as two lines and
+    /// the taker line starts below both.</summary>
+    [Fact]
+    public void TheTaskDetailGivesTheGiverLineRoomForItsTwoLines()
+    {
+        try
+        {
+            EnterCity(CityWithNpc(5, "洛阳", 501, "铁匠", 10, 808), 5);
+            Load(808, "铁匠的委托", Task.TYPE_ACTION, Task.STATE_NONE, 0, 501, 501);
+            Open(2, "[活动] 铁匠的委托 ");
+            GameFixture.Frames(2, () => false);
+            GUIRecord.Entry giver = null, taker = null;
+            foreach (GUIRecord.Entry e in GUIRecord.Entries)
+            {
+                if (e.Text != null && e.Text.Contains("接任务NPC：")) giver = e;
+                if (e.Text != null && e.Text.Contains("交任务NPC：")) taker = e;
+            }
+            Assert.True(giver != null && taker != null, GUIRecord.Print());
+            Assert.True(giver.Rect.height > taker.Rect.height, GUIRecord.Print());
+        }
+        finally
+        {
+            Leave(808);
+        }
+    }
+
     static float PlayerX { get { return PlayerManager.playerState.transform.position.x; } }
 
     const float TrackX = 754, TrackY = 41;              // the HUD's task track (FightGUI taskTrackRect)
