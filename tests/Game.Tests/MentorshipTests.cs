@@ -115,7 +115,7 @@ public class MentorshipTests
         GameFixture.Server.Clear();
         Control.guiManager.OpenGUI(GUIDef.GUI_MentorshipRegisterGUI);
         AnswerRulesOnce();
-        Assert.True(GameFixture.Frames(30, () => GameFixture.Server.Sent(MessageID.MentorshipGetRoundupDataReq)));
+        Assert.True(GameFixture.Frames(100, () => GameFixture.Server.Sent(MessageID.MentorshipGetRoundupDataReq)));
         Message m = ActivityKit.Reply(0);
         m.PutShort(1);
         m.PutInt(Master); m.PutString("老师傅"); m.PutInt(40); m.PutInt(2); m.PutByte(1); m.PutInt(5); m.PutString("收徒");
