@@ -369,11 +369,13 @@ public class SelectRoleGUI : IGUI
             else
             {
                 // An empty slot opens role creation. The method returns at once because the GUI is
-                // replaced.
+                // replaced; both groups are closed first.
                 if(GUI.Button(rectBtn[i], string.Empty, selectRoleBtnUpStyle))
                 {
                     GUIEvent((int)ButtonEvent.BTN_CREATE_ROLE);
 
+                    GUI.EndGroup();
+                    GUI.EndGroup();
                     return;
                 }
 
