@@ -3618,7 +3618,7 @@ public class MilitaryState : MonoBehaviour, IMonoBehaviour
         {
             Vector3 diff = (this.trans.position - this.lastPos) / Time.deltaTime;
             diff.y = 0;
-            // A horizontal speed under 1 unit/s for two checks counts as blocked. The move then
+            // A horizontal speed under 1 unit/s for two checks in a row counts as blocked. The move then
             // stops and the local player reports its position.
             if (diff.magnitude < 1)
             {
@@ -3637,6 +3637,7 @@ public class MilitaryState : MonoBehaviour, IMonoBehaviour
             else
             {
                 this.lastPos = this.trans.position;
+                this.iStayCount = 0;
             }
         }
 
