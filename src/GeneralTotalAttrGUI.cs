@@ -52,17 +52,17 @@ public class GeneralTotalAttrGUI: IGUI {
 		// The slot order must match the attrAddValue indices in CalculateAddAttr: HP, MP, attack,
 		// defense, hit, dodge, crit, PoFang. MainWindow pairs the two arrays by index.
 		attrAddRects = new Rect[8];
-		attrAddRects[0] = guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_93];
-		attrAddRects[1] = guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_96];
-		attrAddRects[2] = guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_84];
-		attrAddRects[3] = guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_100];
-		attrAddRects[4] = guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_85];
-		attrAddRects[5] = guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_97];
-		attrAddRects[6] = guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_86];
-		attrAddRects[7] = guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_101];
+		attrAddRects[0] = guiRes.rects[UIRect.GeneralTotalAttrGUI_93];
+		attrAddRects[1] = guiRes.rects[UIRect.GeneralTotalAttrGUI_96];
+		attrAddRects[2] = guiRes.rects[UIRect.GeneralTotalAttrGUI_84];
+		attrAddRects[3] = guiRes.rects[UIRect.GeneralTotalAttrGUI_100];
+		attrAddRects[4] = guiRes.rects[UIRect.GeneralTotalAttrGUI_85];
+		attrAddRects[5] = guiRes.rects[UIRect.GeneralTotalAttrGUI_97];
+		attrAddRects[6] = guiRes.rects[UIRect.GeneralTotalAttrGUI_86];
+		attrAddRects[7] = guiRes.rects[UIRect.GeneralTotalAttrGUI_101];
 		
 		
-		rectWindow = guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_38];
+		rectWindow = guiRes.rects[UIRect.GeneralTotalAttrGUI_38];
 		
 	}
 	
@@ -123,42 +123,42 @@ public class GeneralTotalAttrGUI: IGUI {
 	}
 	void MainWindow(int windowID)
 	{
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_38],guiRes.images[P01eUIRect.GeneralTotalAttrGUI_38]);
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_9],guiRes.images[P01eUIRect.GeneralTotalAttrGUI_9]);
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_39],guiRes.images[P01eUIRect.GeneralTotalAttrGUI_39]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GeneralTotalAttrGUI_38],guiRes.images[UIRect.GeneralTotalAttrGUI_38]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GeneralTotalAttrGUI_9],guiRes.images[UIRect.GeneralTotalAttrGUI_9]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GeneralTotalAttrGUI_39],guiRes.images[UIRect.GeneralTotalAttrGUI_39]);
 		
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_40],guiRes.images[P01eUIRect.GeneralTotalAttrGUI_40]);
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_41],guiRes.images[P01eUIRect.GeneralTotalAttrGUI_41]);
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_42],guiRes.images[P01eUIRect.GeneralTotalAttrGUI_42]);
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_43],guiRes.images[P01eUIRect.GeneralTotalAttrGUI_43]);
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_44],guiRes.images[P01eUIRect.GeneralTotalAttrGUI_44]);
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_45],guiRes.images[P01eUIRect.GeneralTotalAttrGUI_45]);
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_46],guiRes.images[P01eUIRect.GeneralTotalAttrGUI_46]);
-		
-		
+		GUI.DrawTexture(guiRes.rects[UIRect.GeneralTotalAttrGUI_40],guiRes.images[UIRect.GeneralTotalAttrGUI_40]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GeneralTotalAttrGUI_41],guiRes.images[UIRect.GeneralTotalAttrGUI_41]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GeneralTotalAttrGUI_42],guiRes.images[UIRect.GeneralTotalAttrGUI_42]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GeneralTotalAttrGUI_43],guiRes.images[UIRect.GeneralTotalAttrGUI_43]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GeneralTotalAttrGUI_44],guiRes.images[UIRect.GeneralTotalAttrGUI_44]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GeneralTotalAttrGUI_45],guiRes.images[UIRect.GeneralTotalAttrGUI_45]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GeneralTotalAttrGUI_46],guiRes.images[UIRect.GeneralTotalAttrGUI_46]);
 		
 		
-		GUI.Label(guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_92],"武将属性总加成",CommonText.str18leftStyles[10]);
 		
-		if(GUI.Button(guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_83],string.Empty,CommonStyle.closeButtonStyle2)){
+		
+		GUI.Label(guiRes.rects[UIRect.GeneralTotalAttrGUI_92],"武将属性总加成",CommonText.str18leftStyles[10]);
+		
+		if(GUI.Button(guiRes.rects[UIRect.GeneralTotalAttrGUI_83],string.Empty,CommonStyle.closeButtonStyle2)){
 			GUIEvent(1);
 			return;
 		}
 		
 		
-		GUI.Label(guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_7],"角色属性",CommonText.str18leftStyles[0]);
-		GUI.Label(guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_8],"武将加成",CommonText.str18leftStyles[10]);
+		GUI.Label(guiRes.rects[UIRect.GeneralTotalAttrGUI_7],"角色属性",CommonText.str18leftStyles[0]);
+		GUI.Label(guiRes.rects[UIRect.GeneralTotalAttrGUI_8],"武将加成",CommonText.str18leftStyles[10]);
 		
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_99],guiRes.images[P01eUIRect.GeneralTotalAttrGUI_99]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GeneralTotalAttrGUI_99],guiRes.images[UIRect.GeneralTotalAttrGUI_99]);
 
-		GUI.Label(guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_102],PackageManager.strEnumAttr[3]+"："+PlayerManager.player.iMaxHP,CommonText.str18leftStyles[0]);
-		GUI.Label(guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_103],PackageManager.strEnumAttr[4]+"："+PlayerManager.player.iMaxMP,CommonText.str18leftStyles[0]);
-		GUI.Label(guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_107],PackageManager.strEnumAttr[7]+"："+PlayerManager.player.iAttack,CommonText.str18leftStyles[0]);
-		GUI.Label(guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_108],PackageManager.strEnumAttr[8]+"："+PlayerManager.player.iDefense,CommonText.str18leftStyles[0]);
-		GUI.Label(guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_109],PackageManager.strEnumAttr[12]+"："+PlayerManager.player.iHit,CommonText.str18leftStyles[0]);
-		GUI.Label(guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_110],PackageManager.strEnumAttr[13]+"："+PlayerManager.player.iDodge,CommonText.str18leftStyles[0]);
-		GUI.Label(guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_111],PackageManager.strEnumAttr[14]+"："+PlayerManager.player.iCrit,CommonText.str18leftStyles[0]);
-		GUI.Label(guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_112],PackageManager.strEnumAttr[11]+"："+PlayerManager.player.iPoFang,CommonText.str18leftStyles[0]);
+		GUI.Label(guiRes.rects[UIRect.GeneralTotalAttrGUI_102],PackageManager.strEnumAttr[3]+"："+PlayerManager.player.iMaxHP,CommonText.str18leftStyles[0]);
+		GUI.Label(guiRes.rects[UIRect.GeneralTotalAttrGUI_103],PackageManager.strEnumAttr[4]+"："+PlayerManager.player.iMaxMP,CommonText.str18leftStyles[0]);
+		GUI.Label(guiRes.rects[UIRect.GeneralTotalAttrGUI_107],PackageManager.strEnumAttr[7]+"："+PlayerManager.player.iAttack,CommonText.str18leftStyles[0]);
+		GUI.Label(guiRes.rects[UIRect.GeneralTotalAttrGUI_108],PackageManager.strEnumAttr[8]+"："+PlayerManager.player.iDefense,CommonText.str18leftStyles[0]);
+		GUI.Label(guiRes.rects[UIRect.GeneralTotalAttrGUI_109],PackageManager.strEnumAttr[12]+"："+PlayerManager.player.iHit,CommonText.str18leftStyles[0]);
+		GUI.Label(guiRes.rects[UIRect.GeneralTotalAttrGUI_110],PackageManager.strEnumAttr[13]+"："+PlayerManager.player.iDodge,CommonText.str18leftStyles[0]);
+		GUI.Label(guiRes.rects[UIRect.GeneralTotalAttrGUI_111],PackageManager.strEnumAttr[14]+"："+PlayerManager.player.iCrit,CommonText.str18leftStyles[0]);
+		GUI.Label(guiRes.rects[UIRect.GeneralTotalAttrGUI_112],PackageManager.strEnumAttr[11]+"："+PlayerManager.player.iPoFang,CommonText.str18leftStyles[0]);
 		
 		// attrAddValue is set in Init before this runs, so the check only matters if a draw
 		// happens after Free. Each value lands in the attrAddRects slot with the same index.
@@ -169,9 +169,9 @@ public class GeneralTotalAttrGUI: IGUI {
 		}
 		
 		// This reuses the image of entry 99 in a different rect.
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_5],guiRes.images[P01eUIRect.GeneralTotalAttrGUI_99]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GeneralTotalAttrGUI_5],guiRes.images[UIRect.GeneralTotalAttrGUI_99]);
 		
-		GUI.Label(guiRes.rects[P01eUIRect.GeneralTotalAttrGUI_95],"提示：\n挑选合适的武将进行培养，可以最大程度的提升主角的实力！",CommonText.str18upperleftStyles[2]);
+		GUI.Label(guiRes.rects[UIRect.GeneralTotalAttrGUI_95],"提示：\n挑选合适的武将进行培养，可以最大程度的提升主角的实力！",CommonText.str18upperleftStyles[2]);
 		
 	}
 

@@ -131,67 +131,67 @@ public class GodAndDemonTrialsGUI : IGUI {
 	{
 		
 		
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_31],guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_31]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GodAndDemonTrialsGUI_31],guiRes.images[UIRect.GodAndDemonTrialsGUI_31]);
 		
 		//按钮
 		if(DailyLoginManager.iCurTrials==1){
-			Graphics.DrawTexture(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_98],guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_98],material);
+			Graphics.DrawTexture(guiRes.rects[UIRect.GodAndDemonTrialsGUI_98],guiRes.images[UIRect.GodAndDemonTrialsGUI_98],material);
 		}else{
-			GUI.DrawTexture(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_98],guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_98]);
+			GUI.DrawTexture(guiRes.rects[UIRect.GodAndDemonTrialsGUI_98],guiRes.images[UIRect.GodAndDemonTrialsGUI_98]);
 		}
 		if(DailyLoginManager.iCurTrials==3){
-			Graphics.DrawTexture(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_99],guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_99],material);
+			Graphics.DrawTexture(guiRes.rects[UIRect.GodAndDemonTrialsGUI_99],guiRes.images[UIRect.GodAndDemonTrialsGUI_99],material);
 		}else{
-			GUI.DrawTexture(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_99],guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_99]);
+			GUI.DrawTexture(guiRes.rects[UIRect.GodAndDemonTrialsGUI_99],guiRes.images[UIRect.GodAndDemonTrialsGUI_99]);
 		}
 		if(DailyLoginManager.iCurTrials==2){
-			Graphics.DrawTexture(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_100],guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_100],material);
+			Graphics.DrawTexture(guiRes.rects[UIRect.GodAndDemonTrialsGUI_100],guiRes.images[UIRect.GodAndDemonTrialsGUI_100],material);
 		}else{
-			GUI.DrawTexture(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_100],guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_100]);
+			GUI.DrawTexture(guiRes.rects[UIRect.GodAndDemonTrialsGUI_100],guiRes.images[UIRect.GodAndDemonTrialsGUI_100]);
 		}
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_109],guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_109]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GodAndDemonTrialsGUI_109],guiRes.images[UIRect.GodAndDemonTrialsGUI_109]);
 		// Entries 101, 97 and several rects below reuse the image of entry 109 or other shared
 		// images.
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_101],guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_109]);
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_97],guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_109]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GodAndDemonTrialsGUI_101],guiRes.images[UIRect.GodAndDemonTrialsGUI_109]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GodAndDemonTrialsGUI_97],guiRes.images[UIRect.GodAndDemonTrialsGUI_109]);
 		//各种背景
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_32],guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_32]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GodAndDemonTrialsGUI_32],guiRes.images[UIRect.GodAndDemonTrialsGUI_32]);
 		
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_29],guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_29]);
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_34],guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_34]);
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_35],guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_35]);
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_36],guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_36]);
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_37],guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_109]);
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_38],guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_38]);
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_39],guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_39]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GodAndDemonTrialsGUI_29],guiRes.images[UIRect.GodAndDemonTrialsGUI_29]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GodAndDemonTrialsGUI_34],guiRes.images[UIRect.GodAndDemonTrialsGUI_34]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GodAndDemonTrialsGUI_35],guiRes.images[UIRect.GodAndDemonTrialsGUI_35]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GodAndDemonTrialsGUI_36],guiRes.images[UIRect.GodAndDemonTrialsGUI_36]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GodAndDemonTrialsGUI_37],guiRes.images[UIRect.GodAndDemonTrialsGUI_109]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GodAndDemonTrialsGUI_38],guiRes.images[UIRect.GodAndDemonTrialsGUI_38]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GodAndDemonTrialsGUI_39],guiRes.images[UIRect.GodAndDemonTrialsGUI_39]);
 		
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_1],guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_31]);
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_2],guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_32]);
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_3],guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_29]);
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_4],guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_34]);
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_5],guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_35]);
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_6],guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_36]);
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_7],guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_109]);
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_8],guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_38]);
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_9],guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_39]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GodAndDemonTrialsGUI_1],guiRes.images[UIRect.GodAndDemonTrialsGUI_31]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GodAndDemonTrialsGUI_2],guiRes.images[UIRect.GodAndDemonTrialsGUI_32]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GodAndDemonTrialsGUI_3],guiRes.images[UIRect.GodAndDemonTrialsGUI_29]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GodAndDemonTrialsGUI_4],guiRes.images[UIRect.GodAndDemonTrialsGUI_34]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GodAndDemonTrialsGUI_5],guiRes.images[UIRect.GodAndDemonTrialsGUI_35]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GodAndDemonTrialsGUI_6],guiRes.images[UIRect.GodAndDemonTrialsGUI_36]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GodAndDemonTrialsGUI_7],guiRes.images[UIRect.GodAndDemonTrialsGUI_109]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GodAndDemonTrialsGUI_8],guiRes.images[UIRect.GodAndDemonTrialsGUI_38]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GodAndDemonTrialsGUI_9],guiRes.images[UIRect.GodAndDemonTrialsGUI_39]);
 		
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_42],guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_42]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GodAndDemonTrialsGUI_42],guiRes.images[UIRect.GodAndDemonTrialsGUI_42]);
 		//文本
-		GUI.Label(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_47],"仙魔试炼",CommonText.str22middleStyles[0]);
+		GUI.Label(guiRes.rects[UIRect.GodAndDemonTrialsGUI_47],"仙魔试炼",CommonText.str22middleStyles[0]);
 		
-		GUI.Label(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_110],"三界沉浮，只在一念之间！",CommonText.str18leftStyles[14]);
-		GUI.Label(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_112],"试问：仙、魔、人，谁才是你的归依！?",CommonText.str18leftStyles[14]);
-		GUI.Label(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_113],"每天做出一次正确的选择，坚定你的信念吧！",CommonText.str18leftStyles[14]);
-		GUI.Label(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_114],"大神是寻回神玉的希望，膜拜他们，你就可以获得大量黄金。",CommonText.str18leftStyles[14]);
-		GUI.Label(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_71],"当然，大神也会迷失自我，当他们被膜拜一定次数时，心魔将现！",CommonText.str18leftStyles[14]);
-		GUI.Label(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_72],"所有玩家均可前往击杀，获得丰厚励！",CommonText.str18leftStyles[14]);
+		GUI.Label(guiRes.rects[UIRect.GodAndDemonTrialsGUI_110],"三界沉浮，只在一念之间！",CommonText.str18leftStyles[14]);
+		GUI.Label(guiRes.rects[UIRect.GodAndDemonTrialsGUI_112],"试问：仙、魔、人，谁才是你的归依！?",CommonText.str18leftStyles[14]);
+		GUI.Label(guiRes.rects[UIRect.GodAndDemonTrialsGUI_113],"每天做出一次正确的选择，坚定你的信念吧！",CommonText.str18leftStyles[14]);
+		GUI.Label(guiRes.rects[UIRect.GodAndDemonTrialsGUI_114],"大神是寻回神玉的希望，膜拜他们，你就可以获得大量黄金。",CommonText.str18leftStyles[14]);
+		GUI.Label(guiRes.rects[UIRect.GodAndDemonTrialsGUI_71],"当然，大神也会迷失自我，当他们被膜拜一定次数时，心魔将现！",CommonText.str18leftStyles[14]);
+		GUI.Label(guiRes.rects[UIRect.GodAndDemonTrialsGUI_72],"所有玩家均可前往击杀，获得丰厚励！",CommonText.str18leftStyles[14]);
 		
-		GUI.DrawTexture(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_10],guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_42]);
-		GUI.Label(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_11],"膜拜大神",CommonText.str22middleStyles[0]);
+		GUI.DrawTexture(guiRes.rects[UIRect.GodAndDemonTrialsGUI_10],guiRes.images[UIRect.GodAndDemonTrialsGUI_42]);
+		GUI.Label(guiRes.rects[UIRect.GodAndDemonTrialsGUI_11],"膜拜大神",CommonText.str22middleStyles[0]);
 		
 		
 		
-		if(GUI.Button(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_30],string.Empty,CommonStyle.closeButtonStyle2)){
+		if(GUI.Button(guiRes.rects[UIRect.GodAndDemonTrialsGUI_30],string.Empty,CommonStyle.closeButtonStyle2)){
 			GUIEvent(0);
 			return;
 		}
@@ -199,21 +199,21 @@ public class GodAndDemonTrialsGUI : IGUI {
 		// only one gray button is shown in the middle slot with that path's name. Its click result
 		// is ignored.
 		if(DailyLoginManager.iCurTrials==0){
-			if(GUI.Button(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_102],"我欲成仙",CommonStyle.buttonStyle2)){
+			if(GUI.Button(guiRes.rects[UIRect.GodAndDemonTrialsGUI_102],"我欲成仙",CommonStyle.buttonStyle2)){
 				GUIEvent(1);
 			}
-			if(GUI.Button(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_104],"我誓成魔",CommonStyle.buttonStyle2)){
+			if(GUI.Button(guiRes.rects[UIRect.GodAndDemonTrialsGUI_104],"我誓成魔",CommonStyle.buttonStyle2)){
 				GUIEvent(2);
 			}
-			if(GUI.Button(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_106],"甘为凡人",CommonStyle.buttonStyle2)){
+			if(GUI.Button(guiRes.rects[UIRect.GodAndDemonTrialsGUI_106],"甘为凡人",CommonStyle.buttonStyle2)){
 				GUIEvent(3);
 			}
 		}else if(DailyLoginManager.iCurTrials==1){
-			GUI.Button(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_104],"我欲成仙",CommonStyle.buttonGrayStyle2);
+			GUI.Button(guiRes.rects[UIRect.GodAndDemonTrialsGUI_104],"我欲成仙",CommonStyle.buttonGrayStyle2);
 		}else if(DailyLoginManager.iCurTrials==2){
-			GUI.Button(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_104],"我誓成魔",CommonStyle.buttonGrayStyle2);
+			GUI.Button(guiRes.rects[UIRect.GodAndDemonTrialsGUI_104],"我誓成魔",CommonStyle.buttonGrayStyle2);
 		}else if(DailyLoginManager.iCurTrials==3){
-			GUI.Button(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_104],"甘为凡人",CommonStyle.buttonGrayStyle2);
+			GUI.Button(guiRes.rects[UIRect.GodAndDemonTrialsGUI_104],"甘为凡人",CommonStyle.buttonGrayStyle2);
 		}
 				
 		// The worship rows end here, but the header and path buttons above are already drawn.
@@ -223,39 +223,39 @@ public class GodAndDemonTrialsGUI : IGUI {
 		for(int i=0;i<DailyLoginManager.aWorshipFlags.Length;i++){
 			// Each row is moved down by one row height. For example, with a row height of 40, row
 			// index 3 sits 120 px below the first row.
-			float height = i*guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_12].height;
+			float height = i*guiRes.rects[UIRect.GodAndDemonTrialsGUI_12].height;
 			
-			GUI.DrawTexture(new Rect(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_12].x,guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_12].y+height,
-				guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_12].width,guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_12].height),guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_108]);
-			GUI.DrawTexture(new Rect(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_13].x,guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_13].y+height,
-				guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_13].width,guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_13].height),guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_13]);
+			GUI.DrawTexture(new Rect(guiRes.rects[UIRect.GodAndDemonTrialsGUI_12].x,guiRes.rects[UIRect.GodAndDemonTrialsGUI_12].y+height,
+				guiRes.rects[UIRect.GodAndDemonTrialsGUI_12].width,guiRes.rects[UIRect.GodAndDemonTrialsGUI_12].height),guiRes.images[UIRect.GodAndDemonTrialsGUI_108]);
+			GUI.DrawTexture(new Rect(guiRes.rects[UIRect.GodAndDemonTrialsGUI_13].x,guiRes.rects[UIRect.GodAndDemonTrialsGUI_13].y+height,
+				guiRes.rects[UIRect.GodAndDemonTrialsGUI_13].width,guiRes.rects[UIRect.GodAndDemonTrialsGUI_13].height),guiRes.images[UIRect.GodAndDemonTrialsGUI_13]);
 			// The top three ranks get their own badge image, all drawn in the same rect. Lower
 			// rows show the rank number i+1 instead.
 			if(i==0){
-				GUI.DrawTexture(new Rect(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_78].x,guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_78].y+height,
-				guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_78].width,guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_78].height),guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_78]);
+				GUI.DrawTexture(new Rect(guiRes.rects[UIRect.GodAndDemonTrialsGUI_78].x,guiRes.rects[UIRect.GodAndDemonTrialsGUI_78].y+height,
+				guiRes.rects[UIRect.GodAndDemonTrialsGUI_78].width,guiRes.rects[UIRect.GodAndDemonTrialsGUI_78].height),guiRes.images[UIRect.GodAndDemonTrialsGUI_78]);
 			}else if(i==1){
-				GUI.DrawTexture(new Rect(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_78].x,guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_78].y+height,
-				guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_78].width,guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_78].height),guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_79]);
+				GUI.DrawTexture(new Rect(guiRes.rects[UIRect.GodAndDemonTrialsGUI_78].x,guiRes.rects[UIRect.GodAndDemonTrialsGUI_78].y+height,
+				guiRes.rects[UIRect.GodAndDemonTrialsGUI_78].width,guiRes.rects[UIRect.GodAndDemonTrialsGUI_78].height),guiRes.images[UIRect.GodAndDemonTrialsGUI_79]);
 			}else if(i==2){
-				GUI.DrawTexture(new Rect(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_78].x,guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_78].y+height,
-				guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_78].width,guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_78].height),guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_80]);
+				GUI.DrawTexture(new Rect(guiRes.rects[UIRect.GodAndDemonTrialsGUI_78].x,guiRes.rects[UIRect.GodAndDemonTrialsGUI_78].y+height,
+				guiRes.rects[UIRect.GodAndDemonTrialsGUI_78].width,guiRes.rects[UIRect.GodAndDemonTrialsGUI_78].height),guiRes.images[UIRect.GodAndDemonTrialsGUI_80]);
 			}else{
-				GUI.Label(new Rect(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_13].x,guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_13].y+height,
-				guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_13].width,guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_13].height),""+(i+1),CommonText.str18middleStyles[2]);
+				GUI.Label(new Rect(guiRes.rects[UIRect.GodAndDemonTrialsGUI_13].x,guiRes.rects[UIRect.GodAndDemonTrialsGUI_13].y+height,
+				guiRes.rects[UIRect.GodAndDemonTrialsGUI_13].width,guiRes.rects[UIRect.GodAndDemonTrialsGUI_13].height),""+(i+1),CommonText.str18middleStyles[2]);
 				
 			}
-			GUI.DrawTexture(new Rect(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_16].x,guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_16].y+height,
-				guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_16].width,guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_16].height),guiRes.images[P01eUIRect.GodAndDemonTrialsGUI_108]);
+			GUI.DrawTexture(new Rect(guiRes.rects[UIRect.GodAndDemonTrialsGUI_16].x,guiRes.rects[UIRect.GodAndDemonTrialsGUI_16].y+height,
+				guiRes.rects[UIRect.GodAndDemonTrialsGUI_16].width,guiRes.rects[UIRect.GodAndDemonTrialsGUI_16].height),guiRes.images[UIRect.GodAndDemonTrialsGUI_108]);
 			
 			if(ranks!=null&&i<ranks.Length){
-				GUI.Label(new Rect(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_14].x,guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_14].y+height,
-				guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_14].width,guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_14].height),ranks[i].RoleName,CommonText.str18middleStyles[2]);
+				GUI.Label(new Rect(guiRes.rects[UIRect.GodAndDemonTrialsGUI_14].x,guiRes.rects[UIRect.GodAndDemonTrialsGUI_14].y+height,
+				guiRes.rects[UIRect.GodAndDemonTrialsGUI_14].width,guiRes.rects[UIRect.GodAndDemonTrialsGUI_14].height),ranks[i].RoleName,CommonText.str18middleStyles[2]);
 				
 				// This invisible button covers the name. It stores that player's id so event 5 can
 				// ask for their profile.
-				if(GUI.Button(new Rect(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_14].x,guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_14].y+height,
-				guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_14].width,guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_14].height),string.Empty,CommonStyle.rectEmptyButtonStyle)){
+				if(GUI.Button(new Rect(guiRes.rects[UIRect.GodAndDemonTrialsGUI_14].x,guiRes.rects[UIRect.GodAndDemonTrialsGUI_14].y+height,
+				guiRes.rects[UIRect.GodAndDemonTrialsGUI_14].width,guiRes.rects[UIRect.GodAndDemonTrialsGUI_14].height),string.Empty,CommonStyle.rectEmptyButtonStyle)){
 					iSelectPlayerID = ranks[i].RoleID;
 					GUIEvent(5);
 				}
@@ -263,11 +263,11 @@ public class GodAndDemonTrialsGUI : IGUI {
 				// A flag of 0 shows the row as not yet activated. Any other value shows it as
 				// activated.
 				if(DailyLoginManager.aWorshipFlags[i]==0){
-					GUI.Label(new Rect(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_115].x,guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_115].y+height,
-				guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_115].width,guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_115].height),"未激活",CommonText.str18middleStyles[9]);
+					GUI.Label(new Rect(guiRes.rects[UIRect.GodAndDemonTrialsGUI_115].x,guiRes.rects[UIRect.GodAndDemonTrialsGUI_115].y+height,
+				guiRes.rects[UIRect.GodAndDemonTrialsGUI_115].width,guiRes.rects[UIRect.GodAndDemonTrialsGUI_115].height),"未激活",CommonText.str18middleStyles[9]);
 				}else{
-					GUI.Label(new Rect(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_115].x,guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_115].y+height,
-				guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_115].width,guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_115].height),"已激活",CommonText.str18middleStyles[10]);
+					GUI.Label(new Rect(guiRes.rects[UIRect.GodAndDemonTrialsGUI_115].x,guiRes.rects[UIRect.GodAndDemonTrialsGUI_115].y+height,
+				guiRes.rects[UIRect.GodAndDemonTrialsGUI_115].width,guiRes.rects[UIRect.GodAndDemonTrialsGUI_115].height),"已激活",CommonText.str18middleStyles[10]);
 				}
 			}
 		}
@@ -275,11 +275,11 @@ public class GodAndDemonTrialsGUI : IGUI {
 		// 0 means the player has not paid homage today. After that the button is gray and its
 		// click is ignored.
 		if(DailyLoginManager.iCurWorship==0){
-			if(GUI.Button(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_73],"膜拜大神",CommonStyle.buttonGreenStyle2)){
+			if(GUI.Button(guiRes.rects[UIRect.GodAndDemonTrialsGUI_73],"膜拜大神",CommonStyle.buttonGreenStyle2)){
 				GUIEvent(4);
 			}
 		}else{
-			GUI.Button(guiRes.rects[P01eUIRect.GodAndDemonTrialsGUI_73],"已膜拜",CommonStyle.buttonGrayStyle2);
+			GUI.Button(guiRes.rects[UIRect.GodAndDemonTrialsGUI_73],"已膜拜",CommonStyle.buttonGrayStyle2);
 			
 		}
 	}

@@ -2,7 +2,7 @@
 /// Keys of the rects and images in the GeneralTotalAttrGUI and GodAndDemonTrialsGUI layouts; each key is
 /// the number in its name.
 /// </summary>
-public static class P01eUIRect
+public static class UIRect
 {
     public const int GeneralTotalAttrGUI_5 = 5;
     public const int GeneralTotalAttrGUI_7 = 7;
