@@ -21,7 +21,7 @@ public class FightOverGUI : IGUI
 	{
 		// Extra rows beyond the first reward each add one row height; 3 rewards give 2 extra rows,
 		// while null or empty rewards still reserve 1 extra row.
-		var princess2y=rewards!=null&&rewards.Length>0?(rewards.Length-1):1;
+		var extraRows=rewards!=null&&rewards.Length>0?(rewards.Length-1):1;
 		//载入GUI资源
 		guiRes = new GUIResource("FightOverGUI",true,-1,-1);
 		//定义GUI数据
@@ -31,7 +31,7 @@ public class FightOverGUI : IGUI
 		guiData.width = guiRes.width;
 		// Window height grows by the same row count that DrawWindow uses to stretch the background
 		// and push the button down, so the two must stay in step.
-		guiData.height = guiRes.height+(int)(princess2y*guiRes.rects[20].height);
+		guiData.height = guiRes.height+(int)(extraRows*guiRes.rects[20].height);
 		guiData.x = (int)guiRes.ox;
 		guiData.y = (Screen.height-guiData.height)/2;
 		// Material exists only while the window is open; Close destroys it, so Action and
@@ -76,16 +76,16 @@ public class FightOverGUI : IGUI
 	{
 		// Must match the row count in Init, or the stretched background and moved button fall
 		// outside the window height.
-		var princess2y=rewards!=null&&rewards.Length>0?(rewards.Length-1):1;
+		var extraRows=rewards!=null&&rewards.Length>0?(rewards.Length-1):1;
 		//---------background--------
 		var tipvrect = new Rect(guiRes.rects[5]);
-		tipvrect.height+=princess2y*guiRes.rects[20].height;
+		tipvrect.height+=extraRows*guiRes.rects[20].height;
 		GUI.DrawTexture(tipvrect,guiRes.images[5]);
 		GUI.DrawTexture(guiRes.rects[6],guiRes.images[6]);
 		GUI.DrawTexture(guiRes.rects[7],guiRes.images[7]);
 		//下面的横条，可变高
 		tipvrect = new Rect(guiRes.rects[8]);
-		tipvrect.y+=princess2y*guiRes.rects[20].height;
+		tipvrect.y+=extraRows*guiRes.rects[20].height;
 		GUI.DrawTexture(tipvrect,guiRes.images[6]);
 		GUI.DrawTexture(guiRes.rects[9],guiRes.images[6]);
 		GUI.Label(guiRes.rects[12],"奖励：",CommonText.str18middleStyles[0]);
@@ -106,7 +106,7 @@ public class FightOverGUI : IGUI
 		}
 		//绘制确定按钮
 		rect = new Rect(guiRes.rects[17]);
-		rect.y+=princess2y*guiRes.rects[20].height;
+		rect.y+=extraRows*guiRes.rects[20].height;
 		if(GUI.Button(rect,"确定",CommonStyle.buttonGreenStyle2))
 		{
 			// Return at once so the badge is not drawn with a material that closing may already
