@@ -670,10 +670,10 @@ public class NPCTaskGUI : IGUI
             }
             else if (eventtype >= npc.taskInfos.Count)
             {
-                int bb = eventtype - npc.taskInfos.Count;
+                int functionIndex = eventtype - npc.taskInfos.Count;
 
-                npc.indecator = npc.functionIndexs[bb];
-                index = npc.functionUIID[bb];
+                npc.indecator = npc.functionIndexs[functionIndex];
+                index = npc.functionUIID[functionIndex];
                 Control.guiManager.CloseGUI();
                 Control.guiManager.OpenGUI(index);
             }
