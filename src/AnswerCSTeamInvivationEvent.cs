@@ -11,12 +11,12 @@ public class AnswerCSTeamInvivationEvent : IGUIEvent {
     /// </summary>
     public void ProcessOK() {
         CSBattleManager.JoinTeam(true, team_id, null);
-        Control.guiManager.CloseGUI((int)GUIDef.GUI_QuestionGUI);
+        Control.guiManager.CloseGUI(GUIDef.GUI_QuestionGUI);
     }
     /// <summary>
     /// Declining only closes the dialog; no join call is made.
     /// </summary>
     public void ProcessCancel() {
-        Control.guiManager.CloseGUI((int)GUIDef.GUI_QuestionGUI);
+        Control.guiManager.CloseGUI(GUIDef.GUI_QuestionGUI);
     }
 }

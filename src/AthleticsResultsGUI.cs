@@ -167,7 +167,7 @@ public class AthleticsResultsGUI : IGUI
     {
         guiData = new GuiData();
         guiData.isShow = false;
-        guiData.id = (int)GUIDef.GUI_AthleticsResultsGUI;
+        guiData.id = GUIDef.GUI_AthleticsResultsGUI;
         guiData.isSingleUI = true;
         guiRes = new GUIResource("AthleticsResultsGUI", true, 1, 1);
         // The window is 2 pixels smaller than the resource in each dimension.
@@ -217,7 +217,7 @@ public class AthleticsResultsGUI : IGUI
 
                 // Closes by id, since this path runs from the timer and not from a click on this
                 // window.
-                Control.guiManager.CloseGUI((int)GUIDef.GUI_AthleticsResultsGUI);
+                Control.guiManager.CloseGUI(GUIDef.GUI_AthleticsResultsGUI);
             }
         }
     }

@@ -27,7 +27,7 @@ public class CSBattleActivitiesGUI : IGUI
         guiRes = new GUIResource("CSBattleActivitiesGUI", true);
         guiData = new GuiData();
         guiData.isShow = false;
-        guiData.id = (int)GUIDef.GUI_CSBattleActivitiesGUI;
+        guiData.id = GUIDef.GUI_CSBattleActivitiesGUI;
         guiData.x = (int)guiRes.ox;
         guiData.y = (int)guiRes.oy;
         guiData.width = guiRes.width;
@@ -192,7 +192,7 @@ public class CSBattleActivitiesGUI : IGUI
                             if ( CSBattleManager.CSBattleActivities[selected_activity_index].type == CSBattleActivity.PVP)
                             {
                                 // 如果配置界面没有打开，则打开配置界面，然后关闭当前界面
-                                if (Control.guiManager.FindGUI((int)GUIDef.GUI_CSBattleConfigGUI) == null)
+                                if (Control.guiManager.FindGUI(GUIDef.GUI_CSBattleConfigGUI) == null)
                                     Control.guiManager.OpenGUI(new CSBattleConfigGUI(CSBattleManager.CSBattleActivities[selected_activity_index], CSBattleMode.None));
                                 // This menu closes whether or not the config screen was already
                                 // open, so a second copy is never opened.
@@ -200,7 +200,7 @@ public class CSBattleActivitiesGUI : IGUI
                             }
                             else
                             {
-                                if (Control.guiManager.FindGUI((int)GUIDef.GUI_CSMatchGUI) == null)
+                                if (Control.guiManager.FindGUI(GUIDef.GUI_CSMatchGUI) == null)
                                     Control.guiManager.OpenGUI(new CSMatchGUI(CSBattleManager.CSBattleActivities[selected_activity_index]));
                                 Control.guiManager.CloseGUI(this);
                             }

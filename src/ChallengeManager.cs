@@ -316,7 +316,7 @@ public class ChallengeManager
 
         // If the ready GUI is already open, only its time is updated, so a repeated sync does not
         // open a second copy.
-        FightReadyGUI fightReadyGUI = (FightReadyGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_FightReadyGUI);
+        FightReadyGUI fightReadyGUI = (FightReadyGUI)Control.guiManager.FindGUI(GUIDef.GUI_FightReadyGUI);
         if (fightReadyGUI != null)
         {
             fightReadyGUI.SetReadyTime(readyTime);
@@ -625,7 +625,7 @@ public class ChallengeManager
                 challengeRewards.AddValueToPlayer(0, "挑战排名奖励");
                 string str = challengeRewards.TipsForOneLine();
                 ChatSystemManager.HandleLoaclMessage("获得挑战奖励：" + str, ChatMessageChannel.EMSGTYPE_SYSTEM);
-                RewardMainGUI rewardGUI = (RewardMainGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_RewardMainGUI);
+                RewardMainGUI rewardGUI = (RewardMainGUI)Control.guiManager.FindGUI(GUIDef.GUI_RewardMainGUI);
                 if (rewardGUI != null)
                     rewardGUI.FlyGetReward();
                 Control.fightGUI.HandleMultiTwinkler(FightGUI.Func.jiangli, false);

@@ -599,7 +599,7 @@ public class ChooseFubenGUI : IGUI
 		case (int)GUIEventType.BUTTON_CHOOSE_FUBEN_MAP:
 			// If a map screen is already open, this screen only closes itself instead of opening a
 			// second map.
-			if(Control.guiManager.FindGUI((int)GUIDef.GUI_FubenMapGUI) != null){
+			if(Control.guiManager.FindGUI(GUIDef.GUI_FubenMapGUI) != null){
 				Control.guiManager.CloseGUI(guiData.id);
 				return;
 			}

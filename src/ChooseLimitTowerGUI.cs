@@ -126,7 +126,7 @@ public class ChooseLimitTowerGUI : IGUI
     {
         guiData = new GuiData();
         guiData.isShow = false;
-        guiData.id = (int)GUIDef.GUI_ChooseLimitTowerGUI;
+        guiData.id = GUIDef.GUI_ChooseLimitTowerGUI;
         guiData.isSingleUI = true;
 		desRes = new GUIResource("LimitTowerDesGUI", true, -1, -1);
         guiRes = new GUIResource("ChooseLimitTowerGUI", true, -1, -1);

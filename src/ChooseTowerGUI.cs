@@ -135,7 +135,7 @@ public class ChooseTowerGUI : IGUI
     {
         guiData = new GuiData();
         guiData.isShow = false;
-        guiData.id = (int)GUIDef.GUI_ChooseTowerGUI;
+        guiData.id = GUIDef.GUI_ChooseTowerGUI;
         guiData.isSingleUI = true;
 
         guiRes = new GUIResource("ChooseTowerGUI");

@@ -106,7 +106,7 @@ public class ChooseTrialsGUI : IGUI {
     public void Init() {
         guiData = new GuiData();
         guiData.isShow = false;
-        guiData.id = (int)GUIDef.GUI_ChooseTrialsGUI;
+        guiData.id = GUIDef.GUI_ChooseTrialsGUI;
         guiData.isSingleUI = true;
 
         guiRes = new GUIResource("ChooseTrialsGUI");

@@ -45,7 +45,7 @@ public class ConsumedRankingGUI : IGUI {
 	public void Init() {
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = (int)GUIDef.GUI_ConsumedRankingGUI;
+		gdata.id = GUIDef.GUI_ConsumedRankingGUI;
 		guiRes = new GUIResource("ConsumedRankingGUI", true);
 		gdata.x = (int)guiRes.ox;
 		gdata.y = (int)guiRes.oy;

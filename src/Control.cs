@@ -721,7 +721,7 @@ public class Control : MonoBehaviour
         // no guide is active, and when no exit or loading window is already open.
         if (Application.platform == RuntimePlatform.Android && Input.GetKeyDown(KeyCode.Escape)
           && gameStatus != STATUS_UPDATEVER && gameStatus != STATUS_CHECKVER && inputManager.GetState()&& guideManager.GetState() == false
-          && guiManager.FindGUI((int)GUIDef.GUI_QuestionGUI) == null && guiManager.FindGUI((int)GUIDef.GUI_ProgressBarGUI) == null)
+          && guiManager.FindGUI(GUIDef.GUI_QuestionGUI) == null && guiManager.FindGUI(GUIDef.GUI_ProgressBarGUI) == null)
         {
             // 只允许控制在安装（玩到这里已经安装一半），登录界面和选服界面之前，退出游戏
             if ((gameStatus != STATUS_LOGO) || (gameStatus == STATUS_LOGO && Config.CHANNEL_PAY == Config.CHANNEL_QQ))

@@ -37,7 +37,7 @@ public class CreateClanGUI : IGUI {
 	{
 		guiData = new GuiData();
         guiData.isShow = false;
-        guiData.id = (int)GUIDef.GUI_CreateClanGUI;
+        guiData.id = GUIDef.GUI_CreateClanGUI;
         guiData.isSingleUI = true;
 		guiRes = new GUIResource("CreateClanGUI",true);
 		guiData.width = guiRes.width;

@@ -482,7 +482,7 @@ public class CreateRoleGUI : IGUI
 
         Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
 
-		Control.guiManager.CloseGUI((int)GUIDef.GUI_TipsInfoGUI);
+		Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
 
 		if(eventType == 100)
 		{

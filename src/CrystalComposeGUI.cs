@@ -52,7 +52,7 @@ public class CrystalComposeGUI : IGUI
 
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = (int)GUIDef.GUI_CrystalComposeGUI;
+        gdata.id = GUIDef.GUI_CrystalComposeGUI;
         guiRes = new GUIResource("CrystalComposeGUI", true, startpositionX, startpositionY);
 
         gdata.x = (int)guiRes.ox;
@@ -295,19 +295,19 @@ public class CrystalComposeGUI : IGUI
         if (!gdata.isFocus || !Control.inputManager.GetState())
             return;
         Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
-        Control.guiManager.CloseGUI((int)GUIDef.GUI_TipsInfoGUI);
+        Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
        
         //*************事件编写*************
         //关闭界面
         if (eventType == (int)EventTypes.ClickClose)
         {
-            if (Control.guiManager.FindGUI((int)GUIDef.GUI_PropsComposeGUI) != null)
+            if (Control.guiManager.FindGUI(GUIDef.GUI_PropsComposeGUI) != null)
             {
                 Control.guiManager.CloseGUI();
             }
             else
             {
-                FullScreenGUI _package = (FullScreenGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_FullScreenGUI);
+                FullScreenGUI _package = (FullScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_FullScreenGUI);
                 if (_package != null)
                 {
                     PlayerEquipGUI _left = new PlayerEquipGUI(0, 0);

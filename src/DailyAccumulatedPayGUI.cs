@@ -53,7 +53,7 @@ public class DailyAccumulatedPayGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = (int)GUIDef.GUI_DailyAccumulatedPayGUI;
+        gdata.id = GUIDef.GUI_DailyAccumulatedPayGUI;
         guiRes = new GUIResource("DailyAccumulatedPayGUI", true, 0, 0);
         gdata.x = (int)guiRes.ox;
         gdata.y = (int)guiRes.oy;

@@ -59,7 +59,7 @@ public class DailyAnswerGUI : IGUI
 		//缓存GUI数据
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = (int)GUIDef.GUI_DailyAnswerGUI;
+		gdata.id = GUIDef.GUI_DailyAnswerGUI;
 		guiRes = new GUIResource("DailyAnswerGUI", true, -1, -1);
 		gdata.x = (int)guiRes.ox;
 		gdata.y = (int)guiRes.oy;
@@ -308,7 +308,7 @@ public class DailyAnswerGUI : IGUI
 	
 		if (eventType == (int)DailyAnswerButtonType.Close)
 		{
-			Control.guiManager.CloseGUI((int)GUIDef.GUI_DailyAnswerGUI);
+			Control.guiManager.CloseGUI(GUIDef.GUI_DailyAnswerGUI);
 		}
 		else if(eventType == (int)DailyAnswerButtonType.AnswerStart)
 		{

@@ -96,7 +96,7 @@ public class DailyAnswerManager
                 short result = reMsg.GetShort();
                 // This lookup may return null if the quiz window is closed, so every use below is
                 // guarded.
-                DailyAnswerGUI dailyAnswerGui = (DailyAnswerGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_DailyAnswerGUI);
+                DailyAnswerGUI dailyAnswerGui = (DailyAnswerGUI)Control.guiManager.FindGUI(GUIDef.GUI_DailyAnswerGUI);
                 switch (result)
                 {
                     case 0:
@@ -163,7 +163,7 @@ public class DailyAnswerManager
             {
                 string strTip = null;
                 short result = reMsg.GetShort();
-                DailyAnswerGUI dailyAnswerGui = (DailyAnswerGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_DailyAnswerGUI);
+                DailyAnswerGUI dailyAnswerGui = (DailyAnswerGUI)Control.guiManager.FindGUI(GUIDef.GUI_DailyAnswerGUI);
                 switch (result)
                 {
                     case 0:

@@ -50,7 +50,7 @@ public class DailyAnswerResultGUI : IGUI
 		//缓存GUI数据
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = (int)GUIDef.GUI_DailyAnswerResultGUI;
+		gdata.id = GUIDef.GUI_DailyAnswerResultGUI;
 		guiRes = new GUIResource("DailyAnswerResultGUI", true, 0, 0);
 		gdata.width = guiRes.width;
 		gdata.height = guiRes.height;
@@ -267,17 +267,17 @@ public class DailyAnswerResultGUI : IGUI
 		Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
 		if (eventType == (int)DailyAnswerResultButtonType.Close)
 		{
-			Control.guiManager.CloseGUI((int)GUIDef.GUI_DailyAnswerResultGUI);
+			Control.guiManager.CloseGUI(GUIDef.GUI_DailyAnswerResultGUI);
 		}
 		else if(eventType == (int)DailyAnswerResultButtonType.Return)
 		{
-			Control.guiManager.CloseGUI((int)GUIDef.GUI_DailyAnswerResultGUI);
+			Control.guiManager.CloseGUI(GUIDef.GUI_DailyAnswerResultGUI);
 		}
 		else if(eventType == (int)DailyAnswerResultButtonType.NextQuestion)
 		{
 			// Closed first, so the tips window or the next question opens without this window on
 			// top.
-			Control.guiManager.CloseGUI((int)GUIDef.GUI_DailyAnswerResultGUI);
+			Control.guiManager.CloseGUI(GUIDef.GUI_DailyAnswerResultGUI);
 			
 			//打开新题
 			if(DailyAnswerManager.iTodayLeft > 0)
@@ -289,7 +289,7 @@ public class DailyAnswerResultGUI : IGUI
 				// When no attempts are left, the quiz window goes back to its statistics page
 				// instead of staying on the answered question.
 				Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, "今日答题次数已用完！", false));
-				DailyAnswerGUI dgui = (DailyAnswerGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_DailyAnswerGUI);
+				DailyAnswerGUI dgui = (DailyAnswerGUI)Control.guiManager.FindGUI(GUIDef.GUI_DailyAnswerGUI);
 				if(dgui != null)
 				{
 					dgui.IsShowQuestion(false);

@@ -269,7 +269,7 @@ public class DailyLoginManager
                         // The helper opens on its own only when the player is in a scene, no guide
                         // is active, and the helper is not already open. This avoids stacking a
                         // second copy.
-                        if (PlayerManager.isInScene && !Control.guideManager.GetState() && Control.guiManager.FindGUI((int)GUIDef.GUI_HelperMainGUI) == null)
+                        if (PlayerManager.isInScene && !Control.guideManager.GetState() && Control.guiManager.FindGUI(GUIDef.GUI_HelperMainGUI) == null)
                         {
                             HelperMainGUI helperGUI = new HelperMainGUI(1);
                             Control.guiManager.OpenGUI(helperGUI);
@@ -444,7 +444,7 @@ public class DailyLoginManager
                         }
                     }
 
-                    HelperMainGUI helperGUI = (HelperMainGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_HelperMainGUI);
+                    HelperMainGUI helperGUI = (HelperMainGUI)Control.guiManager.FindGUI(GUIDef.GUI_HelperMainGUI);
                     if (helperGUI != null)
                     {
                         // Type 0 marks a month reward in the helper animation, and type 1 marks a
@@ -516,7 +516,7 @@ public class DailyLoginManager
                         }
                     }
 
-                    HelperMainGUI helperGUI = (HelperMainGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_HelperMainGUI);
+                    HelperMainGUI helperGUI = (HelperMainGUI)Control.guiManager.FindGUI(GUIDef.GUI_HelperMainGUI);
                     if (helperGUI != null)
                     {
                         helperGUI.helperDailySignGUI.FlyGetRewardString(1, iDay);
@@ -587,7 +587,7 @@ public class DailyLoginManager
 					}
 				}
 				
-				SevenDayRewardGUI goodGiftGUI = (SevenDayRewardGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_SevenDayRewardGUI);
+				SevenDayRewardGUI goodGiftGUI = (SevenDayRewardGUI)Control.guiManager.FindGUI(GUIDef.GUI_SevenDayRewardGUI);
 				if (goodGiftGUI != null)
 				{
 					goodGiftGUI.FlyGetRewardString(iDay);
@@ -691,7 +691,7 @@ public class DailyLoginManager
                             rewardTypes[i] = reMsg.GetByte();
                         }
 
-                        RewardMainGUI reawardMainGUI = (RewardMainGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_RewardMainGUI);
+                        RewardMainGUI reawardMainGUI = (RewardMainGUI)Control.guiManager.FindGUI(GUIDef.GUI_RewardMainGUI);
                         if (reawardMainGUI != null)
                         {
                             reawardMainGUI.rewardActivityGUI.FlyGetRewardString(rewardNames, rewardQualitys, rewardTypes);
@@ -812,7 +812,7 @@ public class DailyLoginManager
             // server number changes.
             Config.SavePostVersion(iPostXuHao);
         }
-        else if(PlayerManager.player.iLevel > 5 && CheckIfNeedFlashing(iCurDay) && Control.guiManager.FindGUI((int)GUIDef.GUI_HelperMainGUI) == null)
+        else if(PlayerManager.player.iLevel > 5 && CheckIfNeedFlashing(iCurDay) && Control.guiManager.FindGUI(GUIDef.GUI_HelperMainGUI) == null)
         {
             HelperMainGUI helperGUI = new HelperMainGUI(1);
             Control.guiManager.OpenGUI(helperGUI);
@@ -1119,7 +1119,7 @@ public class DailyLoginManager
                     // invite rewards remain claimable.
                     Control.fightGUI.HandleMultiTwinkler(FightGUI.Func.jiangli, false, 1);
 
-                    RewardMainGUI rewardMainGUI = (RewardMainGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_RewardMainGUI);
+                    RewardMainGUI rewardMainGUI = (RewardMainGUI)Control.guiManager.FindGUI(GUIDef.GUI_RewardMainGUI);
                     if (rewardMainGUI != null)
                     {
                         rewardMainGUI.FlyGetReward();

@@ -194,18 +194,18 @@ public class DropDownListGUI : IGUI {
         Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
         if (eventType == (int)DropDownListStatue.LEFT_MOUSE_BUTTON_CLICK)
         {
-            AuctionMainGUI gui = (AuctionMainGUI)(Control.guiManager.FindGUI((int)GUIDef.GUI_AuctionMainGUI));
+            AuctionMainGUI gui = (AuctionMainGUI)(Control.guiManager.FindGUI(GUIDef.GUI_AuctionMainGUI));
             if (gui != null)
             {
                 gui.SetDropDownListSelect(selectIndex);
                 // The list closes only when the auction screen is found; otherwise the selection
                 // is dropped and the list stays open.
-                Control.guiManager.CloseGUI((int)GUIDef.GUI_DropDownListGUI);
+                Control.guiManager.CloseGUI(GUIDef.GUI_DropDownListGUI);
             }
         }
         else if (eventType == (int)DropDownListStatue.CLOSE_THIS)
         {
-            Control.guiManager.CloseGUI((int)GUIDef.GUI_DropDownListGUI);
+            Control.guiManager.CloseGUI(GUIDef.GUI_DropDownListGUI);
         }
     }
 

@@ -29,7 +29,7 @@ public class EnterFieldGUI : IGUI
     {
         gdata = new GuiData();		//GUI的控件以及控件的数据
         gdata.isShow = false;		//是否展现GUI
-        gdata.id = (int)GUIDef.GUI_EnterFieldGUI;			//GUI的ID
+        gdata.id = GUIDef.GUI_EnterFieldGUI;			//GUI的ID
 
         guiRes = new GUIResource("EnterFieldGUI", true, -1, -1);
 

@@ -34,7 +34,7 @@ public class FeteSubmitDetailGUI : IGUI
 	public void Init()
 	{
 		gdata = new GuiData();
-		gdata.id = (int)GUIDef.GUI_FeteSubmitDetailGUI;
+		gdata.id = GUIDef.GUI_FeteSubmitDetailGUI;
 		guiRes = new GUIResource( "FeteSubmitDetailGUI", true, 0, 0 );
 
 		gdata.x = (int)guiRes.ox;

@@ -156,7 +156,7 @@ public class FeteSubmitGUI : IGUI
 	{
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = (int)GUIDef.GUI_FeteSubmitGUI;
+		gdata.id = GUIDef.GUI_FeteSubmitGUI;
 		guiRes = new GUIResource( "FeteSubmitGUI", true, -1, -1 );
 
 		gdata.x = (int)guiRes.ox;
@@ -267,10 +267,10 @@ public class FeteSubmitGUI : IGUI
 			return;
 
 		// The tips window is closed on every accepted event, before the close or switch is handled.
-		Control.guiManager.CloseGUI( (int)GUIDef.GUI_TipsInfoGUI );
+		Control.guiManager.CloseGUI( GUIDef.GUI_TipsInfoGUI );
 		if ( eventType == ( int )EventTypeEnum.CLOSE )
 		{
-			Control.guiManager.CloseGUI( (int)GUIDef.GUI_FeteSubmitGUI );
+			Control.guiManager.CloseGUI( GUIDef.GUI_FeteSubmitGUI );
 		}
 		if ( eventType == ( int )EventTypeEnum.SWICH )
 		{

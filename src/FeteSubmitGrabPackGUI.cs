@@ -52,7 +52,7 @@ public class FeteSubmitGrabPackGUI : IGUI
 	public void Init()
 	{
 		gdata = new GuiData();
-		gdata.id = (int)GUIDef.GUI_FeteSubmitGrabPackGUI;
+		gdata.id = GUIDef.GUI_FeteSubmitGrabPackGUI;
         guiRes = new GUIResource("FeteSubmitGrabPackGUI", true, 0, 0);
 		gdata.x = (int)guiRes.ox;
 		gdata.y = (int)guiRes.oy;

@@ -17,7 +17,7 @@ public class FieldDesGUI : IGUI
 	{
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = (int)GUIDef.GUI_FieldDesGUI;
+		gdata.id = GUIDef.GUI_FieldDesGUI;
 		guiRes = new GUIResource ("FieldDesGUI", true, -1, -1);
 		gdata.width = guiRes.width;
 		gdata.height = guiRes.height;
@@ -128,7 +128,7 @@ public class FieldDesGUI : IGUI
 		
 		if (eventType == (int)EnumFieldStatus.FIELD_CLOSE)
 		{
-			Control.guiManager.CloseGUI ((int)GUIDef.GUI_FieldDesGUI);
+			Control.guiManager.CloseGUI (GUIDef.GUI_FieldDesGUI);
 		}
 	}
 

@@ -42,7 +42,7 @@ public class FightCountDownGUI : IGUI
 	public void Init ()
 	{
 		gdata = new GuiData();
-		gdata.id = (int)GUIDef.GUI_FightCountDownGUI;
+		gdata.id = GUIDef.GUI_FightCountDownGUI;
 		guiRes = new GUIResource("FightCountDownGUI", true, -1, -1);
 		gdata.x = (int)guiRes.ox;
 		gdata.y = (int)guiRes.oy;

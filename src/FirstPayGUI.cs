@@ -37,7 +37,7 @@ public class FirstPayGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = (int)GUIDef.GUI_FirstPayGUI;
+        gdata.id = GUIDef.GUI_FirstPayGUI;
 
         guiRes = new GUIResource("FirstPayGUI");
         gdata.x = (int)guiRes.ox;

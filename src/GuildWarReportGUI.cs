@@ -41,7 +41,7 @@ public class GuildWarReportGUI : IGUI
 		guiRes = new GUIResource ("GuildWarReportGUI");
 		guiData = new GuiData ();
 		guiData.isShow = false;
-		guiData.id = (int)GUIDef.GUI_GuildWarReportGUI;
+		guiData.id = GUIDef.GUI_GuildWarReportGUI;
 		guiData.x = (int)guiRes.ox;
 		guiData.y = (int)guiRes.oy;
 		guiData.width = guiRes.width;

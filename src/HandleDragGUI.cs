@@ -22,7 +22,7 @@ public class HandleDragGUI : MonoBehaviour
         gdata.y = 0;
         gdata.width = Screen.width;
         gdata.height = Screen.height;
-        gdata.id = (int)GUIDef.GUI_HandleDragGUI;
+        gdata.id = GUIDef.GUI_HandleDragGUI;
     }
 
     void Update()

@@ -16,7 +16,7 @@ public class HealthyGamePostGUI : IGUI
 	{
 		gdata = new GuiData();
 		gdata.isShow= false;
-		gdata.id = (int)GUIDef.GUI_HealthyGamePostGUI;
+		gdata.id = GUIDef.GUI_HealthyGamePostGUI;
 		guiRes = new GUIResource("HealthyGamePostGUI",true,-1,-1);
 		gdata.x = (int)guiRes.ox;
 		gdata.y = (int)guiRes.oy;
@@ -91,7 +91,7 @@ public class HealthyGamePostGUI : IGUI
 		{
 			// Closing this screen frees its resources, so nothing below may use guiRes or gdata.
 			// Everything else is then closed before the login screen opens.
-			Control.guiManager.CloseGUI((int)GUIDef.GUI_HealthyGamePostGUI);
+			Control.guiManager.CloseGUI(GUIDef.GUI_HealthyGamePostGUI);
 			Control.guiManager.CloseAllGUI();
 			Control.guiManager.OpenGUI(new UserLoginGUI());
 			Control.gameStatus = Control.STATUS_LOGIN;

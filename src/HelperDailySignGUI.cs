@@ -40,7 +40,7 @@ public class HelperDailySignGUI : IGUI
 	{
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = (int)GUIDef.GUI_HelperDailySignGUI;
+        gdata.id = GUIDef.GUI_HelperDailySignGUI;
 		guiRes = new GUIResource("HelperDailySignGUI", true, 0, 0);
         gdata.x = (int)guiRes.ox;
         gdata.y = (int)guiRes.oy;
@@ -390,8 +390,8 @@ public class HelperDailySignGUI : IGUI
 		if(!gdata.isFocus || !Control.inputManager.GetState())
 			return;
 		
-		Control.guiManager.CloseGUI((int)GUIDef.GUI_RewardInfoGUI);
-		Control.guiManager.CloseGUI((int)GUIDef.GUI_TipsInfoGUI);
+		Control.guiManager.CloseGUI(GUIDef.GUI_RewardInfoGUI);
+		Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
 		
 		if(eventType != 3)
 			isShowDes = false;

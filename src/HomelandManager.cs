@@ -613,7 +613,7 @@ public class HomelandManager : MonoBehaviour
                 iFishingID = 0;
                 isShowFishingButton = false;
                 currFishrodState = null;
-                Control.guiManager.CloseGUI((int)GUIDef.GUI_FishpondGUI);
+                Control.guiManager.CloseGUI(GUIDef.GUI_FishpondGUI);
             }
         }
     }
@@ -758,12 +758,12 @@ public class HomelandManager : MonoBehaviour
             }
             facilityInWarehouse[index].modelShow = gb;
         }
-        FacilityShopGUI fsgui = (FacilityShopGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_FacilityShopGUI);
+        FacilityShopGUI fsgui = (FacilityShopGUI)Control.guiManager.FindGUI(GUIDef.GUI_FacilityShopGUI);
         if (fsgui != null)
         {
             fsgui.SetCurrFacility();
         }
-        FacilityWarehouseGUI fwgui = (FacilityWarehouseGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_FacilityWarehouseGUI);
+        FacilityWarehouseGUI fwgui = (FacilityWarehouseGUI)Control.guiManager.FindGUI(GUIDef.GUI_FacilityWarehouseGUI);
         if (fwgui != null)
         {
             fwgui.SetCurrFacility();
@@ -884,7 +884,7 @@ public class HomelandManager : MonoBehaviour
                 warehouse.strFuction = facility.strFuction;
                 warehouse.strDes = facility.strDes;
 
-                FacilityWarehouseGUI fwgui = (FacilityWarehouseGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_FacilityWarehouseGUI);
+                FacilityWarehouseGUI fwgui = (FacilityWarehouseGUI)Control.guiManager.FindGUI(GUIDef.GUI_FacilityWarehouseGUI);
                 if (fwgui != null)
                 {
                     warehouse.tex = Resource.GetIcon(warehouse.strIcon);
@@ -957,7 +957,7 @@ public class HomelandManager : MonoBehaviour
 
                     //特殊
                     case EFacilityType.ELevelUp:
-                        FacilityLevelUpGUI GUI = (FacilityLevelUpGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_FacilityLevelUpGUI);
+                        FacilityLevelUpGUI GUI = (FacilityLevelUpGUI)Control.guiManager.FindGUI(GUIDef.GUI_FacilityLevelUpGUI);
                         if (GUI != null)
                         {
                             GUI.SetModel(tempGb);
@@ -1524,7 +1524,7 @@ public class HomelandManager : MonoBehaviour
                             mySelfHomelands.Add(temp);
                         }
                         hadGetHomelandInfo = true;
-                        ChooseHomelandGUI ui = (ChooseHomelandGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_ChooseHomelandGUI);
+                        ChooseHomelandGUI ui = (ChooseHomelandGUI)Control.guiManager.FindGUI(GUIDef.GUI_ChooseHomelandGUI);
                         if (ui != null)
                         {
                             ui.SetHomelandInfo(mySelfHomelands, true, true);
@@ -1564,7 +1564,7 @@ public class HomelandManager : MonoBehaviour
                             }
                             temp.Add(data);
                         }
-                        ChooseHomelandGUI ui = (ChooseHomelandGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_ChooseHomelandGUI);
+                        ChooseHomelandGUI ui = (ChooseHomelandGUI)Control.guiManager.FindGUI(GUIDef.GUI_ChooseHomelandGUI);
                         if (ui != null)
                         {
                             ui.SetHomelandInfo(temp, isFriend, false);
@@ -1575,7 +1575,7 @@ public class HomelandManager : MonoBehaviour
                     tip = "失败";
                     break;
                 case -3:
-                    Control.guiManager.CloseGUI((int)GUIDef.GUI_ChooseHomelandGUI);
+                    Control.guiManager.CloseGUI(GUIDef.GUI_ChooseHomelandGUI);
                     Control.guiManager.OpenGUI(new ShowInfoGUI(false, "该角色尚未开启任何家园", "提示", null));
                     break;
                 default:
@@ -2021,7 +2021,7 @@ public class HomelandManager : MonoBehaviour
 
                     hadGetCropAndLandData = true;
 
-                    PlantCropGUI gui = (PlantCropGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PlantCropGUI);
+                    PlantCropGUI gui = (PlantCropGUI)Control.guiManager.FindGUI(GUIDef.GUI_PlantCropGUI);
                     if (gui != null)
                     {
                         gui.SetBaseData();
@@ -2123,7 +2123,7 @@ public class HomelandManager : MonoBehaviour
                     }
                     index--;
 
-                    PlantCropGUI gui = (PlantCropGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PlantCropGUI);
+                    PlantCropGUI gui = (PlantCropGUI)Control.guiManager.FindGUI(GUIDef.GUI_PlantCropGUI);
                     if (gui != null)
                     {
                         gui.LandLevelUp(index, 1);
@@ -2205,7 +2205,7 @@ public class HomelandManager : MonoBehaviour
                             fScript.LevelUpLand(level, tex, model);
                         }
                     }
-                    PlantCropGUI gui = (PlantCropGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PlantCropGUI);
+                    PlantCropGUI gui = (PlantCropGUI)Control.guiManager.FindGUI(GUIDef.GUI_PlantCropGUI);
                     if (gui != null)
                     {
                         gui.LandLevelUp(index, level);
@@ -2338,7 +2338,7 @@ public class HomelandManager : MonoBehaviour
                                     SetFacilityBornQueue(temp2, false);
                                     // The plant window is closed before the batch continues, so
                                     // each batch step begins with it closed.
-                                    Control.guiManager.CloseGUI((int)GUIDef.GUI_PlantCropGUI);
+                                    Control.guiManager.CloseGUI(GUIDef.GUI_PlantCropGUI);
                                     
                                     if (index > 0 && index <= currLandDatas.Length)
                                     {   
@@ -2525,7 +2525,7 @@ public class HomelandManager : MonoBehaviour
 
             if (isOnekeyHarvestCrop)
             {
-                CropLandGUI gui = (CropLandGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_CropLandGUI);
+                CropLandGUI gui = (CropLandGUI)Control.guiManager.FindGUI(GUIDef.GUI_CropLandGUI);
                 if (gui != null)
                 {
                     gui.SetOnekeyInfo(isOnekeyHarvestCrop, iHarvestType);
@@ -2571,7 +2571,7 @@ public class HomelandManager : MonoBehaviour
                             currLandDatas[index - 1].fSurTime = 0;
 
                             //种植作为会删除模型,这里要销毁贴图
-                            if (Control.guiManager.FindGUI((int)GUIDef.GUI_CropLandGUI) !=null && currLandDatas[index - 1].cropIcon != null)
+                            if (Control.guiManager.FindGUI(GUIDef.GUI_CropLandGUI) !=null && currLandDatas[index - 1].cropIcon != null)
                             {
                                 Resource.FreeIcon(currLandDatas[index - 1].strCropIcon);
                                 currLandDatas[index - 1].cropIcon = null;
@@ -2622,7 +2622,7 @@ public class HomelandManager : MonoBehaviour
                 if (code != 0 && isOnekeyHarvestCrop)
                 {
                     isOnekeyHarvestCrop = false;
-                    CropLandGUI gui = (CropLandGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_CropLandGUI);
+                    CropLandGUI gui = (CropLandGUI)Control.guiManager.FindGUI(GUIDef.GUI_CropLandGUI);
                     if (gui != null)
                     {
                         gui.SetOnekeyInfo(isOnekeyHarvestCrop, iHarvestType);
@@ -2685,7 +2685,7 @@ public class HomelandManager : MonoBehaviour
             if (isFinish)
             {
                 isOnekeyHarvestCrop = false;
-                CropLandGUI gui = (CropLandGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_CropLandGUI);
+                CropLandGUI gui = (CropLandGUI)Control.guiManager.FindGUI(GUIDef.GUI_CropLandGUI);
                 if (gui != null)
                 {
                     gui.SetOnekeyInfo(isOnekeyHarvestCrop, iHarvestType);
@@ -2750,7 +2750,7 @@ public class HomelandManager : MonoBehaviour
                         facilityInWarehouse.Add(data);
                     }
                     hadGetFacilityInWarehouse = true;
-                    FacilityWarehouseGUI gui = (FacilityWarehouseGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_FacilityWarehouseGUI);
+                    FacilityWarehouseGUI gui = (FacilityWarehouseGUI)Control.guiManager.FindGUI(GUIDef.GUI_FacilityWarehouseGUI);
                     if (gui != null)
                     {
                         gui.InitFaciltiyWarehouse();
@@ -2829,11 +2829,11 @@ public class HomelandManager : MonoBehaviour
                     // the tip step, so no tip is shown.
                     if (count2 == 0)
                     {
-                        Control.guiManager.CloseGUI((int)GUIDef.GUI_FacilityShopGUI);
+                        Control.guiManager.CloseGUI(GUIDef.GUI_FacilityShopGUI);
                         Control.guiManager.OpenGUI(new ShowInfoGUI(false, "暂未开放,敬请期待!", "提示", null));
                         return;
                     }
-                    FacilityShopGUI gui = (FacilityShopGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_FacilityShopGUI);
+                    FacilityShopGUI gui = (FacilityShopGUI)Control.guiManager.FindGUI(GUIDef.GUI_FacilityShopGUI);
                     if (gui != null)
                     {
                         gui.InitFaciltiyShop();
@@ -3000,7 +3000,7 @@ public class HomelandManager : MonoBehaviour
 
                             tip = "成功回收";
 
-                            Control.guiManager.CloseGUI((int)GUIDef.GUI_FacilityMoveGUI);
+                            Control.guiManager.CloseGUI(GUIDef.GUI_FacilityMoveGUI);
                         }
                         else if (type == 1)
                         {
@@ -3016,7 +3016,7 @@ public class HomelandManager : MonoBehaviour
                                 }
                             }
                             tip = "保存成功";
-                            FacilityMoveGUI fmgui = (FacilityMoveGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_FacilityMoveGUI);
+                            FacilityMoveGUI fmgui = (FacilityMoveGUI)Control.guiManager.FindGUI(GUIDef.GUI_FacilityMoveGUI);
                             if (fmgui != null)
                             {
                                 fmgui.FinishSavePos(guid, pos, dir);
@@ -3096,7 +3096,7 @@ public class HomelandManager : MonoBehaviour
                     data.strDes = reMsg.GetString();
                     SetFacilityBornQueue(data, false);
 
-                    Control.guiManager.CloseGUI((int)GUIDef.GUI_FacilityLevelUpGUI);
+                    Control.guiManager.CloseGUI(GUIDef.GUI_FacilityLevelUpGUI);
 
                     tip = "升级成功";
                     break;
@@ -3543,7 +3543,7 @@ public class HomelandManager : MonoBehaviour
 
                     hadGetFishpondData = true;
 
-                    FishpondGUI fgui = (FishpondGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_FishpondGUI);
+                    FishpondGUI fgui = (FishpondGUI)Control.guiManager.FindGUI(GUIDef.GUI_FishpondGUI);
                     if (fgui != null)
                     {
                         fgui.SetBaseData();
@@ -3627,7 +3627,7 @@ public class HomelandManager : MonoBehaviour
                             }
                         }
                     }
-                    FishpondGUI fgui = (FishpondGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_FishpondGUI);
+                    FishpondGUI fgui = (FishpondGUI)Control.guiManager.FindGUI(GUIDef.GUI_FishpondGUI);
                     if (fgui != null)
                     {
                         fgui.LandLevelUp(iCurrFishpondLevel);
@@ -3684,7 +3684,7 @@ public class HomelandManager : MonoBehaviour
                     }
                 }
                 strCurrOnekey = "一键养殖中";
-                FishpondGUI gui = (FishpondGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_FishpondGUI);
+                FishpondGUI gui = (FishpondGUI)Control.guiManager.FindGUI(GUIDef.GUI_FishpondGUI);
                 if (gui != null)
                 {
                     gui.SetOnekeyCultureInfo(isOnekeyCultureFish, iHarvestType);
@@ -3746,7 +3746,7 @@ public class HomelandManager : MonoBehaviour
                                             currFishpondDatas[index - 1].iSellMoney = data.iSellMoney;
                                             currFishpondDatas[index - 1].iGetExp = data.iGetExp;
                                             currFishpondDatas[index - 1].fLastTime = 0f;
-                                            FishpondGUI fmgui = (FishpondGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_FishpondGUI);
+                                            FishpondGUI fmgui = (FishpondGUI)Control.guiManager.FindGUI(GUIDef.GUI_FishpondGUI);
                                             if (fmgui != null)
                                             {
                                                 // The old fry icon is freed before the new one is
@@ -3805,7 +3805,7 @@ public class HomelandManager : MonoBehaviour
                 if (code != 0 && isOnekeyCultureFish)
                 {
                     isOnekeyCultureFish = false;
-                    FishpondGUI gui = (FishpondGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_FishpondGUI);
+                    FishpondGUI gui = (FishpondGUI)Control.guiManager.FindGUI(GUIDef.GUI_FishpondGUI);
                     if (gui != null)
                     {
                         gui.SetOnekeyCultureInfo(isOnekeyCultureFish, iHarvestType);
@@ -3821,7 +3821,7 @@ public class HomelandManager : MonoBehaviour
         if (onekeyFry == null)
         {
             isOnekeyCultureFish = false;
-            FishpondGUI gui = (FishpondGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_FishpondGUI);
+            FishpondGUI gui = (FishpondGUI)Control.guiManager.FindGUI(GUIDef.GUI_FishpondGUI);
             if (gui != null)
             {
                 gui.SetOnekeyCultureInfo(isOnekeyCultureFish, iHarvestType);
@@ -3833,7 +3833,7 @@ public class HomelandManager : MonoBehaviour
         {
             Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, "此鱼苗已达到最大养殖上限", false));
             isOnekeyCultureFish = false;
-            FishpondGUI gui = (FishpondGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_FishpondGUI);
+            FishpondGUI gui = (FishpondGUI)Control.guiManager.FindGUI(GUIDef.GUI_FishpondGUI);
             if (gui != null)
             {
                 
@@ -3882,7 +3882,7 @@ public class HomelandManager : MonoBehaviour
             {
                 Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, tip));
                 isOnekeyCultureFish = false;
-                FishpondGUI gui = (FishpondGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_FishpondGUI);
+                FishpondGUI gui = (FishpondGUI)Control.guiManager.FindGUI(GUIDef.GUI_FishpondGUI);
                 if (gui != null)
                 {
                     gui.SetOnekeyCultureInfo(isOnekeyCultureFish, iHarvestType);
@@ -3900,7 +3900,7 @@ public class HomelandManager : MonoBehaviour
                 if (i == currFishpondDatas.Length - 1)
                 {
                     isOnekeyCultureFish = false;
-                    FishpondGUI gui = (FishpondGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_FishpondGUI);
+                    FishpondGUI gui = (FishpondGUI)Control.guiManager.FindGUI(GUIDef.GUI_FishpondGUI);
                     if (gui != null)
                     {
                         gui.SetOnekeyCultureInfo(isOnekeyCultureFish, iHarvestType);
@@ -3923,7 +3923,7 @@ public class HomelandManager : MonoBehaviour
                 if (i == currFishpondDatas.Length - 1)
                 {
                     isOnekeyCultureFish = false;
-                    FishpondGUI gui = (FishpondGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_FishpondGUI);
+                    FishpondGUI gui = (FishpondGUI)Control.guiManager.FindGUI(GUIDef.GUI_FishpondGUI);
                     if (gui != null)
                     {
                         gui.SetOnekeyCultureInfo(isOnekeyCultureFish, iHarvestType);
@@ -3934,7 +3934,7 @@ public class HomelandManager : MonoBehaviour
             if (i == currFishpondDatas.Length - 1)
             {
                 isOnekeyCultureFish = false;
-                FishpondGUI gui = (FishpondGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_FishpondGUI);
+                FishpondGUI gui = (FishpondGUI)Control.guiManager.FindGUI(GUIDef.GUI_FishpondGUI);
                 if (gui != null)
                 {
                     gui.SetOnekeyCultureInfo(isOnekeyCultureFish, iHarvestType);
@@ -3965,7 +3965,7 @@ public class HomelandManager : MonoBehaviour
 
             if (isOnekeyHarvestFish)
             {
-                FishpondGUI fmgui = (FishpondGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_FishpondGUI);
+                FishpondGUI fmgui = (FishpondGUI)Control.guiManager.FindGUI(GUIDef.GUI_FishpondGUI);
                 if (fmgui != null)
                 {
                     fmgui.SetOnekeyHarvestInfo(isOnekeyHarvestFish, iHarvestType);
@@ -4031,7 +4031,7 @@ public class HomelandManager : MonoBehaviour
                             currFishpondDatas[index - 1].iSellMoney = 0;
                             currFishpondDatas[index - 1].iMaxWeight = 0;
                             currFishpondDatas[index - 1].iGetExp = 0;
-                            FishpondGUI fmgui = (FishpondGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_FishpondGUI);
+                            FishpondGUI fmgui = (FishpondGUI)Control.guiManager.FindGUI(GUIDef.GUI_FishpondGUI);
                             if (fmgui != null)
                             {
                                 if (currFishpondDatas[index - 1].fryIcon != null)
@@ -4072,7 +4072,7 @@ public class HomelandManager : MonoBehaviour
                 if (code != 0 && isOnekeyHarvestFish)
                 {
                     isOnekeyHarvestFish = false;
-                    FishpondGUI fmgui = (FishpondGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_FishpondGUI);
+                    FishpondGUI fmgui = (FishpondGUI)Control.guiManager.FindGUI(GUIDef.GUI_FishpondGUI);
                     if (fmgui != null)
                     {
                         fmgui.SetOnekeyHarvestInfo(isOnekeyHarvestFish, iHarvestType);
@@ -4131,7 +4131,7 @@ public class HomelandManager : MonoBehaviour
             if (isFinish)
             {
                 isOnekeyHarvestFish = false;
-                FishpondGUI fmgui = (FishpondGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_FishpondGUI);
+                FishpondGUI fmgui = (FishpondGUI)Control.guiManager.FindGUI(GUIDef.GUI_FishpondGUI);
                 if (fmgui != null)
                 {
                     fmgui.SetOnekeyHarvestInfo(isOnekeyHarvestFish, iHarvestType);
@@ -4178,7 +4178,7 @@ public class HomelandManager : MonoBehaviour
                     ColdFishingTime(1, -1000);
                     ColdFishingTime(2, 0);
 
-                    Control.guiManager.CloseGUI((int)GUIDef.GUI_FishpondGUI);
+                    Control.guiManager.CloseGUI(GUIDef.GUI_FishpondGUI);
                    
                     if (currFishrodState != null)
                     {

@@ -172,7 +172,7 @@ public class MailContactGUI : IGUI
         }
 
         guiData = new GuiData();
-        guiData.id = (int)GUIDef.GUI_MailContact;
+        guiData.id = GUIDef.GUI_MailContact;
         guiRes = new GUIResource("MailContactGUI", true, -1, -1);
 
         guiData.width = guiRes.width;

@@ -363,7 +363,7 @@ public class MentorshipManager
                 // all.
                 case -3:
                     des = string.Empty;
-                    Control.guiManager.CloseGUI((int)GUIDef.GUI_NPCTaskGUI);
+                    Control.guiManager.CloseGUI(GUIDef.GUI_NPCTaskGUI);
                     break;
                 case -4: des = string.Empty; break;
             }
@@ -492,7 +492,7 @@ public class MentorshipManager
                     // ModifySelfData works out the remaining slots from them.
                     ModifySelfData();
 
-                    SocialGUI socialGui = (SocialGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_SocialGUI);
+                    SocialGUI socialGui = (SocialGUI)Control.guiManager.FindGUI(GUIDef.GUI_SocialGUI);
                     if (socialGui != null)
                     {
                         socialGui.ModifySelfMentorship();
@@ -506,7 +506,7 @@ public class MentorshipManager
                 case -2: des = "服务器错误"; break;
                 case -3:
                     des = string.Empty;
-                    Control.guiManager.CloseGUI((int)GUIDef.GUI_NPCTaskGUI);
+                    Control.guiManager.CloseGUI(GUIDef.GUI_NPCTaskGUI);
                     break;
                 case -4: des = string.Empty; break;
             }
@@ -555,7 +555,7 @@ public class MentorshipManager
                         myMaster.iInheritValue += reMsg.GetInt();//Inherit
                     }
 
-                    SocialGUI socialGui = (SocialGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_SocialGUI);
+                    SocialGUI socialGui = (SocialGUI)Control.guiManager.FindGUI(GUIDef.GUI_SocialGUI);
                     if (socialGui != null)
                     {
                         socialGui.ModifySelfMentorship();
@@ -613,7 +613,7 @@ public class MentorshipManager
                     // Practising uses up all the stored experience, so it is set to zero either
                     // way.
                     myMaster.iInheritValue = 0;
-                    SocialGUI socialGui = (SocialGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_SocialGUI);
+                    SocialGUI socialGui = (SocialGUI)Control.guiManager.FindGUI(GUIDef.GUI_SocialGUI);
                     if (socialGui != null)
                     {
                         socialGui.ModifySelfMentorship();
@@ -655,7 +655,7 @@ public class MentorshipManager
                     //0 成功 角色ID 角色名
                     EndMentorship(reMsg.GetInt(), reMsg.GetString(), false);
 
-                    SocialGUI socialGui = (SocialGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_SocialGUI);
+                    SocialGUI socialGui = (SocialGUI)Control.guiManager.FindGUI(GUIDef.GUI_SocialGUI);
                     if (socialGui != null)
                     {
                         socialGui.ModifySelfMentorship();
@@ -698,7 +698,7 @@ public class MentorshipManager
                     //0 成功 角色ID
                     EndMentorship(reMsg.GetInt(), string.Empty, true);
 
-                    SocialGUI socialGui = (SocialGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_SocialGUI);
+                    SocialGUI socialGui = (SocialGUI)Control.guiManager.FindGUI(GUIDef.GUI_SocialGUI);
                     if (socialGui != null)
                     {
                         socialGui.ModifySelfMentorship();
@@ -770,7 +770,7 @@ public class MentorshipManager
                             string.Format("徒弟{0}已成功出师!请留意邮箱奖励!", name), false));
                     }
 
-                    SocialGUI socialGui = (SocialGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_SocialGUI);
+                    SocialGUI socialGui = (SocialGUI)Control.guiManager.FindGUI(GUIDef.GUI_SocialGUI);
                     if (socialGui != null)
                     {
                         socialGui.ModifySelfMentorship();
@@ -809,7 +809,7 @@ public class MentorshipManager
             {
                 case 0:
                     MentorshipRegisterGUI window_R =
-                        (MentorshipRegisterGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_MentorshipRegisterGUI);
+                        (MentorshipRegisterGUI)Control.guiManager.FindGUI(GUIDef.GUI_MentorshipRegisterGUI);
                     if (window_R != null)
                     {
                         // The rest of the message is handed to the register window to parse. If
@@ -846,7 +846,7 @@ public class MentorshipManager
             {
                 case 0:
                     MentorshipRegisterGUI window_R =
-                        (MentorshipRegisterGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_MentorshipRegisterGUI);
+                        (MentorshipRegisterGUI)Control.guiManager.FindGUI(GUIDef.GUI_MentorshipRegisterGUI);
                     if (window_R != null)
                     {
                         // The returned text is only used when the register window is open. The
@@ -885,7 +885,7 @@ public class MentorshipManager
             {
                 case 0:
                     MentorshipRegisterGUI window_R =
-                        (MentorshipRegisterGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_MentorshipRegisterGUI);
+                        (MentorshipRegisterGUI)Control.guiManager.FindGUI(GUIDef.GUI_MentorshipRegisterGUI);
                     if (window_R != null)
                     {
                         window_R.FinishRegister(reMsg.GetString(), false);
@@ -925,7 +925,7 @@ public class MentorshipManager
             {
                 case 0:
                     MentorshipRegisterGUI window_R =
-                   (MentorshipRegisterGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_MentorshipRegisterGUI);
+                   (MentorshipRegisterGUI)Control.guiManager.FindGUI(GUIDef.GUI_MentorshipRegisterGUI);
                     if (window_R != null)
                     {
                         window_R.CancelRegister();
@@ -1051,7 +1051,7 @@ public class MentorshipManager
                             canRegisterPrentice = false;
                         }
                         MentorshipRegisterGUI window_R =
-                        (MentorshipRegisterGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_MentorshipRegisterGUI);
+                        (MentorshipRegisterGUI)Control.guiManager.FindGUI(GUIDef.GUI_MentorshipRegisterGUI);
                         if (window_R != null)
                         {
                             window_R.FinsishApprentice();
@@ -1060,7 +1060,7 @@ public class MentorshipManager
                         // again. That fetch only happens now if the social window is open, and
                         // otherwise it waits until the window opens.
                         hadLoadSelfData = false;
-                        SocialGUI socialGui = (SocialGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_SocialGUI);
+                        SocialGUI socialGui = (SocialGUI)Control.guiManager.FindGUI(GUIDef.GUI_SocialGUI);
                         if (socialGui != null)
                         {
                             InitSelfMentorship();
@@ -1178,13 +1178,13 @@ public class MentorshipManager
                             canRegisterPrentice = false;
                         }
                         MentorshipRegisterGUI window_R =
-                        (MentorshipRegisterGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_MentorshipRegisterGUI);
+                        (MentorshipRegisterGUI)Control.guiManager.FindGUI(GUIDef.GUI_MentorshipRegisterGUI);
                         if (window_R != null)
                         {
                             window_R.FinsishApprentice();
                         }
                         hadLoadSelfData = false;
-                        SocialGUI socialGui = (SocialGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_SocialGUI);
+                        SocialGUI socialGui = (SocialGUI)Control.guiManager.FindGUI(GUIDef.GUI_SocialGUI);
                         if (socialGui != null)
                         {
                             InitSelfMentorship();

@@ -49,7 +49,7 @@ public class MoneyTreeGUI : IGUI
     {
         guiData = new GuiData();
         guiData.isShow = false;
-        guiData.id = (int)GUIDef.GUI_MoneyTreeGUI;
+        guiData.id = GUIDef.GUI_MoneyTreeGUI;
         guiData.isSingleUI = true;
         guiRes = new GUIResource("MoneyTreeGUI", true, 0, 0);
         guiData.width = guiRes.width;

@@ -721,7 +721,7 @@ public class NPCBusinessGUI : IGUI
             return;
         Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
 
-        Control.guiManager.CloseGUI((int)GUIDef.GUI_TipsGuildGUI);
+        Control.guiManager.CloseGUI(GUIDef.GUI_TipsGuildGUI);
 
         if (eventType == (int)BusinessEvent.Close)
         {

@@ -41,7 +41,7 @@ public class NPCMaidanGUI : IGUI {
 	/// </summary>
 	public void Init() {
 		gdata = new GuiData();
-		gdata.id = (int)GUIDef.GUI_NPCMaidanGUI;
+		gdata.id = GUIDef.GUI_NPCMaidanGUI;
 		
 		guiRes = new GUIResource ("NPCTaskGUI", true);
 

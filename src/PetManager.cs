@@ -498,7 +498,7 @@ public class PetManager
                 pet.modelShow = model;
                 if (guiEvent == 901)
                 {
-                    PetGUI petGUI = Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI) as PetGUI;
+                    PetGUI petGUI = Control.guiManager.FindGUI(GUIDef.GUI_PetGUI) as PetGUI;
                     if (petGUI != null)
                     {
                         petGUI.SetModel(index, pet.modelShow);
@@ -506,7 +506,7 @@ public class PetManager
                 }
                 else if (guiEvent == 906)
                 {
-                    PetInheritGUI petInheritGUI = Control.guiManager.FindGUI((int)GUIDef.GUI_PetInheritGUI) as PetInheritGUI;
+                    PetInheritGUI petInheritGUI = Control.guiManager.FindGUI(GUIDef.GUI_PetInheritGUI) as PetInheritGUI;
                     if (petInheritGUI != null)
                     {
                         petInheritGUI.SetModel(pet.iRealId, pet.modelShow);
@@ -911,8 +911,8 @@ public class PetManager
 
                         if (iFlag == 0)
                         {
-                            PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI);
-                            PetInheritGUI petInheritGUI = (PetInheritGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetInheritGUI);
+                            PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI(GUIDef.GUI_PetGUI);
+                            PetInheritGUI petInheritGUI = (PetInheritGUI)Control.guiManager.FindGUI(GUIDef.GUI_PetInheritGUI);
                             // Icons and models are loaded only while the pet window is open. The
                             // inheritance window just rebuilds its data.
                             if (petGUI != null)
@@ -1004,7 +1004,7 @@ public class PetManager
                 case -3:
                     {
                         strMessage = "等级不够";
-                        Control.guiManager.CloseGUI((int)GUIDef.GUI_PetGUI);
+                        Control.guiManager.CloseGUI(GUIDef.GUI_PetGUI);
                         break;
                     }
                 case -4:
@@ -1171,7 +1171,7 @@ public class PetManager
                             pet.iDodge = reMsg.GetInt();
                             pet.iCrit = reMsg.GetInt();
                             
-                            PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI);
+                            PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI(GUIDef.GUI_PetGUI);
                             if (petGUI != null)
                             {
                                 petGUI.ModifyCurrPetInfo();
@@ -1268,7 +1268,7 @@ public class PetManager
                                 pet.iDodge = reMsg.GetInt();
                                 pet.iCrit = reMsg.GetInt();
 
-                                PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI);
+                                PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI(GUIDef.GUI_PetGUI);
                                 if (petGUI != null)
                                 {
                                     petGUI.ModifyCurrPetInfo();
@@ -1372,7 +1372,7 @@ public class PetManager
                                 pet.iLevel = iLevel;
                                 pet.iCurExpe = iExp;
 
-                                PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI);
+                                PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI(GUIDef.GUI_PetGUI);
                                 if (petGUI != null)
                                 {
                                     petGUI.ModifyCurrPetInfo();
@@ -1478,7 +1478,7 @@ public class PetManager
                             {
                                 pet.iLoyalty = loyalty;
 
-                                PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI);
+                                PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI(GUIDef.GUI_PetGUI);
                                 if (petGUI != null)
                                 {
                                     petGUI.ModifyCurrPetInfo();
@@ -1609,7 +1609,7 @@ public class PetManager
                                 pet.iDodge = reMsg.GetInt();
                                 pet.iCrit = reMsg.GetInt();
 
-                                PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI);
+                                PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI(GUIDef.GUI_PetGUI);
                                 if (petGUI != null)
                                 {
                                     petGUI.ModifyCurrPetInfo();
@@ -1680,7 +1680,7 @@ public class PetManager
             {
                 pet.iLoyalty = iLoyalty; 
 
-                PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI);
+                PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI(GUIDef.GUI_PetGUI);
                 if (petGUI != null)
                 {
                     petGUI.ModifyCurrPetInfo();
@@ -1733,7 +1733,7 @@ public class PetManager
                     if (pet != null && pet.iRealId == pet_guid)
                     {
                         pet.iCulture = reMsg.GetInt();
-                        PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI);
+                        PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI(GUIDef.GUI_PetGUI);
 
                         if (petGUI != null)
                         {
@@ -1868,7 +1868,7 @@ public class PetManager
                                      currPetState.ModifyScale(pet.iRealId, pet.fFigure);
                                 }
 
-                                PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI);
+                                PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI(GUIDef.GUI_PetGUI);
                                 if (petGUI != null)
                                 {
                                     petGUI.ModifyCurrPetInfo();
@@ -2317,7 +2317,7 @@ public class PetManager
                                 allPets.Remove(pet);
                                 iCurrPetCount--;
 
-                                PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI);
+                                PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI(GUIDef.GUI_PetGUI);
                                 if (petGUI != null)
                                 {
                                     petGUI.ReleasePet(guidTemp);
@@ -2418,7 +2418,7 @@ public class PetManager
                             {
 	                            pet.isLocked = isLocked;
 	
-	                            PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI);
+	                            PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI(GUIDef.GUI_PetGUI);
 	                            if (petGUI != null)
 	                            {
 	                                petGUI.ModifyCurrPetInfo();
@@ -2564,7 +2564,7 @@ public class PetManager
                             pet.iUpdateExpe = iUpExp;
                             pet.iProficiency = pro;
                             
-                            PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI);
+                            PetGUI petGUI = (PetGUI)Control.guiManager.FindGUI(GUIDef.GUI_PetGUI);
                             if (petGUI != null)
                             {
                                 petGUI.ModifyCurrPetInfo();
@@ -3033,7 +3033,7 @@ public class PetManager
                         reMsg.GetInt();
 
                         PetFubenGUI.InitPetFubenInfo(reMsg);
-                        PetFubenGUI tempPetFubenGUI = (PetFubenGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetFubenGUI);
+                        PetFubenGUI tempPetFubenGUI = (PetFubenGUI)Control.guiManager.FindGUI(GUIDef.GUI_PetFubenGUI);
                         if (tempPetFubenGUI != null)
                         {
                             tempPetFubenGUI.InitPetFuben();
@@ -3289,7 +3289,7 @@ public class PetManager
 
                         strMessage = "传承成功";
 
-                        PetInheritGUI petInheritGUI = (PetInheritGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetInheritGUI);
+                        PetInheritGUI petInheritGUI = (PetInheritGUI)Control.guiManager.FindGUI(GUIDef.GUI_PetInheritGUI);
                         if (petInheritGUI != null)
                         {
                             petInheritGUI.InitInheritData(true);

@@ -52,7 +52,7 @@ public class PlayerEquipGUI : IGUI
 		////初始化界面的基本属性
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = (int)GUIDef.GUI_PlayerEquipGUI;			
+		gdata.id = GUIDef.GUI_PlayerEquipGUI;			
 		
 		guiRes = new GUIResource("PlayerEquipGUI",true,startX,startY);
 		gdata.x = (int)guiRes.ox;
@@ -148,7 +148,7 @@ public class PlayerEquipGUI : IGUI
 		// buttons stay in their default state while fullGUI is null.
 		if(fullGUI == null)
 		{	
-			fullGUI = (FullScreenGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_FullScreenGUI);
+			fullGUI = (FullScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_FullScreenGUI);
 		}
 	}
 	
@@ -320,7 +320,7 @@ public class PlayerEquipGUI : IGUI
 			
 		// This button toggles: when the attribute panel is already on the right, it offers the
 		// backpack instead. The return ends the frame's draw after the panel switch.
-		if(fullGUI != null && fullGUI.GetRightGUIID() == (int)GUIDef.GUI_PlayerAttributeGUI){
+		if(fullGUI != null && fullGUI.GetRightGUIID() == GUIDef.GUI_PlayerAttributeGUI){
 			if(GUI.Button(guiRes.rects[43],"背包",CommonStyle.buttonGreenStyle2))
 			{					
 				GUIEvent((int)EventTypeEnum.EVENT_OPEN_PACKAGE);									
@@ -332,7 +332,7 @@ public class PlayerEquipGUI : IGUI
 			return;
 		}		
 		
-		if(fullGUI != null && fullGUI.GetRightGUIID() == (int)GUIDef.GUI_PlayerOfficerGUI)
+		if(fullGUI != null && fullGUI.GetRightGUIID() == GUIDef.GUI_PlayerOfficerGUI)
 		{
 			if(GUI.Button(guiRes.rects[31],"背包",CommonStyle.buttonGreenStyle2))
 			{					
@@ -380,7 +380,7 @@ public class PlayerEquipGUI : IGUI
 		Control.audioManager.PlayUISound("ui/sg_yx_dianji",false);		
 		// Any open item tooltip is closed before a new action is handled, so only one can be shown
 		// at a time.
-		Control.guiManager.CloseGUI(((int)GUIDef.GUI_PropsInfoGUI));
+		Control.guiManager.CloseGUI((GUIDef.GUI_PropsInfoGUI));
 		
 		if( eventType == (int)EventTypeEnum.EVENT_SELECT_EUQIP)
 		{	
@@ -407,14 +407,14 @@ public class PlayerEquipGUI : IGUI
 		}else if(eventType == (int)EventTypeEnum.EVENT_OPEN_PLAYER_ATTRIBUTE)
 		{
 			// The right-hand panel is replaced only when the requested panel isn't already open.
-			if(fullGUI != null && fullGUI.GetGUIByID((int)GUIDef.GUI_PlayerAttributeGUI) == null)
+			if(fullGUI != null && fullGUI.GetGUIByID(GUIDef.GUI_PlayerAttributeGUI) == null)
 			{	
 				PlayerAttributeGUI gui = new PlayerAttributeGUI(true);
 				fullGUI.SetRightGUI(gui);
 			}
 		}else if(eventType == (int)EventTypeEnum.EVENT_OPEN_PACKAGE)
 		{
-			if(fullGUI != null && fullGUI.GetGUIByID((int)GUIDef.GUI_PackageGUI) == null)
+			if(fullGUI != null && fullGUI.GetGUIByID(GUIDef.GUI_PackageGUI) == null)
 			{	
 				PackageGUI pgui = new PackageGUI(true);
 				fullGUI.SetRightGUI(pgui);
@@ -436,7 +436,7 @@ public class PlayerEquipGUI : IGUI
 			}
 		}else if(eventType == (int)EventTypeEnum.EVENT_OPEN_PLAYER_OFFICER)
 		{
-			if(fullGUI != null && fullGUI.GetGUIByID((int)GUIDef.GUI_PlayerOfficerGUI) == null)
+			if(fullGUI != null && fullGUI.GetGUIByID(GUIDef.GUI_PlayerOfficerGUI) == null)
 			{	
 				PlayerOfficerGUI officerGUI = new PlayerOfficerGUI(true);
 				fullGUI.SetRightGUI(officerGUI);

@@ -151,7 +151,7 @@ public class PlayerMenuGUI : IGUI
 	{
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id= (int)GUIDef.GUI_PlayerMenuGUI;
+		gdata.id= GUIDef.GUI_PlayerMenuGUI;
 		
 		guiRes = new GUIResource("PlayerMenuGUI",true,-1,-1);
 		gdata.width = guiRes.width;
@@ -212,7 +212,7 @@ public class PlayerMenuGUI : IGUI
 	///关闭界面
 	public void Close()
 	{
-		AthleticsMainGUI atgui=(AthleticsMainGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_AthleticsMainGUI);
+		AthleticsMainGUI atgui=(AthleticsMainGUI)Control.guiManager.FindGUI(GUIDef.GUI_AthleticsMainGUI);
 		if(atgui!=null)
 			atgui.SetTarget(-1);
 		

@@ -144,7 +144,7 @@ public class PropsInfoGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = (int)GUIDef.GUI_PropsInfoGUI;
+        gdata.id = GUIDef.GUI_PropsInfoGUI;
         mainGuiRes = new GUIResource("PropsInfoGUI", true);
         iWordCountPerRow = (int)Mathf.Floor(mainGuiRes.rects[35].width / CommonFont.normalSize);
 

@@ -272,7 +272,7 @@ public class QuabeVelServiceGUI : IGUI
     {//根据gui资源文件初始化该GUI（如果资源文件需要的话）
         gdata = new GuiData();		//GUI的控件以及控件的数据
         gdata.isShow = false;		//是否展现GUI
-        gdata.id = (int)GUIDef.GUI_QuabeVelServiceGUI;			//GUI的ID
+        gdata.id = GUIDef.GUI_QuabeVelServiceGUI;			//GUI的ID
         guiRes = new GUIResource("QuabeVelServiceGUI", true, -1, -1);
         gdata.width = guiRes.width;
         gdata.height = guiRes.height;

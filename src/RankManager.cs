@@ -311,7 +311,7 @@ public static class RankManager
                     string rewardTips = reward.TipsForOneLine();
                     ChatSystemManager.HandleLoaclMessage("获得英雄榜奖励：" + rewardTips, ChatMessageChannel.EMSGTYPE_SYSTEM);
 
-                    RewardMainGUI gui = Control.guiManager.FindGUI((int)GUIDef.GUI_RewardMainGUI) as RewardMainGUI;
+                    RewardMainGUI gui = Control.guiManager.FindGUI(GUIDef.GUI_RewardMainGUI) as RewardMainGUI;
                     if (gui != null) {
                         gui.FlyGetReward();
                     }

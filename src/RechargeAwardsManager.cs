@@ -72,7 +72,7 @@ public class RechargeAwardsManager
     /// no child is left showing stale data.
     /// </summary>
     public void Reset(){
-        IGUI gui = Control.guiManager.FindGUI((int)GUIDef.GUI_PayActivityMainGUI);
+        IGUI gui = Control.guiManager.FindGUI(GUIDef.GUI_PayActivityMainGUI);
         if (gui!=null) {
             ((PayActivityMainGUI)gui).FreeSonGUI();
         }
@@ -241,7 +241,7 @@ public class RechargeAwardsManager
                         Control.guiManager.OpenGUI(new FirstChargeGUI());
                     }
                     else{
-                        IGUI gui = Control.guiManager.FindGUI((int)GUIDef.GUI_PayActivityMainGUI);
+                        IGUI gui = Control.guiManager.FindGUI(GUIDef.GUI_PayActivityMainGUI);
                         if (gui!=null) {
                             ((PayActivityMainGUI)gui).OpenSonGUI(act.type);
                         }
@@ -320,7 +320,7 @@ public class RechargeAwardsManager
                                         Statistics.OnReward(suit1.prizes[i].count, "充值奖励>"+PackageManager.strEnumReward[suit1.prizes[i].type]);
                                     }
                                 }
-                                IGUI gui = Control.guiManager.FindGUI((int)GUIDef.GUI_PayActivityMainGUI);
+                                IGUI gui = Control.guiManager.FindGUI(GUIDef.GUI_PayActivityMainGUI);
                                 if (gui!=null) {
                                     ((PayActivityMainGUI)gui).FlyGetRewardString(GetRewardStr(suit1.prizes, suit1.pas));
                                 }
@@ -343,7 +343,7 @@ public class RechargeAwardsManager
                                         Statistics.OnReward(suit1.prizes[i].count, "充值奖励>" + PackageManager.strEnumReward[suit1.prizes[i].type]);
                                     }
                                 }
-                                IGUI gui = Control.guiManager.FindGUI((int)GUIDef.GUI_PayActivityMainGUI);
+                                IGUI gui = Control.guiManager.FindGUI(GUIDef.GUI_PayActivityMainGUI);
                                 if (gui != null) {
                                     ((PayActivityMainGUI)gui).FlyGetRewardString(GetRewardStr(suit1.prizes, suit1.pas));
                                 }

@@ -17,7 +17,7 @@ public class RewardInviteDesGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = (int)GUIDef.GUI_RewardInviteDesGUI;
+        gdata.id = GUIDef.GUI_RewardInviteDesGUI;
         guiRes = new GUIResource(@"RewardInviteDesGUI", true, -1, -1);
         gdata.width = guiRes.width;
         gdata.height = guiRes.height;
@@ -115,7 +115,7 @@ public class RewardInviteDesGUI : IGUI
             switch (eventType)
             {
                 case (int)GUIEventType.CLOSE_WINDOW:
-                    Control.guiManager.CloseGUI((int)GUIDef.GUI_RewardInviteDesGUI);
+                    Control.guiManager.CloseGUI(GUIDef.GUI_RewardInviteDesGUI);
                     break;
             }
         }

@@ -36,7 +36,7 @@ public class RewardInviteGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = (int)GUIDef.GUI_RewardInviteGUI;
+        gdata.id = GUIDef.GUI_RewardInviteGUI;
         guiRes = new GUIResource(@"RewardInviteGUI", true, 0, 0);
         gdata.x = (int)(guiRes.ox);
         gdata.y = (int)(guiRes.oy);
@@ -369,7 +369,7 @@ public class RewardInviteGUI : IGUI
         {
             // Every accepted event first closes the reward info tip, as the other reward panels
             // do, and only then does the switch open the follow-up GUI.
-            Control.guiManager.CloseGUI((int)GUIDef.GUI_RewardInfoGUI);
+            Control.guiManager.CloseGUI(GUIDef.GUI_RewardInfoGUI);
             Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
             switch (eventType)
             {

@@ -88,7 +88,7 @@ public class SelectRoleGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = (int)GUIDef.GUI_SelectRoleGUI;
+        gdata.id = GUIDef.GUI_SelectRoleGUI;
 
         guiRes = new GUIResource("SelectRoleGUI");
         gdata.x = (int)guiRes.ox + 5;

@@ -54,7 +54,7 @@ public class SelectionBoxGUI : IGUI
         guiRes = new GUIResource("SelectionBoxGUI", true, 0, 0);
         guiData = new GuiData();
         guiData.isShow = false;
-        guiData.id = (int)GUIDef.GUI_SelectionBoxGUI;
+        guiData.id = GUIDef.GUI_SelectionBoxGUI;
 
         guiData.width = guiRes.width;
         guiData.height = guiRes.height;

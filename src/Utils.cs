@@ -949,7 +949,7 @@ public class Utils
 	public static IEnumerator PrintScreen(int width, int height, float x = 0, float y=0, bool hideJoystick = false)
 	{
 		//如果截图界面已存在则先关闭
-		PrintScreenGUI printScreen = (PrintScreenGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PrintScreenGUI);
+		PrintScreenGUI printScreen = (PrintScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_PrintScreenGUI);
 		if(printScreen != null)
 		{
 			printScreen.SetActive(false);
@@ -988,12 +988,12 @@ public class Utils
 			//弹出提醒需要手动创建文件夹
 			ShowInfoGUI showInfoGUI = new ShowInfoGUI(false, string.Format("保存失败,请在{0}文件夹下手动创建image文件夹", path));
 			Control.guiManager.OpenGUI(showInfoGUI);
-			Control.guiManager.CloseGUI((int)GUIDef.GUI_PrintScreenGUI);
+			Control.guiManager.CloseGUI(GUIDef.GUI_PrintScreenGUI);
 		}
 
 		tex = null;
 		
-		printScreen = (PrintScreenGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PrintScreenGUI);
+		printScreen = (PrintScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_PrintScreenGUI);
 		if(printScreen != null)
 		{
 			printScreen.SetActive(true);

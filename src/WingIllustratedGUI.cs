@@ -133,7 +133,7 @@ public class WingIllustratedGUI : IGUI
 		guiData = new GuiData();
 
         guiData.isShow = false;
-        guiData.id = (int)GUIDef.GUI_WingIllustratedGUI;
+        guiData.id = GUIDef.GUI_WingIllustratedGUI;
         guiData.x = (int)guiRes.ox;
         guiData.y = (int)guiRes.oy;
         guiData.width = guiRes.width;

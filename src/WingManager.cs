@@ -380,7 +380,7 @@ public class WingManager
             {
                 wing.modelShow = model;
 
-                WingMainGUI wmGUI = Control.guiManager.FindGUI((int)GUIDef.GUI_WingGUI) as WingMainGUI;
+                WingMainGUI wmGUI = Control.guiManager.FindGUI(GUIDef.GUI_WingGUI) as WingMainGUI;
                 if (wmGUI != null)
                 {
                     wmGUI.SetModel(index, wing.modelShow);
@@ -505,7 +505,7 @@ public class WingManager
 
                     // Icons and models are loaded only when the wing screen is open, so a
                     // background sync costs nothing visual.
-                    WingMainGUI wingGUI = Control.guiManager.FindGUI((int)GUIDef.GUI_WingGUI) as WingMainGUI;
+                    WingMainGUI wingGUI = Control.guiManager.FindGUI(GUIDef.GUI_WingGUI) as WingMainGUI;
                     if (wingGUI != null)
                     {
                         LoadIcons();
@@ -595,7 +595,7 @@ public class WingManager
                         }
                     }
                     //翅膀已经佩戴过的装备
-                    WingMainGUI wingGUI = Control.guiManager.FindGUI((int)GUIDef.GUI_WingGUI) as WingMainGUI;
+                    WingMainGUI wingGUI = Control.guiManager.FindGUI(GUIDef.GUI_WingGUI) as WingMainGUI;
                     if (wingGUI != null)
                     {
                         wingGUI.ModifyPackage();
@@ -675,7 +675,7 @@ public class WingManager
                                 crystal.iQuality = 1;
                                 crystal.iLevel = 1;
                                 //翅膀已经佩戴过的装备
-                                WingMainGUI wingGUI = Control.guiManager.FindGUI((int)GUIDef.GUI_WingGUI) as WingMainGUI;
+                                WingMainGUI wingGUI = Control.guiManager.FindGUI(GUIDef.GUI_WingGUI) as WingMainGUI;
                                 if (wingGUI != null)
                                 {
                                     wingGUI.ModifyPackage();
@@ -1200,7 +1200,7 @@ public class WingManager
 
             MessageHandler.EnableSendingStatus(12312);
 
-            CompleteLimitTowerGUI compGUI = Control.guiManager.FindGUI((int)GUIDef.GUI_CompleteLimitTowerGUI) as CompleteLimitTowerGUI;
+            CompleteLimitTowerGUI compGUI = Control.guiManager.FindGUI(GUIDef.GUI_CompleteLimitTowerGUI) as CompleteLimitTowerGUI;
             if (compGUI != null)
             {
                 compGUI.WaitForFlopResult(index);
@@ -1211,7 +1211,7 @@ public class WingManager
         {
             // reMsg is not null-checked here, unlike most other reply handlers.
             int ret = reMsg.GetShort();
-            CompleteLimitTowerGUI compGUI = Control.guiManager.FindGUI((int)GUIDef.GUI_CompleteLimitTowerGUI) as CompleteLimitTowerGUI;
+            CompleteLimitTowerGUI compGUI = Control.guiManager.FindGUI(GUIDef.GUI_CompleteLimitTowerGUI) as CompleteLimitTowerGUI;
             switch (ret)
             {
                 case 0:
@@ -1293,7 +1293,7 @@ public class WingManager
                         }
                     }
 
-                    WingMainGUI mainGUI = Control.guiManager.FindGUI((int)GUIDef.GUI_WingGUI) as WingMainGUI;
+                    WingMainGUI mainGUI = Control.guiManager.FindGUI(GUIDef.GUI_WingGUI) as WingMainGUI;
                     if (mainGUI != null)
                     {
                         mainGUI.InitWingInfo(true);
