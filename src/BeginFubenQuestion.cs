@@ -22,7 +22,7 @@ public class BeginFubenQuestion : IGUIEvent
     public void ProcessOK()
     {
         Control.guiManager.CloseGUI();
-        if (iEventType == (int)GUIEventType.BUTTON_CHOOSE_FUBEN_QUICK_START)
+        if (iEventType == GUIEventType.BUTTON_CHOOSE_FUBEN_QUICK_START)
         {
             Control.sceneManager.HandleLoginFuben(true, iCroID, null);
         }

@@ -344,7 +344,7 @@ public static class CSBattleManager {
             msg = new Message(MessageType.PLAYERCROSSSERVERBATTLEREPORTREQ);
             msg.PutByte(activity_type);
             msg.Send();
-            MessageHandler.EnableSendingStatus((short)MessageType.PLAYERCROSSSERVERBATTLEREPORTACK);
+            MessageHandler.EnableSendingStatus(MessageType.PLAYERCROSSSERVERBATTLEREPORTACK);
         } else {
             short result = msg.GetShort();
             switch (result) {
@@ -393,7 +393,7 @@ public static class CSBattleManager {
         if (isReq) {
             msg = new Message(MessageType.PLAYERCROSSSERVERINVITATIONREQ);
             msg.Send();
-            MessageHandler.EnableSendingStatus((short)MessageType.PLAYERCROSSSERVERINVITATIONACK);
+            MessageHandler.EnableSendingStatus(MessageType.PLAYERCROSSSERVERINVITATIONACK);
         } else {
             short result = msg.GetShort();
             switch (result) {
@@ -437,7 +437,7 @@ public static class CSBattleManager {
             msg = new Message(MessageType.PLAYERCROSSSERVERRANKREQ);
             msg.PutShort(type);
             msg.Send();
-            MessageHandler.EnableSendingStatus((short)MessageType.PLAYERCROSSSERVERRANKACK);
+            MessageHandler.EnableSendingStatus(MessageType.PLAYERCROSSSERVERRANKACK);
         } else {
             short result = msg.GetShort();
             switch (result) {
@@ -492,7 +492,7 @@ public static class CSBattleManager {
             msg = new Message(MessageType.GETACTIVITYREWARDSREQ);
             msg.PutByte(type);
             msg.Send();
-            MessageHandler.EnableSendingStatus((short)MessageType.GETACTIVITYREWARDSACK);
+            MessageHandler.EnableSendingStatus(MessageType.GETACTIVITYREWARDSACK);
         } else {
             short result = msg.GetShort();
             switch (result) {
@@ -557,7 +557,7 @@ public static class CSBattleManager {
             msg = new Message(MessageType.GETACTIVITYRULEREQ);
             msg.PutByte(activity_type);
             msg.Send();
-            MessageHandler.EnableSendingStatus((short)MessageType.GETACTIVITYRULEACK);
+            MessageHandler.EnableSendingStatus(MessageType.GETACTIVITYRULEACK);
         } else { 
             short result = msg.GetShort();
             switch (result) {
@@ -604,7 +604,7 @@ public static class CSBattleManager {
             msg = new Message(MessageType.CSTEAMCREATEREQ);
             msg.PutByte(mode);
             msg.Send();
-            MessageHandler.EnableSendingStatus((short)MessageType.CSTEAMCREATEACK);
+            MessageHandler.EnableSendingStatus(MessageType.CSTEAMCREATEACK);
         } else {
             short result = msg.GetShort();
             switch (result) {
@@ -808,7 +808,7 @@ public static class CSBattleManager {
             msg = new Message(MessageType.CSTEAMLEAVEREQ);
             msg.PutInt(player_battle_team_id);
             msg.Send();
-            MessageHandler.EnableSendingStatus((short)MessageType.CSTEAMLEAVEACK);
+            MessageHandler.EnableSendingStatus(MessageType.CSTEAMLEAVEACK);
         } else {
             short result = msg.GetShort();
             switch (result) { 
@@ -880,7 +880,7 @@ public static class CSBattleManager {
             msg = new Message(MessageType.CSTEAMKICKREQ);
             msg.PutInt(player_id);
             msg.Send();
-            MessageHandler.EnableSendingStatus((short)MessageType.CSTEAMKICKACK);
+            MessageHandler.EnableSendingStatus(MessageType.CSTEAMKICKACK);
         } else {
             short result = msg.GetShort();
             switch (result) { 
@@ -963,7 +963,7 @@ public static class CSBattleManager {
             }
             msg = new Message(MessageType.CSBATTLECREATEINVITATIONROOMREQ);
             msg.Send();
-            MessageHandler.EnableSendingStatus((short)MessageType.CSBATTLECREATEINVITATIONROOMACK);
+            MessageHandler.EnableSendingStatus(MessageType.CSBATTLECREATEINVITATIONROOMACK);
         } else {
             short result = msg.GetShort();
             switch (result) { 
@@ -1014,7 +1014,7 @@ public static class CSBattleManager {
             msg = new Message(MessageType.CSBATTLEJOINREQ);
             msg.PutInt(room_id);
             msg.Send();
-            MessageHandler.EnableSendingStatus((short)MessageType.CSBATTLEJOINACK);
+            MessageHandler.EnableSendingStatus(MessageType.CSBATTLEJOINACK);
         } else {
             short result = msg.GetShort();
             switch (result) {
@@ -1078,7 +1078,7 @@ public static class CSBattleManager {
             msg = new Message(MessageType.CSBATTLELEAVEINVITATIONROOMREQ);
             msg.PutInt(curr_invitation_room_id);
             msg.Send();
-            MessageHandler.EnableSendingStatus((short)MessageType.CSBATTLELEAVEINVITATIONROOMACK);
+            MessageHandler.EnableSendingStatus(MessageType.CSBATTLELEAVEINVITATIONROOMACK);
         } else {
             short result = msg.GetShort();
             switch (result) {
@@ -1158,9 +1158,9 @@ public static class CSBattleManager {
             // The same request waits on a different ack depending on whether a room exists: the
             // start ack for a room, the match ack for the queue.
             if (curr_invitation_room_id != -1) {
-                MessageHandler.EnableSendingStatus((short)MessageType.CSBATTLESTARTACK);
+                MessageHandler.EnableSendingStatus(MessageType.CSBATTLESTARTACK);
             } else {
-                MessageHandler.EnableSendingStatus((short)MessageType.CSBATTLEMATCHACK);
+                MessageHandler.EnableSendingStatus(MessageType.CSBATTLEMATCHACK);
             }
         } else {
             short result = msg.GetShort();
@@ -1206,7 +1206,7 @@ public static class CSBattleManager {
             msg = new Message(MessageType.CSBATTLECANCELMATCHREQ);
             msg.PutInt(player_battle_team_id);
             msg.Send();
-            MessageHandler.EnableSendingStatus((short)MessageType.CSBATTLECANCELMATCHACK);
+            MessageHandler.EnableSendingStatus(MessageType.CSBATTLECANCELMATCHACK);
         } else {
             short result = msg.GetShort();
             // -1, -2 and -3 only break, so matching is still reset locally after their tips. Only
@@ -1340,7 +1340,7 @@ public static class CSBattleManager {
             msg = new Message(MessageType.CSMATCHBETPARAMREQ);
             msg.PutByte(match_type);
             msg.Send();
-            MessageHandler.EnableSendingStatus((short)MessageType.CSMATCHBETPARAMACK);
+            MessageHandler.EnableSendingStatus(MessageType.CSMATCHBETPARAMACK);
         } else {
             short result = msg.GetShort();
             switch (result) {
@@ -1391,7 +1391,7 @@ public static class CSBattleManager {
             msg = new Message(MessageType.CSGETMATCHSTATEREQ);
             msg.PutInt(guild_id);
             msg.Send();
-            MessageHandler.EnableSendingStatus((short)MessageType.CSGETMATCHSTATEACK);
+            MessageHandler.EnableSendingStatus(MessageType.CSGETMATCHSTATEACK);
         } else {
             short result = msg.GetShort();
             switch (result) {
@@ -1519,7 +1519,7 @@ public static class CSBattleManager {
             msg.PutByte(bet_type);
             msg.PutInt(bet_num);
             msg.Send();
-            MessageHandler.EnableSendingStatus((short)MessageType.CSMATCHBETACK);
+            MessageHandler.EnableSendingStatus(MessageType.CSMATCHBETACK);
         } else {
             short result = msg.GetShort();
             switch (result) { 

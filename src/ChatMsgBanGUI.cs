@@ -123,13 +123,13 @@ public class ChatMsgBanGUI : IGUI
 			if (GUI.Button(OffsetRect(btnRect, pos), string.Empty, CommonStyle.rectEmptyButtonStyle))
 			{
 				selectedChannel = channel;
-				GUIEvent((int)GUIEVENT_CLICK);
+				GUIEvent(GUIEVENT_CLICK);
 			}
 		}
 
 		if (GUI.Button (guiRes.rects[52], "保存配置", CommonStyle.buttonStyle2)) 
 		{
-			GUIEvent((int)GUIEVENT_SAVE);
+			GUIEvent(GUIEVENT_SAVE);
 		}
 		else if(GUI.Button(guiRes.rects[9], string.Empty, CommonStyle.closeButtonStyle2))
 		{

@@ -243,11 +243,11 @@ public class ChooseFubenGUI : IGUI
 		GUI.Label (guiRes.rects [46], strMainPort, CommonText.str18middleStyles [2]);
 		GUI.DrawTexture (guiRes.rects [6], guiRes.images [6]);
 		if (GUI.Button (guiRes.rects [29], "快速", CommonStyle.buttonGreenStyle2)) {
-			GUIEvent ((int)GUIEventType.BUTTON_CHOOSE_FUBEN_QUICK_START);
+			GUIEvent (GUIEventType.BUTTON_CHOOSE_FUBEN_QUICK_START);
 		}
 		if (isCanTeam) {
 			if(GUI.Button (guiRes.rects [95], "组队", CommonStyle.buttonStyle2)) {
-				GUIEvent ((int)GUIEventType.BUTTON_CHOOSE_FUBEN_TEAM);
+				GUIEvent (GUIEventType.BUTTON_CHOOSE_FUBEN_TEAM);
 			}
 			if(Control.tipsGuildManager.IsShowTeamGuild()){
 				Graphics.DrawFlashTexture(guiRes.rects [95], CommonTexture2.BtnClickNotification);
@@ -260,14 +260,14 @@ public class ChooseFubenGUI : IGUI
 		GUI.Label (guiRes.rects [147], "随机掉落：", CommonText.str14leftStyles [14]);
 
 		if (GUI.Button (guiRes.rects [107], "地图", CommonStyle.buttonStyle2)) {
-			GUIEvent ((int)GUIEventType.BUTTON_CHOOSE_FUBEN_MAP);
+			GUIEvent (GUIEventType.BUTTON_CHOOSE_FUBEN_MAP);
 			// Returns right away because the map handler closes this screen, and guiData is null
 			// once it is closed.
 			return;
 		}
 		if (isCanOnHook){
 			if(GUI.Button (guiRes.rects [109], "扫荡", CommonStyle.buttonStyle2)) {
-				GUIEvent ((int)GUIEventType.BUTTON_CHOOSE_FUBEN_AUTO_FIGHT);
+				GUIEvent (GUIEventType.BUTTON_CHOOSE_FUBEN_AUTO_FIGHT);
 				return;
 			}
 		} else {
@@ -289,7 +289,7 @@ public class ChooseFubenGUI : IGUI
 		}
 
 		if(GUI.Button (guiRes.rects [9], string.Empty, CommonStyle.closeButtonStyle2)){
-			GUIEvent ((int)GUIEventType.BUTTON_CHOOSE_FUBEN_CLOSE);
+			GUIEvent (GUIEventType.BUTTON_CHOOSE_FUBEN_CLOSE);
 		}
 	}
 
@@ -318,7 +318,7 @@ public class ChooseFubenGUI : IGUI
 				if (!isShowOtherAwardDes){
 					if(GUI.Button(new Rect(guiRes.rects [20].x,guiRes.rects [20].y + fOffsetY,guiRes.rects [20].width,guiRes.rects [20].height), string.Empty, GUIStyle.none)){
 						selectIndex = i;
-						GUIEvent((int)GUIEventType.BUTTON_CHOOSE_FUBEN_CROSSINGS_SELECT);
+						GUIEvent(GUIEventType.BUTTON_CHOOSE_FUBEN_CROSSINGS_SELECT);
 					}
 				}
 				int iAppraisal = subs[i].iAppraisal;
@@ -348,10 +348,10 @@ public class ChooseFubenGUI : IGUI
 		// A negative iEliteIndex means it has none.
 		if (subs [iSelectedNormalSub].iEliteIndex >= 0) {
 			if(GUI.Button (guiRes.rects [11], string.Empty, GUIStyle.none)){
-				GUIEvent ((int)GUIEventType.BUTTON_CHOOSE_FUBEN_NORMAL);
+				GUIEvent (GUIEventType.BUTTON_CHOOSE_FUBEN_NORMAL);
 			}
 			if(GUI.Button (guiRes.rects [48], string.Empty, GUIStyle.none)){
-				GUIEvent ((int)GUIEventType.BUTTON_CHOOSE_FUBEN_ELITE);
+				GUIEvent (GUIEventType.BUTTON_CHOOSE_FUBEN_ELITE);
 			}
 			if(!isElite){
 				GUI.DrawTexture (guiRes.rects [11], guiRes.images [105]);//选中状态的按钮
@@ -434,12 +434,12 @@ public class ChooseFubenGUI : IGUI
 				}
 				if(GUI.Button (awardRects [index], string.Empty, GUIStyle.none)){
 					iSelectedPropsId = awards[i].iProps;
-					GUIEvent ((int)GUIEventType.BUTTON_CHOOSE_FUBEN_PROPS);
+					GUIEvent (GUIEventType.BUTTON_CHOOSE_FUBEN_PROPS);
 				}
 				++index;
 			}
 			if(GUI.Button (guiRes.rects [131], string.Empty, CommonStyle.rightPageButtonStyle2)){
-				GUIEvent((int)GUIEventType.BUTTON_CHOOSE_FUBEN_AWARD_MORE);
+				GUIEvent(GUIEventType.BUTTON_CHOOSE_FUBEN_AWARD_MORE);
 			}
 		} else {//现在规定加上额外奖励最多5个
 			for(int i=0; i<awards.Length; ++i){
@@ -455,7 +455,7 @@ public class ChooseFubenGUI : IGUI
 				}
 				if(GUI.Button (awardRects [index], string.Empty, GUIStyle.none)){
 					iSelectedPropsId = awards[i].iProps;
-					GUIEvent ((int)GUIEventType.BUTTON_CHOOSE_FUBEN_PROPS);
+					GUIEvent (GUIEventType.BUTTON_CHOOSE_FUBEN_PROPS);
 				}
 				++index;
 			}
@@ -501,7 +501,7 @@ public class ChooseFubenGUI : IGUI
 			}
 			if(GUI.Button (otherAwardRects [index], string.Empty, GUIStyle.none)){
 				iSelectedPropsId = awards[i].iProps;
-				GUIEvent ((int)GUIEventType.BUTTON_CHOOSE_FUBEN_PROPS);
+				GUIEvent (GUIEventType.BUTTON_CHOOSE_FUBEN_PROPS);
 			}
 			++ index;
 		}
@@ -541,11 +541,11 @@ public class ChooseFubenGUI : IGUI
 
 		switch (eventType)
 		{
-		case (int)GUIEventType.BUTTON_CHOOSE_FUBEN_CLOSE: 
+		case GUIEventType.BUTTON_CHOOSE_FUBEN_CLOSE: 
 			Control.guiManager.CloseGUI();
 			break;
-		case (int)GUIEventType.BUTTON_CHOOSE_FUBEN_QUICK_START:
-		case (int)GUIEventType.BUTTON_CHOOSE_FUBEN_TEAM:
+		case GUIEventType.BUTTON_CHOOSE_FUBEN_QUICK_START:
+		case GUIEventType.BUTTON_CHOOSE_FUBEN_TEAM:
 			// Both start paths share the same checks. In elite mode: the normal stage must be
 			// passed first, then entries must remain, offering a purchase while buys are left.
 			// After that come stamina, and then recommended power unless guide mode is active.
@@ -590,13 +590,13 @@ public class ChooseFubenGUI : IGUI
 				Control.guiManager.OpenGUI (questionGUI);
 				return;
 			}
-			if(eventType == (int)GUIEventType.BUTTON_CHOOSE_FUBEN_QUICK_START){
+			if(eventType == GUIEventType.BUTTON_CHOOSE_FUBEN_QUICK_START){
 				Control.sceneManager.HandleLoginFuben(true, fubenInfo.iCroID, null);
 			}else{
 				Control.guiManager.OpenGUI(TeamGUI.Instance().InitAttribute(fubenInfo.strName, fubenInfo.iCroID, fubenInfo.strIcon));
 			}
 			break;
-		case (int)GUIEventType.BUTTON_CHOOSE_FUBEN_MAP:
+		case GUIEventType.BUTTON_CHOOSE_FUBEN_MAP:
 			// If a map screen is already open, this screen only closes itself instead of opening a
 			// second map.
 			if(Control.guiManager.FindGUI(GUIDef.GUI_FubenMapGUI) != null){
@@ -606,7 +606,7 @@ public class ChooseFubenGUI : IGUI
 			Control.guiManager.OpenGUI (FubenMapGUI.Instance());
 			Control.guiManager.CloseGUI (guiData.id);
 			break;
-		case (int)GUIEventType.BUTTON_CHOOSE_FUBEN_AUTO_FIGHT:
+		case GUIEventType.BUTTON_CHOOSE_FUBEN_AUTO_FIGHT:
 			SubFuben fuben = subs[iSelectedNormalSub];
 			if (isElite){
 				fuben = elites[subs[iSelectedNormalSub].iEliteIndex];
@@ -618,7 +618,7 @@ public class ChooseFubenGUI : IGUI
 			}
 			Control.playerManager.HandleOnHookInit(true, fuben.iCroID, null);
 			break;
-		case (int)GUIEventType.BUTTON_CHOOSE_FUBEN_CROSSINGS_SELECT:
+		case GUIEventType.BUTTON_CHOOSE_FUBEN_CROSSINGS_SELECT:
 			// A row click is ignored while the popup is open, and it does nothing if the row is
 			// already selected. Selecting a new row always returns to normal mode.
 			if (!isShowOtherAwardDes && selectIndex != iSelectedNormalSub){
@@ -626,22 +626,22 @@ public class ChooseFubenGUI : IGUI
 				isElite = false;
 			}
 			break;
-		case (int)GUIEventType.BUTTON_CHOOSE_FUBEN_AWARD_MORE:
+		case GUIEventType.BUTTON_CHOOSE_FUBEN_AWARD_MORE:
 			isShowOtherAwardDes = true;
 			break;
-		case (int)GUIEventType.BUTTON_CHOOSE_FUBEN_PROPS:
+		case GUIEventType.BUTTON_CHOOSE_FUBEN_PROPS:
 			if (iSelectedPropsId > 0){
 				Control.guiManager.OpenGUI (new PropsInfoGUI(iSelectedPropsId, false));
 			}
 			break;
-		case (int)GUIEventType.BUTTON_CHOOSE_FUBEN_NEW_UNLOCK:
+		case GUIEventType.BUTTON_CHOOSE_FUBEN_NEW_UNLOCK:
 			iSelectedNormalSub = selectIndex;
 			isElite = false;
 			break;
-		case (int)GUIEventType.BUTTON_CHOOSE_FUBEN_NORMAL:
+		case GUIEventType.BUTTON_CHOOSE_FUBEN_NORMAL:
 			isElite = false;
 			break;
-		case (int)GUIEventType.BUTTON_CHOOSE_FUBEN_ELITE:
+		case GUIEventType.BUTTON_CHOOSE_FUBEN_ELITE:
 			// The elite selection follows the current normal stage through its iEliteIndex. The
 			// button only appears when that index is zero or more.
 			iSelectedEliteSub = subs[iSelectedNormalSub].iEliteIndex;

@@ -72,7 +72,7 @@ public class DailyAnswerManager
                 // nothing.
                 if (strTip != null)
                 {
-                    Control.guiManager.OpenGUI(new TipsInfoGUI((int)TipsInfoGUI.TYPE_STRING, 2, strTip, CommonText.textColors[(int)ETextColor.否定打击色], false));
+                    Control.guiManager.OpenGUI(new TipsInfoGUI(TipsInfoGUI.TYPE_STRING, 2, strTip, CommonText.textColors[(int)ETextColor.否定打击色], false));
                 }
             }
         }
@@ -138,7 +138,7 @@ public class DailyAnswerManager
                 }
                 if (strTip != null)
                 {
-                    Control.guiManager.OpenGUI(new TipsInfoGUI((int)TipsInfoGUI.TYPE_STRING, 2, strTip, CommonText.textColors[(int)ETextColor.否定打击色], false));
+                    Control.guiManager.OpenGUI(new TipsInfoGUI(TipsInfoGUI.TYPE_STRING, 2, strTip, CommonText.textColors[(int)ETextColor.否定打击色], false));
                 }
             }
         }
@@ -273,7 +273,7 @@ public class DailyAnswerManager
                 }
                 if (strTip != null)
                 {
-                    Control.guiManager.OpenGUI(new TipsInfoGUI((int)TipsInfoGUI.TYPE_STRING, 2, strTip, CommonText.textColors[(int)ETextColor.否定打击色], false));
+                    Control.guiManager.OpenGUI(new TipsInfoGUI(TipsInfoGUI.TYPE_STRING, 2, strTip, CommonText.textColors[(int)ETextColor.否定打击色], false));
                 }
             }
         }

@@ -204,7 +204,7 @@ public class EquipInsertStonesGUI : IGUI
 			
 			if(GUI.Button(this.guiRes.rects[20],"",CommonStyle.rectEmptyButtonStyle))
 			{
-				this.GUIEvent((int)GUIEventType.INSERTSTONE_BUTTON_MAIN_EQUIP);
+				this.GUIEvent(GUIEventType.INSERTSTONE_BUTTON_MAIN_EQUIP);
 			}
 		}
 		// Flashes the equipment slot while an equipment-type item is being dragged, as a drop
@@ -242,7 +242,7 @@ public class EquipInsertStonesGUI : IGUI
 					if(GUI.Button(this.stonesRects[i],"",CommonStyle.circleEmptyButtonStyle))
 					{
 						this.iSelectStonesIndex = i;
-						this.GUIEvent((int)GUIEventType.INSERTSTONE_BUTTON_STONES_HAVED);
+						this.GUIEvent(GUIEventType.INSERTSTONE_BUTTON_STONES_HAVED);
 					}
 				}else if(this.mainEquip.aStones[i].iPropsId == -2){
 					GUI.DrawTexture(this.stonesRects[i], this.guiRes.images[22]);
@@ -254,7 +254,7 @@ public class EquipInsertStonesGUI : IGUI
 						if(GUI.Button(this.stonesRects[i],this.stones[i].texPicture,CommonStyle.circleEmptyButtonStyle))
 						{
 							this.iSelectStonesIndex = i;
-							this.GUIEvent((int)GUIEventType.INSERTSTONE_BUTTON_STONES_SLOT);
+							this.GUIEvent(GUIEventType.INSERTSTONE_BUTTON_STONES_SLOT);
 						}						
 						GUI.Label(this.stonesDesRects[i],"点击取回",CommonText.str14middleStyles[2]);
 					}
@@ -298,13 +298,13 @@ public class EquipInsertStonesGUI : IGUI
 		//操作按钮
 		GUI.DrawTexture(this.guiRes.rects[54],this.guiRes.images[33]);
 		if(GUI.Button(this.guiRes.rects[55],"",CommonStyle.leaveButtonStyle2)){
-			GUIEvent((int)GUIEventType.BUTTON_CLOSE);
+			GUIEvent(GUIEventType.BUTTON_CLOSE);
 			// Returns right away because closing swaps out this screen.
 			return;
 		}else if(this.mainEquip == null ){
 			GUI.Button(this.guiRes.rects[56],"镶嵌",CommonStyle.buttonGrayStyle2);
 		}else if(GUI.Button(this.guiRes.rects[56],"镶嵌",CommonStyle.buttonStyle2)){
-			this.GUIEvent((int)GUIEventType.BUTTON_STONES_INSERT);}
+			this.GUIEvent(GUIEventType.BUTTON_STONES_INSERT);}
 		
 		Graphics.DrawFlyString();
 	}
@@ -347,19 +347,19 @@ public class EquipInsertStonesGUI : IGUI
 				_fullGUI.SetLeftIGUI(_gui);							
 			}
 			Control.packageManager.SetPackageShowAllType();
-		}else if(eventType == (int)GUIEventType.INSERTSTONE_BUTTON_MAIN_EQUIP){
+		}else if(eventType == GUIEventType.INSERTSTONE_BUTTON_MAIN_EQUIP){
 			this.FreeMainEquipData();
-		}else if(eventType == (int)GUIEventType.INSERTSTONE_BUTTON_STONES_SLOT){
+		}else if(eventType == GUIEventType.INSERTSTONE_BUTTON_STONES_SLOT){
 			//释放已有的数据
 			Control.packageManager.SetPropsDrag(this.stones[this.iSelectStonesIndex].id,true);
 			this.stones[this.iSelectStonesIndex] = null;
 			this.iSelectStonesIndex = -1;
-		}else if(eventType == (int)GUIEventType.INSERTSTONE_BUTTON_STONES_HAVED)
+		}else if(eventType == GUIEventType.INSERTSTONE_BUTTON_STONES_HAVED)
 		{
 			//显示该宝石信息
 			if(this.mainEquip.aStones[this.iSelectStonesIndex].strName == null)
 				Control.packageManager.GetPropsDes(true,this.mainEquip.aStones[this.iSelectStonesIndex].iPropsId,null);
-		}else if(eventType == (int)GUIEventType.BUTTON_STONES_INSERT){
+		}else if(eventType == GUIEventType.BUTTON_STONES_INSERT){
 			if(this.mainEquip == null){
 				return ;
 			}

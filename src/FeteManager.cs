@@ -200,7 +200,7 @@ public class FeteManager {
     /// </summary>
     public void Init(bool isReq = true, Message msg = null) {
         if (isReq) {
-            Message ms = new Message((short)MessageInfo4.C2S_FETE_INIT);
+            Message ms = new Message(MessageInfo4.C2S_FETE_INIT);
             ms.Send();
             ms = null;
 
@@ -239,7 +239,7 @@ public class FeteManager {
 
     public void GetActiviteInfo(bool isReq = true, Message msg = null) {
         if (isReq) {
-            Message ms = new Message((short)MessageInfo4.C2S_FETE_GET_ACTIVITE_INFO);
+            Message ms = new Message(MessageInfo4.C2S_FETE_GET_ACTIVITE_INFO);
             ms.Send();
             ms = null;
 
@@ -269,7 +269,7 @@ public class FeteManager {
 
     public void JieTask(bool isReq, Message msg) {
         if (isReq) {
-            Message ms = new Message((short)MessageInfo4.C2S_FETE_JIE_TASK);
+            Message ms = new Message(MessageInfo4.C2S_FETE_JIE_TASK);
             ms.Send();
             ms = null;
 
@@ -308,7 +308,7 @@ public class FeteManager {
             // reads it later to decide whether to deduct wanchengXuqiuYuanbao.
             yuanbao_flag = yuanbao;
 
-            Message ms = new Message((short)MessageInfo4.C2S_FETE_JIAO_TASK);
+            Message ms = new Message(MessageInfo4.C2S_FETE_JIAO_TASK);
             ms.PutByte(yuanbao);
             ms.Send();
             ms = null;
@@ -362,7 +362,7 @@ public class FeteManager {
 
     public void CheckShengtanInfo(bool isReq = true, Message msg = null) {
         if (isReq) {
-            Message ms = new Message((short)MessageInfo4.C2S_FETE_CHECK_SHENGTAN_INFO);
+            Message ms = new Message(MessageInfo4.C2S_FETE_CHECK_SHENGTAN_INFO);
             ms.Send();
             ms = null;
 
@@ -386,7 +386,7 @@ public class FeteManager {
 
     public void GetLibaoInfo(bool isReq, Message msg) {
         if (isReq) {
-            Message ms = new Message((short)MessageInfo4.C2S_FETE_GET_LIBAO_INFO);
+            Message ms = new Message(MessageInfo4.C2S_FETE_GET_LIBAO_INFO);
             ms.Send();
             ms = null;
 
@@ -428,7 +428,7 @@ public class FeteManager {
 
     public void GrabLibao(bool isReq, int libao_id, byte xiaochu_cd, Message msg) {
         if (isReq) {
-            Message ms = new Message((short)MessageInfo4.C2S_FETE_GRAB_LIBAO);
+            Message ms = new Message(MessageInfo4.C2S_FETE_GRAB_LIBAO);
             ms.PutInt(libao_id);
             ms.PutByte(xiaochu_cd);
             ms.Send();

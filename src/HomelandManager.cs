@@ -659,7 +659,7 @@ public class HomelandManager : MonoBehaviour
     {
         if (isStealing)
         {
-            Message info = new Message((short)MessageID.StealCmd);
+            Message info = new Message(MessageID.StealCmd);
             info.Send();
             info = null;
 
@@ -669,7 +669,7 @@ public class HomelandManager : MonoBehaviour
         if (isFishing)
         {
             //向服务器发送钓鱼取消
-            Message info = new Message((short)MessageID.InteruptFishingCmd);
+            Message info = new Message(MessageID.InteruptFishingCmd);
             info.Send();
             info = null;
 
@@ -1468,7 +1468,7 @@ public class HomelandManager : MonoBehaviour
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.GetAllHomeland);
+            Message msg = new Message(MessageID.GetAllHomeland);
             msg.PutInt(role);
             msg.Send();
             msg = null;
@@ -1592,7 +1592,7 @@ public class HomelandManager : MonoBehaviour
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.CreateHomeland);
+            Message msg = new Message(MessageID.CreateHomeland);
             msg.PutInt(guid);
             msg.Send();
             msg = null;
@@ -1655,7 +1655,7 @@ public class HomelandManager : MonoBehaviour
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.EnterHomeland);
+            Message msg = new Message(MessageID.EnterHomeland);
             msg.PutInt(ower);
             msg.PutInt(guid);
             msg.Send();
@@ -1861,7 +1861,7 @@ public class HomelandManager : MonoBehaviour
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.GetAllCroplandInfo);
+            Message msg = new Message(MessageID.GetAllCroplandInfo);
             msg.PutInt(iCurrHomeland);
             msg.Send();
             msg = null;
@@ -2045,7 +2045,7 @@ public class HomelandManager : MonoBehaviour
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.UnlockCroplandNeed);
+            Message msg = new Message(MessageID.UnlockCroplandNeed);
             msg.PutInt(iCurrHomeland);
             msg.PutByte(index);
             msg.Send();
@@ -2161,7 +2161,7 @@ public class HomelandManager : MonoBehaviour
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.LevelupCroplandNeed);
+            Message msg = new Message(MessageID.LevelupCroplandNeed);
             msg.PutInt(iCurrHomeland);
             msg.PutByte(index);
             msg.PutByte(level);
@@ -2275,7 +2275,7 @@ public class HomelandManager : MonoBehaviour
                 iOnekeyPlantCropIndex = 0;
                 strCurrOnekey = "一键种植中";
             }
-            Message msg = new Message((short)MessageID.PlantCropNeed);
+            Message msg = new Message(MessageID.PlantCropNeed);
             msg.PutInt(iCurrHomeland);
             msg.PutByte(index);
             msg.PutByte(level);
@@ -2484,7 +2484,7 @@ public class HomelandManager : MonoBehaviour
             }
             if (currLandDatas[i].iCropGuid <= 0 && currLandDatas[i].iLevel >= level)
             {
-                Message msg = new Message((short)MessageID.PlantCropNeed);
+                Message msg = new Message(MessageID.PlantCropNeed);
                 msg.PutInt(iCurrHomeland);
                 msg.PutByte((byte)(i + 1));
                 msg.PutByte((byte)currLandDatas[i].iLevel);
@@ -2509,7 +2509,7 @@ public class HomelandManager : MonoBehaviour
         if (isReq)
         {
             isOnekeyHarvestCrop = onekey;
-            Message msg = new Message((short)MessageID.GatherCropNeed);
+            Message msg = new Message(MessageID.GatherCropNeed);
             msg.PutInt(iCurrHomeland);
             msg.PutByte(index);
             msg.PutByte(level);
@@ -2658,7 +2658,7 @@ public class HomelandManager : MonoBehaviour
                     if ((currLandDatas[i].iSumTime - (Utils.GetMatchTime() - currLandDatas[i].recordTime) / 1000 - currLandDatas[i].fLastTime) > 0 && iHarvestType == 0)
                         continue;
 
-                    Message msg = new Message((short)MessageID.GatherCropNeed);
+                    Message msg = new Message(MessageID.GatherCropNeed);
                     msg.PutInt(iCurrHomeland);
                     msg.PutByte((byte)(i + 1));
                     msg.PutByte((byte)currLandDatas[i].iLevel);
@@ -2697,7 +2697,7 @@ public class HomelandManager : MonoBehaviour
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.InitWarehouse);
+            Message msg = new Message(MessageID.InitWarehouse);
             msg.PutInt(iCurrHomeland);
             msg.Send();
             msg = null;
@@ -2774,7 +2774,7 @@ public class HomelandManager : MonoBehaviour
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.InitShop);
+            Message msg = new Message(MessageID.InitShop);
             msg.PutInt(iCurrHomeland);
             msg.Send();
             msg = null;
@@ -2858,7 +2858,7 @@ public class HomelandManager : MonoBehaviour
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.BuySingleFacility);
+            Message msg = new Message(MessageID.BuySingleFacility);
             msg.PutInt(iCurrHomeland);
             msg.PutInt(guid);
             msg.Send();
@@ -2961,7 +2961,7 @@ public class HomelandManager : MonoBehaviour
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.SetFacilitysPos);
+            Message msg = new Message(MessageID.SetFacilitysPos);
             msg.PutInt(iCurrHomeland);
             msg.PutInt(guid);
             msg.PutByte(type);
@@ -3044,7 +3044,7 @@ public class HomelandManager : MonoBehaviour
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.FacilityLevelUpNeed);
+            Message msg = new Message(MessageID.FacilityLevelUpNeed);
             msg.PutInt(iCurrHomeland);
             msg.PutInt(template);
             msg.PutInt(guid);
@@ -3256,7 +3256,7 @@ public class HomelandManager : MonoBehaviour
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.BeginStealCmd);
+            Message msg = new Message(MessageID.BeginStealCmd);
             msg.PutInt(iMaster);
             msg.PutInt(iCurrHomeland);
             msg.PutByte(index);
@@ -3315,7 +3315,7 @@ public class HomelandManager : MonoBehaviour
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.FinishStealCmd);
+            Message msg = new Message(MessageID.FinishStealCmd);
             msg.PutInt(iMaster);
             msg.PutInt(iCurrHomeland);
             msg.PutByte(index);
@@ -3385,7 +3385,7 @@ public class HomelandManager : MonoBehaviour
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.GetAllFishpondInfo);
+            Message msg = new Message(MessageID.GetAllFishpondInfo);
             msg.PutInt(iCurrHomeland);
             msg.Send();
             msg = null;
@@ -3568,7 +3568,7 @@ public class HomelandManager : MonoBehaviour
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.BuyFishpondNeed);
+            Message msg = new Message(MessageID.BuyFishpondNeed);
             msg.PutInt(iCurrHomeland);
             msg.PutByte(level);
             msg.Send();
@@ -3690,7 +3690,7 @@ public class HomelandManager : MonoBehaviour
                     gui.SetOnekeyCultureInfo(isOnekeyCultureFish, iHarvestType);
                 }
             }
-            Message msg = new Message((short)MessageID.PlantFry);
+            Message msg = new Message(MessageID.PlantFry);
             msg.PutInt(iCurrHomeland);
             msg.PutByte(index);
             msg.PutByte(level);
@@ -3911,7 +3911,7 @@ public class HomelandManager : MonoBehaviour
             }
             if (currFishpondDatas[i].iFryId <= 0)
             {
-                Message msg = new Message((short)MessageID.PlantFry);
+                Message msg = new Message(MessageID.PlantFry);
                 msg.PutInt(iCurrHomeland);
                 msg.PutByte((byte)(i + 1));
                 // Every pond slot is sent with the current pond level.
@@ -3953,7 +3953,7 @@ public class HomelandManager : MonoBehaviour
 
             iHarvestType = type;
 
-            Message msg = new Message((short)MessageID.GatherFish);
+            Message msg = new Message(MessageID.GatherFish);
             msg.PutInt(iCurrHomeland);
             msg.PutByte(index);
             msg.PutByte(level);
@@ -4104,7 +4104,7 @@ public class HomelandManager : MonoBehaviour
                     if (currFishpondDatas[i].iMatureTime - (Utils.GetMatchTime() - currFishpondDatas[i].recordTime) / 1000 - currFishpondDatas[i].fLastTime > 0 && iHarvestType == 0)
                         continue;
 
-                    Message msg = new Message((short)MessageID.GatherFish);
+                    Message msg = new Message(MessageID.GatherFish);
                     msg.PutInt(iCurrHomeland);
                     msg.PutByte((byte)(i + 1));
                     msg.PutByte((byte)iCurrFishpondLevel);
@@ -4143,7 +4143,7 @@ public class HomelandManager : MonoBehaviour
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.BeginFishCmd);
+            Message msg = new Message(MessageID.BeginFishCmd);
             msg.PutInt(iMaster);
             msg.PutInt(iCurrHomeland);
 
@@ -4220,7 +4220,7 @@ public class HomelandManager : MonoBehaviour
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.FinishFishCmd);
+            Message msg = new Message(MessageID.FinishFishCmd);
             msg.PutInt(iMaster);
             msg.PutInt(iCurrHomeland);
             msg.PutInt(iFishingID);
@@ -4285,7 +4285,7 @@ public class HomelandManager : MonoBehaviour
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.GetAllBaitCmd);
+            Message msg = new Message(MessageID.GetAllBaitCmd);
             msg.Send();
             msg = null;
         }

@@ -306,7 +306,7 @@ public class MentorshipManager
                 return;
             }
 
-            Message msg = new Message((short)MessageID.MentorshipInitReq);
+            Message msg = new Message(MessageID.MentorshipInitReq);
             msg.Send();
             msg = null;
         }
@@ -379,7 +379,7 @@ public class MentorshipManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.MentorshipGetSelfDataReq);
+            Message msg = new Message(MessageID.MentorshipGetSelfDataReq);
             msg.Send();
             msg = null;
         }
@@ -522,7 +522,7 @@ public class MentorshipManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.MentorshipInheritReq);
+            Message msg = new Message(MessageID.MentorshipInheritReq);
             msg.PutInt(guid);
             msg.Send();
             msg = null;
@@ -580,7 +580,7 @@ public class MentorshipManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.MentorshipExerciseReq);
+            Message msg = new Message(MessageID.MentorshipExerciseReq);
             msg.Send();
             msg = null;
         }
@@ -636,7 +636,7 @@ public class MentorshipManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.MentorshipInitiativeExitReq);
+            Message msg = new Message(MessageID.MentorshipInitiativeExitReq);
             msg.Send();
             msg = null;
         }
@@ -678,7 +678,7 @@ public class MentorshipManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.MentorshipEnforceExitReq);
+            Message msg = new Message(MessageID.MentorshipEnforceExitReq);
             msg.PutInt(role);
             msg.Send();
             msg = null;
@@ -721,7 +721,7 @@ public class MentorshipManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.MentorshipGraduationReq);
+            Message msg = new Message(MessageID.MentorshipGraduationReq);
             msg.PutInt(guid);
             msg.Send();
             msg = null;
@@ -792,7 +792,7 @@ public class MentorshipManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.MentorshipGetRoundupDataReq);
+            Message msg = new Message(MessageID.MentorshipGetRoundupDataReq);
             msg.Send();
             msg = null;
         }
@@ -833,7 +833,7 @@ public class MentorshipManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.MentorshipRegisterMasterReq);
+            Message msg = new Message(MessageID.MentorshipRegisterMasterReq);
             msg.PutString(des);
             msg.Send();
             msg = null;
@@ -872,7 +872,7 @@ public class MentorshipManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.MentorshipRegisterPrenticeReq);
+            Message msg = new Message(MessageID.MentorshipRegisterPrenticeReq);
             msg.PutString(des);
             msg.Send();
             msg = null;
@@ -912,7 +912,7 @@ public class MentorshipManager
         {
             // The type byte is sent unchanged. Its meaning is decided by the caller and the
             // server.
-            Message msg = new Message((short)MessageID.MentorshipCancelRegisterReq);
+            Message msg = new Message(MessageID.MentorshipCancelRegisterReq);
             msg.PutByte(type);
             msg.Send();
             msg = null;
@@ -947,7 +947,7 @@ public class MentorshipManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.MentorshipApprenticeReq);
+            Message msg = new Message(MessageID.MentorshipApprenticeReq);
             msg.PutInt(guid);
             msg.Send();
             msg = null;
@@ -1005,7 +1005,7 @@ public class MentorshipManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.MentorshipReplyApprenticeReq);
+            Message msg = new Message(MessageID.MentorshipReplyApprenticeReq);
             msg.PutInt(guid);
             msg.PutByte(reply);
             msg.Send();
@@ -1082,7 +1082,7 @@ public class MentorshipManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.MentorshipRecruitReq);
+            Message msg = new Message(MessageID.MentorshipRecruitReq);
             msg.PutInt(guid);
             msg.Send();
             msg = null;
@@ -1130,7 +1130,7 @@ public class MentorshipManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageID.MentorshipReplyRecruitReq);
+            Message msg = new Message(MessageID.MentorshipReplyRecruitReq);
             msg.PutInt(guid);
             msg.PutByte(reply);
             msg.Send();

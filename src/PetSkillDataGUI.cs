@@ -414,14 +414,14 @@ public class PetSkillDataGUI : IGUI {
         iClickTag = GUI.SelectionGrid(guiRes.rects[84], iSelectedTag, tagContent, tagContent.Length, CommonStyle.selectionGridStyle2);
         if (iClickTag != iSelectedTag)
         {
-             GUIEvent((int)GUIEventType.SELECTED_GRID);
+             GUIEvent(GUIEventType.SELECTED_GRID);
         }
 
         DrawSkills();
         
         if (GUI.Button(guiRes.rects[58], string.Empty, CommonStyle.closeButtonStyle2))
         {
-            GUIEvent((int)GUIEventType.CLOSE_SELF);
+            GUIEvent(GUIEventType.CLOSE_SELF);
             return;
         }
 
@@ -553,7 +553,7 @@ public class PetSkillDataGUI : IGUI {
 				if(petSlide.IsClick)
 				{
 	                iClickLeftTag = i;
-					GUIEvent((int)GUIEventType.SELECTED_LABEL);
+					GUIEvent(GUIEventType.SELECTED_LABEL);
 				}
 			}
 			slidePos.y += guiRes.rects[51].height;
@@ -576,7 +576,7 @@ public class PetSkillDataGUI : IGUI {
 
         if (GUI.Button(guiRes.rects[32], string.Empty, CommonStyle.leftPageButtonStyle2))
         {
-            GUIEvent((int)GUIEventType.PRE_PAGE);
+            GUIEvent(GUIEventType.PRE_PAGE);
         }
         GUI.Label(guiRes.rects[35], string.Format("{0}/{1}", iCurrPage, iMaxPage), CommonText.str18middleStyles[2]);
         if (iCurrPage < iMaxPage)
@@ -590,7 +590,7 @@ public class PetSkillDataGUI : IGUI {
 
         if (GUI.Button(guiRes.rects[33], string.Empty, CommonStyle.rightPageButtonStyle2))
         {
-            GUIEvent((int)GUIEventType.NEXT_PAGE);
+            GUIEvent(GUIEventType.NEXT_PAGE);
         }
 
         GUI.enabled = true;
@@ -662,14 +662,14 @@ public class PetSkillDataGUI : IGUI {
         {
             return;
         }
-        if (eventType == (int)GUIEventType.CLOSE_SELF)
+        if (eventType == GUIEventType.CLOSE_SELF)
         {
             Control.guiManager.CloseGUI();
             return;
         }
         switch (eventType)
         {
-            case (int)GUIEventType.SELECTED_LABEL:
+            case GUIEventType.SELECTED_LABEL:
                 // Clicking the already selected row does nothing, which avoids reloading the same
                 // icons.
                 if (iClickLeftTag != iSelectedLeftTag)
@@ -698,7 +698,7 @@ public class PetSkillDataGUI : IGUI {
                     }
                 }
                 break;
-            case (int)GUIEventType.SELECTED_GRID:
+            case GUIEventType.SELECTED_GRID:
                 SetSelectedTag();
 				// The scroll range is recomputed after a tab change because the left list may now
 				// have a different length.
@@ -707,14 +707,14 @@ public class PetSkillDataGUI : IGUI {
 					petSlide.MaxLength = guiRes.rects[51].height * showLeftTags.Length;
 				}
                 break;
-            case (int)GUIEventType.CLICK_PAGE:
+            case GUIEventType.CLICK_PAGE:
                 break;
-            case (int)GUIEventType.PRE_PAGE:
+            case GUIEventType.PRE_PAGE:
                 // Bounds rely on DrawSkills disabling the buttons on the first and last page.
                 iStartSkillIndex -= 12;
                 iCurrPage--;
                 break;
-            case (int)GUIEventType.NEXT_PAGE:
+            case GUIEventType.NEXT_PAGE:
                 iStartSkillIndex += 12;
                 iCurrPage++;
                 break;

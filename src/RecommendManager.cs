@@ -104,9 +104,9 @@ public class RecommendManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageInfo1.C2S_INIT_RECOMMEND_DATA);
+            Message msg = new Message(MessageInfo1.C2S_INIT_RECOMMEND_DATA);
             msg.Send();
-            MessageHandler.EnableSendingStatus((short)MessageInfo1.S2C_INIT_RECOMMEND_DATA);
+            MessageHandler.EnableSendingStatus(MessageInfo1.S2C_INIT_RECOMMEND_DATA);
 
             // The cost table is read in the same call as the request, so it is ready before the
             // reply arrives. Each record is one byte for the slot number and one int for its cost.
@@ -248,7 +248,7 @@ public class RecommendManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageInfo1.C2S_REQUEST_RECOMMEND);
+            Message msg = new Message(MessageInfo1.C2S_REQUEST_RECOMMEND);
             msg.PutInt(npcID);
             msg.Send();
         }
@@ -431,10 +431,10 @@ public class RecommendManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageInfo1.C2S_CALL_RECOMMEND_NPC);
+            Message msg = new Message(MessageInfo1.C2S_CALL_RECOMMEND_NPC);
             msg.PutInt(npcID);
             msg.Send();
-            MessageHandler.EnableSendingStatus((short)MessageInfo1.S2C_CALL_RECOMMEND_NPC);
+            MessageHandler.EnableSendingStatus(MessageInfo1.S2C_CALL_RECOMMEND_NPC);
         }
         else
         {
@@ -549,10 +549,10 @@ public class RecommendManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageInfo1.C2S_GET_RECOMMEND_PROPS);
+            Message msg = new Message(MessageInfo1.C2S_GET_RECOMMEND_PROPS);
             msg.PutLong(guid);
             msg.Send();
-            MessageHandler.EnableSendingStatus((short)MessageInfo1.S2C_GET_RECOMMEND_PROPS);
+            MessageHandler.EnableSendingStatus(MessageInfo1.S2C_GET_RECOMMEND_PROPS);
         }
         else
         {
@@ -604,9 +604,9 @@ public class RecommendManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageInfo1.C2S_GET_RECOMMEND_ONEKEY);
+            Message msg = new Message(MessageInfo1.C2S_GET_RECOMMEND_ONEKEY);
             msg.Send();
-            MessageHandler.EnableSendingStatus((short)MessageInfo1.S2C_GET_RECOMMEND_ONEKEY);
+            MessageHandler.EnableSendingStatus(MessageInfo1.S2C_GET_RECOMMEND_ONEKEY);
         }
         else
         {
@@ -658,10 +658,10 @@ public class RecommendManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageInfo1.C2S_EXTEND_RECOMMEND_FENCE);
+            Message msg = new Message(MessageInfo1.C2S_EXTEND_RECOMMEND_FENCE);
             msg.PutByte((byte)iWeiZhi);
             msg.Send();
-            MessageHandler.EnableSendingStatus((short)MessageInfo1.S2C_EXTEND_RECOMMEND_FENCE);
+            MessageHandler.EnableSendingStatus(MessageInfo1.S2C_EXTEND_RECOMMEND_FENCE);
         }
         else
         {
@@ -743,9 +743,9 @@ public class RecommendManager
     {
         if (isReq)
         {
-            Message msg = new Message((short)MessageInfo1.C2S_SELL_RECOMMEND_ONEKEY);
+            Message msg = new Message(MessageInfo1.C2S_SELL_RECOMMEND_ONEKEY);
             msg.Send();
-            MessageHandler.EnableSendingStatus((short)MessageInfo1.S2C_SELL_RECOMMEND_ONEKEY);
+            MessageHandler.EnableSendingStatus(MessageInfo1.S2C_SELL_RECOMMEND_ONEKEY);
         }
         else
         {

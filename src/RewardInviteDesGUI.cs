@@ -100,7 +100,7 @@ public class RewardInviteDesGUI : IGUI
         //关闭按钮
         if (GUI.Button(guiRes.rects[9], string.Empty, CommonStyle.closeButtonStyle2))
         {
-            GUIEvent((int)GUIEventType.CLOSE_WINDOW);
+            GUIEvent(GUIEventType.CLOSE_WINDOW);
         }
     }
 
@@ -114,7 +114,7 @@ public class RewardInviteDesGUI : IGUI
             Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
             switch (eventType)
             {
-                case (int)GUIEventType.CLOSE_WINDOW:
+                case GUIEventType.CLOSE_WINDOW:
                     Control.guiManager.CloseGUI(GUIDef.GUI_RewardInviteDesGUI);
                     break;
             }

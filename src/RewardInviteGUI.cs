@@ -192,13 +192,13 @@ public class RewardInviteGUI : IGUI
             GUI.Label(guiRes.rects[10], "已邀请好友：<color=" + strColor + ">" + DailyLoginManager.iInviteFriendNum + "</color>", CommonText.str18leftStyles[2]);
             if (GUI.Button(guiRes.rects[11], "?", CommonStyle.buttonStyle2))
             {
-                GUIEvent((int)GUIEventType.OPEN_HELP_DESVIEW);
+                GUIEvent(GUIEventType.OPEN_HELP_DESVIEW);
             }
             if (DailyLoginManager.strMyInviteCode != null)
             {
                 if (GUI.Button(guiRes.rects[95], "分享邀请码", CommonStyle.buttonStyle2))
                 {
-                    GUIEvent((int)GUIEventType.CLICK_SHARED_CODE);
+                    GUIEvent(GUIEventType.CLICK_SHARED_CODE);
                     // Returning here skips the rest of this frame's drawing. The event closes
                     // every GUI and opens the chat window, and BeginGroup has not been called yet,
                     // so no group is left open.
@@ -209,7 +209,7 @@ public class RewardInviteGUI : IGUI
             {
                 if (GUI.Button(guiRes.rects[12], "输入邀请码", CommonStyle.buttonGreenStyle2))
                 {
-                    GUIEvent((int)GUIEventType.CLICK_INPUT_TEXT);
+                    GUIEvent(GUIEventType.CLICK_INPUT_TEXT);
                 }
             }
             GUI.DrawTexture(guiRes.rects[14], guiRes.images[14]);
@@ -245,7 +245,7 @@ public class RewardInviteGUI : IGUI
                                 if (sliderControl.IsClick == true)
                                 {
                                     SelectReward = DailyLoginManager.aInviteReward[i];
-                                    GUIEvent((int)GUIEventType.CLICK_GET_BUTTON);
+                                    GUIEvent(GUIEventType.CLICK_GET_BUTTON);
                                 }
                             }
                         }
@@ -296,7 +296,7 @@ public class RewardInviteGUI : IGUI
                                     if (sliderControl.IsClick == true)
                                     {
                                         iSelectPropsID = DailyLoginManager.aInviteReward[i].aAwardProps[j].iPropsId;
-                                        GUIEvent((int)GUIEventType.CLICK_SELECT_PROPS_ICON);
+                                        GUIEvent(GUIEventType.CLICK_SELECT_PROPS_ICON);
                                     }
                                 }
                             }
@@ -330,7 +330,7 @@ public class RewardInviteGUI : IGUI
                                     if (sliderControl.IsClick == true)
                                     {
                                         strSelectValueTips = strtmp + "\n" + strValue;
-                                        GUIEvent((int)GUIEventType.CLICK_SELECT_PROPS_ICON2);
+                                        GUIEvent(GUIEventType.CLICK_SELECT_PROPS_ICON2);
                                     }
                                 }
                             }
@@ -373,7 +373,7 @@ public class RewardInviteGUI : IGUI
             Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
             switch (eventType)
             {
-                case (int)GUIEventType.CLICK_GET_BUTTON:
+                case GUIEventType.CLICK_GET_BUTTON:
                     {
                         // SelectReward is set only by a claim click, so this guard skips the
                         // request if no tier was chosen.
@@ -383,22 +383,22 @@ public class RewardInviteGUI : IGUI
                         }
                         break;
                     }
-                case (int)GUIEventType.CLICK_SELECT_PROPS_ICON:
+                case GUIEventType.CLICK_SELECT_PROPS_ICON:
                     {
                         Control.guiManager.OpenGUI(new PropsInfoGUI(iSelectPropsID, false));
                         break;
                     }
-                case (int)GUIEventType.CLICK_SELECT_PROPS_ICON2:
+                case GUIEventType.CLICK_SELECT_PROPS_ICON2:
                     {
                         Control.guiManager.OpenGUI(new ShowInfoGUI(true, strSelectValueTips, string.Empty, null));
                         break;
                     }
-                case (int)GUIEventType.OPEN_HELP_DESVIEW:
+                case GUIEventType.OPEN_HELP_DESVIEW:
                     {
                         Control.guiManager.OpenGUI(new RewardInviteDesGUI());
                         break;
                     }
-                case (int)GUIEventType.CLICK_SHARED_CODE:
+                case GUIEventType.CLICK_SHARED_CODE:
                     {
                         // All GUIs are closed so the chat window opens with the share text already
                         // in its input box.
@@ -409,7 +409,7 @@ public class RewardInviteGUI : IGUI
                         ChatSystemGUI.ShowMainWindow = true;
                         break;
                     }
-                case (int)GUIEventType.CLICK_INPUT_TEXT:
+                case GUIEventType.CLICK_INPUT_TEXT:
                     {
                         InputInviteCode input = new InputInviteCode();
                         // The 9 passed to the input box comes from this call as written; what it

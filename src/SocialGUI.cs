@@ -888,12 +888,12 @@ public class SocialGUI : IGUI
 
     private void AddFriend(string name)
     {
-        FriendsManager.AddSociality(true, name, -1, (int)FriendsManager.RELATION_FRIEND);
+        FriendsManager.AddSociality(true, name, -1, FriendsManager.RELATION_FRIEND);
     }
 
     private void AddBlack(string name)
     {
-        FriendsManager.AddSociality(true, name, -1, (int)FriendsManager.RELATION_BLACK);
+        FriendsManager.AddSociality(true, name, -1, FriendsManager.RELATION_BLACK);
     }
     #endregion
 

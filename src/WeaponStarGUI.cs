@@ -189,7 +189,7 @@ public class WeaponStarGUI : IGUI
                     // part of a scroll drag does not open or feed anything.
                     if (GUI.Button(OffsetRect(guiRes.rects[63],offset),string.Empty,CommonStyle.rectEmptyButtonStyle)&&slide.IsClick){
                         select_material=materials[i];
-                        GUIEvent((int)GUIEventType.UPGRADESTAR_ROLEINFO);
+                        GUIEvent(GUIEventType.UPGRADESTAR_ROLEINFO);
                     }
                     //num
                     GUI.Label(OffsetRect(guiRes.rects[78],offset),materials[i].curr_num.ToString(),CommonText.str16rightStyles[3]);
@@ -200,11 +200,11 @@ public class WeaponStarGUI : IGUI
                     GUI.Label(OffsetRect(guiRes.rects[4],offset),materials[i].prop_name,CommonText.str14middleStyles[materials[i].prop_quality]);
                     if (GUI.Button(OffsetRect(guiRes.rects[50],offset),"喂养",CommonStyle.buttonStyle2)&&slide.IsClick){
                         select_material=materials[i];
-                        GUIEvent((int)GUIEventType.UPGRADESTAR_ONE);
+                        GUIEvent(GUIEventType.UPGRADESTAR_ONE);
                     }
                     if (GUI.Button(OffsetRect(guiRes.rects[5],offset),"全部喂养",CommonStyle.buttonStyle2)&&slide.IsClick){
                         select_material=materials[i];
-                        GUIEvent((int)GUIEventType.UPGRADESTAR_ALL);
+                        GUIEvent(GUIEventType.UPGRADESTAR_ALL);
                     }
                 }
                 GUI.EndGroup();
@@ -213,7 +213,7 @@ public class WeaponStarGUI : IGUI
             }
         }
         if (GUI.Button(guiRes.rects[42],string.Empty,CommonStyle.closeButtonStyle2)){
-            GUIEvent((int)GUIEventType.CLOSEGUI);
+            GUIEvent(GUIEventType.CLOSEGUI);
         }
     }
     private Rect OffsetRect(Rect rect,Vector2 pos){
@@ -272,17 +272,17 @@ public class WeaponStarGUI : IGUI
         }
         SceneManager.isTouchGUIButton=true;
         switch (eventType){
-            case (int)GUIEventType.CLOSEGUI:{
+            case GUIEventType.CLOSEGUI:{
                 Control.guiManager.CloseGUI(this);
                 break;
             }
-            case (int)GUIEventType.UPGRADESTAR_ONE:{
+            case GUIEventType.UPGRADESTAR_ONE:{
                 // The number pad gets the selected material as it is now, including its current
                 // stack size.
                 Control.guiManager.OpenGUI(new NumberPadGUI(new NumEvent(select_material,weapon_state),"输入喂养数量"));
                 break;
             }
-            case (int)GUIEventType.UPGRADESTAR_ALL:{
+            case GUIEventType.UPGRADESTAR_ALL:{
                 if (select_material!=null&&weapon_state!=null){
                     // The material name is tinted with the colour of its quality inside the
                     // question text.
@@ -294,7 +294,7 @@ public class WeaponStarGUI : IGUI
                 }
                 break;
             }
-            case (int)GUIEventType.UPGRADESTAR_ROLEINFO:{
+            case GUIEventType.UPGRADESTAR_ROLEINFO:{
                 if (select_material!=null){
                     Control.guiManager.OpenGUI(new PropsInfoGUI(select_material.guid,-1,false));
                 }
