@@ -24,7 +24,7 @@ public class AccumulatedPayGUI : IGUI {
 	public void Init(){
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = 1309;
+		gdata.id = GUIDef.GUI_AccumulatedPayGUI;
 		guiRes = new GUIResource("AccumulatedPayGUI",true,0,0);
 		gdata.x = (int)guiRes.ox;
 		gdata.y = (int)guiRes.oy;

@@ -85,7 +85,7 @@ public class ActivityGUI : IGUI
     public void Init()
     {
         gdata = new GuiData();
-        gdata.id = 9;
+        gdata.id = GUIDef.GUI_ActivityGUI;
         guiRes = new GUIResource("ActivityGUI", true, -1, -1);
         gdata.x = (int)guiRes.ox;
         gdata.y = (int)guiRes.oy;

@@ -49,7 +49,7 @@ public class AlphardSpiritLevelUpGUI : IGUI
         //通过关闭和显示GUI,唯忱GUI Window方法加载的顺序,保证界面显示的层级问题
         gdata.isShow = false;
 
-        gdata.id = 1803;
+        gdata.id = GUIDef.GUI_AlphardSpiritLevelUpGUI;
         guiRes = new GUIResource("AlphardSpiritLevelUpGUI", true, -1, -1);
         gdata.width = guiRes.width;
         gdata.height = guiRes.height;

@@ -14,7 +14,7 @@ public class AlphardSystemDesGUI : IGUI
 	{
 		gdata = new GuiData ();
 		gdata.isShow = false;
-		gdata.id = 1802;
+		gdata.id = GUIDef.GUI_AlphardSystemDesGUI;
 		guiRes = new GUIResource ("AlphardSystemDesGUI");
 		gdata.width = guiRes.width;
 		gdata.height = guiRes.height;

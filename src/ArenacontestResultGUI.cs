@@ -56,7 +56,7 @@ public class ArenacontestResultGUI : IGUI
     {
         gdata = new GuiData();        
         gdata.isShow = false;       
-        gdata.id = 805;   
+        gdata.id = GUIDef.GUI_ArenacontestResultGUI;   
 		gdata.isSingleUI = true;
         guiRes = new GUIResource("ArenacontestResultGUI", true, 0, 0);
         gdata.width = guiRes.width;

@@ -50,7 +50,7 @@ public class AthleticsMainGUI : IGUI
         desRes = new GUIResource("AthleticsDesGUI", true, -1, -1);
         guiData = new GuiData();
         guiData.isShow = false;
-        guiData.id = 803;
+        guiData.id = GUIDef.GUI_AthleticsMainGUI;
         guiData.x = (int)mainGUIRes.ox;
         guiData.y = (int)mainGUIRes.oy;
         guiData.width = mainGUIRes.width;

@@ -220,7 +220,7 @@ public class AuctionMainGUI : IGUI
 	{
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = 203;
+		gdata.id = GUIDef.GUI_AuctionMainGUI;
 		guiRes_AllList = new GUIResource("AuctionMainGUI");
 		gdata.x = (int)guiRes_AllList.ox;
 		gdata.y = (int)guiRes_AllList.oy;

@@ -13,7 +13,7 @@ public class AutoFightSetGUI : IGUI
     public void Init()
     {
         gdata = new GuiData();
-        gdata.id = 1352;
+        gdata.id = GUIDef.GUI_AutoFightSetGUI;
         gdata.isShow = false;
         // Width and height come from the loaded layout, so they are set before the centring below
         // uses them.

@@ -34,7 +34,7 @@ public class BindingAccountGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 59;
+        gdata.id = GUIDef.GUI_BindingAccountGUI;
         guiRes = new GUIResource("BindingAccountGUI", true, 0, 0);
         gdata.width = guiRes.width;
         gdata.height = guiRes.height;

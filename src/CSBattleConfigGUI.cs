@@ -41,7 +41,7 @@ public class CSBattleConfigGUI : IGUI
         this.guiRes = new GUIResource("CSBattleConfigGUI");
         this.guiData = new GuiData();
 		this.guiData.isShow = false;
-		this.guiData.id = 1952;
+		this.guiData.id = GUIDef.GUI_CSBattleConfigGUI;
         this.guiData.x = (int)this.guiRes.ox;
         this.guiData.y = (int)this.guiRes.oy;
         this.guiData.width = this.guiRes.width;

@@ -24,7 +24,7 @@ public class CSMatchGUI : IGUI
 		guiRes = new GUIResource("CSMatchGUI", true, -1, -1);
 		guiData = new GuiData();
 		guiData.isShow = false;
-		guiData.id = 1953;
+		guiData.id = GUIDef.GUI_CSMatchGUI;
 		guiData.x = (int)guiRes.ox;
 		guiData.y = (int)guiRes.oy;
 		guiData.width = guiRes.width;

@@ -22,7 +22,7 @@ public class CancelPayQuestionGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 1602;
+        gdata.id = GUIDef.GUI_CancelPayQuestionGUI;
         guiRes = new GUIResource("CancelPayQuestionGUI", true, 0, 0);
         gdata.width = guiRes.width;
         gdata.height = guiRes.height;

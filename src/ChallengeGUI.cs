@@ -48,7 +48,7 @@ public class ChallengeGUI : IGUI
         this.guiRes = new GUIResource("ChallengeGUI");
         this.guiData = new GuiData();
         this.guiData.isShow = false;
-        this.guiData.id = 1101;
+        this.guiData.id = GUIDef.GUI_ChallengeGUI;
         this.guiData.x = (int)this.guiRes.ox;
         this.guiData.y = (int)this.guiRes.oy;
         this.guiData.width = this.guiRes.width;

@@ -34,7 +34,7 @@ public class ChatChannelGUI : IGUI
     public void Init()
     {
         this.guiData=new GuiData();
-        this.guiData.id=357;
+        this.guiData.id=GUIDef.GUI_ChannelGUI;
         this.guiData.x=x;
         this.guiData.y=y;
         this.guiData.width=(int)btnWidth;

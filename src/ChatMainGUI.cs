@@ -71,7 +71,7 @@ public class ChatMainGUI : IGUI
     public void Init()
     {
         guiData = new GuiData();
-        guiData.id = 351;
+        guiData.id = GUIDef.GUI_ChatMainGUI;
 
         editBoxBackground = Resources.Load("UI3/sys1_shurukuang", typeof(Texture2D)) as Texture2D;
         speaker_Bg = Resources.Load("UI3/sys1_shangcheng_wupindi", typeof(Texture2D)) as Texture2D;

@@ -26,7 +26,7 @@ public class ChatMsgBanGUI : IGUI
 		guiData = new GuiData();
 
 		guiData.isShow = false;
-		guiData.id	   = 358;
+		guiData.id	   = GUIDef.GUI_ChatMsgBanGUI;
 
 		guiData.x      = (int)guiRes.ox;
 		guiData.y	   = (int)guiRes.oy;

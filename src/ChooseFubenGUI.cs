@@ -49,7 +49,7 @@ public class ChooseFubenGUI : IGUI
 	{
 		guiData = new GuiData ();
 		guiData.isShow = false;
-		guiData.id = 113;
+		guiData.id = GUIDef.GUI_ChooseFubenGUI;
 		guiData.isSingleUI = true;
 		
 		guiRes = new GUIResource ("ChooseFubenGUI", true);

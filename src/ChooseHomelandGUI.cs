@@ -82,7 +82,7 @@ public class ChooseHomelandGUI : IGUI
 	{
 		guiData = new GuiData();
 		guiData.isShow = false;
-		guiData.id = 1906;
+		guiData.id = GUIDef.GUI_ChooseHomelandGUI;
 		guiData.isSingleUI = true;
 		guiRes = new GUIResource("ChooseHomelandGUI", true, -1, -1);
 		guiData.x = (int)guiRes.ox;

@@ -111,7 +111,7 @@ public class CompleteFubenGUI : IGUI
 	{
 		this.guiData = new GuiData();
 		this.guiData.isShow = false;
-		this.guiData.id = 110;
+		this.guiData.id = GUIDef.GUI_CompleteFubenGUI;
 		this.guiData.isSingleUI = true;
 		this.guiRes = new GUIResource("CompleteFubenGUI", true, 0, 0);
 		this.guiData.width = this.guiRes.width;

@@ -192,7 +192,7 @@ public class CompleteLimitTowerGUI : IGUI
 	{
 		guiData = new GuiData();
 		guiData.isShow = false;
-		guiData.id = 2004;
+		guiData.id = GUIDef.GUI_CompleteLimitTowerGUI;
 		guiData.isSingleUI = true;
 		
 		guiRes = new GUIResource("CompleteLimitTowerGUI", true, -1, -1);		

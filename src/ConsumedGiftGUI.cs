@@ -47,7 +47,7 @@ public class ConsumedGiftGUI : IGUI {
 	public void Init() {
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = 1311;
+		gdata.id = GUIDef.GUI_ConsumedGiftGUI;
 		guiRes = new GUIResource ("ConsumedGiftGUI", true, 0, 0);
 		gdata.x = (int)guiRes.ox;
 		gdata.y = (int)guiRes.oy;

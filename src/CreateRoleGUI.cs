@@ -91,7 +91,7 @@ public class CreateRoleGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 55;
+        gdata.id = GUIDef.GUI_CreateRoleGUI;
         
         guiRes = new GUIResource("CreateRoleGUI", true, 0, 0);
         gdata.x = (int)guiRes.ox + 5;

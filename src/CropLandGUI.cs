@@ -18,7 +18,7 @@ public class CropLandGUI : IGUI
         guiRes = new GUIResource("CropLandGUI", true);
         guiData = new GuiData();
         guiData.isShow = false;
-        guiData.id = 1907;
+        guiData.id = GUIDef.GUI_CropLandGUI;
         guiData.x = 0;
         guiData.y = 0;
         guiData.width = guiRes.width;

@@ -43,7 +43,7 @@ public class DailyFirstPayGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 1307;
+        gdata.id = GUIDef.GUI_DailyFirstPayGUI;
 
         guiRes = new GUIResource("DailyFirstPayGUI");
         gdata.x = (int)guiRes.ox;

@@ -51,7 +51,7 @@ public class DevelopersInfoGUI : IGUI
         //数据赋值
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 17;
+        gdata.id = GUIDef.GUI_DevelopersInfoGUI;
 
         guiRes = new GUIResource("DevelopersInfoGUI");
         //坐标，宽，高

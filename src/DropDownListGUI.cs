@@ -65,7 +65,7 @@ public class DropDownListGUI : IGUI {
         //数据赋值
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 207;
+        gdata.id = GUIDef.GUI_DropDownListGUI;
 
         guiRes = new GUIResource("DropDownListGUI", true, -1, -1);
         //坐标，宽，高

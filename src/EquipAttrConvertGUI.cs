@@ -37,7 +37,7 @@ public class EquipAttrConvertGUI:IGUI
 	{
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = 160;
+		gdata.id = GUIDef.GUI_EquipAttrConvertGUI;
 		
 		guiRes = new GUIResource("EquipAttrConvertGUI",true,startpositionX,startpositionY);
 		

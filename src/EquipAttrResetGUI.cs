@@ -36,7 +36,7 @@ public class EquipAttrResetGUI : IGUI
 	{
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = 168;
+		gdata.id = GUIDef.GUI_EquipAttrResetGUI;
 		
 		guiRes = new GUIResource("EquipAttrResetGUI", true, startpositionX, startpositionY);
 		

@@ -52,7 +52,7 @@ public class EquipBreakGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 169;
+        gdata.id = GUIDef.GUI_EquipBreakGUI;
         guiRes = new GUIResource("EquipBreakGUI", true, startpositionX, startpositionY);
         gdata.x = (int)guiRes.ox;
         gdata.y = (int)guiRes.oy;

@@ -43,7 +43,7 @@ public class EquipGoldPlatedGUI : IGUI
         gdata = new GuiData();
         gdata.isShow = false;
         //guid
-        gdata.id = 172;
+        gdata.id = GUIDef.GUI_EquipGoldPlatedGUI;
         //----Resource-----
         guiRes = new GUIResource("EquipGoldPlatedGUI", true, 0, 0);
         gdata.x = (int)guiRes.ox;

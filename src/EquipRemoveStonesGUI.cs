@@ -38,7 +38,7 @@ public class EquipRemoveStonesGUI : IGUI
 	{
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = 163;
+		gdata.id = GUIDef.GUI_EquipRemoveStonesGUI;
 
 		guiRes = new GUIResource("EquipRemoveStonesGUI", true, startpositionX, startpositionY);
 		

@@ -62,7 +62,7 @@ public class EquipStrengthenGUI : IGUI
 	{
 		gdata = new GuiData();
 		gdata.isShow=false;
-		gdata.id = 164;
+		gdata.id = GUIDef.GUI_EquipStrengthenGUI;
 		guiRes = new GUIResource("EquipStrengthenGUI",true,startpositionX,startpositionY);
 		gdata.x=(int)guiRes.ox;
 		gdata.y=(int)guiRes.oy;

@@ -29,7 +29,7 @@ public class FaceGUI : IGUI
 		imageSize.y = 35f * fScale;
 		
 		guiData = new GuiData();
-		guiData.id = 355;
+		guiData.id = GUIDef.GUI_FaceGUI;
 		guiData.x = x;
 		guiData.y = y;
 		

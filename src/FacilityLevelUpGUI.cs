@@ -82,7 +82,7 @@ public class FacilityLevelUpGUI : IGUI
 		guiRes = new GUIResource ("FacilityLevelUpGUI", true, -1, -1);
 		guiData = new GuiData ();
 		guiData.isShow = false;
-		guiData.id = 1902;
+		guiData.id = GUIDef.GUI_FacilityLevelUpGUI;
 		guiData.width = guiRes.width;
 		guiData.height = guiRes.height;
 		guiData.isSingleUI = true;

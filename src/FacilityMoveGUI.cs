@@ -136,7 +136,7 @@ public class FacilityMoveGUI : IGUI
 		guiRes = new GUIResource("FacilityMoveGUI", true, -1, -1);
 		guiData = new GuiData();
 		guiData.isShow = false;
-		guiData.id = 1905;
+		guiData.id = GUIDef.GUI_FacilityMoveGUI;
 		guiData.width = guiRes.width - 50;
 		guiData.height = guiRes.height - 50;
 		guiData.isSingleUI = true;

@@ -45,7 +45,7 @@ public class FacilityShopGUI : IGUI
 
 		guiData = new GuiData();
         guiData.isShow		= false;
-		guiData.id			= 1903;
+		guiData.id			= GUIDef.GUI_FacilityShopGUI;
         guiData.x = (int)guiRes.ox;
         guiData.y = (int)guiRes.oy;
 		guiData.width		= guiRes.width;	

@@ -38,7 +38,7 @@ public class FacilityWarehouseGUI : IGUI {
         guiRes = new GUIResource("FacilityWarehouseGUI", true );
         guiData = new GuiData();
         guiData.isShow = false;
-        guiData.id = 1904;
+        guiData.id = GUIDef.GUI_FacilityWarehouseGUI;
         guiData.x = (int)guiRes.ox;
         guiData.y = (int)guiRes.oy;
         guiData.width = guiRes.width;

@@ -50,7 +50,7 @@ public class FashionComposeGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 171;
+        gdata.id = GUIDef.GUI_FashionComposeGUI;
         guiRes = new GUIResource("FashionComposeGUI", true, 0, 0);
         gdata.x = (int)guiRes.ox;
         gdata.y = (int)guiRes.oy;

@@ -30,7 +30,7 @@ public class FeedbackGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 505;
+        gdata.id = GUIDef.GUI_FeedbackGUI;
         guiRes = new GUIResource("FeedbackGUI", true, -1, -1);
         gdata.width = (int)guiRes.rects[31].width;
         gdata.height = (int)guiRes.rects[31].height;

@@ -33,7 +33,7 @@ public class FestivalActivityGUI : IGUI {
 		fest = Control.festEventsManger.fests[0];
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = 2051;
+		gdata.id = GUIDef.GUI_FestivalActivityGUI;
 		guiRes = new GUIResource("FestivalActivityGUI");
 		gdata.width = guiRes.width;
 		gdata.height = guiRes.height;

@@ -34,7 +34,7 @@ public class FeteReceiveGUI : IGUI {
 	
 	public void Init() {
 		gdata = new GuiData();
-		gdata.id = 1701;
+		gdata.id = GUIDef.GUI_FeteReceiveGUI;
 		
 		guiRes = new GUIResource("FeteReceiveGUI");
 		gdata.x = (int) guiRes.ox;

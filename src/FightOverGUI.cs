@@ -27,7 +27,7 @@ public class FightOverGUI : IGUI
 		//定义GUI数据
 		guiData = new GuiData();
 		guiData.isShow = false;
-		guiData.id = 1110;
+		guiData.id = GUIDef.GUI_FightOverGUI;
 		guiData.width = guiRes.width;
 		// Window height grows by the same row count that DrawWindow uses to stretch the background
 		// and push the button down, so the two must stay in step.

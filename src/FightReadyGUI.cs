@@ -60,7 +60,7 @@ public class FightReadyGUI : IGUI
 		//定义GUI数据
 		guiData = new GuiData();
 		guiData.isShow = false;
-		guiData.id = 1111;
+		guiData.id = GUIDef.GUI_FightReadyGUI;
 		guiData.isSingleUI = true;
 		guiData.x = (int)guiRes.ox;
 		guiData.y = (int)guiRes.oy;

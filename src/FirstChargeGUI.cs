@@ -45,7 +45,7 @@ public class FirstChargeGUI : IGUI
 		//定义GUI数据
 		gdata = new GuiData ();
 		gdata.isShow = false;
-		gdata.id = 1604;
+		gdata.id = GUIDef.GUI_FirstChargeGUI;
 		//载入GUI资源
 		guiRes = new GUIResource ("FirstChargeGUI", true, 0, 0);
 		gdata.width = this.guiRes.width;

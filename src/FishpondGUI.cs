@@ -71,7 +71,7 @@ public class FishpondGUI : IGUI
 
         guiData = new GuiData();
         guiData.isShow = false;
-        guiData.id = 1908;
+        guiData.id = GUIDef.GUI_FishpondGUI;
         guiData.x = (int)guiRes.ox;
         guiData.y = (int)guiRes.oy;
         guiData.width = guiRes.width;

@@ -19,7 +19,7 @@ public class FoundPwdGUI : IGUI
 	{
 		this.gdata = new GuiData();
 		this.gdata.isShow = false;
-		this.gdata.id = 56;
+		this.gdata.id = GUIDef.GUI_FoundPwdGUI;
 		this.guiRes = new GUIResource("FoundPwdGUI", true, -1, -1);
 		this.gdata.x = (int)this.guiRes.ox;
 		this.gdata.y = (int)this.guiRes.oy;

@@ -50,7 +50,7 @@ public class FoundPwdWindowGUI : IGUI
 	{
 		this.gdata = new GuiData();
 		this.gdata.isShow = false;
-		this.gdata.id = 58;
+		this.gdata.id = GUIDef.GUI_FoundPwdWindowGUI;
 		this.guiRes = new GUIResource("FoundPwdWindowGUI", true, -1, -1);
 		this.gdata.width = this.guiRes.width;
 		this.gdata.height = this.guiRes.height;

@@ -44,7 +44,7 @@ public class FriendsMiniGUI : IGUI
 	public void Init()
 	{
 		this.guiRes = new GUIResource("PlayerMenuGUI", true, -1, -1);
-		this.guiData.id = 402;
+		this.guiData.id = GUIDef.GUI_FriendsMiniGUI;
 		this.guiData.width = this.guiRes.width;
 		this.guiData.height = this.guiRes.height;
 		// Clamps right edges to the screen but flips upward when the bottom overflows, so a pop-up

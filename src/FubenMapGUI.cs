@@ -108,7 +108,7 @@ public class FubenMapGUI : IGUI
     {
         guiData = new GuiData();
         guiData.isShow = false;
-        guiData.id = 128;
+        guiData.id = GUIDef.GUI_FubenMapGUI;
         guiData.isSingleUI = true;
         guiRes = new GUIResource[3];
         guiRes[0] = new GUIResource("FirChapterGUI", true);

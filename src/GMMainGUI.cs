@@ -97,7 +97,7 @@ public class GMMainGUI : IGUI
 	{
 		gdata = new GuiData();
 		// gdata.id doubles as the IMGUI window id in GUI.Window.
-		gdata.id = 851;
+		gdata.id = GUIDef.GUI_GMMainGUI;
 		guiRes = new GUIResource("GMMainGUI", true, 0, 0);
 		gdata.width = guiRes.width;
 		gdata.height = guiRes.height;

@@ -77,7 +77,7 @@ public class GameMenuGUI : IGUI
         if (itemName != null)
             gdata.height = itemName.Length * (MENU_HEIGHT + MENU_SPACE) - MENU_SPACE;
 
-        gdata.id = 1;
+        gdata.id = GUIDef.GUI_GameMenuGUI;
 
         if (gui != null)
         {

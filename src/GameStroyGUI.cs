@@ -92,7 +92,7 @@ public class GameStroyGUI : IGUI
 	{
 		this.gdata = new GuiData();
 		this.gdata.isShow = false;
-		this.gdata.id = 61;
+		this.gdata.id = GUIDef.GUI_GameStoryGUI;
 		
 		string resPath = string.Empty;
 		

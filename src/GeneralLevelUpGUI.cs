@@ -57,7 +57,7 @@ public class GeneralLevelUpGUI : IGUI
 	{
 		this.gdata = new GuiData();
 		this.gdata.isShow = false;
-		this.gdata.id = 132;
+		this.gdata.id = GUIDef.GUI_GeneralLevelUpGUI;
 
 		this.guiRes = new GUIResource("GeneralLevelUpGUI", true, -1, -1);
 		

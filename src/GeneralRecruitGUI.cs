@@ -31,7 +31,7 @@ public class GeneralRecruitGUI : IGUI {
         gdata.isShow = false;
         // Window id 127 is the id GUIEvent passes to CloseGUI to close this window, so the two
         // must stay equal.
-        gdata.id = 127;
+        gdata.id = GUIDef.GUI_GeneralRecruitGUI;
         guiRes = new GUIResource("GeneralRecruitGUI", true, 0, 0);
 
         gdata.width = guiRes.width;

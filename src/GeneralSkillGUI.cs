@@ -54,7 +54,7 @@ public class GeneralSkillGUI : IGUI {
         gdata = new GuiData();
         gdata.isShow = false;
         // Window id 167 is what GUIEvent(0) closes.
-        gdata.id = 167;
+        gdata.id = GUIDef.GUI_GeneralSkillGUI;
         guiRes = new GUIResource("GeneralSkillGUI", true, startpositionX, startpositionY);
 
         gdata.x = (int)guiRes.ox;

@@ -136,7 +136,7 @@ public class GeneralSystemGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 126;
+        gdata.id = GUIDef.GUI_GeneralSystemGUI;
         guiRes = new GUIResource("GeneralSystemGUI");
         gdata.x = (int)guiRes.ox;
         gdata.y = (int)guiRes.oy;

@@ -37,7 +37,7 @@ public class GeneralTotalAttrGUI: IGUI {
 		CalculateAddAttr();
 		gdata = new GuiData();
 		gdata.isShow = false;		
-		gdata.id = 125;	
+		gdata.id = GUIDef.GUI_GeneralTotalAttrGUI;	
 		guiRes = new GUIResource("GeneralTotalAttrGUI",true,-1,-1);
 		
 		

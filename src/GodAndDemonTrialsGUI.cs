@@ -30,7 +30,7 @@ public class GodAndDemonTrialsGUI : IGUI {
 	public void Init(){
 		gdata = new GuiData();
 		gdata.isShow = false;		
-		gdata.id = 651;	
+		gdata.id = GUIDef.GUI_GodAndDemonTrialsGUI;	
 		guiRes = new GUIResource("GodAndDemonTrialsGUI",true,-1,-1);
 		
 		gdata.x = (int)guiRes.ox;

@@ -32,7 +32,7 @@ public class GrabBagGUI : IGUI
         guiRes = new GUIResource("GrabBagGUI", true, -1, -1);
         guiData = new GuiData();
         guiData.isShow = false;
-        guiData.id = 2170;
+        guiData.id = GUIDef.GUI_GrabBagGUI;
         guiData.x = (int)guiRes.ox;
         guiData.y = (int)guiRes.oy;
         guiData.width = guiRes.width;

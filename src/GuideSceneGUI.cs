@@ -55,7 +55,7 @@ public class GuideSceneGUI : IGUI {
 	public void Init() {
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = 25;
+		gdata.id = GUIDef.GUI_GuideSceneGUI;
 		guiRes = new GUIResource("GuideSceneGUI");
 		fStartShowTime = Time.time;
 		if (iEnumStep == GuideSceneManager.EnumStep.MoveJoysticks) {				//移动摇杆

@@ -21,7 +21,7 @@ public class GuildApproverGUI : IGUI
 		guiRes = new GUIResource("GuildApproverGUI", true, -1, -1);
 		guiData = new GuiData();
 		guiData.isShow = false;
-		guiData.id = 454;
+		guiData.id = GUIDef.GUI_GuildApproverGUI;
 		guiData.x = (int)guiRes.ox;
 		guiData.y = (int)guiRes.oy;
 		guiData.width = guiRes.width;

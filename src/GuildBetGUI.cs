@@ -36,7 +36,7 @@ public class GuildBetGUI : IGUI
 		guiRes = new GUIResource("GuildBetGUI", true, -1, -1);
 		guiData = new GuiData();
 		guiData.isShow = false;
-		guiData.id = 474;
+		guiData.id = GUIDef.GUI_GuildBetGUI;
 		guiData.x = (int)guiRes.ox;
 		guiData.y = (int)guiRes.oy;
 		guiData.width = guiRes.width;

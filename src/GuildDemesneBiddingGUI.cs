@@ -36,7 +36,7 @@ public class GuildDemesneBiddingGUI: IGUI{
 		
 		guiData = new GuiData();
 		guiData.isShow = false;
-		guiData.id = 461;
+		guiData.id = GUIDef.GUI_GuildDemesneBiddingGUI;
 		guiData.x = (int)guiRes.ox;
 		guiData.y = (int)guiRes.oy;
 		guiData.width = guiRes.width;

@@ -33,7 +33,7 @@ public class GuildDemesneGUI : IGUI
         this.guiRes = new GUIResource("GuildDemesneGUI", true, -1, -1);
         this.guiData = new GuiData();
         this.guiData.isShow = false;
-        this.guiData.id = 460;
+        this.guiData.id = GUIDef.GUI_GuildDemesneGUI;
         this.guiData.x = (int) this.guiRes.ox;
         this.guiData.y = (int) this.guiRes.oy;
         this.guiData.width = this.guiRes.width;

@@ -42,7 +42,7 @@ public class GuildDemesneWarGUI : IGUI {
         guiData = new GuiData();
         guiData.isShow = false;
 
-        guiData.id = 462;
+        guiData.id = GUIDef.GUI_GuildDemesneWarGUI;
         guiData.x = (int)guiRes.ox;
         guiData.y = (int)guiRes.oy;
         guiData.width = guiRes.width;

@@ -18,7 +18,7 @@ public class GuildFlagGUI : IGUI
         guiRes = new GUIResource("GuildFlagGUI", true, -1, -1);
         guiData = new GuiData();
         guiData.isShow = false;
-        guiData.id = 456;
+        guiData.id = GUIDef.GUI_GuildFlagGUI;
         guiData.x = (int)guiRes.ox;
         guiData.y = (int)guiRes.oy;
         guiData.width = guiRes.width;

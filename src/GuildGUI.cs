@@ -245,7 +245,7 @@ public class GuildGUI : IGUI {
         this.activityRes = new GUIResource("GuildActivityGUI", true, -1, -1);
         this.guiData = new GuiData();
         this.guiData.isShow = false;
-        this.guiData.id = 451;
+        this.guiData.id = GUIDef.GUI_GuildGUI;
         this.guiData.x = (int)this.pandectRes.ox;
         this.guiData.y = (int)this.pandectRes.oy;
         this.guiData.width = this.pandectRes.width;

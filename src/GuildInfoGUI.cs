@@ -33,7 +33,7 @@ public class GuildInfoGUI : IGUI
 		
 		guiData = new GuiData();
 		guiData.isShow = false;
-		guiData.id = 455;	
+		guiData.id = GUIDef.GUI_GuildInfoGUI;	
 		guiData.x = (int)guiRes.ox;
 		guiData.y = (int)guiRes.oy;
 		guiData.width = guiRes.width;

@@ -54,7 +54,7 @@ public class GuildMatchGUI : IGUI
 		
 		guiData = new GuiData();
 		guiData.isShow = false;
-		guiData.id = 473;	
+		guiData.id = GUIDef.GUI_GuildMatchGUI;	
 		guiData.x = (int)guiRes.ox;
 		guiData.y = (int)guiRes.oy;
 		guiData.width = guiRes.width;

@@ -37,7 +37,7 @@ public class GuildRankGUI:IGUI
 		guiData = new GuiData();
 		
 		guiData.isShow = false;//一开始是不显示的
-		guiData.id = 453;//界面Id
+		guiData.id = GUIDef.GUI_GuildRankGUI;//界面Id
 		guiData.x = (int)(guiRes.ox);
 		guiData.y = (int)(guiRes.oy);
 		guiData.width = guiRes.width;

@@ -41,7 +41,7 @@ public class GuildWarGUI : IGUI
 
         // The window stays hidden until Open is called.
         guiData.isShow = false;
-        guiData.id = 457;
+        guiData.id = GUIDef.GUI_GuildWarGUI;
         guiData.x = (int)(guiRes.ox);
         guiData.y = (int)(guiRes.oy);
         guiData.width = guiRes.width;

@@ -15,7 +15,7 @@ public class GuildWarInfoMiniGUI
         guiData = new GuiData();
 
         guiData.isShow = false;
-        guiData.id = 459;
+        guiData.id = GUIDef.GUI_GuildWarInfoMiniGUI;
         guiData.width = guiRes.width;
         guiData.height = guiRes.height;
         // The mini window is pinned to the top-right corner and is shown as soon as it is

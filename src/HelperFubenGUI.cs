@@ -40,7 +40,7 @@ public class HelperFubenGUI : IGUI
     {
         {
         gdata = new GuiData();
-        gdata.id = 1405;
+        gdata.id = GUIDef.GUI_HelperFubenGUI;
         guiRes = new GUIResource("HelperFubenGUI", true, -1, -1);
         gdata.width = guiRes.width;
         gdata.height = guiRes.height;

@@ -63,7 +63,7 @@ public class HelperGrowGUI : IGUI
         {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 1402;
+        gdata.id = GUIDef.GUI_HelperGrowGUI;
         guiRes = new GUIResource("HelperGrowGUI", true, 0, 0);
         gdata.x = (int)guiRes.ox;
         gdata.y = (int)guiRes.oy;

@@ -229,7 +229,7 @@ public class HelperMainGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 1401;
+        gdata.id = GUIDef.GUI_HelperMainGUI;
 
         guiRes = new GUIResource("HelperMainGUI", true, -1, -1);
 

@@ -24,7 +24,7 @@ public class HelperPostGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 1404;
+        gdata.id = GUIDef.GUI_HelperPostGUI;
 
         guiRes = new GUIResource("HelperPostGUI", true, 0, 0);
 

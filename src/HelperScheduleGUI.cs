@@ -58,7 +58,7 @@ public class HelperScheduleGUI : IGUI
         //窗口数据
         this.gdata = new GuiData();
         this.gdata.isShow = false;
-        this.gdata.id = 1408;
+        this.gdata.id = GUIDef.GUI_HelperScheduleGUI;
         //图纹资源
         this.guiRes = new GUIResource("HelperGrowGUI", true, 0, 0);
 

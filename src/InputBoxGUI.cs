@@ -63,7 +63,7 @@ public class InputBoxGUI : IGUI
 
         this.guiData = new GuiData();
         this.guiData.isShow = false;
-        this.guiData.id = 20;
+        this.guiData.id = GUIDef.GUI_InputBoxGUI;
         this.guiData.width = this.guiRes.width;
         this.guiData.height = this.guiRes.height;
         // Centred on screen using the resource's size at Init time. The position is not recomputed

@@ -106,7 +106,7 @@ public class MentorshipRegisterGUI : IGUI
     {
         guiData = new GuiData();
         guiData.isShow = false;
-        guiData.id = 1751;
+        guiData.id = GUIDef.GUI_MentorshipRegisterGUI;
         guiData.isSingleUI = true;
         guiRes = new GUIResource("MentorshipRegisterGUI", true, -1, -1);
         guiData.x = (int)guiRes.ox;

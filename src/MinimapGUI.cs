@@ -64,7 +64,7 @@ public class MinimapGUI : IGUI
     {
         this.gdata = new GuiData();
 
-        gdata.id = 301;
+        gdata.id = GUIDef.GUI_MinimapGUI;
         gdata.isShow = false;
 
         //读取GUI资源文件.

@@ -36,7 +36,7 @@ public class ModifyNamePostGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 62;
+        gdata.id = GUIDef.GUI_ModifyNamePostGUI;
         guiRes = new GUIResource("ModifyNamePostGUI", true, -1, -1);
         gdata.width = guiRes.width;
         gdata.height = guiRes.height;

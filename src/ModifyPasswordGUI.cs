@@ -40,7 +40,7 @@ public class ModifyPasswordGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 57;
+        gdata.id = GUIDef.GUI_ModifyPasswordGUI;
         guiRes = new GUIResource("ModifyPasswordGUI", true, -1, -1);
         // Placed at the resource's stored origin rather than centred on screen.
         gdata.x = (int)guiRes.ox;

@@ -132,7 +132,7 @@ public class MountIllustratedGUI : IGUI
         guiData = new GuiData();
         guiData.isShow = false;
 
-        guiData.id = 1852;
+        guiData.id = GUIDef.GUI_MountIllustratedGUI;
         guiData.x = (int)(guiRes.ox);
         guiData.y = (int)guiRes.oy;
         guiData.width = guiRes.width;

@@ -54,7 +54,7 @@ public class MultiDayPayGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 1308;
+        gdata.id = GUIDef.GUI_MultiDayPayGUI;
 
         guiRes = new GUIResource("MultiDayPayGUI", true);
         gdata.x = (int)guiRes.ox;

@@ -56,7 +56,7 @@ public class MysteryShopGUI : IGUI
 	{
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = 1315;
+		gdata.id = GUIDef.GUI_MysteryShopGUI;
 		guiRes = new GUIResource("MysteryShopGUI", true, 0, 0);
 		gdata.x = (int)guiRes.ox;
 		gdata.y = (int)guiRes.oy;

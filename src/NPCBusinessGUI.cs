@@ -105,7 +105,7 @@ public class NPCBusinessGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 201;
+        gdata.id = GUIDef.GUI_NPCBusinessGUI;
         guiRes = new GUIResource("NPCBusinessGUI");
         gdata.x = (int)guiRes.ox;
         gdata.y = (int)guiRes.oy;

@@ -79,7 +79,7 @@ public class NPCTaskGUI : IGUI
         ProcessTaskList();
 
         gdata = new GuiData();
-        gdata.id = 252;
+        gdata.id = GUIDef.GUI_NPCTaskGUI;
 
         guiRes = new GUIResource("NPCTaskGUI", true);
 

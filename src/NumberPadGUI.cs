@@ -32,7 +32,7 @@ public class NumberPadGUI : IGUI
 	{
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = 12;
+		gdata.id = GUIDef.GUI_NumberPadGUI;
 		
 		guiRes = new GUIResource("NumberPadGUI",true,0,0);
 		

@@ -248,7 +248,7 @@ public class OnHookGUI : IGUI
     {
         guiData = new GuiData();
         guiData.isShow = false;
-        guiData.id = 1351;
+        guiData.id = GUIDef.GUI_OnHookGUI;
 
         guiRes = new GUIResource("OnHookGUI");
 

@@ -37,7 +37,7 @@ public class OtherPlayerAttributeGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 118;
+        gdata.id = GUIDef.GUI_OtherPlayerAttributeGUI;
 
         guiRes = new GUIResource("OtherPlayerAttributeGUI", true, startpositionX, startpositionY);
         gdata.x = (int)guiRes.ox;

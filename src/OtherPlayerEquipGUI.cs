@@ -38,7 +38,7 @@ public class OtherPlayerEquipGUI : IGUI {
    public void Init() {
       gdata = new GuiData();
       gdata.isShow = false;
-      gdata.id = 117;
+      gdata.id = GUIDef.GUI_OtherPlayerEquipGUI;
       guiRes = new GUIResource("OtherPlayerEquipGUI", true, startX, startY);
       gdata.x = (int)guiRes.ox;
       gdata.y = (int)guiRes.oy;

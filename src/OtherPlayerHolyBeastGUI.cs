@@ -34,7 +34,7 @@ public class OtherPlayerHolyBeastGUI : IGUI
 		// The id 119 is also what GUIEvent passes to CloseGUI, so the two must stay in step.
 		this.gdata = new GuiData();
 		this.gdata.isShow = false;
-		this.gdata.id = 119;
+		this.gdata.id = GUIDef.GUI_OtherPlayerHolyBeastGUI;
 		this.guiRes = new GUIResource("OtherPlayerHolyBeastGUI", true, -1, -1);
 		this.gdata.x = (int)this.guiRes.ox;
 		this.gdata.y = (int)this.guiRes.oy;

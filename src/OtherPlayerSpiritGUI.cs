@@ -83,7 +83,7 @@ public class OtherPlayerSpiritGUI : IGUI {
 		lockTexture = Resources.Load ("UI3/sys1_zhuangbei_suo", typeof(Texture2D)) as Texture2D;
 		gdata = new GuiData ();
 		gdata.isShow = false;
-		gdata.id = 120;
+		gdata.id = GUIDef.GUI_OtherPlayerSpiritGUI;
 		guiRes = new GUIResource ("OtherPlayerSpiritGUI", true, -1, -1);
 		gdata.x = (int)guiRes.ox;
 		gdata.y = (int)guiRes.oy;

@@ -78,7 +78,7 @@ public class OtherPlayerWeaponGUI : IGUI
 	{
 		guiData = new GuiData();
 		guiData.isShow = false;
-		guiData.id = 121;
+		guiData.id = GUIDef.GUI_OtherPlayerWeaponGUI;
 		guiRes = new GUIResource("OtherPlayerWeaponGUI",true,-1,-1);
 		guiData.x = (int)guiRes.ox;
 		guiData.y = (int)guiRes.oy;

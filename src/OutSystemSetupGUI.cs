@@ -57,7 +57,7 @@ public class OutSystemSetupGUI : IGUI
         //窗体数据
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 23;
+        gdata.id = GUIDef.GUI_OutSystemSetupGUI;
 
         //资源
         guiRes = new GUIResource("OutSystemSetupGUI", true, 0, 0);

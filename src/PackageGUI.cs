@@ -86,7 +86,7 @@ public class PackageGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 151;
+        gdata.id = GUIDef.GUI_PackageGUI;
 
         //载入资源
         guiRes = new GUIResource("PackageGUI", true, startpositionX, startpositionY);

@@ -47,7 +47,7 @@ public class PayActivityMainGUI : IGUI
         this.gdata = new GuiData();
         this.gdata.isShow = false;
         // Window id 1304 is also the id GUIEvent passes to CloseGUI when closing this window.
-        this.gdata.id = 1304;
+        this.gdata.id = GUIDef.GUI_PayActivityMainGUI;
         this.guiRes = new GUIResource("PayActivityMainGUI", true, -1, -1);
         this.gdata.x = (int)this.guiRes.ox;
         this.gdata.y = (int)this.guiRes.oy;

@@ -72,7 +72,7 @@ public class PayGUI : IGUI
     public void Init()
     {
         gdata = new GuiData();
-        gdata.id = 1601;
+        gdata.id = GUIDef.GUI_PayGUI;
         guiRes = new GUIResource("PayGUI", true, -1, -1);
 
         gdata.width = guiRes.width;

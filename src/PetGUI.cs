@@ -130,7 +130,7 @@ public class PetGUI : IGUI
 		
 		guiData = new GuiData();
 		guiData.isShow = false;
-		guiData.id = 901;
+		guiData.id = GUIDef.GUI_PetGUI;
 		guiData.x = (int) tagGuiRes.ox;
 		guiData.y = (int) tagGuiRes.oy;
 		guiData.width = tagGuiRes.width;

@@ -75,7 +75,7 @@ public class PetInheritGUI : IGUI
 		guiRes = new GUIResource("PetInheritGUI", true, -1, -1);
 		guiData = new GuiData();
 		guiData.isShow = false;
-		guiData.id = 906;
+		guiData.id = GUIDef.GUI_PetInheritGUI;
 		guiData.x = (int)guiRes.ox;
 		guiData.y = (int)guiRes.oy;
 		guiData.width = guiRes.width;

@@ -85,7 +85,7 @@ public class PetSkillDataGUI : IGUI {
         guiData = new GuiData();
         guiData.isShow = false;
 
-        guiData.id = 905;
+        guiData.id = GUIDef.GUI_PetSkillDataGUI;
         guiData.x = (int)guiRes.ox;
         guiData.y = (int)guiRes.oy;
         guiData.width = guiRes.width;

@@ -52,7 +52,7 @@ public class PetViwerGUI : IGUI
 		this.guiRes = new GUIResource("PetViwerGUI", true, -1, -1);
 		this.guiData = new GuiData();
 		this.guiData.isShow = false;
-		this.guiData.id = 904;
+		this.guiData.id = GUIDef.GUI_PetViwerGUI;
 		this.guiData.x = (int)this.guiRes.ox;
 		this.guiData.y = (int)this.guiRes.oy;
 		this.guiData.width = this.guiRes.width;

@@ -51,7 +51,7 @@ public    class PhrasesGUI : IGUI
 	public void Init ()
 	{
 		guiRes = new GUIResource("PhrasesGUI", true, 0, 0);
-		guiData.id = 356;
+		guiData.id = GUIDef.GUI_PhrasesGUI;
 
         // The compact layout takes its size from rects[25] instead of the whole resource, so the
         // window shrinks to that panel.

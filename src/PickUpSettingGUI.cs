@@ -67,7 +67,7 @@ public class PickUpSettingGUI : IGUI
 	{
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = 902;
+		gdata.id = GUIDef.GUI_PickUpSettingGUI;
 		guiRes = new GUIResource ("PickUpSettingGUI", true, 0, 0);
 		
 		gdata.width = guiRes.width;

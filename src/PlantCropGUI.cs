@@ -67,7 +67,7 @@ public class PlantCropGUI : IGUI
         guiRes = new GUIResource("PlantCropGUI");
         guiData = new GuiData();
         guiData.isShow = false;
-        guiData.id = 1901;
+        guiData.id = GUIDef.GUI_PlantCropGUI;
         guiData.x = (int)guiRes.ox;
         guiData.y = (int)guiRes.oy;
         guiData.width = guiRes.width;

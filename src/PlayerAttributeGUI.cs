@@ -66,7 +66,7 @@ public class PlayerAttributeGUI : IGUI
         // The panel starts hidden; Open is what makes Draw render it.
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 102;
+        gdata.id = GUIDef.GUI_PlayerAttributeGUI;
 
         //初始化资源和数据
         guiRes = new GUIResource("PlayerAttributeGUI", true, startpositionX, startpositionY);

@@ -73,7 +73,7 @@ public class PlayerBusinessGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 202;
+        gdata.id = GUIDef.GUI_PlayerBusinessGUI;
 
         //初始化资源和数据
         gdata.width = UI_WIDTH;

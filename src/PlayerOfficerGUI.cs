@@ -53,7 +53,7 @@ public class PlayerOfficerGUI : IGUI
 		this.gdata = new GuiData();
 		this.gdata.isShow = false;
 		// 130 is this window's id, passed to showWindow on every draw.
-		this.gdata.id = 130;
+		this.gdata.id = GUIDef.GUI_PlayerOfficerGUI;
 		// The panel's position and size come from the layout resource, loaded at the start offset.
 		// gdata copies them so the background and frame match the layout.
 		this.guiRes = new GUIResource("PlayerOfficerGUI", true, this.startpositionX, this.startpositionY);

@@ -106,7 +106,7 @@ public class PrintScreenGUI : IGUI
 	{
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = 22;
+		gdata.id = GUIDef.GUI_PrintScreenGUI;
 		
 		guiRes = new GUIResource("PrintScreenGUI",true,0,0);
 		

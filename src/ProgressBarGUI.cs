@@ -23,7 +23,7 @@ public class ProgressBarGUI : IGUI
 	{
 		gdata = new GuiData();		
 		gdata.isShow = false;
-		gdata.id = 16;
+		gdata.id = GUIDef.GUI_ProgressBarGUI;
 		
 		bgTex = Resources.Load("UI3/sys_juese_xuetiaowaikuang",typeof(Texture2D)) as Texture2D;
 		fgTex = Resources.Load("UI3/sys_gdt_huantiaozhong",typeof(Texture2D)) as Texture2D;

@@ -60,7 +60,7 @@ public class PropsComposeGUI : IGUI
 	{
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = 159;
+		gdata.id = GUIDef.GUI_PropsComposeGUI;
 		
 		guiRes = new GUIResource
 			(

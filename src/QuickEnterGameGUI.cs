@@ -27,7 +27,7 @@ public class QuickEnterGameGUI : IGUI {
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 66;
+        gdata.id = GUIDef.GUI_QuickEnterGameGUI;
 
         guiRes = new GUIResource("QuickEnterGameGUI", true, -1, -1);
         gdata.width = guiRes.width;

@@ -22,7 +22,7 @@ public class QuickRegisterGUI : IGUI {
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 65;
+        gdata.id = GUIDef.GUI_QuickRegisterGUI;
 
         guiRes = new GUIResource("QuickRegisterGUI", true, -1, -1);
         gdata.width = guiRes.width;

@@ -64,7 +64,7 @@ public class RaiseZhanLiGUI : IGUI
 	public void Init()
 	{
 		gdata = new GuiData();
-		gdata.id = 27;
+		gdata.id = GUIDef.GUI_RaiseZhanLiGUI;
 		guiRes = new GUIResource("RaiseZhanLiGUI", true);
 		gdata.x = (Screen.width - guiRes.width) / 2;
 		gdata.y = (Screen.height - guiRes.height) / 2;

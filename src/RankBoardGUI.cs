@@ -38,7 +38,7 @@ public class RankBoardGUI : IGUI
 		
 		guiData = new GuiData();
 		guiData.isShow  = false;		
-		guiData.id = 551;
+		guiData.id = GUIDef.GUI_RANKBOARDGUI;
 		
 		this.guiData.x = (int)(this.guiRes.ox);
 		this.guiData.y = (int)(this.guiRes.oy);

@@ -22,7 +22,7 @@ public class ReceiveBlessGUI : IGUI
 		
 		this.guiData = new GuiData();
 		this.guiData.isShow = false;		
-		this.guiData.id = 404;
+		this.guiData.id = GUIDef.GUI_ReceiveBlessGUI;
 		this.guiData.width = (int)guiRes.width;
 		// The window starts without the list area, rects[72]. ShowWindow grows the window back to
 		// full height once viewing is enabled.

@@ -49,7 +49,7 @@ public class RechargeRankingGUI : IGUI {
 		public void Init () {
 				gdata = new GuiData ();
 				gdata.isShow = false;
-				gdata.id = 1314;
+				gdata.id = GUIDef.GUI_RechargeRankingGUI;
 				guiRes = new GUIResource ("RechargeRankingGUI", true, 0, 0);
 				gdata.x = (int)guiRes.ox;
 				gdata.y = (int)guiRes.oy;

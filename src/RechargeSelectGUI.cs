@@ -44,7 +44,7 @@ public class RechargeSelectGUI : IGUI {
 		public void Init () {
 				gdata = new GuiData ();
 				gdata.isShow = false;
-				gdata.id = 1302;
+				gdata.id = GUIDef.GUI_RechargeSelectGUI;
 				guiRes = new GUIResource ("RechargeSelectGUI" , true , -1 , -1);
 				gdata.width = guiRes.width;
 				gdata.height = guiRes.height;

@@ -113,7 +113,7 @@ public class RecommendGUI : IGUI
         gdata = new GuiData();
         //设置该gui是否显示
         gdata.isShow = false;
-        gdata.id = 601;
+        gdata.id = GUIDef.GUI_RecommendGUI;
         //读取存储该gui控件位置和大小的配置文件
         guiRes = new GUIResource("RecommendGUI");
         //将该gui的各种数据在GuiData中保存，以便查询

@@ -123,7 +123,7 @@ public class RelicDiggerGUI:IGUI
         guiData = new GuiData();
         guiData.isShow = false;
 
-        guiData.id = 1313;
+        guiData.id = GUIDef.GUI_RelicDiggerGUI;
         guiData.x = (int)guiRes.ox;
         guiData.y = (int)guiRes.oy;
         guiData.width = guiRes.width;

@@ -25,7 +25,7 @@ public class ReliveGUI : IGUI
 	{
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = 106;
+		gdata.id = GUIDef.GUI_ReliveGUI;
 
 		guiRes = new GUIResource( "ReliveGUI", true, 0, 0 );
 		gdata.width = guiRes.width;

@@ -33,7 +33,7 @@ public class RewardActivityGUI : IGUI
 		gdata = new GuiData();
 		gdata.isShow = false;
 
-		gdata.id = 758;
+		gdata.id = GUIDef.GUI_RewardActivityGUI;
 
 		guiRes = new GUIResource( "RewardActivityGUI", true, -1, -1 );
 		

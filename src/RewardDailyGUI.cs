@@ -40,7 +40,7 @@ public class RewardDailyGUI : IGUI
 		gdata = new GuiData();
 		gdata.isShow = false;
 
-		gdata.id = 754;
+		gdata.id = GUIDef.GUI_RewardDailyGUI;
 
 		guiRes = new GUIResource( "RewardDailyGUI", true, 0, 0 );
 

@@ -28,7 +28,7 @@ public class RewardInfoGUI : IGUI
 	{
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = 757;
+		gdata.id = GUIDef.GUI_RewardInfoGUI;
 
 		guiRes = new GUIResource( "RewardInfoGUI", true, 0, 0 );
 		gdata.width = guiRes.width;

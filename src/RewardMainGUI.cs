@@ -249,7 +249,7 @@ public class RewardMainGUI : IGUI
 	{
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = 751;
+		gdata.id = GUIDef.GUI_RewardMainGUI;
 		guiRes = new GUIResource("RewardMainGUI", auto: true);
 		gdata.width = guiRes.width;
 		gdata.height = guiRes.height;

@@ -33,7 +33,7 @@ public class RewardOnLineGUI : IGUI
 	{
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = 752;
+		gdata.id = GUIDef.GUI_RewardOnLineGUI;
 		guiRes = new GUIResource("RewardOnLineGUI", auto: true);
 		gdata.x = (int)guiRes.ox;
 		gdata.y = (int)guiRes.oy;

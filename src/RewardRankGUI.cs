@@ -47,7 +47,7 @@ public class RewardRankGUI : IGUI
 	{
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = 753;
+		gdata.id = GUIDef.GUI_RewardRankGUI;
 		guiRes = new GUIResource("RewardRankGUI", auto: true);
 		gdata.x = (int)guiRes.ox;
 		gdata.y = (int)guiRes.oy;

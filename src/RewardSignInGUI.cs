@@ -35,7 +35,7 @@ public class RewardSignInGUI : IGUI {
 	{
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = 755;
+		gdata.id = GUIDef.GUI_RewardSignInGUI;
 		guiRes = new GUIResource("RewardSignInGUI", true, 0, 0);
 		
 		gdata.width = guiRes.width;

@@ -37,7 +37,7 @@ public class RewardVIPGUI : IGUI
     {
     	gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = 756;
+		gdata.id = GUIDef.GUI_RewardVIPGUI;
 		guiRes = new GUIResource("RewardVIPGUI", true, 0, 0);
 		
 		// Positioned from the resource origin rather than centered, since the main panel hosts it

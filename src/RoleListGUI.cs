@@ -63,7 +63,7 @@ public class RoleListGUI : IGUI {
 	{
 		guiData = new GuiData();
 		guiData.isShow = false;
-		guiData.id = 122;
+		guiData.id = GUIDef.GUI_RoleListGUI;
 		guiData.isSingleUI = true;
 		
 		guiRes = new GUIResource("RoleListGUI", true, -1, -1);

@@ -53,7 +53,7 @@ public class SellBuyOneKeyGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 209;
+        gdata.id = GUIDef.GUI_SellBuyOneKeyGUI;
         guiRes = new GUIResource("SellBuyOneKeyGUI", true, 0, 0);
         gdata.width = guiRes.width;
         gdata.height = guiRes.height;

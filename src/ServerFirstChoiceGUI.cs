@@ -48,7 +48,7 @@ public class ServerFirstChoiceGUI : IGUI
     public void Init()
     {
         gdata = new GuiData();
-        gdata.id = 64;
+        gdata.id = GUIDef.GUI_ServerFirstChoiceGUI;
         gdata.isShow = false;
 
         guiRes = new GUIResource("ServerFirstChoiceGUI", true, -1, -1);

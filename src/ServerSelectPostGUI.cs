@@ -17,7 +17,7 @@ public class ServerSelectPostGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 63;
+        gdata.id = GUIDef.GUI_ServerSelectPostGUI;
         guiRes = new GUIResource("ServerSelectPostGUI");
         gdata.width = guiRes.width;
         gdata.height = guiRes.height;

@@ -96,7 +96,7 @@ public class SevenDayRewardGUI : IGUI
     public void Init()
     {
         gdata = new GuiData();
-        gdata.id = 759;
+        gdata.id = GUIDef.GUI_SevenDayRewardGUI;
         guiRes = new GUIResource("SevenDayRewardGUI", true, -1, -1);
         gdata.x = (Screen.width - guiRes.width) / 2;
         gdata.y = (Screen.height - guiRes.height) / 2;

@@ -44,7 +44,7 @@ public class SevenStarGUI : IGUI
 		guiRes = new GUIResource("SevenStarGUI", true, -1, -1);
 		guiData = new GuiData();
 		guiData.isShow = false;
-		guiData.id = 552;
+		guiData.id = GUIDef.GUI_SEVENSTARGUI;
 		guiData.x = (int)guiRes.ox;
 		guiData.y = (int)guiRes.oy;
 		guiData.width = guiRes.width;

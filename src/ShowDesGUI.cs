@@ -68,7 +68,7 @@ public class ShowDesGUI : IGUI
 	{
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = 18;
+		gdata.id = GUIDef.GUI_ShowDesGUI;
 		guiRes = new GUIResource("ShowDesGUI", true, 0, 0);
 		gdata.width = guiRes.width;
 		gdata.height = guiRes.height;

@@ -18,7 +18,7 @@ public class ShowImageGUI :	IGUI
 	{
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = 19;
+		gdata.id = GUIDef.GUI_ShowImageGUI;
 		// The asset name ends in the type number, so type 3 loads sys1_guide_image3; the window
 		// size follows the image scaled to the screen.
 		image = (Texture2D)Resources.Load("UI3/sys1_guide_image" + type, typeof(Texture2D));

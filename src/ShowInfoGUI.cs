@@ -32,7 +32,7 @@ public class ShowInfoGUI :	IGUI
 	{
 		gdata = new GuiData();
 		gdata.isShow = false;
-		gdata.id = 4;
+		gdata.id = GUIDef.GUI_ShowInfoGUI;
         guiRes = new GUIResource("ShowInfoGUI", true, 0, 0);          
         gdata.width = guiRes.width;
         gdata.height = guiRes.height;

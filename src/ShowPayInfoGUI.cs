@@ -27,7 +27,7 @@ public class ShowPayInfoGUI : IGUI
         gdata = new GuiData();
         // Hidden until Open is called by the GUI manager.
         gdata.isShow = false;
-        gdata.id = 1603;
+        gdata.id = GUIDef.GUI_ShowPayInfoGUI;
         // Zero offsets, because the dialog centres itself below.
         guiRes = new GUIResource("ShowPayInfoGUI", true, 0, 0);
 

@@ -64,7 +64,7 @@ public class SignInGUI : IGUI
 	public void Init()
 	{
 		this.gdata = new GuiData();
-		this.gdata.id = 1251;
+		this.gdata.id = GUIDef.GUI_SignInGUI;
 		this.guiRes = new GUIResource("SignInGUI", true, -1, -1);
 		this.gdata.x = (int)this.guiRes.ox;
 		this.gdata.y = (int)this.guiRes.oy;

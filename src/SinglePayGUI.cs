@@ -70,7 +70,7 @@ public class SinglePayGUI : IGUI
 	{
 		this.gdata = new GuiData();
 		this.gdata.isShow = false;
-		this.gdata.id = 1306;
+		this.gdata.id = GUIDef.GUI_SinglePayGUI;
 		this.guiRes = new GUIResource("SinglePayGUI", true, 0, 0);
 		this.gdata.x = (int)this.guiRes.ox;
 		this.gdata.y = (int)this.guiRes.oy;

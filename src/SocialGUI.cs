@@ -326,7 +326,7 @@ public class SocialGUI : IGUI
         friendsGuiRes = new GUIResource("FriendsGUI");
         guiData = new GuiData();
         guiData.isShow = false;
-        guiData.id = 403;
+        guiData.id = GUIDef.GUI_SocialGUI;
         guiData.x = (int)friendsGuiRes.ox;
         guiData.y = (int)friendsGuiRes.oy;
         guiData.width = friendsGuiRes.width;

@@ -91,7 +91,7 @@ public class SpiritGUI : IGUI
         lockTexture = Resources.Load("UI3/sys1_zhuangbei_suo", typeof(Texture2D)) as Texture2D;
 
         gdata = new GuiData();
-        gdata.id = 1001;
+        gdata.id = GUIDef.GUI_SpiritGUI;
         guiRes1 = new GUIResource("SpiritGUI", true);
         gdata.x = (int)guiRes1.ox;
         gdata.y = (int)guiRes1.oy;

@@ -216,7 +216,7 @@ public class StoreBusinessGUI : IGUI
 	{
 		this.gdata = new GuiData();
 		this.gdata.isShow = false;
-		this.gdata.id = 208;
+		this.gdata.id = GUIDef.GUI_StoreBusinessGUI;
 		this.guiRes = new GUIResource("StoreBusinessGUI", true, -1, -1);
 		this.gdata.x = (int)this.guiRes.ox;
 		this.gdata.y = (int)this.guiRes.oy;

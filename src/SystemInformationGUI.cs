@@ -27,7 +27,7 @@ public class SystemInformationGUI : IGUI
         gdata.height = 480;
         // The id is stored in gdata, but the window is drawn with id 0 in OnGUI, not with this
         // value.
-        gdata.id = 999;
+        gdata.id = GUIDef.GUI_SystemInformationGUI;
     }
 
     void Update()

@@ -67,7 +67,7 @@ public class SystemSetupGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 8;
+        gdata.id = GUIDef.GUI_SystemSetupGUI;
         // The layout comes from the named GUI resource. Window() indexes rects/images up to 49, so
         // the resource must supply at least 50 entries.
         guiRes = new GUIResource("SystemSetupGUI", true, 0, 0);

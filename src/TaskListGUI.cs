@@ -105,7 +105,7 @@ public class TaskListGUI : IGUI
 	public void Init()
 	{
 		gdata = new GuiData();
-		gdata.id = 251;
+		gdata.id = GUIDef.GUI_TaskListGUI;
 		guiRes = new GUIResource("TaskListGUI",true,-1);
 		gdata.x = (int)guiRes.ox;
 		gdata.y = (int)guiRes.oy;

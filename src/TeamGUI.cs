@@ -75,7 +75,7 @@ public class TeamGUI : IGUI
         guiData = new GuiData();
 
         guiData.isShow = false;
-        guiData.id = 114;
+        guiData.id = GUIDef.GUI_TeamGUI;
 
 		guiRes = new GUIResource ("TeamGUI",true);
 		guiData.width = guiRes.width;

@@ -34,7 +34,7 @@ public class TipsGuildGUI : IGUI
         // Window id 21 is also the id Close and GUIEvent pass to CloseGUI, so they must stay in
         // step.
         this.gdata = new GuiData();
-        this.gdata.id = 21;
+        this.gdata.id = GUIDef.GUI_TipsGuildGUI;
         this.guiRes = new GUIResource("TipsGuildGUI", true, -1, -1);
         this.gdata.x = (Screen.width - this.guiRes.width) / 2;
         this.gdata.y = (Screen.height - this.guiRes.height) / 2;

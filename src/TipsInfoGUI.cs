@@ -128,7 +128,7 @@ public class TipsInfoGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 11;
+        gdata.id = GUIDef.GUI_TipsInfoGUI;
         guiRes = new GUIResource("TipsInfoGUI", true, 0, 0);
         gdata.width = guiRes.width;
         gdata.height = guiRes.height;

@@ -105,7 +105,7 @@ using UnityEngine;
         {
             this.gdata = new GuiData();
             this.gdata.isShow = false;
-            this.gdata.id = 953;
+            this.gdata.id = GUIDef.GUI_TowerAwardGUI;
             this.guiRes = new GUIResource("TowerAwardGUI", true, 0, 0);
             this.gdata.width = guiRes.width;
             this.gdata.height = guiRes.height;

@@ -35,7 +35,7 @@ using UnityEngine;
             // to size the window.
             this.gdata = new GuiData();
             this.gdata.isShow = false;
-            this.gdata.id = 954;
+            this.gdata.id = GUIDef.GUI_TowerPromptGUI;
             statusRes = new GUIResource("TowerStatusGUI", true, 0, 0);
 
             promptRes = new GUIResource("TowerPromptGUI", true, 0, 0);

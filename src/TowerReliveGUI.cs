@@ -17,7 +17,7 @@ public class TowerReliveGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 952;
+        gdata.id = GUIDef.GUI_TowerReliveGUI;
         
         guiRes = new GUIResource("TowerReliveGUI");
         gdata.width = guiRes.width;

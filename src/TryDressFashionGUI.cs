@@ -47,7 +47,7 @@ public class TryDressFashionGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-		gdata.id = 210;
+		gdata.id = GUIDef.GUI_TryDressFashionGUI;
 
 		guiRes = new GUIResource("TryDressFashionGUI");
 		gdata.width  = guiRes.width;

@@ -52,7 +52,7 @@ public class UserLoginGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 51;
+        gdata.id = GUIDef.GUI_UserLoginGUI;
 
 		guiRes = new GUIResource("UserLoginGUI", true, -1, -1);
 		gdata.x = (int)guiRes.ox;

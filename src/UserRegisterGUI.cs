@@ -46,7 +46,7 @@ public class UserRegisterGUI : IGUI
 	public void Init() {
 	    gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = 52;
+        gdata.id = GUIDef.GUI_UserRegisterGUI;
 
         guiRes = new GUIResource("UserRegisterGUI");
 		// The window is drawn centred by Draw, so gdata.x and gdata.y are not where it is shown.

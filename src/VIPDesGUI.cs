@@ -44,7 +44,7 @@ public class VIPDesGUI : IGUI
 		{	
 			gdata = new GuiData();
 			gdata.isShow = false;
-			gdata.id = 1301;
+			gdata.id = GUIDef.GUI_VIPDesGUI;
 
 			guiRes = new GUIResource("VIPDesGUI", true, 0, 0);
 			

@@ -49,7 +49,7 @@ public class WeaponAttributesGUI : IGUI
 
         guiData = new GuiData();
 		guiData.isShow = false;
-        guiData.id = 2156;
+        guiData.id = GUIDef.GUI_WeaponAttributesGUI;
 
         guiData.x = (int)guiRes.ox;
         guiData.y = (int)guiRes.oy;

@@ -30,7 +30,7 @@ public class WeaponForgeGUI : IGUI
 		guiRes = new GUIResource ("WeaponForgeGUI");
 		guiData = new GuiData ();
 		guiData.isShow = false;
-		guiData.id = 2151;
+		guiData.id = GUIDef.GUI_WeaponFrogeGUI;
 		guiData.x = (int)guiRes.ox;
 		guiData.y = (int)guiRes.oy;
 		guiData.width = guiRes.width;

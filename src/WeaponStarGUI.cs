@@ -77,7 +77,7 @@ public class WeaponStarGUI : IGUI
         guiRes = new GUIResource("WeaponStarGUI");
         guiData = new GuiData();
         guiData.isShow=false;
-        guiData.id=2153;
+        guiData.id=GUIDef.GUI_WeaponStarGUI;
         guiData.x = (int)guiRes.ox;
         guiData.y = (int)guiRes.oy;
         guiData.width = guiRes.width;

@@ -112,7 +112,7 @@ public class WingMainGUI : IGUI
         desRes = new GUIResource("WingMainDesGUI", true);
         guiData = new GuiData();
         guiData.isShow = false;
-        guiData.id = 2001;
+        guiData.id = GUIDef.GUI_WingGUI;
         guiData.x = (int)guiRes.ox;
         guiData.y = (int)guiRes.oy;
         guiData.width = guiRes.width;

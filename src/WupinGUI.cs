@@ -42,7 +42,7 @@ public class WupinGUI : IGUI
     public void Init()
     {
         gdata = new GuiData();
-        gdata.id = 852;
+        gdata.id = GUIDef.GUI_GMWupinGUI;
         guiRes = new GUIResource("GMMainGUI", true, 0, 0);
         gdata.width = guiRes.width;
         gdata.height = guiRes.height;
