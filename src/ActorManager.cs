@@ -925,14 +925,14 @@ using UnityEngine;
 
                 // Enables whichever of the select-role (54) or create-role (55) windows is open,
                 // preferring select-role.
-                SelectRoleGUI selectroleGUI = (SelectRoleGUI)Control.guiManager.FindGUI(54);
+                SelectRoleGUI selectroleGUI = (SelectRoleGUI)Control.guiManager.FindGUI(GUIDef.GUI_SelectRoleGUI);
                 if (selectroleGUI != null)
                 {
                     selectroleGUI.SetUIEnable(true);
                 }
                 else
                 {
-                    CreateRoleGUI createRolegUI = (CreateRoleGUI)Control.guiManager.FindGUI(55);
+                    CreateRoleGUI createRolegUI = (CreateRoleGUI)Control.guiManager.FindGUI(GUIDef.GUI_CreateRoleGUI);
                     if (createRolegUI != null)
                     {
                         createRolegUI.SetUIEnable(true);
@@ -1201,7 +1201,7 @@ using UnityEngine;
                         PlayerManager.petManager.SetModelShow((int)_syncState.id, model, 906);
                         break;
                     case 904:
-                        PetViwerGUI petviewer = (PetViwerGUI)Control.guiManager.FindGUI(904);
+                        PetViwerGUI petviewer = (PetViwerGUI)Control.guiManager.FindGUI(GUIDef.GUI_PetViwerGUI);
                         if (petviewer != null)
                         {
                             petviewer.SetModel(model);
@@ -1211,7 +1211,7 @@ using UnityEngine;
                         PlayerManager.mountManager.SetModelShow(_syncState, model);
                         break;
                     case 1852://坐骑图鉴界面
-                        MountIllustratedGUI mount = (MountIllustratedGUI)Control.guiManager.FindGUI(1852);
+                        MountIllustratedGUI mount = (MountIllustratedGUI)Control.guiManager.FindGUI(GUIDef.GUI_MountIllustratedGUI);
                         if (mount != null)
                         {
                             if (_syncState.mountVisual != null)
@@ -1234,7 +1234,7 @@ using UnityEngine;
                         PlayerManager.wingManager.SetModelShow(_syncState, model);
                         break;
                     case 2002://翅膀图鉴界面
-                        WingIllustratedGUI wing = (WingIllustratedGUI)Control.guiManager.FindGUI(2002);
+                        WingIllustratedGUI wing = (WingIllustratedGUI)Control.guiManager.FindGUI(GUIDef.GUI_WingIllustratedGUI);
                         if (wing != null)
                         {
                             wing.SetModel((int)_syncState.id, model);
@@ -2717,7 +2717,7 @@ using UnityEngine;
 			if (state == 0)
 			{
 				int status = reMsg.GetShort();
-                TowerPromptGUI gui = (TowerPromptGUI)Control.guiManager.FindGUI(954);
+                TowerPromptGUI gui = (TowerPromptGUI)Control.guiManager.FindGUI(GUIDef.GUI_TowerPromptGUI);
                 if (gui == null)
                 {
                     Control.guiManager.OpenGUI(new TowerPromptGUI(status, null, 3f));

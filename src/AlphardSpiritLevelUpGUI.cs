@@ -163,7 +163,7 @@ public class AlphardSpiritLevelUpGUI : IGUI
         //关闭界面
         if (eventType == 0)
         {
-            Control.guiManager.CloseGUI(1803);
+            Control.guiManager.CloseGUI(GUIDef.GUI_AlphardSpiritLevelUpGUI);
         }
 
         //升级

@@ -1548,10 +1548,10 @@ public class AlphardSystemGUI : IGUI
         }
         Control.audioManager.PlayUISound("ui/sg_yx_dianji");
         // Every accepted event first closes GUI 11.
-        Control.guiManager.CloseGUI(11);
+        Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
         if (eventType == 0)
         {//关闭界面
-            Control.guiManager.CloseGUI(1801);
+            Control.guiManager.CloseGUI(GUIDef.GUI_AlphardSystemGUI);
         }
         else if (eventType == 1)
         {//点击装备

@@ -609,7 +609,7 @@ public class AlphardSystemManager
             // The panel is looked up before the switch so both the auto-call chain and the guide
             // step can use it. It is null when the panel is closed, and then auto mode and the
             // guide are skipped.
-            AlphardSystemGUI gui = (AlphardSystemGUI)Control.guiManager.FindGUI(1801);
+            AlphardSystemGUI gui = (AlphardSystemGUI)Control.guiManager.FindGUI(GUIDef.GUI_AlphardSystemGUI);
             switch (nRet)
             {
                 case 0:
@@ -754,7 +754,7 @@ public class AlphardSystemManager
             // Every failure code below clears auto call-and-swallow on the open panel. Otherwise
             // the chain started from UpdateUnPickSpiritData could keep firing requests after the
             // server refused one.
-            AlphardSystemGUI gui = (AlphardSystemGUI)Control.guiManager.FindGUI(1801);
+            AlphardSystemGUI gui = (AlphardSystemGUI)Control.guiManager.FindGUI(GUIDef.GUI_AlphardSystemGUI);
             switch (nRet)
             {
                 case 0:
@@ -1009,7 +1009,7 @@ public class AlphardSystemManager
         {
             string tipmsg = null;
             short nRet = reMsg.GetShort();
-            AlphardSystemGUI gui = (AlphardSystemGUI)Control.guiManager.FindGUI(1801);
+            AlphardSystemGUI gui = (AlphardSystemGUI)Control.guiManager.FindGUI(GUIDef.GUI_AlphardSystemGUI);
             switch (nRet)
             {
                 case 0:
@@ -1076,7 +1076,7 @@ public class AlphardSystemManager
                 case 0:
                     Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, "更换成功！", CommonText.textColors[10], false));
 
-                    AlphardSystemGUI gui = (AlphardSystemGUI)Control.guiManager.FindGUI(1801);
+                    AlphardSystemGUI gui = (AlphardSystemGUI)Control.guiManager.FindGUI(GUIDef.GUI_AlphardSystemGUI);
                     if (gui != null)
                     {
                         gui.NextGuildStep(AlphardSystemGUI.EnumAlphardGuidStep.zhanliTips);
@@ -1652,7 +1652,7 @@ public class AlphardSystemManager
 
                     // The level-up dialog is closed only on success, so on failure it stays open
                     // for the player to retry.
-                    Control.guiManager.CloseGUI(1803);
+                    Control.guiManager.CloseGUI(GUIDef.GUI_AlphardSpiritLevelUpGUI);
                     Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, "升级成功！", CommonText.textColors[10], false));
                     break;
                 case -1:

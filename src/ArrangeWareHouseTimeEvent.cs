@@ -12,8 +12,8 @@ public class ArrangeWareHouseTimeEvent : EventTimer
 	{
 		FullScreenGUI fullScreenGUI = (FullScreenGUI)Control.guiManager.FindGUI (15);
 		// The warehouse is found as child 152 inside GUI 15 and cast to WareHouseGUI.
-		if (fullScreenGUI != null && fullScreenGUI.GetGUIByID(152) != null) {
-			((WareHouseGUI)fullScreenGUI.GetGUIByID(152)).SetIsInLimitTime(false);
+		if (fullScreenGUI != null && fullScreenGUI.GetGUIByID(GUIDef.GUI_WareHouseGUI) != null) {
+			((WareHouseGUI)fullScreenGUI.GetGUIByID(GUIDef.GUI_WareHouseGUI)).SetIsInLimitTime(false);
 		}
 	}
 }

@@ -735,7 +735,7 @@ public class AuctionMainGUI : IGUI
 		Control.audioManager.PlayUISound("ui/sg_yx_dianji");
 		// Any open dropdown or popup (GUI 11) is closed first, so one click never leaves two
 		// popups stacked.
-		Control.guiManager.CloseGUI(11);
+		Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
 		rectSelect = default(Rect);
 		switch (eventType)
 		{

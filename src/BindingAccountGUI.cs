@@ -233,7 +233,7 @@ public class BindingAccountGUI : IGUI
         if (eventType == (int)ClickEventEnum.CLOSE)
         {
             // Closes by the fixed id 59, the same value Init assigns.
-            Control.guiManager.CloseGUI(59);
+            Control.guiManager.CloseGUI(GUIDef.GUI_BindingAccountGUI);
         }
         else if (eventType == (int)ClickEventEnum.BINDINGCODE)
         {

@@ -205,8 +205,8 @@ public class BusinessManager
 
 				}
 
-				if ( Control.guiManager.FindGUI(201) != null )
-					((NPCBusinessGUI)Control.guiManager.FindGUI(201)).SetNPCSellList();
+				if ( Control.guiManager.FindGUI(GUIDef.GUI_NPCBusinessGUI) != null )
+					((NPCBusinessGUI)Control.guiManager.FindGUI(GUIDef.GUI_NPCBusinessGUI)).SetNPCSellList();
 				break;
 			case -1:
 				strTips = "获取NPC出售列表，操作失败！";
@@ -220,8 +220,8 @@ public class BusinessManager
 				// to redraw with nothing.
 				NPCSellList = null;
 				
-				if (Control.guiManager.FindGUI(201) != null)
-					((NPCBusinessGUI)Control.guiManager.FindGUI(201)).SetNPCSellList();
+				if (Control.guiManager.FindGUI(GUIDef.GUI_NPCBusinessGUI) != null)
+					((NPCBusinessGUI)Control.guiManager.FindGUI(GUIDef.GUI_NPCBusinessGUI)).SetNPCSellList();
 				break;
 			}
 			
@@ -272,7 +272,7 @@ public class BusinessManager
 			int npcTicketCount = reMsg.GetInt();
 			int npcTicketLeftValue = reMsg.GetInt();
 
-			NPCBusinessGUI npcBusinessGUI = (NPCBusinessGUI)Control.guiManager.FindGUI(201);
+			NPCBusinessGUI npcBusinessGUI = (NPCBusinessGUI)Control.guiManager.FindGUI(GUIDef.GUI_NPCBusinessGUI);
 			
 			switch (iCode)
 			{
@@ -435,8 +435,8 @@ public class BusinessManager
 			long guidReceive = reMsg.GetLong();
 			int iMoneyType = reMsg.GetInt();
 			
-			NPCBusinessGUI npcBusinessGUI = (NPCBusinessGUI)Control.guiManager.FindGUI(201);
-			FullScreenGUI fullScreenGUI = (FullScreenGUI)Control.guiManager.FindGUI(15);
+			NPCBusinessGUI npcBusinessGUI = (NPCBusinessGUI)Control.guiManager.FindGUI(GUIDef.GUI_NPCBusinessGUI);
+			FullScreenGUI fullScreenGUI = (FullScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_FullScreenGUI);
 			
 			switch (iCode)
 			{
@@ -880,12 +880,12 @@ public class BusinessManager
 			switch (iCode)
 			{
 			case 0:
-				if (Control.guiManager.FindGUI(151) != null)
+				if (Control.guiManager.FindGUI(GUIDef.GUI_PackageGUI) != null)
 				{	
-					IGUI relationGUI = ((PackageGUI)Control.guiManager.FindGUI(151)).GetRelationGUI;
+					IGUI relationGUI = ((PackageGUI)Control.guiManager.FindGUI(GUIDef.GUI_PackageGUI)).GetRelationGUI;
 					// The bag window's paired view is only updated when it is the trade window (id
 					// 202).
-					if (relationGUI != null && relationGUI.GetGUIData().id == 202)
+					if (relationGUI != null && relationGUI.GetGUIData().id == GUIDef.GUI_PlayerBusinessGUI)
 					{
 						((PlayerBusinessGUI)relationGUI).SetLocking(0);					// 设置..己方交易锁定状态
 					}
@@ -945,10 +945,10 @@ public class BusinessManager
 					}
 				}
 				
-				if (Control.guiManager.FindGUI(151) != null)
+				if (Control.guiManager.FindGUI(GUIDef.GUI_PackageGUI) != null)
 				{	
-					IGUI relationGUI = ((PackageGUI)Control.guiManager.FindGUI(151)).GetRelationGUI;
-					if (relationGUI != null && relationGUI.GetGUIData().id == 202)
+					IGUI relationGUI = ((PackageGUI)Control.guiManager.FindGUI(GUIDef.GUI_PackageGUI)).GetRelationGUI;
+					if (relationGUI != null && relationGUI.GetGUIData().id == GUIDef.GUI_PlayerBusinessGUI)
 					{
 						((PlayerBusinessGUI)relationGUI).SetLocking(1);						// 设置..他方交易锁定状态
 						((PlayerBusinessGUI)relationGUI).SetReciveProps(receiveProps, receiveGold);		// .设置..接收的交易物品
@@ -989,10 +989,10 @@ public class BusinessManager
 			switch (iCode)
 			{
 			case 0:
-				if (Control.guiManager.FindGUI(151) != null)
+				if (Control.guiManager.FindGUI(GUIDef.GUI_PackageGUI) != null)
 				{	
-					IGUI relationGUI = ((PackageGUI)Control.guiManager.FindGUI(151)).GetRelationGUI;
-					if (relationGUI != null && relationGUI.GetGUIData().id == 202)
+					IGUI relationGUI = ((PackageGUI)Control.guiManager.FindGUI(GUIDef.GUI_PackageGUI)).GetRelationGUI;
+					if (relationGUI != null && relationGUI.GetGUIData().id == GUIDef.GUI_PlayerBusinessGUI)
 					{
 						((PlayerBusinessGUI)relationGUI).SetConfirm(0);
 					}
@@ -1199,7 +1199,7 @@ public class BusinessManager
 			string strTips = null;
 
 			short iCode = reMsg.GetShort();
-			AuctionMainGUI mainGUI = (AuctionMainGUI)Control.guiManager.FindGUI(203);
+			AuctionMainGUI mainGUI = (AuctionMainGUI)Control.guiManager.FindGUI(GUIDef.GUI_AuctionMainGUI);
 			switch (iCode)
 			{
 				case 0:
@@ -1334,7 +1334,7 @@ public class BusinessManager
 					Control.packageManager.ReleaseDragOutList();
 					Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, "寄售成功，寄售列表稍后将进行刷新！", false));
 
-					AuctionMainGUI mainGUI = (AuctionMainGUI)Control.guiManager.FindGUI(203);
+					AuctionMainGUI mainGUI = (AuctionMainGUI)Control.guiManager.FindGUI(GUIDef.GUI_AuctionMainGUI);
 					if (mainGUI != null)
 					{
 						mainGUI.SuccessPutOnShelf();
@@ -1390,7 +1390,7 @@ public class BusinessManager
 			short iCode = reMsg.GetShort();
 			long lGuID = reMsg.GetLong();
 
-			AuctionMainGUI AuctionMainGUI = (AuctionMainGUI)Control.guiManager.FindGUI(203);
+			AuctionMainGUI AuctionMainGUI = (AuctionMainGUI)Control.guiManager.FindGUI(GUIDef.GUI_AuctionMainGUI);
 			switch (iCode)
 			{
 				case 0:
@@ -1460,7 +1460,7 @@ public class BusinessManager
 			long lGuID = reMsg.GetLong();
 			int iMoneyCast = reMsg.GetInt();
 
-			AuctionMainGUI mainGUI = (AuctionMainGUI)Control.guiManager.FindGUI(203);
+			AuctionMainGUI mainGUI = (AuctionMainGUI)Control.guiManager.FindGUI(GUIDef.GUI_AuctionMainGUI);
 			switch (iCode)
 			{
 				case 0:
@@ -1523,7 +1523,7 @@ public class BusinessManager
 			string strTips = null;
 
 			short iCode = reMsg.GetShort();
-			AuctionMainGUI mainGUI = (AuctionMainGUI)Control.guiManager.FindGUI(203);
+			AuctionMainGUI mainGUI = (AuctionMainGUI)Control.guiManager.FindGUI(GUIDef.GUI_AuctionMainGUI);
 			switch (iCode)
 			{
 				case 0:
@@ -1790,9 +1790,9 @@ public class BusinessManager
 						StoreSellList[iReceiveSellArea].Add(propsSell);
 					}
 
-					if (Control.guiManager.FindGUI(208) != null)
+					if (Control.guiManager.FindGUI(GUIDef.GUI_StoreBusinessGUI) != null)
 					{
-						((StoreBusinessGUI)Control.guiManager.FindGUI(208)).SetSellList(iReceiveSellArea, iReceiveSellType);
+						((StoreBusinessGUI)Control.guiManager.FindGUI(GUIDef.GUI_StoreBusinessGUI)).SetSellList(iReceiveSellArea, iReceiveSellType);
 					}
 					break;
 				case -1:
@@ -1854,7 +1854,7 @@ public class BusinessManager
 		}
 		else if (reMsg != null)
 		{
-			StoreBusinessGUI storeBusinessGUI = (StoreBusinessGUI)Control.guiManager.FindGUI(208);
+			StoreBusinessGUI storeBusinessGUI = (StoreBusinessGUI)Control.guiManager.FindGUI(GUIDef.GUI_StoreBusinessGUI);
 			
 			string strTips = null;
 			
@@ -2052,7 +2052,7 @@ public class BusinessManager
         }
         else if (reMsg != null)
         {
-            StoreBusinessGUI storeBusinessGUI = (StoreBusinessGUI)Control.guiManager.FindGUI(208);
+            StoreBusinessGUI storeBusinessGUI = (StoreBusinessGUI)Control.guiManager.FindGUI(GUIDef.GUI_StoreBusinessGUI);
 
             string strTips = null;
 
@@ -2131,7 +2131,7 @@ public class BusinessManager
         }
         else if (reMsg != null)
         {
-            StoreBusinessGUI storeBusinessGUI = (StoreBusinessGUI)Control.guiManager.FindGUI(208);
+            StoreBusinessGUI storeBusinessGUI = (StoreBusinessGUI)Control.guiManager.FindGUI(GUIDef.GUI_StoreBusinessGUI);
 
             string strTips = null;
 
@@ -2701,7 +2701,7 @@ public class BusinessManager
 	{
 		// Lists are only freed when their window (201 for the NPC, 208 for the shop) is closed, so
 		// an open window never loses its data.
-		if (Control.guiManager.FindGUI(201) == null)
+		if (Control.guiManager.FindGUI(GUIDef.GUI_NPCBusinessGUI) == null)
 		{
 			if (NPCSellList != null)
 			{
@@ -2718,7 +2718,7 @@ public class BusinessManager
 			}
 		}
 		
-		if (Control.guiManager.FindGUI(208) == null)
+		if (Control.guiManager.FindGUI(GUIDef.GUI_StoreBusinessGUI) == null)
 		{
 			if (StoreSellList != null)
 			{

@@ -634,7 +634,7 @@ public static class CSBattleManager {
                                                         true));
             // The config screen opens only if GUI 1952 is not already open, so an open config view
             // is not closed and reopened.
-            if (Control.guiManager.FindGUI(1952) == null) { 
+            if (Control.guiManager.FindGUI(GUIDef.GUI_CSBattleConfigGUI) == null) { 
                 Control.guiManager.CloseAllGUI();
                 // This relies on the activity list holding at least one entry, because it indexes
                 // element 0.
@@ -786,7 +786,7 @@ public static class CSBattleManager {
             if (activity_type == 1) {
                 if (first_in && activity != null) {
                     player_battle_team_mode = mode;
-                    if (Control.guiManager.FindGUI(1952) == null) { 
+                    if (Control.guiManager.FindGUI(GUIDef.GUI_CSBattleConfigGUI) == null) { 
                         Control.guiManager.CloseAllGUI();
                         Control.guiManager.OpenGUI(new CSBattleConfigGUI(activity, CSBattleMode.None));
                     }
@@ -1269,7 +1269,7 @@ public static class CSBattleManager {
         float time = msg.GetInt();
         long current_time = msg.GetLong();
         time = time - Mathf.Max((Utils.GetMatchTime() - current_time) * 0.001f, 0f);
-        FightReadyGUI gui = (FightReadyGUI)Control.guiManager.FindGUI(1111);
+        FightReadyGUI gui = (FightReadyGUI)Control.guiManager.FindGUI(GUIDef.GUI_FightReadyGUI);
         if (gui != null) {
             gui.SetReadyTime(time);
         } else {
@@ -1291,7 +1291,7 @@ public static class CSBattleManager {
         Control.sceneManager.fLimitTime = time_length;
         Control.sceneManager.isShowLimitOnTop = true;
         Control.sceneManager.timeLimitTitle = "战斗时限";
-        FightReadyGUI gui = (FightReadyGUI)Control.guiManager.FindGUI(1111);
+        FightReadyGUI gui = (FightReadyGUI)Control.guiManager.FindGUI(GUIDef.GUI_FightReadyGUI);
         if (gui != null) {
             Control.guiManager.CloseGUI(gui);
         }

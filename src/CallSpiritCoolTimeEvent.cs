@@ -28,7 +28,7 @@ public class CallSpiritCoolTimeEvent : EventTimer
                 
 
                 // The chat notice and the button twinkle are shown only when GUI 1801 is not open.
-                if (Control.guiManager.FindGUI(1801) == null)
+                if (Control.guiManager.FindGUI(GUIDef.GUI_AlphardSystemGUI) == null)
                 {
                     string strMessage = string.Format("圣兽【{0}】准备就绪，可再次召唤精灵！", AlphardSystemManager.aHolyBeast[i].strName);
                     ChatSystemManager.HandleLoaclMessage(strMessage, ChatMessageChannel.EMSGTYPE_SYSTEM, false);

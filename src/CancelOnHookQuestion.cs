@@ -12,7 +12,7 @@ public class CancelOnHookQuestion : IGUIEvent
         // Closes this dialog and also the GUI with id 1351.
         Control.playerManager.HandleOnHookCancel(true);
         Control.guiManager.CloseGUI();
-        Control.guiManager.CloseGUI(1351);
+        Control.guiManager.CloseGUI(GUIDef.GUI_OnHookGUI);
     }
 
     public void ProcessCancel()

@@ -401,10 +401,10 @@ public class BuyChallengeNumQuest : IGUIEvent
         ChallengeManager.BuyChallengeNum(true, buyBundleNum);
         // Closes window id 2, the id this handler expects the QuestionGUI to use, on both OK and
         // Cancel.
-        Control.guiManager.CloseGUI(2);
+        Control.guiManager.CloseGUI(GUIDef.GUI_QuestionGUI);
     }
     public void ProcessCancel()
     {
-        Control.guiManager.CloseGUI(2);
+        Control.guiManager.CloseGUI(GUIDef.GUI_QuestionGUI);
     }
 }

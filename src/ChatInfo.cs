@@ -76,7 +76,7 @@ public class PlayerHyperlinkEvent : ChatHyperlinkEvent
         TeamGUI v_2;
         // The menu opens only when GUI 1 is not open, the link is not the local player, and the id
         // is non-negative.
-        if (Control.guiManager.FindGUI(1) == null && hyperlink_data.lFirst != PlayerManager.player.id && hyperlink_data.lFirst >= 0L)
+        if (Control.guiManager.FindGUI(GUIDef.GUI_GameMenuGUI) == null && hyperlink_data.lFirst != PlayerManager.player.id && hyperlink_data.lFirst >= 0L)
         {
             // A link carrying a server id other than -1 opens nothing unless that id matches the
             // last server in the server list.
@@ -107,7 +107,7 @@ public class PlayerHyperlinkEvent : ChatHyperlinkEvent
             }
             else
             {
-                v_2 = (TeamGUI)Control.guiManager.FindGUI(114);
+                v_2 = (TeamGUI)Control.guiManager.FindGUI(GUIDef.GUI_TeamGUI);
                 if (v_2 != null)
                 {
                     v_2.SetTargetFubenID();
@@ -164,7 +164,7 @@ public class PropHyperlinkEvent : ChatHyperlinkEvent
 
     public override void OnClick(ChatHyperlink hyperlink_data)
     {
-        if (Control.guiManager.FindGUI(153) == null)
+        if (Control.guiManager.FindGUI(GUIDef.GUI_PropsInfoGUI) == null)
         {
             // A negative lFirst means the link has no item instance. In that case the info panel
             // opens from the template id in iThird.

@@ -605,7 +605,7 @@ public class ChatMainGUI : IGUI
                 {
                     // 356 and 355 are checked so a second quick phrase or emoticon popup is not
                     // opened while one is already showing.
-                    if (Control.guiManager.FindGUI(356) == null)
+                    if (Control.guiManager.FindGUI(GUIDef.GUI_PhrasesGUI) == null)
                     {
                         Control.guiManager.OpenGUI(new PhrasesGUI((int)phraseBtnRect.x, (int)phraseBtnRect.y, true));
                     }
@@ -618,7 +618,7 @@ public class ChatMainGUI : IGUI
                 // 表情按钮
                 if (GUIButton(faceBtnRect, string.Empty, faceBtnStyle))
                 {
-                    if (Control.guiManager.FindGUI(355) == null)
+                    if (Control.guiManager.FindGUI(GUIDef.GUI_FaceGUI) == null)
                     {
                         Control.guiManager.OpenGUI(new FaceGUI((int)faceBtnRect.x, (int)faceBtnRect.y));
                     }

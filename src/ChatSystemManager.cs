@@ -200,7 +200,7 @@ public static class ChatSystemManager
                     // The index and phrase are taken from the server reply rather than from the
                     // request, so the GUI reflects what the server stored.
                     phraseList[index] = phrase;
-                    PhrasesGUI phrasesGUI = (PhrasesGUI)Control.guiManager.FindGUI(356);
+                    PhrasesGUI phrasesGUI = (PhrasesGUI)Control.guiManager.FindGUI(GUIDef.GUI_PhrasesGUI);
                     if (phrasesGUI != null)
                     {
                         phrasesGUI.CalcTextRect(index);

@@ -11,7 +11,7 @@ public class CloseArenacontestQuestion : IGUIEvent
     {
         // Closes this dialog and GUI 804, then releases arena data.
         Control.guiManager.CloseGUI();
-        Control.guiManager.CloseGUI(804);
+        Control.guiManager.CloseGUI(GUIDef.GUI_ArenacontestGUI);
         Control.arenacontestManager.FreeData();
     }
 

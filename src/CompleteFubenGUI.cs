@@ -372,16 +372,16 @@ public class CompleteFubenGUI : IGUI
 		{
 			Control.guideManager.ProcessGuide();
 		}
-		ShowInfoGUI showInfoGUI = (ShowInfoGUI)Control.guiManager.FindGUI(4);
+		ShowInfoGUI showInfoGUI = (ShowInfoGUI)Control.guiManager.FindGUI(GUIDef.GUI_ShowInfoGUI);
 		if (showInfoGUI != null)
 		{
-			Control.guiManager.CloseGUI(4);
+			Control.guiManager.CloseGUI(GUIDef.GUI_ShowInfoGUI);
 		}
-		Control.guiManager.CloseGUI(110);
+		Control.guiManager.CloseGUI(GUIDef.GUI_CompleteFubenGUI);
 		Control.sceneManager.ActiveAllStroe();
 		// Revival opens only if the player is dead and window 106 is not already open; every other
 		// window is closed first.
-		if (PlayerManager.playerState.IsDead && Control.guiManager.FindGUI(106) == null)
+		if (PlayerManager.playerState.IsDead && Control.guiManager.FindGUI(GUIDef.GUI_ReliveGUI) == null)
 		{
 			Control.guiManager.CloseAllGUI();
 			ReliveGUI iGUI = new ReliveGUI();

@@ -833,15 +833,15 @@ public class CompleteLimitTowerGUI : IGUI
 			Control.guideManager.ProcessGuide();
 		}
 		
-		ShowInfoGUI showInfoGUI = (ShowInfoGUI)Control.guiManager.FindGUI(4);
+		ShowInfoGUI showInfoGUI = (ShowInfoGUI)Control.guiManager.FindGUI(GUIDef.GUI_ShowInfoGUI);
 		if(showInfoGUI != null)
 		{
-			Control.guiManager.CloseGUI(4);	
+			Control.guiManager.CloseGUI(GUIDef.GUI_ShowInfoGUI);	
 		}
-		Control.guiManager.CloseGUI(2004);	
+		Control.guiManager.CloseGUI(GUIDef.GUI_CompleteLimitTowerGUI);	
 		// If the player died during the challenge, every window is closed and the relive window is
 		// opened, unless window 106 is already open.
-		if(PlayerManager.playerState.IsDead && Control.guiManager.FindGUI(106) == null)
+		if(PlayerManager.playerState.IsDead && Control.guiManager.FindGUI(GUIDef.GUI_ReliveGUI) == null)
 		{
 			Control.guiManager.CloseAllGUI();
 			ReliveGUI reliveGUI = new ReliveGUI();

@@ -85,7 +85,7 @@ public class DieStatus : BaseStatus
                     {
                         if (Control.sceneManager.SceneLimit(SceneManager.EnumSceneLimitType.Relive))
                         {
-                            if (!Control.sceneManager.isDeathToExit && Control.guiManager.FindGUI(110) == null && Control.guiManager.FindGUI(2004) == null && Control.guiManager.FindGUI(106) == null)
+                            if (!Control.sceneManager.isDeathToExit && Control.guiManager.FindGUI(GUIDef.GUI_CompleteFubenGUI) == null && Control.guiManager.FindGUI(GUIDef.GUI_CompleteLimitTowerGUI) == null && Control.guiManager.FindGUI(GUIDef.GUI_ReliveGUI) == null)
                             {
                                 Control.guiManager.CloseAllGUI();
 

@@ -159,7 +159,7 @@ public class EnterFieldGUI : IGUI
         Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
 
         // Every accepted event first closes the GUI with id 11, including the help button.
-        Control.guiManager.CloseGUI(11);        
+        Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);        
         
         if (eventType == 100)
         {

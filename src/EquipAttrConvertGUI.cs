@@ -314,11 +314,11 @@ public class EquipAttrConvertGUI:IGUI
 		if(!gdata.isFocus || !Control.inputManager.GetState()) return;
 		Control.audioManager.PlayUISound ("ui/sg_yx_dianji",false);
 		
-		Control.guiManager.CloseGUI(11);
+		Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
 		
 		if(eventType == 0)
 		{
-			FullScreenGUI fullScreenGUI = (FullScreenGUI)Control.guiManager.FindGUI(15);
+			FullScreenGUI fullScreenGUI = (FullScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_FullScreenGUI);
 			if(fullScreenGUI!=null)
 			{
 				PlayerEquipGUI playerEquipGUI = new PlayerEquipGUI(0,0);

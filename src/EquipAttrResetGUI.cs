@@ -349,10 +349,10 @@ public class EquipAttrResetGUI : IGUI
 		}
 		
 		Control.audioManager.PlayUISound("ui/sg_yx_dianji",false);
-		Control.guiManager.CloseGUI(11);
+		Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
 		if(eventType == 0)
 		{
-			FullScreenGUI fg = (FullScreenGUI)Control.guiManager.FindGUI(15);
+			FullScreenGUI fg = (FullScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_FullScreenGUI);
 			if(fg != null)
 			{
 				IGUI gui = new PlayerEquipGUI(0,0);

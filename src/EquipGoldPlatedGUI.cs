@@ -296,12 +296,12 @@ public class EquipGoldPlatedGUI : IGUI
         }
         Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
         // Any handled click first closes the GUI with id 11.
-        Control.guiManager.CloseGUI(11);
+        Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
         if (eventType == 0)//关闭界面
         {
             // On close, the full screen window, if open, gets the player equipment view on its
             // left side and the package shows all item types again.
-            FullScreenGUI fullGUI = (FullScreenGUI)Control.guiManager.FindGUI(15);
+            FullScreenGUI fullGUI = (FullScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_FullScreenGUI);
             if (fullGUI != null)
             {
                 PlayerEquipGUI playerEquipGUI = new PlayerEquipGUI(0, 0);

@@ -301,11 +301,11 @@ public class EquipRemoveStonesGUI : IGUI
 		{
 			Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);			
 			// Closing GUI 11 on every accepted click dismisses it before any action below runs.
-			Control.guiManager.CloseGUI(11);
+			Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
 			
 			if(eventType == 0)
 			{
-				FullScreenGUI fullGUI = (FullScreenGUI)Control.guiManager.FindGUI(15);
+				FullScreenGUI fullGUI = (FullScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_FullScreenGUI);
 				if(fullGUI != null)
 				{
 					PlayerEquipGUI carddeck = new PlayerEquipGUI(0, 0);

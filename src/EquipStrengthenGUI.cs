@@ -430,11 +430,11 @@ public class EquipStrengthenGUI : IGUI
 		}
 		
 		Control.audioManager.PlayUISound("ui/sg_yx_dianji",false);
-		Control.guiManager.CloseGUI(11);
+		Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
 
 		if(eventType == 0)
 		{
-			FullScreenGUI gui = (FullScreenGUI)Control.guiManager.FindGUI(15);
+			FullScreenGUI gui = (FullScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_FullScreenGUI);
 			if(gui != null)
 			{
 				PlayerEquipGUI equipGUI = new PlayerEquipGUI(0,0);

@@ -393,10 +393,10 @@ public class EquipmentManager
 			case 0:
 				// Window 15 is the full-screen panel and 164 its strengthening page. Both may be
 				// closed, so each use is null-checked.
-				FullScreenGUI packFullGui = (FullScreenGUI)Control.guiManager.FindGUI(15);
+				FullScreenGUI packFullGui = (FullScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_FullScreenGUI);
 				EquipStrengthenGUI gui = null;
 				if(packFullGui != null)
-					gui = (EquipStrengthenGUI)packFullGui.GetGUIByID(164);
+					gui = (EquipStrengthenGUI)packFullGui.GetGUIByID(GUIDef.GUI_EquipStrengthenGUI);
 				//强化成功，更新强化装备的基础属性
 				//装备的guid
 				long req_guid = reMsg.GetLong();
@@ -541,11 +541,11 @@ public class EquipmentManager
 					PackageManager.packageProps[iSecondWz-1].iBinDing = PackageManager.iEnumBinDing[4];
 				}
 				PackageManager.packageProps[iSecondWz-1].isNeedUpdate = true;
-				FullScreenGUI packFullGui = (FullScreenGUI)Control.guiManager.FindGUI(15);
+				FullScreenGUI packFullGui = (FullScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_FullScreenGUI);
 				EquipAttrConvertGUI gui = null;
 				if(packFullGui != null)
 				{
-					gui = (EquipAttrConvertGUI)packFullGui.GetGUIByID(160);
+					gui = (EquipAttrConvertGUI)packFullGui.GetGUIByID(GUIDef.GUI_EquipAttrConvertGUI);
 					if(gui != null)
 					{
 						gui.SetNewAttr(0, iStrengthenLevel);
@@ -632,10 +632,10 @@ public class EquipmentManager
 					aTimeOutIDs[i] = reMsg.GetLong();
 				}
 			}
-			FullScreenGUI packFullGui = (FullScreenGUI)Control.guiManager.FindGUI(15);
+			FullScreenGUI packFullGui = (FullScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_FullScreenGUI);
 			EquipInsertStonesGUI gui = null;
 			if(packFullGui != null)
-				gui = (EquipInsertStonesGUI)packFullGui.GetGUIByID(162);
+				gui = (EquipInsertStonesGUI)packFullGui.GetGUIByID(GUIDef.GUI_EquipInsertStonesGUI);
 			switch(opState)
 			{
 			case 0:
@@ -724,10 +724,10 @@ public class EquipmentManager
 				Control.playerManager.AddOrReducePlayerValue(PlayerManager.EnumPlayerValue.Huangjin, -iCostHuangjin);
 				
 				ModifyEquipAttr(req_guid, reMsg);
-				FullScreenGUI packFullGui = (FullScreenGUI)Control.guiManager.FindGUI(15);
+				FullScreenGUI packFullGui = (FullScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_FullScreenGUI);
 				if(packFullGui != null)
 				{
-					EquipRemoveStonesGUI gui = (EquipRemoveStonesGUI)packFullGui.GetGUIByID(163);
+					EquipRemoveStonesGUI gui = (EquipRemoveStonesGUI)packFullGui.GetGUIByID(GUIDef.GUI_EquipRemoveStonesGUI);
 					if(gui != null)
 					{
 						gui.UpdateMainEquip(index);
@@ -828,7 +828,7 @@ public class EquipmentManager
 					}
 				}
 				
-				Control.guiManager.CloseGUI(165);
+				Control.guiManager.CloseGUI(GUIDef.GUI_EquipLevelUpGUI);
 				Control.guiManager.OpenGUI(new TipsInfoGUI(1,2,"装备升级成功！",false));
 				
 				break;
@@ -1571,10 +1571,10 @@ public class EquipmentManager
 			string tipsStr = null;
 			short opState = reMsg.GetShort();
 			
-			FullScreenGUI fullScreengui = (FullScreenGUI)Control.guiManager.FindGUI(15);
+			FullScreenGUI fullScreengui = (FullScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_FullScreenGUI);
 			FashionComposeGUI equipGUI = null;
 			if(fullScreengui != null)
-				equipGUI = (FashionComposeGUI)fullScreengui.GetGUIByID(171);
+				equipGUI = (FashionComposeGUI)fullScreengui.GetGUIByID(GUIDef.GUI_FashionComposeGUI);
 			
 			switch(opState)
 			{				
@@ -1740,10 +1740,10 @@ public class EquipmentManager
 				//移出洗炼石
 				Control.packageManager.DeleteOnePropsByGuid(req_stones, 1, PackageManager.iEnumPackage[1]);
 				
-				FullScreenGUI fullGui = (FullScreenGUI)Control.guiManager.FindGUI(15);
+				FullScreenGUI fullGui = (FullScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_FullScreenGUI);
 				if(fullGui != null)
 				{
-					EquipAttrResetGUI gui = (EquipAttrResetGUI)fullGui.GetGUIByID( 168 );
+					EquipAttrResetGUI gui = (EquipAttrResetGUI)fullGui.GetGUIByID( GUIDef.GUI_EquipAttrResetGUI );
 					if(gui != null)
 					{
 						gui.ModifyStonesNum(false);
@@ -1824,11 +1824,11 @@ public class EquipmentManager
 			case -3:
 				tipsStr = "该装备不可分解！";
 				
-				FullScreenGUI fullGui = (FullScreenGUI)Control.guiManager.FindGUI(15);
+				FullScreenGUI fullGui = (FullScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_FullScreenGUI);
 				EquipBreakGUI gui = null;
 				if(fullGui != null)
 				{
-					gui = (EquipBreakGUI)fullGui.GetGUIByID(169);
+					gui = (EquipBreakGUI)fullGui.GetGUIByID(GUIDef.GUI_EquipBreakGUI);
 				}
 				FreeBreakEquipData();
 				if(gui != null)
@@ -1877,11 +1877,11 @@ public class EquipmentManager
 			string tipsStr = null;
 			short opState = reMsg.GetShort();
 			
-			FullScreenGUI fullGui = (FullScreenGUI)Control.guiManager.FindGUI(15);
+			FullScreenGUI fullGui = (FullScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_FullScreenGUI);
 			EquipBreakGUI gui = null;
 			if(fullGui != null)
 			{
-				gui = (EquipBreakGUI)fullGui.GetGUIByID(169);
+				gui = (EquipBreakGUI)fullGui.GetGUIByID(GUIDef.GUI_EquipBreakGUI);
 			}
 			switch(opState)
 			{
@@ -1999,11 +1999,11 @@ public class EquipmentManager
 			string tipsStr = null;
 			short opState = reMsg.GetShort();
 			
-			FullScreenGUI fullGui = (FullScreenGUI)Control.guiManager.FindGUI(15);
+			FullScreenGUI fullGui = (FullScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_FullScreenGUI);
 			EquipGoldPlatedGUI gui = null;
 			if(fullGui != null)
 			{
-				gui = (EquipGoldPlatedGUI)fullGui.GetGUIByID(172);
+				gui = (EquipGoldPlatedGUI)fullGui.GetGUIByID(GUIDef.GUI_EquipGoldPlatedGUI);
 			}
 			
 			switch(opState)
@@ -2099,10 +2099,10 @@ public class EquipmentManager
 				Control.playerManager.AddOrReducePlayerValue(PlayerManager.EnumPlayerValue.JinYuanBao, -consumeIngot);
 				Statistics.UseCoins("装备镀金", 1, "金元宝", consumeIngot);
 				
-				FullScreenGUI fullGui = (FullScreenGUI)Control.guiManager.FindGUI(15);
+				FullScreenGUI fullGui = (FullScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_FullScreenGUI);
 				if(fullGui != null)
 				{
-					EquipGoldPlatedGUI gui = (EquipGoldPlatedGUI)fullGui.GetGUIByID(172);
+					EquipGoldPlatedGUI gui = (EquipGoldPlatedGUI)fullGui.GetGUIByID(GUIDef.GUI_EquipGoldPlatedGUI);
 					if(gui != null)
 					{
 						gui.GoldPlatedDone(req_guid, guidNew);

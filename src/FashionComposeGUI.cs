@@ -313,11 +313,11 @@ public class FashionComposeGUI : IGUI
         }
         Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
         // Every handled event first closes GUI 11.
-        Control.guiManager.CloseGUI(11);
+        Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
         //事件处理
         if (eventType == 0)
         {
-            FullScreenGUI gui = (FullScreenGUI)Control.guiManager.FindGUI(15);  //人物界面的对象引用
+            FullScreenGUI gui = (FullScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_FullScreenGUI);  //人物界面的对象引用
             if (gui != null)
             {
                IGUI packageGui = new PlayerEquipGUI(0, 0);

@@ -402,16 +402,16 @@ public class FestivalActivityGUI : IGUI {
 		}
 		
 		// Panel 11 is closed before any action is handled.
-		Control.guiManager.CloseGUI(11);
+		Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
 		Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
 		
 		if (eventType == 0) {
-			Control.guiManager.CloseGUI(2051);
+			Control.guiManager.CloseGUI(GUIDef.GUI_FestivalActivityGUI);
 			return;
 			
 		} else if (eventType == 1) {
 			Control.fightGUI.SwitchModule(fest.tiaozhuan);
-			Control.guiManager.CloseGUI(2051);
+			Control.guiManager.CloseGUI(GUIDef.GUI_FestivalActivityGUI);
 			return;
 		}else if (eventType == 5) {
 			Control.guiManager.OpenGUI(new PropsInfoGUI(tempInt, false));

@@ -278,7 +278,7 @@ public class FoundPwdWindowGUI : IGUI
 		if (eventType == 0)
 		{
 			// Closes by window id 58 rather than by instance, matching the id set in Init.
-			Control.guiManager.CloseGUI(58);
+			Control.guiManager.CloseGUI(GUIDef.GUI_FoundPwdWindowGUI);
 		}
 		else if (eventType == 1)
 		{
@@ -295,7 +295,7 @@ public class FoundPwdWindowGUI : IGUI
 		}
 		else if (eventType == 3)
 		{
-			Control.guiManager.CloseGUI(58);
+			Control.guiManager.CloseGUI(GUIDef.GUI_FoundPwdWindowGUI);
 		}
 	}
 

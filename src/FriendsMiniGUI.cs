@@ -216,14 +216,14 @@ public class FriendsMiniGUI : IGUI
 		switch (eventType)
 		{
 		case 0:
-			Control.guiManager.CloseGUI(402);
+			Control.guiManager.CloseGUI(GUIDef.GUI_FriendsMiniGUI);
 			break;
 		case 1:
 			if (this.callBackFunc != null)
 			{
 				this.callBackFunc(this.selectName, this.selectID);
 			}
-			Control.guiManager.CloseGUI(402);
+			Control.guiManager.CloseGUI(GUIDef.GUI_FriendsMiniGUI);
 			break;
 		}
 	}

@@ -904,7 +904,7 @@ public class FubenMapGUI : IGUI
             eliteFubens[index].iSurpBuyTime = surpBuyTime;
         }
 
-        ChooseFubenGUI gui = (ChooseFubenGUI)Control.guiManager.FindGUI(113);
+        ChooseFubenGUI gui = (ChooseFubenGUI)Control.guiManager.FindGUI(GUIDef.GUI_ChooseFubenGUI);
 
         if (gui != null)
         {

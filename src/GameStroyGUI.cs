@@ -617,7 +617,7 @@ public class GameStroyGUI : IGUI
 			// 对白显示到头的时候，界面关闭
 			if(this.iDialogIndex >= this.storyInfo.dialogInfos.Length)
 			{
-				Control.guiManager.CloseGUI(61);
+				Control.guiManager.CloseGUI(GUIDef.GUI_GameStoryGUI);
 				Control.guideSceneManager.GuideStepEnd(GuideSceneManager.EnumStep.NPCTalk);
 			}
 		}

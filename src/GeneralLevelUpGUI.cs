@@ -239,7 +239,7 @@ public class GeneralLevelUpGUI : IGUI
 		Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
 		if (eventType == 0)
 		{
-			Control.guiManager.CloseGUI(132);
+			Control.guiManager.CloseGUI(GUIDef.GUI_GeneralLevelUpGUI);
 		}
 		
 		//
@@ -247,7 +247,7 @@ public class GeneralLevelUpGUI : IGUI
 		//
 		if (eventType == 1)
 		{
-			Control.guiManager.CloseGUI(132);
+			Control.guiManager.CloseGUI(GUIDef.GUI_GeneralLevelUpGUI);
 			Control.generalManager.GeneralQualityUp(true, this.lGeneral, null);
 		}
 		
@@ -256,7 +256,7 @@ public class GeneralLevelUpGUI : IGUI
 		//
 		if (eventType == 2)
 		{
-			Control.guiManager.CloseGUI(132);
+			Control.guiManager.CloseGUI(GUIDef.GUI_GeneralLevelUpGUI);
 			Control.generalManager.GeneralStarUp(true, this.lGeneral, null);
 		}
 	}

@@ -588,7 +588,7 @@ public class GeneralManager
                         Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, "一键吸收完成！"));
                         // After absorbing, a pending quick-recommend in window 601 is started
                         // again.
-                        RecommendGUI msg2 = (RecommendGUI)Control.guiManager.FindGUI(601);
+                        RecommendGUI msg2 = (RecommendGUI)Control.guiManager.FindGUI(GUIDef.GUI_RecommendGUI);
                         if (msg2 != null)
                         {
                             if (msg2.IsQuickRecommend)
@@ -792,7 +792,7 @@ public class GeneralManager
                         string costItemName = reMsg.GetString();
                         int costItemCount = reMsg.GetByte();
 
-                        GeneralSkillGUI oGeneralSkillGUI = (GeneralSkillGUI)Control.guiManager.FindGUI(167);
+                        GeneralSkillGUI oGeneralSkillGUI = (GeneralSkillGUI)Control.guiManager.FindGUI(GUIDef.GUI_GeneralSkillGUI);
                         if (oGeneralSkillGUI != null)
                         {
                             oGeneralSkillGUI.SetRemoveCostInfo(costJiangLing, costGold, costItemName, costItemCount);

@@ -194,10 +194,10 @@ public class GeneralRecruitGUI : IGUI {
             Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
 
             // Closes window 11 before anything else on every accepted click.
-            Control.guiManager.CloseGUI(11);
+            Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
 
             if (eventType == 0) {
-                Control.guiManager.CloseGUI(127);
+                Control.guiManager.CloseGUI(GUIDef.GUI_GeneralRecruitGUI);
             } 
             else if (eventType == 1) {
                 GeneralRecruitQuestion clickDialog = new GeneralRecruitQuestion();

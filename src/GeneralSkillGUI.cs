@@ -289,7 +289,7 @@ public class GeneralSkillGUI : IGUI {
                 // Slotted props go back to the bag before the window closes, so none stay marked
                 // as dragged.
                 ReleseProps();
-                Control.guiManager.CloseGUI(167);
+                Control.guiManager.CloseGUI(GUIDef.GUI_GeneralSkillGUI);
             } else if (eventType == 1) {
                 ReleseProps();
                 Control.guiManager.CloseAllGUI();
@@ -517,10 +517,10 @@ public class GeneralSkillGUI : IGUI {
         }
         public void ProcessOK() {
             Control.generalManager.GeneralRemoveSkill(true, generalGuid, skillHole, null);
-            Control.guiManager.CloseGUI(2);
+            Control.guiManager.CloseGUI(GUIDef.GUI_QuestionGUI);
         }
         public void ProcessCancel() {
-            Control.guiManager.CloseGUI(2);
+            Control.guiManager.CloseGUI(GUIDef.GUI_QuestionGUI);
         }
     }
     private class RemoveCost {

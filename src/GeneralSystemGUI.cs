@@ -591,13 +591,13 @@ public class GeneralSystemGUI : IGUI
         }
 
         // The screen with id 11 is closed before any event is handled.
-        Control.guiManager.CloseGUI(11);
+        Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
         Control.audioManager.PlayUISound("ui/sg_yx_dianji",false);
 
         if ( eventType == (int)GeneralEvent.GENERAL_CLOSE) 
         {
             /* 关闭界面 */
-            Control.guiManager.CloseGUI(126);
+            Control.guiManager.CloseGUI(GUIDef.GUI_GeneralSystemGUI);
 
             Control.recommendManager.FreeRecommendData();
         }

@@ -205,7 +205,7 @@ public class GeneralTotalAttrGUI: IGUI {
 			isClosing = true;
 		}else if(eventType == 2){
 			isClosing = false;
-			Control.guiManager.CloseGUI(125);
+			Control.guiManager.CloseGUI(GUIDef.GUI_GeneralTotalAttrGUI);
 		}
 	}
 	public void SetFoucs(bool ok)

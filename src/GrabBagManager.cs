@@ -214,7 +214,7 @@ public class GrabBagManager
 
 			// The reward display shows only if window 2170 is open; otherwise the drawn items are
 			// not shown here.
-			GrabBagGUI grabBagGUI = (GrabBagGUI)Control.guiManager.FindGUI(2170);
+			GrabBagGUI grabBagGUI = (GrabBagGUI)Control.guiManager.FindGUI(GUIDef.GUI_GrabBagGUI);
 			if (grabBagGUI != null)
 			{
 				grabBagGUI.ShowProps(materials, GrabBagTable[type], item);

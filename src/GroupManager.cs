@@ -245,7 +245,7 @@ public class GroupManager
 		strLeader = null;
 		iLeaderLevel = 0;
 
-		TeamGUI guiteam = (TeamGUI)Control.guiManager.FindGUI(114);
+		TeamGUI guiteam = (TeamGUI)Control.guiManager.FindGUI(GUIDef.GUI_TeamGUI);
 		if (guiteam != null)
 		{
 			guiteam.ExitTeam();

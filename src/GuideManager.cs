@@ -403,7 +403,7 @@ public class GuideManager {
                 GuiData guiData = Control.guiManager.GetCurrentGUI().GetGUIData();
                 // Positions are relative to the open window when it is the step's target or window
                 // 1; otherwise they are screen coordinates with the screen scale.
-                if (guiData.id == guideData[statusStep].guiType || guiData.id == 1)
+                if (guiData.id == guideData[statusStep].guiType || guiData.id == GUIDef.GUI_GameMenuGUI)
                 {
                     x = guiData.x;
                     y = guiData.y;

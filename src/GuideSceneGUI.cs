@@ -382,7 +382,7 @@ public class GuideSceneGUI : IGUI {
 			return;
 		}
 		if (eventType == 0) {
-			Control.guiManager.CloseGUI(25);
+			Control.guiManager.CloseGUI(GUIDef.GUI_GuideSceneGUI);
 			Control.guideSceneManager.GuideStepEnd(iEnumStep);
 		}else if (eventType == 50) {
 			// On timeout, the medicine and find-monster steps still perform their action by
@@ -392,11 +392,11 @@ public class GuideSceneGUI : IGUI {
 			}else if (iEnumStep == GuideSceneManager.EnumStep.FoundMonster) {
 				GUIEvent(500);
 			}else {
-				Control.guiManager.CloseGUI(25);
+				Control.guiManager.CloseGUI(GUIDef.GUI_GuideSceneGUI);
 				Control.guideSceneManager.GuideStepEnd(iEnumStep);
 			}
 		}else if (eventType == 100) {
-			Control.guiManager.CloseGUI(25);
+			Control.guiManager.CloseGUI(GUIDef.GUI_GuideSceneGUI);
 			Control.guideSceneManager.GuideStepEnd(iEnumStep);
 		}else if (eventType == 200) {
 			PlayerManager.playerState.DischargeSkill(PlayerManager.skillEquip[0]);
@@ -405,12 +405,12 @@ public class GuideSceneGUI : IGUI {
 			// skill. The counter is cleared so a reused instance would start again from zero.
 			if (iNormalAttackCount >= 5) {
 				iNormalAttackCount = 0;
-				Control.guiManager.CloseGUI(25);
+				Control.guiManager.CloseGUI(GUIDef.GUI_GuideSceneGUI);
 				Control.guideSceneManager.GuideStepEnd(iEnumStep);
 			}
 		}else if (eventType == 300) {
 			PlayerManager.playerState.DischargeSkill(PlayerManager.skillEquip[1]);
-			Control.guiManager.CloseGUI(25);
+			Control.guiManager.CloseGUI(GUIDef.GUI_GuideSceneGUI);
 			Control.guideSceneManager.GuideStepEnd(iEnumStep);
 		}else if (eventType == 400) {
 			// A potion is used only when a buff entry exists with a positive stack limit. The step
@@ -418,11 +418,11 @@ public class GuideSceneGUI : IGUI {
 			if(PackageManager.HP_BUFF != null && PackageManager.HP_BUFF.iMaxStack > 0) {
 				Control.packageManager.UseHpMpMedicine(true, 5, PackageManager.HP_BUFF.iBufferLevel, null, -1L);
 			}
-			Control.guiManager.CloseGUI(25);
+			Control.guiManager.CloseGUI(GUIDef.GUI_GuideSceneGUI);
 			Control.guideSceneManager.GuideStepEnd(iEnumStep);
 		}else if (eventType == 500) {
 			PlayerManager.playerState.FindMonster();
-			Control.guiManager.CloseGUI(25);
+			Control.guiManager.CloseGUI(GUIDef.GUI_GuideSceneGUI);
 			Control.guideSceneManager.GuideStepEnd(iEnumStep);
 		}
 	}

@@ -1247,7 +1247,7 @@ public class GuildGUI : IGUI {
                                 case 5:
                                     // If GUI 462 is already open, this does nothing rather than
                                     // open it a second time.
-                                    if (Control.guiManager.FindGUI(462) == null)
+                                    if (Control.guiManager.FindGUI(GUIDef.GUI_GuildDemesneWarGUI) == null)
                                     {
                                         Control.guiManager.OpenGUI(new GuildDemesneWarGUI(GuildManager.GuildActivities[this.selectActivityIndex].id));
                                     }

@@ -960,7 +960,7 @@ public class HandlePackageDrag
 		if (!Control.guideManager.GetState () && Control.inputManager.GetState () == false) {
 			return;
 		}
-		Control.guiManager.CloseGUI(11);
+		Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
 		//索引变量，用于在道具数组中引用指定道具
 		int index = iClickIndex;
 		//如果目前存在要拖动的道具（拖动框释放不在包裹内时进行替换，检测区域是整张图，四个角外边缘不是）

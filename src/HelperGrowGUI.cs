@@ -317,7 +317,7 @@ public class HelperGrowGUI : IGUI
                         if (!Control.guideManager.GetState())
                         {
                             Control.fightGUI.SwitchModule(zss[i].mol.id);
-                            Control.guiManager.CloseGUI(1401);
+                            Control.guiManager.CloseGUI(GUIDef.GUI_HelperMainGUI);
                         }
                         else
                         {
@@ -398,11 +398,11 @@ public class HelperGrowGUI : IGUI
             return;
         }
         // Any accepted event first closes GUI 11. Only event 0 also closes the host page 1401.
-        Control.guiManager.CloseGUI(11);
+        Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
         Control.audioManager.PlayUISound("ui/sg_yx_dianji");
         if (eventType == 0)
         {
-            Control.guiManager.CloseGUI(1401);
+            Control.guiManager.CloseGUI(GUIDef.GUI_HelperMainGUI);
         }
     }
 

@@ -296,7 +296,7 @@ public class HelperMainGUI : IGUI
         if (Control.guideManager.GetState() && !isDoOnece)
         {
             isDoOnece = true;
-            Control.guiManager.CloseGUI(1401);
+            Control.guiManager.CloseGUI(GUIDef.GUI_HelperMainGUI);
         }
     }
 
@@ -381,7 +381,7 @@ public class HelperMainGUI : IGUI
         }
 
         // Window 11 is closed on any accepted click before it is handled.
-        Control.guiManager.CloseGUI(11);
+        Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
         Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
         if (eventType == 0)
         {
@@ -389,7 +389,7 @@ public class HelperMainGUI : IGUI
             // goes ahead.
             if (helperDailySignGUI == null || helperDailySignGUI.CanCloseThisUI())
             {
-                Control.guiManager.CloseGUI(1401);
+                Control.guiManager.CloseGUI(GUIDef.GUI_HelperMainGUI);
             }
         }
         else if (eventType == 1)

@@ -153,12 +153,12 @@ public class HelperPostGUI : IGUI
             return;
         }
 
-        Control.guiManager.CloseGUI(11);
+        Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
         Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
         if (eventType == 0)
         {
             // This panel's close event shuts the whole helper window 1401, not just this tab.
-            Control.guiManager.CloseGUI(1401);
+            Control.guiManager.CloseGUI(GUIDef.GUI_HelperMainGUI);
         }
     }
 

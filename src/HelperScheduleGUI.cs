@@ -268,7 +268,7 @@ public class HelperScheduleGUI : IGUI
                         {
                             Control.fightGUI.SwitchModule(schedules[i].kaifang_id);
                             // Closes the helper window (1401) after switching module.
-                            Control.guiManager.CloseGUI(1401);
+                            Control.guiManager.CloseGUI(GUIDef.GUI_HelperMainGUI);
                         }
                         else
                         {
@@ -355,14 +355,14 @@ public class HelperScheduleGUI : IGUI
         // closed first, whatever the event.
         if (this.gdata.isFocus && Control.inputManager.GetState())
         {
-            Control.guiManager.CloseGUI(11);
+            Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
 
             Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
             switch (eventType)
             {
                 // Event 0 closes the whole helper window (1401), not just this child.
                 case 0:
-                    Control.guiManager.CloseGUI(1401);
+                    Control.guiManager.CloseGUI(GUIDef.GUI_HelperMainGUI);
                     break;
             }
         }

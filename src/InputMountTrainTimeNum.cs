@@ -31,7 +31,7 @@ public class InputMountTrainTimeNum : INumPadEvent
     public void ProcessOK(int inputNum)
     {
         // Does nothing if mount GUI 1851 is closed.
-        MountGUI gui = (MountGUI)Control.guiManager.FindGUI(1851);
+        MountGUI gui = (MountGUI)Control.guiManager.FindGUI(GUIDef.GUI_MountGUI);
         if (gui != null)
         {
             gui.SetInputNum(isNormal, inputNum);

@@ -21,7 +21,7 @@ public class InputOnePrice : INumPadEvent
 
     public void ProcessOK(int inputNum)
     {
-        AuctionMainGUI gui = (AuctionMainGUI)Control.guiManager.FindGUI(203);
+        AuctionMainGUI gui = (AuctionMainGUI)Control.guiManager.FindGUI(GUIDef.GUI_AuctionMainGUI);
         if (gui != null)
         {
             gui.SetPrice(inputNum);

@@ -27,7 +27,7 @@ public class InputPetCultureNum : INumPadEvent
     public void ProcessOK(int inputNum)
     {
         // Ignored if pet GUI 901 is closed.
-        PetGUI gui = (PetGUI)Control.guiManager.FindGUI(901);
+        PetGUI gui = (PetGUI)Control.guiManager.FindGUI(GUIDef.GUI_PetGUI);
         if (gui != null)
         {
             gui.CultureValue = inputNum;

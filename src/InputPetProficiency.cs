@@ -40,7 +40,7 @@ public class InputPetProficiency : INumPadEvent
     public void ProcessOK(int inputNum)
     {
         // Sets the chosen attribute on pet GUI 901, if open, with 0 to iMaxNum allowed.
-        PetGUI gui = (PetGUI)Control.guiManager.FindGUI(901);
+        PetGUI gui = (PetGUI)Control.guiManager.FindGUI(GUIDef.GUI_PetGUI);
         if (gui != null)
         {
             gui.SetPetProficiency(iInputType, inputNum);

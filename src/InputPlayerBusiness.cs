@@ -22,11 +22,11 @@ public class InputPlayerBusiness : INumPadEvent
 
     public void ProcessOK(int inputNum)
     {
-        if (Control.guiManager.FindGUI(151) != null)
+        if (Control.guiManager.FindGUI(GUIDef.GUI_PackageGUI) != null)
         {
-            IGUI gui = ((PackageGUI)Control.guiManager.FindGUI(151)).GetRelationGUI;
+            IGUI gui = ((PackageGUI)Control.guiManager.FindGUI(GUIDef.GUI_PackageGUI)).GetRelationGUI;
             // Only when the package GUI's related GUI is the trade GUI, id 202.
-            if (gui != null && gui.GetGUIData().id == 202)
+            if (gui != null && gui.GetGUIData().id == GUIDef.GUI_PlayerBusinessGUI)
             {
                 ((PlayerBusinessGUI)gui).SetSelfGold(inputNum);
             }

@@ -358,7 +358,7 @@ public class LotteryManager : MonoBehaviour
         // The notice and twinkle fire every frame while the timer stays between 0 and -deltaTime,
         // since the timer keeps falling; after that the early return stops them. They are skipped
         // while GUI 1051 is open or no tacks remain.
-        if(isInited && next_tip_time <= 0.0f && Control.guiManager.FindGUI(1051)==null && tack_remain != 0)
+        if(isInited && next_tip_time <= 0.0f && Control.guiManager.FindGUI(GUIDef.GUI_LotteryGUI)==null && tack_remain != 0)
         {
             Control.fightGUI.HandleSingleTwinkler(FightGUI.Func.huodong);
             ChatSystemManager.HandleLoaclMessage("【锦囊妙计】准备就绪，奖励丰厚，快去采纳吧！", ChatMessageChannel.EMSGTYPE_NOTICE, (byte)0);

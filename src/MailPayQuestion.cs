@@ -8,10 +8,10 @@ public class MailPayQuestion : IGUIEvent {
     /// </summary>
     public void ProcessOK() {
         Control.mailManager.PickAttachMent(true, this.mailID, null);
-        Control.guiManager.CloseGUI(2);
+        Control.guiManager.CloseGUI(GUIDef.GUI_QuestionGUI);
     }
 
     public void ProcessCancel() {
-        Control.guiManager.CloseGUI(2);
+        Control.guiManager.CloseGUI(GUIDef.GUI_QuestionGUI);
     }
 }

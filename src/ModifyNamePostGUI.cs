@@ -235,11 +235,11 @@ public class ModifyNamePostGUI : IGUI
         }
         Control.audioManager.PlayUISound("ui/sg_yx_dianji");
         // Every accepted click closes GUI 11 before handling its own event.
-        Control.guiManager.CloseGUI(11);
+        Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
         switch (eventType)
         {
             case 0:
-                Control.guiManager.CloseGUI(62);
+                Control.guiManager.CloseGUI(GUIDef.GUI_ModifyNamePostGUI);
                 break;
             case 1:
                 Control.playerManager.RequestModifyNameList(true, null);

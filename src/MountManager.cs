@@ -253,7 +253,7 @@ public class MountManager
                     }
                 }
 
-                MountGUI mountGUI = Control.guiManager.FindGUI(1851) as MountGUI;
+                MountGUI mountGUI = Control.guiManager.FindGUI(GUIDef.GUI_MountGUI) as MountGUI;
                 if (mountGUI != null)
                 {
                     mountGUI.SetModel(i, model);
@@ -596,7 +596,7 @@ public class MountManager
 
                     hadGetInfo = true;
 
-                    MountGUI mountGUI = Control.guiManager.FindGUI(1851) as MountGUI;
+                    MountGUI mountGUI = Control.guiManager.FindGUI(GUIDef.GUI_MountGUI) as MountGUI;
                     if (mountGUI != null)
                     {
                         LoadIcons();
@@ -823,7 +823,7 @@ public class MountManager
                 case 0:
                     ReadRidingLevel(reMsg);
                     ReadRidingAttr(reMsg);
-                    MountGUI mountGUI = Control.guiManager.FindGUI(1851) as MountGUI;
+                    MountGUI mountGUI = Control.guiManager.FindGUI(GUIDef.GUI_MountGUI) as MountGUI;
                     if (mountGUI != null)
                     {
                         mountGUI.InitMountInfo();
@@ -1023,7 +1023,7 @@ public class MountManager
                         allMount.Remove(mount);
                     }
 
-                    MountGUI mountGUI = Control.guiManager.FindGUI(1851) as MountGUI;
+                    MountGUI mountGUI = Control.guiManager.FindGUI(GUIDef.GUI_MountGUI) as MountGUI;
                     if (mountGUI != null)
                     {
                         mountGUI.InitMountInfo(true);

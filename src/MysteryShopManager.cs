@@ -175,7 +175,7 @@ public class MysteryShopManager
                         buyItemList = null;
                         buyItemList = listBuyItem;
 
-                        PayActivityMainGUI pGUI = (PayActivityMainGUI)Control.guiManager.FindGUI(1304); //当前打开的Gui
+                        PayActivityMainGUI pGUI = (PayActivityMainGUI)Control.guiManager.FindGUI(GUIDef.GUI_PayActivityMainGUI); //当前打开的Gui
                         if (pGUI != null)
                         {
                             pGUI.mysteryShopGUI.UpdateSliderControl();

@@ -581,10 +581,10 @@ public class NPCTaskGUI : IGUI
             return;
         }
 
-        // The status and CloseGUI(11) are applied before the focus and input checks, so they take
+        // The status and CloseGUI(GUIDef.GUI_TipsInfoGUI) are applied before the focus and input checks, so they take
         // effect even when the click is dropped below.
         Control.guiManager.currentGUIStatusType = eventType;
-        Control.guiManager.CloseGUI(11);
+        Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
 
         // During a guide, clicks pass even when the input manager reports that input is blocked.
         // Only focus matters then.
@@ -607,7 +607,7 @@ public class NPCTaskGUI : IGUI
 
         if (eventType == 101)
         {
-            Control.guiManager.CloseGUI(252);
+            Control.guiManager.CloseGUI(GUIDef.GUI_NPCTaskGUI);
         }
         else if (eventType == 102)
         {
@@ -622,12 +622,12 @@ public class NPCTaskGUI : IGUI
                 Control.guiManager.OpenGUI(new ShowInfoGUI(false, "此任务已经接受！", string.Empty));
                 return;
             }
-            Control.guiManager.CloseGUI(252);
+            Control.guiManager.CloseGUI(GUIDef.GUI_NPCTaskGUI);
             Control.taskManager.RegisterTask(true, task.id);
         }
         else if (eventType == 105)
         {
-            Control.guiManager.CloseGUI(252);
+            Control.guiManager.CloseGUI(GUIDef.GUI_NPCTaskGUI);
             Control.taskManager.SubmitTask(true, task.id, 0);
         }
         else if (eventType == 106)

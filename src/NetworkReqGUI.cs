@@ -120,8 +120,8 @@ public class NetworkReqGUI : MonoBehaviour
         }
         else if (id == 11200)
         {
-            Control.guiManager.CloseGUI(153);
-            Control.guiManager.CloseGUI(1);
+            Control.guiManager.CloseGUI(GUIDef.GUI_PropsInfoGUI);
+            Control.guiManager.CloseGUI(GUIDef.GUI_GameMenuGUI);
         }
         else if (id == 10600)
         {

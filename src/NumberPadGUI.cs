@@ -207,7 +207,7 @@ public class NumberPadGUI : IGUI
 		Control.audioManager.PlayUISound ("ui/sg_yx_dianji", false);
 		if(eventType == (int)BUTTON_EVENTTYPE.CLOSE)
 		{
-			Control.guiManager.CloseGUI(12);
+			Control.guiManager.CloseGUI(GUIDef.GUI_NumberPadGUI);
 		}else if(eventType == (int)BUTTON_EVENTTYPE.NUMBER0)
 		{
 			Calculate(0);
@@ -271,7 +271,7 @@ public class NumberPadGUI : IGUI
 			// closing comes last because it frees gdata and guiRes.
 			Control.packageManager.InputNum = iInput;
 			numPadEvent.ProcessOK(iInput);
-			Control.guiManager.CloseGUI(12);
+			Control.guiManager.CloseGUI(GUIDef.GUI_NumberPadGUI);
 		}
 	}
 	private void Calculate(int number)

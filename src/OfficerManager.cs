@@ -188,7 +188,7 @@ public class OfficerManager
                         string strReward = officerReward.TipsForOneLine();
                         ChatSystemManager.HandleLoaclMessage("获得官职奖励：" + strReward, ChatMessageChannel.EMSGTYPE_SYSTEM, false);
 
-                        RewardMainGUI gui = (RewardMainGUI)Control.guiManager.FindGUI(751);
+                        RewardMainGUI gui = (RewardMainGUI)Control.guiManager.FindGUI(GUIDef.GUI_RewardMainGUI);
                         if (gui != null)
                         {
                             gui.FlyGetReward();

@@ -583,7 +583,7 @@ public class OnHookGUI : IGUI
         }
 
         //关闭弹出窗口
-        Control.guiManager.CloseGUI(11);
+        Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
 
         switch (eventType)
         {

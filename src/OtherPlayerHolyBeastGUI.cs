@@ -422,7 +422,7 @@ public class OtherPlayerHolyBeastGUI : IGUI
 			Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
 			if (eventType == 0)
 			{
-				Control.guiManager.CloseGUI(119);
+				Control.guiManager.CloseGUI(GUIDef.GUI_OtherPlayerHolyBeastGUI);
 			}
 			else if (eventType == 1)
 			{

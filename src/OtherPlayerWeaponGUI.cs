@@ -13,7 +13,7 @@ public class OtherPlayerWeaponGUI : IGUI
 	/// </summary>
 	private class SetWeaponEvent : IWeaponEvent {
 		public bool OnSetWeapon(GameObject weapon, BornSync born){
-			OtherPlayerWeaponGUI gui = (OtherPlayerWeaponGUI)Control.guiManager.FindGUI(121);
+			OtherPlayerWeaponGUI gui = (OtherPlayerWeaponGUI)Control.guiManager.FindGUI(GUIDef.GUI_OtherPlayerWeaponGUI);
 			if(gui == null){
 				return false;
 			}

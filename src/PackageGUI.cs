@@ -348,7 +348,7 @@ public class PackageGUI : IGUI
         Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
 
         // Window 11 is closed before any event is handled, even events that change nothing else.
-        Control.guiManager.CloseGUI(11);
+        Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
         //选中背包选项
         if (eventType == 1000)
         {
@@ -399,7 +399,7 @@ public class PackageGUI : IGUI
                 }
                 else
                 {
-                    FullScreenGUI fullScreenGUI = (FullScreenGUI)Control.guiManager.FindGUI(15);
+                    FullScreenGUI fullScreenGUI = (FullScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_FullScreenGUI);
                     if (fullScreenGUI != null)
                     { fullScreenGUI.SetLeftIGUI(new WareHouseGUI(0, 0)); }
                 }

@@ -561,12 +561,12 @@ public class PayActivityMainGUI : IGUI
         // Without this, a click that reaches an unfocused window could switch or close it.
         if (!this.gdata.isFocus || !Control.inputManager.GetState())
             return;
-        Control.guiManager.CloseGUI(11);
+        Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
         Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
 
         if (eventType == 0)
         {
-            Control.guiManager.CloseGUI(1304);
+            Control.guiManager.CloseGUI(GUIDef.GUI_PayActivityMainGUI);
 
         }
         else if (eventType == 3)

@@ -31,7 +31,7 @@ public class PetActionQuestion : IGUIEvent {
                     break;
                 case PetAction.EGotoNpc:
                     // Closes the NPC's window, id 901, before tracking the NPC.
-                    Control.guiManager.CloseGUI(901);//npc所属gui
+                    Control.guiManager.CloseGUI(GUIDef.GUI_PetGUI);//npc所属gui
                     Control.npcManager.TrackNPC(currGuid);
                     break;
                 case PetAction.EGotoShop:

@@ -273,7 +273,7 @@ public class PetViwerGUI : IGUI
 		{
 			ChatSystemGUI.ShowMainWindow = false;
 		}
-		Control.guiManager.CloseGUI(901);
+		Control.guiManager.CloseGUI(GUIDef.GUI_PetGUI);
 		return PetViwerGUI.petViwerGUI;
 	}
 

@@ -276,7 +276,7 @@ public class PlayerAttributeGUI : IGUI
         }
 
         // GUI 11 is closed before any action is handled.
-        Control.guiManager.CloseGUI(11);
+        Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
 
         Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
 
@@ -298,7 +298,7 @@ public class PlayerAttributeGUI : IGUI
         {
             // Event 3 only works while GUI 15 is open; it then swaps that screen's right side for
             // a package view filtered to a single item type.
-            FullScreenGUI fullScreenGUI = (FullScreenGUI)Control.guiManager.FindGUI(15);
+            FullScreenGUI fullScreenGUI = (FullScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_FullScreenGUI);
             if (fullScreenGUI != null)
             {
                 IGUI iGUI = new PackageGUI(true);

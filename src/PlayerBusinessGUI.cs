@@ -288,7 +288,7 @@ public class PlayerBusinessGUI : IGUI
         if (eventType == 0)
         {
             // Closing the panel also abandons the trade with the business manager.
-            Control.guiManager.CloseGUI(202);
+            Control.guiManager.CloseGUI(GUIDef.GUI_PlayerBusinessGUI);
             Control.businessManager.GiveUpBusiness(true, null);
         }
         else if (eventType == 1)

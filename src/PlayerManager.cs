@@ -1560,8 +1560,8 @@ public class PlayerManager
     {
         // 54 is the select-role GUI and 55 the create-role GUI. UI input is disabled while the
         // model switch runs and re-enabled once it is shown.
-        SelectRoleGUI selGUI = (SelectRoleGUI)Control.guiManager.FindGUI(54);
-        CreateRoleGUI createGUI = (CreateRoleGUI)Control.guiManager.FindGUI(55);
+        SelectRoleGUI selGUI = (SelectRoleGUI)Control.guiManager.FindGUI(GUIDef.GUI_SelectRoleGUI);
+        CreateRoleGUI createGUI = (CreateRoleGUI)Control.guiManager.FindGUI(GUIDef.GUI_CreateRoleGUI);
         if (beShowPrefeb != null)
         {
             if (selGUI != null)
@@ -1799,9 +1799,9 @@ public class PlayerManager
                         {
                             str2 = AlreadyCreateRoleList[0].strGeneralName;
                         }
-                        if (Control.guiManager.FindGUI(54) != null)
+                        if (Control.guiManager.FindGUI(GUIDef.GUI_SelectRoleGUI) != null)
                         {
-                            ((SelectRoleGUI)Control.guiManager.FindGUI(54)).SetCurSelectRole(0, true);
+                            ((SelectRoleGUI)Control.guiManager.FindGUI(GUIDef.GUI_SelectRoleGUI)).SetCurSelectRole(0, true);
                         }
                         ChangeModelToShow(str1, str2);
                         Config.DeleteGuideValue(player.id.ToString());//删除角色，删除引导
@@ -1858,9 +1858,9 @@ public class PlayerManager
                 {
                     case 0:
                         string name = reMsg.GetString();
-                        if (Control.guiManager.FindGUI(55) != null)
+                        if (Control.guiManager.FindGUI(GUIDef.GUI_CreateRoleGUI) != null)
                         {
-                            ((CreateRoleGUI)Control.guiManager.FindGUI(55)).SetNickName(name);
+                            ((CreateRoleGUI)Control.guiManager.FindGUI(GUIDef.GUI_CreateRoleGUI)).SetNickName(name);
                         }
                         
                         break;
@@ -2615,7 +2615,7 @@ public class PlayerManager
                     }
                     hadGetPassiveSkillData = true;
                     // Icons and the level-up state are refreshed only while GUI 129 is open.
-                    if (Control.guiManager.FindGUI(129) != null)
+                    if (Control.guiManager.FindGUI(GUIDef.GUI_PlayerSkillDataGUI) != null)
                     {
                         LoadNormalPassiveSkillIcons(true);
                         CheckSkillLevelUpCondition();
@@ -2866,16 +2866,16 @@ public class PlayerManager
                     // revival and costs 10 gold ingots locally.
                     if (type > 2)
                     {
-                        if (Control.guiManager.FindGUI(952) != null)
+                        if (Control.guiManager.FindGUI(GUIDef.GUI_TowerReliveGUI) != null)
                         {
-                            Control.guiManager.CloseGUI(952);
+                            Control.guiManager.CloseGUI(GUIDef.GUI_TowerReliveGUI);
                         }
                     }
                     else
                     {
-                        if (Control.guiManager.FindGUI(106) != null)
+                        if (Control.guiManager.FindGUI(GUIDef.GUI_ReliveGUI) != null)
                         {
-                            Control.guiManager.CloseGUI(106);
+                            Control.guiManager.CloseGUI(GUIDef.GUI_ReliveGUI);
                         }
                         if (type == 1)
                         {
@@ -3413,7 +3413,7 @@ public class PlayerManager
                 string strDungeonName = reMsg.GetString();
                 int sceneID = reMsg.GetInt();
                 string challengeTimes = reMsg.GetString();
-                TeamGUI pGui = (TeamGUI)Control.guiManager.FindGUI(114);
+                TeamGUI pGui = (TeamGUI)Control.guiManager.FindGUI(GUIDef.GUI_TeamGUI);
                 if (pGui == null)
                 {
                     Control.guiManager.CloseAllGUI();
@@ -3905,9 +3905,9 @@ public class PlayerManager
             ClanManager.isHadGetClanInfo = true;
             if (result == 0)
             {
-                if (Control.guiManager.FindGUI(802) != null)
+                if (Control.guiManager.FindGUI(GUIDef.GUI_CreateClanGUI) != null)
                 {
-                    Control.guiManager.CloseGUI(802);
+                    Control.guiManager.CloseGUI(GUIDef.GUI_CreateClanGUI);
                 }
                 Control.clanManager.InitClan(reMsg);
             }
@@ -3983,7 +3983,7 @@ public class PlayerManager
         Control.sceneManager.CloseAllWall();
         Control.fightGUI.IsDeathWarning = false;
         Control.actorManager.PvpReady(false, true);
-        AthleticsResultsGUI gui = (AthleticsResultsGUI)Control.guiManager.FindGUI(801);
+        AthleticsResultsGUI gui = (AthleticsResultsGUI)Control.guiManager.FindGUI(GUIDef.GUI_AthleticsResultsGUI);
         if (gui != null)
         {
             gui.ResetAutoClose();
@@ -4069,7 +4069,7 @@ public class PlayerManager
             int result = reMsg.GetShort();
             if (result == 0)
             {
-                OnHookGUI gui = (OnHookGUI)Control.guiManager.FindGUI(1351);
+                OnHookGUI gui = (OnHookGUI)Control.guiManager.FindGUI(GUIDef.GUI_OnHookGUI);
                 if (gui != null)
                 {
                     gui.IsOnHook = true;
@@ -4115,7 +4115,7 @@ public class PlayerManager
             int result = reMsg.GetShort();
             if (result == 0)
             {
-                OnHookGUI gui = (OnHookGUI)Control.guiManager.FindGUI(1351);
+                OnHookGUI gui = (OnHookGUI)Control.guiManager.FindGUI(GUIDef.GUI_OnHookGUI);
                 if (gui != null)
                 {
                     gui.InitAwardInfo(reMsg);
@@ -4417,7 +4417,7 @@ public class PlayerManager
                 case -2:
                 case -1:
                     Control.guiManager.OpenGUI(new TipsInfoGUI(1, 2, "服务器不可用", false));
-                    CompleteFubenGUI gui = (CompleteFubenGUI)Control.guiManager.FindGUI(110);
+                    CompleteFubenGUI gui = (CompleteFubenGUI)Control.guiManager.FindGUI(GUIDef.GUI_CompleteFubenGUI);
                     if (gui != null)
                     {
                         gui.TriggerAutoClose();
@@ -4452,7 +4452,7 @@ public class PlayerManager
                 // is passed on to the GUI.
                 case 1:
                     ChooseTrialsGUI.InitAllTrialsInfo(reMsg, result);
-                    ChooseTrialsGUI gui = (ChooseTrialsGUI)Control.guiManager.FindGUI(124);
+                    ChooseTrialsGUI gui = (ChooseTrialsGUI)Control.guiManager.FindGUI(GUIDef.GUI_ChooseTrialsGUI);
                     if (gui != null)
                     {
                         gui.InitTrialsInfo();
@@ -4490,7 +4490,7 @@ public class PlayerManager
                 case 0:
                 case 1:
                     ChooseLimitTowerGUI.InitAllTrialsInfo(reMsg, result);
-                    ChooseLimitTowerGUI gui = (ChooseLimitTowerGUI)(Control.guiManager.FindGUI(2003));
+                    ChooseLimitTowerGUI gui = (ChooseLimitTowerGUI)(Control.guiManager.FindGUI(GUIDef.GUI_ChooseLimitTowerGUI));
                     if (gui != null)
                     {
                         gui.InitTrialsInfo();
@@ -4573,7 +4573,7 @@ public class PlayerManager
                 case 0:
                 case 1:
                     ChooseTowerGUI.InitAllTowerInfo(reMsg, result);
-                    ChooseTowerGUI gui = (ChooseTowerGUI)(Control.guiManager.FindGUI(951));
+                    ChooseTowerGUI gui = (ChooseTowerGUI)(Control.guiManager.FindGUI(GUIDef.GUI_ChooseTowerGUI));
                     if (gui != null)
                     {
                         gui.InitTrialsInfo();
@@ -4894,7 +4894,7 @@ public class PlayerManager
 
     private void StopCountDown()
     {
-        FightCountDownGUI countDownGUI = (FightCountDownGUI)Control.guiManager.FindGUI(1452);
+        FightCountDownGUI countDownGUI = (FightCountDownGUI)Control.guiManager.FindGUI(GUIDef.GUI_FightCountDownGUI);
         if (countDownGUI != null)
         {
             countDownGUI.isNeedCount = false;
@@ -4951,8 +4951,8 @@ public class PlayerManager
 
     public void HandleSyncFightBegin(Message reMsg)
     {
-        Control.guiManager.CloseGUI(1452);
-        Control.guiManager.CloseGUI(804);
+        Control.guiManager.CloseGUI(GUIDef.GUI_FightCountDownGUI);
+        Control.guiManager.CloseGUI(GUIDef.GUI_ArenacontestGUI);
         Control.actorManager.PvpBegin();
         PvpPromptGUI.SetState(EPvpState.Starting, reMsg.GetInt());
 
@@ -4995,7 +4995,7 @@ public class PlayerManager
             switch (result)
             {
                 case 0:
-                    MoneyTreeGUI gui = (MoneyTreeGUI)(Control.guiManager.FindGUI(1501));
+                    MoneyTreeGUI gui = (MoneyTreeGUI)(Control.guiManager.FindGUI(GUIDef.GUI_MoneyTreeGUI));
                     if (gui != null)
                     {
                         gui.InitAttribute(reMsg);
@@ -5032,7 +5032,7 @@ public class PlayerManager
             switch (result)
             {
                 case 0:
-                    MoneyTreeGUI gui = (MoneyTreeGUI)(Control.guiManager.FindGUI(1501));
+                    MoneyTreeGUI gui = (MoneyTreeGUI)(Control.guiManager.FindGUI(GUIDef.GUI_MoneyTreeGUI));
                     if (gui != null)
                     {
                         gui.Modify(reMsg);
@@ -5551,7 +5551,7 @@ public class PlayerManager
             {
                 string strErrorTips = null;
                 short result = reMsg.GetShort();
-                BindingAccountGUI bindingGui = (BindingAccountGUI)Control.guiManager.FindGUI(59);
+                BindingAccountGUI bindingGui = (BindingAccountGUI)Control.guiManager.FindGUI(GUIDef.GUI_BindingAccountGUI);
                 switch (result)
                 {
                     // 1 means binding finished, and 0 means the code was sent and is waiting to be
@@ -5624,7 +5624,7 @@ public class PlayerManager
             {
                 string strErrorTips = null;
                 short result = reMsg.GetShort();
-                BindingAccountGUI bindingGui = (BindingAccountGUI)Control.guiManager.FindGUI(59);
+                BindingAccountGUI bindingGui = (BindingAccountGUI)Control.guiManager.FindGUI(GUIDef.GUI_BindingAccountGUI);
                 switch (result)
                 {
                     // Success is shown through the error-tip path, and the cached email is
@@ -5632,7 +5632,7 @@ public class PlayerManager
                     case 1:
                         strErrorTips = "账号解绑成功!";
                         strBindingEmail = null;
-                        Control.guiManager.CloseGUI(59);
+                        Control.guiManager.CloseGUI(GUIDef.GUI_BindingAccountGUI);
                         break;
                     case 0:
                         if (bindingGui != null)

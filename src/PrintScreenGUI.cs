@@ -79,7 +79,7 @@ public class PrintScreenGUI : IGUI
 					"保存截图文件夹不存在且创建失败,请在{0}文件夹下手动创建image文件夹" ,
 					str),string.Empty,null));
 				
-				Control.guiManager.CloseGUI(22);
+				Control.guiManager.CloseGUI(GUIDef.GUI_PrintScreenGUI);
 				
 				return;
 			}	
@@ -298,7 +298,7 @@ public class PrintScreenGUI : IGUI
 		
 		if(eventType == BUTTON_CLOSE)
 		{
-			Control.guiManager.CloseGUI(22);
+			Control.guiManager.CloseGUI(GUIDef.GUI_PrintScreenGUI);
 		}
 		else if(eventType == BUTTON_SHOT)
 		{

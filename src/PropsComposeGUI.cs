@@ -411,14 +411,14 @@ public class PropsComposeGUI : IGUI
 		
 		Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
 		// Every handled event closes GUI 11 first.
-		Control.guiManager.CloseGUI(11);
+		Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
 		
 		// On close, if the full-screen GUI exists, its left panel goes back to the equipment
 		// screen, and the bag filter is reset to show all types.
 		if (eventType == 0)
 		{		
 			//关闭UI
-			FullScreenGUI tFullScreenGUI = (FullScreenGUI)Control.guiManager.FindGUI(15);
+			FullScreenGUI tFullScreenGUI = (FullScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_FullScreenGUI);
 			if (tFullScreenGUI != null)
 			{
 				PlayerEquipGUI tPlayerEquipGUI;

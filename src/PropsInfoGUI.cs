@@ -108,7 +108,7 @@ public class PropsInfoGUI : IGUI
     public void Open()
     {
         gdata.isShow = true;
-        gameMenuGUI = (GameMenuGUI)Control.guiManager.FindGUI(1);
+        gameMenuGUI = (GameMenuGUI)Control.guiManager.FindGUI(GUIDef.GUI_GameMenuGUI);
         if (gameMenuGUI != null)
         {
             fMenuBtnY = mainGuiRes.rects[26].y;

@@ -189,7 +189,7 @@ public class QuestionGUI : IGUI {
         {
             // Closing uses the window id 2 set in Init, not this instance, so it closes whichever
             // open window has that id.
-            Control.guiManager.CloseGUI(2);
+            Control.guiManager.CloseGUI(GUIDef.GUI_QuestionGUI);
         }
         else if (eventType == 1)
         {

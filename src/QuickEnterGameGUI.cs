@@ -149,13 +149,13 @@ public class QuickEnterGameGUI : IGUI {
         if (eventType == 0)
         {
             
-            Control.guiManager.CloseGUI(66);
+            Control.guiManager.CloseGUI(GUIDef.GUI_QuickEnterGameGUI);
         }
         else
         {
             // The dialog is closed before registering; after Close, Free has set gdata to null,
             // but strAccount and strPassword are still held.
-            Control.guiManager.CloseGUI(66);
+            Control.guiManager.CloseGUI(GUIDef.GUI_QuickEnterGameGUI);
             MessageEvents.isQuickRegister = true;
             // The plain password goes to the login fields, while only the encrypted form is sent
             // with Register.

@@ -166,7 +166,7 @@ public class QuickRegisterGUI : IGUI {
         Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
         if (eventType == 0)
         {
-            Control.guiManager.CloseGUI(65);
+            Control.guiManager.CloseGUI(GUIDef.GUI_QuickRegisterGUI);
         }
         else if (eventType == 1)
         {
@@ -185,7 +185,7 @@ public class QuickRegisterGUI : IGUI {
        
             // The password is handed to the next dialog before this one closes; the next dialog
             // generates the account name in its own Init.
-            Control.guiManager.CloseGUI(65);
+            Control.guiManager.CloseGUI(GUIDef.GUI_QuickRegisterGUI);
             Control.guiManager.OpenGUI(new QuickEnterGameGUI(strPassword));
         }
         else if (eventType == 2)

@@ -728,11 +728,11 @@ public class RecommendGUI : IGUI
             Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
             
             // Closes GUI 11 before any action is handled.
-            Control.guiManager.CloseGUI(11);
+            Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
             
             if (eventType == (int)IGUIEnumIndex.recommendGUI_close)
             {
-                Control.guiManager.CloseGUI(601);
+                Control.guiManager.CloseGUI(GUIDef.GUI_RecommendGUI);
                 // Closing removes window 601, which is this panel's id, and frees the recommend
                 // data.
                 Control.recommendManager.FreeRecommendData();

@@ -13,7 +13,7 @@ public class RelationGUIDragEvent {
 
         // Id 15 is the full-screen container. Most targets are children of it, so those cases
         // return when it is absent.
-        FullScreenGUI fsgui = (FullScreenGUI)Control.guiManager.FindGUI(15);
+        FullScreenGUI fsgui = (FullScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_FullScreenGUI);
 
         switch (guiID) {
             // Id -1 resets both stack slot positions to 0.
@@ -24,7 +24,7 @@ public class RelationGUIDragEvent {
             case 115:
                 if (fsgui == null)
                     return;
-                PlayerEquipGUI gui = (PlayerEquipGUI)fsgui.GetGUIByID(115);
+                PlayerEquipGUI gui = (PlayerEquipGUI)fsgui.GetGUIByID(GUIDef.GUI_PlayerEquipGUI);
                 if (gui != null && gui.ReceiveDragProps(_moveProps, mouseposition)) {
                     Control.packageManager.SetPropsDrag(_moveProps.id, false);
                 }
@@ -32,7 +32,7 @@ public class RelationGUIDragEvent {
                 break;
             // Found as a top-level window, so it works without the container.
             case 126:
-                GeneralSystemGUI generalGUI = (GeneralSystemGUI)Control.guiManager.FindGUI(126);
+                GeneralSystemGUI generalGUI = (GeneralSystemGUI)Control.guiManager.FindGUI(GUIDef.GUI_GeneralSystemGUI);
                 if (generalGUI != null) {
                     generalGUI.ReceiveDragProps(_moveProps, mouseposition);
                 }
@@ -40,7 +40,7 @@ public class RelationGUIDragEvent {
             case 159:
                 if (fsgui == null)
                     return;
-                PropsComposeGUI propsComposeGUI = (PropsComposeGUI)fsgui.GetGUIByID(159);
+                PropsComposeGUI propsComposeGUI = (PropsComposeGUI)fsgui.GetGUIByID(GUIDef.GUI_PropsComposeGUI);
                 if (propsComposeGUI != null && propsComposeGUI.ReceiveDragProps(_moveProps, mouseposition)) {
                     Control.packageManager.SetPropsDrag(_moveProps.id, false);
                 }
@@ -48,7 +48,7 @@ public class RelationGUIDragEvent {
             case 164:
                 if (fsgui == null)
                     return;
-                EquipStrengthenGUI strengthenGUI = (EquipStrengthenGUI)fsgui.GetGUIByID(164);
+                EquipStrengthenGUI strengthenGUI = (EquipStrengthenGUI)fsgui.GetGUIByID(GUIDef.GUI_EquipStrengthenGUI);
                 if (strengthenGUI != null && strengthenGUI.ReceiveDragProps(_moveProps, mouseposition)) {
                     Control.packageManager.SetPropsDrag(_moveProps.id, false);
                 }
@@ -56,7 +56,7 @@ public class RelationGUIDragEvent {
             case 162:
                 if (fsgui == null)
                     return;
-                EquipInsertStonesGUI insertStonesGUI = (EquipInsertStonesGUI)fsgui.GetGUIByID(162);
+                EquipInsertStonesGUI insertStonesGUI = (EquipInsertStonesGUI)fsgui.GetGUIByID(GUIDef.GUI_EquipInsertStonesGUI);
                 if (insertStonesGUI != null && insertStonesGUI.ReceiveDragProps(_moveProps, mouseposition)) {
                     Control.packageManager.SetPropsDrag(_moveProps.id, false);
                 }
@@ -64,7 +64,7 @@ public class RelationGUIDragEvent {
             case 163:
                 if (fsgui == null)
                     return;
-                EquipRemoveStonesGUI removeStonesGUI = (EquipRemoveStonesGUI)fsgui.GetGUIByID(163);
+                EquipRemoveStonesGUI removeStonesGUI = (EquipRemoveStonesGUI)fsgui.GetGUIByID(GUIDef.GUI_EquipRemoveStonesGUI);
                 if (removeStonesGUI != null && removeStonesGUI.ReceiveDragProps(_moveProps, mouseposition)) {
                     Control.packageManager.SetPropsDrag(_moveProps.id, false);
                 }
@@ -72,7 +72,7 @@ public class RelationGUIDragEvent {
             case 160:
                 if (fsgui == null)
                     return;
-                EquipAttrConvertGUI attrConvertGUI = (EquipAttrConvertGUI)fsgui.GetGUIByID(160);
+                EquipAttrConvertGUI attrConvertGUI = (EquipAttrConvertGUI)fsgui.GetGUIByID(GUIDef.GUI_EquipAttrConvertGUI);
                 if (attrConvertGUI != null && attrConvertGUI.ReceiveDragProps(_moveProps, mouseposition)) {
                     Control.packageManager.SetPropsDrag(_moveProps.id, false);
                 }
@@ -80,7 +80,7 @@ public class RelationGUIDragEvent {
             case 168:
                 if (fsgui == null)
                     return;
-                EquipAttrResetGUI attrResetGUI = (EquipAttrResetGUI)fsgui.GetGUIByID(168);
+                EquipAttrResetGUI attrResetGUI = (EquipAttrResetGUI)fsgui.GetGUIByID(GUIDef.GUI_EquipAttrResetGUI);
                 if (attrResetGUI != null && attrResetGUI.ReceiveDragProps(_moveProps, mouseposition)) {
                     Control.packageManager.SetPropsDrag(_moveProps.id, false);
                 }
@@ -88,7 +88,7 @@ public class RelationGUIDragEvent {
             case 169:
                 if (fsgui == null)
                     return;
-                EquipBreakGUI breakGUI = (EquipBreakGUI)fsgui.GetGUIByID(169);
+                EquipBreakGUI breakGUI = (EquipBreakGUI)fsgui.GetGUIByID(GUIDef.GUI_EquipBreakGUI);
                 if (breakGUI != null && breakGUI.ReceiveDragProps(_moveProps, mouseposition)) {
                     Control.packageManager.SetPropsDrag(_moveProps.id, false);
                 }
@@ -96,7 +96,7 @@ public class RelationGUIDragEvent {
             case 202:
                 if (fsgui == null)
                     return;
-                PlayerBusinessGUI businessGUI = (PlayerBusinessGUI)fsgui.GetGUIByID(202);
+                PlayerBusinessGUI businessGUI = (PlayerBusinessGUI)fsgui.GetGUIByID(GUIDef.GUI_PlayerBusinessGUI);
                 if (businessGUI != null && businessGUI.ReceiveDragProps(_moveProps, mouseposition)) {
                     Control.packageManager.SetPropsDrag(_moveProps.id, false);
                 }
@@ -105,19 +105,19 @@ public class RelationGUIDragEvent {
             case 203:
                 // The auction, skill, 1801 and wing windows are looked up at the top level, not
                 // through the container.
-                AuctionMainGUI auctionMainGUI = (AuctionMainGUI)Control.guiManager.FindGUI(203);
+                AuctionMainGUI auctionMainGUI = (AuctionMainGUI)Control.guiManager.FindGUI(GUIDef.GUI_AuctionMainGUI);
                 if (auctionMainGUI != null && auctionMainGUI.ReceiveDragProps(_moveProps, mouseposition)) {
                     Control.packageManager.SetPropsDrag(_moveProps.id, false);
                 }
                 break;
             case 167:
-                GeneralSkillGUI generalSkillGUI = (GeneralSkillGUI)Control.guiManager.FindGUI(167);
+                GeneralSkillGUI generalSkillGUI = (GeneralSkillGUI)Control.guiManager.FindGUI(GUIDef.GUI_GeneralSkillGUI);
                 if (generalSkillGUI != null && generalSkillGUI.ReceiveDragProps(_moveProps, mouseposition)) {
                     Control.packageManager.SetPropsDrag(_moveProps.id, false);
                 }
                 break;
             case 1801:
-                AlphardSystemGUI alphardSystemGUI = (AlphardSystemGUI)Control.guiManager.FindGUI(1801);
+                AlphardSystemGUI alphardSystemGUI = (AlphardSystemGUI)Control.guiManager.FindGUI(GUIDef.GUI_AlphardSystemGUI);
                 if (alphardSystemGUI != null) {
                     alphardSystemGUI.ReceiveDragProps(_moveProps, mouseposition);
                 }
@@ -125,7 +125,7 @@ public class RelationGUIDragEvent {
             case 170:
                 if (fsgui == null)
                     return;
-                CrystalComposeGUI crystalComposeGUI = (CrystalComposeGUI)fsgui.GetGUIByID(170);
+                CrystalComposeGUI crystalComposeGUI = (CrystalComposeGUI)fsgui.GetGUIByID(GUIDef.GUI_CrystalComposeGUI);
                 if (crystalComposeGUI != null && crystalComposeGUI.ReceiveDragProps(_moveProps, mouseposition)) {
                     Control.packageManager.SetPropsDrag(_moveProps.id, false);
                 }
@@ -133,13 +133,13 @@ public class RelationGUIDragEvent {
             case 171:
                 if (fsgui == null)
                     return;
-                FashionComposeGUI fashionComposeGUI = (FashionComposeGUI)fsgui.GetGUIByID(171);
+                FashionComposeGUI fashionComposeGUI = (FashionComposeGUI)fsgui.GetGUIByID(GUIDef.GUI_FashionComposeGUI);
                 if (fashionComposeGUI != null && fashionComposeGUI.ReceiveDragProps(_moveProps, mouseposition)) {
                     Control.packageManager.SetPropsDrag(_moveProps.id, false);
                 }
                 break;
             case 2001:
-                WingMainGUI wingMainGUI = (WingMainGUI)Control.guiManager.FindGUI(2001);
+                WingMainGUI wingMainGUI = (WingMainGUI)Control.guiManager.FindGUI(GUIDef.GUI_WingGUI);
                 if (wingMainGUI != null && wingMainGUI.ReceiveDragProps(_moveProps, mouseposition)) {
                     Control.packageManager.SetPropsDrag(_moveProps.id, false);
                 }
@@ -147,7 +147,7 @@ public class RelationGUIDragEvent {
             case 172:
                 if (fsgui == null)
                     return;
-                EquipGoldPlatedGUI equipGoldPlatedGUI = (EquipGoldPlatedGUI)fsgui.GetGUIByID(172);
+                EquipGoldPlatedGUI equipGoldPlatedGUI = (EquipGoldPlatedGUI)fsgui.GetGUIByID(GUIDef.GUI_EquipGoldPlatedGUI);
                 if (equipGoldPlatedGUI != null && equipGoldPlatedGUI.ReceiveDragProps(_moveProps, mouseposition)) {
                     Control.packageManager.SetPropsDrag(_moveProps.id, false);
                 }

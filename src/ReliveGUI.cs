@@ -206,7 +206,7 @@ public class ReliveGUI : IGUI
 			// Re-enables spectating that Init turned off, then closes this window by its own id
 			// 106.
 			Control.fightGUI.SetCanIntoSpectatorMode( true, true );
-			Control.guiManager.CloseGUI( 106 );
+			Control.guiManager.CloseGUI( GUIDef.GUI_ReliveGUI );
 		}
 	}
 

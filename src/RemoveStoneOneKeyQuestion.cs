@@ -6,9 +6,9 @@ public class RemoveStoneOneKeyQuestion : IGUIEvent {
     /// either way.
     /// </summary>
     public void ProcessOK() {
-        FullScreenGUI fsgui = (FullScreenGUI)Control.guiManager.FindGUI(15);
+        FullScreenGUI fsgui = (FullScreenGUI)Control.guiManager.FindGUI(GUIDef.GUI_FullScreenGUI);
         if (fsgui!=null) {
-            EquipRemoveStonesGUI removeGUI = (EquipRemoveStonesGUI)fsgui.GetGUIByID(163);
+            EquipRemoveStonesGUI removeGUI = (EquipRemoveStonesGUI)fsgui.GetGUIByID(GUIDef.GUI_EquipRemoveStonesGUI);
             if (removeGUI!=null) {
                 removeGUI.RemoveStonesOneKey(false);
             }

@@ -179,8 +179,8 @@ public class RewardActivityGUI : IGUI
 		if(!isActiveCode)
 		{
 			// Closes the reward info pop-up 757 and window 11 before redeeming.
-			Control.guiManager.CloseGUI(757);
-			Control.guiManager.CloseGUI(11);
+			Control.guiManager.CloseGUI(GUIDef.GUI_RewardInfoGUI);
+			Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
 			if ( eventType == 0 )
 			{
 

@@ -254,7 +254,7 @@ public class RewardDailyGUI : IGUI
 		Control.audioManager.PlayUISound( "ui/sg_yx_dianji", false );
 
 		// Any click here closes an open reward info pop-up first.
-		Control.guiManager.CloseGUI( 757 );
+		Control.guiManager.CloseGUI( GUIDef.GUI_RewardInfoGUI );
 
 		if ( eventType == 0 )
 		{

@@ -82,7 +82,7 @@ public class RewardInfoGUI : IGUI
 				// coordinates.
 				if ( !rectWindow.Contains( screenMousePos ) )
 				{
-					Control.guiManager.CloseGUI( 757 );
+					Control.guiManager.CloseGUI( GUIDef.GUI_RewardInfoGUI );
 				}
             }                  
 		}
@@ -156,7 +156,7 @@ public class RewardInfoGUI : IGUI
 
 		if ( eventType == 0 )
 		{
-			Control.guiManager.CloseGUI( 757 );
+			Control.guiManager.CloseGUI( GUIDef.GUI_RewardInfoGUI );
 		}
 	}
 

@@ -365,12 +365,12 @@ public class RewardMainGUI : IGUI
 			return;
 		}
 		// Closes the reward info pop-up so it never stays open over another tab or after closing.
-		Control.guiManager.CloseGUI(757);
+		Control.guiManager.CloseGUI(GUIDef.GUI_RewardInfoGUI);
 		Control.audioManager.PlayUISound("ui/sg_yx_dianji");
 		switch (eventType)
 		{
 		case 0:
-			Control.guiManager.CloseGUI(751);
+			Control.guiManager.CloseGUI(GUIDef.GUI_RewardMainGUI);
 			break;
 		case 1:
 			iShowIndex = iSelectIndex;

@@ -198,7 +198,7 @@ public class RewardOnLineGUI : IGUI
 		{
 			return;
 		}
-		Control.guiManager.CloseGUI(757);
+		Control.guiManager.CloseGUI(GUIDef.GUI_RewardInfoGUI);
 		Control.audioManager.PlayUISound("ui/sg_yx_dianji");
 		if (eventType == 0)
 		{

@@ -217,7 +217,7 @@ public class RewardRankGUI : IGUI
 			return;
 		}
 		Control.audioManager.PlayUISound("ui/sg_yx_dianji");
-		Control.guiManager.CloseGUI(757);
+		Control.guiManager.CloseGUI(GUIDef.GUI_RewardInfoGUI);
 		switch (eventType)
 		{
 		case 0:

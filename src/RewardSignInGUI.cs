@@ -234,7 +234,7 @@ public class RewardSignInGUI : IGUI {
 		
 		Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
 		// Closes any open details popup (id 757) before every action so only one is shown.
-		Control.guiManager.CloseGUI(757);
+		Control.guiManager.CloseGUI(GUIDef.GUI_RewardInfoGUI);
 		if (eventType == 0) {
 			Control.signInManager.GetAward(true, Control.signInManager.rewards[iSelectIndex].iSignInQianDaoTimes, null);
 		}
@@ -248,7 +248,7 @@ public class RewardSignInGUI : IGUI {
 			Control.guiManager.OpenGUI(rewardInfoGUI);
 		}
 		else if (eventType == 2) {
-			Control.guiManager.CloseGUI(755);
+			Control.guiManager.CloseGUI(GUIDef.GUI_RewardSignInGUI);
 		}
 	}
 	

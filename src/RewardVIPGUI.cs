@@ -306,7 +306,7 @@ public class RewardVIPGUI : IGUI
 		}
 		
 		Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
-        Control.guiManager.CloseGUI(757);
+        Control.guiManager.CloseGUI(GUIDef.GUI_RewardInfoGUI);
 		if (eventType == 0) {
 			Control.vipManager.GetVipReward(true, 0, null);
 		}

@@ -142,7 +142,7 @@ public class Riding
 
             // Refreshes the mount window's level art if GUI 1851 is open. Setting Level while it
             // is closed only updates fields.
-            MountGUI mountGUI = (MountGUI)Control.guiManager.FindGUI(1851);
+            MountGUI mountGUI = (MountGUI)Control.guiManager.FindGUI(GUIDef.GUI_MountGUI);
             if (mountGUI != null)
             {
                 mountGUI.ModifyLevelTex();

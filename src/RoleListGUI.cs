@@ -234,7 +234,7 @@ public class RoleListGUI : IGUI {
 		
 		// When GUI 123 is already open the focus and input checks are skipped; otherwise an
 		// unfocused window or inactive input ignores the event.
-		if (Control.guiManager.FindGUI(123) == null)
+		if (Control.guiManager.FindGUI(GUIDef.GUI_PlayerMenuGUI) == null)
 		{
 			if (guiData.isFocus == false || Control.inputManager.GetState() == false)
 			{

@@ -21,9 +21,9 @@ public class SaveAccountAndPwd : IGUIEvent {
     public void ProcessOK() {
         if (saveType == EnumSaveAccountType.LoginSave) { 
         }else if (saveType == EnumSaveAccountType.ModifySave) {
-            Control.guiManager.CloseGUI(4);
-            Control.guiManager.CloseGUI(57);
-            UserLoginGUI userLoginGUI = (UserLoginGUI)Control.guiManager.FindGUI(51);
+            Control.guiManager.CloseGUI(GUIDef.GUI_ShowInfoGUI);
+            Control.guiManager.CloseGUI(GUIDef.GUI_ModifyPasswordGUI);
+            UserLoginGUI userLoginGUI = (UserLoginGUI)Control.guiManager.FindGUI(GUIDef.GUI_UserLoginGUI);
             if (userLoginGUI != null) {
                 userLoginGUI.SetUserName(strUserName);
                 userLoginGUI.SetPassWord(string.Empty);

@@ -455,7 +455,7 @@ public class SceneManager : MonoBehaviour
                         // Facilities are only highlighted when no GUI is open and GUI 1905 is
                         // absent. Facilities never become the touch target, so the method returns
                         // before the shared selection code.
-                        if (!Control.guiManager.IsHaveOpenGUI() && Control.guiManager.FindGUI(1905) == null)
+                        if (!Control.guiManager.IsHaveOpenGUI() && Control.guiManager.FindGUI(GUIDef.GUI_FacilityMoveGUI) == null)
                         {
                             FacilityState fac = obj.GetComponent<FacilityState>();
                             if (fac != null)

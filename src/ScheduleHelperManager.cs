@@ -86,7 +86,7 @@ public class ScheduleHelperManager
 
                 // The schedule view is opened only if the helper window is already on screen.
                 // Otherwise the data is just cached.
-                HelperMainGUI gui = (HelperMainGUI)Control.guiManager.FindGUI(1401);
+                HelperMainGUI gui = (HelperMainGUI)Control.guiManager.FindGUI(GUIDef.GUI_HelperMainGUI);
                 if (gui != null)
                 {
                     gui.OpenHelperScheduleGUI();

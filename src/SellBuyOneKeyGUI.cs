@@ -253,11 +253,11 @@ public class SellBuyOneKeyGUI : IGUI
             return;
 
         Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
-        Control.guiManager.CloseGUI(11);
+        Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
 
         if (eventType == 0)//关闭界面
         {
-            Control.guiManager.CloseGUI(209);
+            Control.guiManager.CloseGUI(GUIDef.GUI_SellBuyOneKeyGUI);
         }
         else if (eventType == 1)//保存配置
         {
@@ -480,7 +480,7 @@ public class SellBuyOneKeyGUI : IGUI
         if (iBtn == 0)//保存配置
         {
             SetOnKeyConfig();
-            Control.guiManager.CloseGUI(209);
+            Control.guiManager.CloseGUI(GUIDef.GUI_SellBuyOneKeyGUI);
         }
         else if (iBtn == 1)//一键提炼
         {
@@ -488,7 +488,7 @@ public class SellBuyOneKeyGUI : IGUI
             // current selection.
             SetOnKeyConfig();
             Control.businessManager.SellEquipBuyOnekey(true, null);
-            Control.guiManager.CloseGUI(209);
+            Control.guiManager.CloseGUI(GUIDef.GUI_SellBuyOneKeyGUI);
         }
     }
 }

@@ -109,7 +109,7 @@ public class ServerSelectPostGUI : IGUI
         if (eventType == 0)
         {
             // Closes by this window's own id, 63, set in Init.
-            Control.guiManager.CloseGUI(63);
+            Control.guiManager.CloseGUI(GUIDef.GUI_ServerSelectPostGUI);
         }
     }
     public void SetFoucs(bool ok)

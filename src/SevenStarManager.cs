@@ -173,7 +173,7 @@ public class SevenStarManager : object
                 }
             }
         }
-        SevenStarGUI gui = (SevenStarGUI)Control.guiManager.FindGUI(552);
+        SevenStarGUI gui = (SevenStarGUI)Control.guiManager.FindGUI(GUIDef.GUI_SEVENSTARGUI);
         if (gui != null)
         {
             gui.ModifyEnterTime();
@@ -435,7 +435,7 @@ public class SevenStarManager : object
                             HandleCheckStart(true, null);
                         }
 
-                        SevenStarGUI gui = (SevenStarGUI)Control.guiManager.FindGUI(552);
+                        SevenStarGUI gui = (SevenStarGUI)Control.guiManager.FindGUI(GUIDef.GUI_SEVENSTARGUI);
                         if (gui != null)
                         {
                             gui.ModifyEnterTime();
@@ -476,7 +476,7 @@ public class SevenStarManager : object
                             }
                             // Closes window 552 before starting the event. The countdown timer is
                             // rounded up to whole seconds.
-                            Control.guiManager.CloseGUI(552);
+                            Control.guiManager.CloseGUI(GUIDef.GUI_SEVENSTARGUI);
                             dSingle.fSurTimes = reMsg.GetInt();
                             dSingle.isUnderway = true;
                             dSingle.fStartTime = Time.time;

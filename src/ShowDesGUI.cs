@@ -201,7 +201,7 @@ public class ShowDesGUI : IGUI
 		Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
 		if(eventType == 1)
 		{
-			Control.guiManager.CloseGUI(18);
+			Control.guiManager.CloseGUI(GUIDef.GUI_ShowDesGUI);
 		}
 	}
 	

@@ -184,7 +184,7 @@ public class SignInManager
                             string s = re.TipsForOneLine();
                             ChatSystemManager.HandleLoaclMessage("获得拜访奖励：" + s, ChatMessageChannel.EMSGTYPE_SYSTEM);
 
-                            RewardSignInGUI gui = (RewardSignInGUI)Control.guiManager.FindGUI(755);
+                            RewardSignInGUI gui = (RewardSignInGUI)Control.guiManager.FindGUI(GUIDef.GUI_RewardSignInGUI);
                             if (gui != null)
                             {
                                 gui.FlyGetRewardString();

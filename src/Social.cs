@@ -126,11 +126,11 @@ public class SocialDelEvent : IGUIEvent
     {
         // The id is narrowed to int for the manager call.
         FriendsManager.DeleteSociality(true, (int)playerID, type, null);
-        Control.guiManager.CloseGUI(2);
+        Control.guiManager.CloseGUI(GUIDef.GUI_QuestionGUI);
     }
     public void ProcessCancel()
     {
-        Control.guiManager.CloseGUI(2);
+        Control.guiManager.CloseGUI(GUIDef.GUI_QuestionGUI);
     }
 
 }
@@ -153,11 +153,11 @@ public class SocialAddEvent : IGUIEvent
     {
         // The id is narrowed to int for the manager call.
         FriendsManager.AddSociality(true, playerName, (int)playerID, type, null);
-        Control.guiManager.CloseGUI(2);
+        Control.guiManager.CloseGUI(GUIDef.GUI_QuestionGUI);
     }
     public void ProcessCancel()
     {
-        Control.guiManager.CloseGUI(2);
+        Control.guiManager.CloseGUI(GUIDef.GUI_QuestionGUI);
     }
 
 }

@@ -1184,7 +1184,7 @@ public class StoreBusinessGUI : IGUI
 			Control.audioManager.PlayUISound("ui/sg_yx_dianji", false);
 		}
 		this.rectSelect = default(Rect);
-		Control.guiManager.CloseGUI(11);
+		Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
 		// While a roll is pending, animating or auto-repeating, every event except close (0) is
 		// refused with a wait tip. This stops a roll, tab switch or purchase from starting in the
 		// middle of a lottery sequence.
@@ -1199,7 +1199,7 @@ public class StoreBusinessGUI : IGUI
 		switch (eventType)
 		{
 		case 0:
-			Control.guiManager.CloseGUI(208);
+			Control.guiManager.CloseGUI(GUIDef.GUI_StoreBusinessGUI);
 			break;
 		// Switching to lucky requests round data only if none is loaded. Switching to another tab
 		// frees the reward icons and resets to the gem category.

@@ -197,7 +197,7 @@ public class TaskManager
     /// </summary>
     private void UpdateTaskListGUI()
     {
-        TaskListGUI taskListGUI = (TaskListGUI)Control.guiManager.FindGUI(251);
+        TaskListGUI taskListGUI = (TaskListGUI)Control.guiManager.FindGUI(GUIDef.GUI_TaskListGUI);
         if (taskListGUI != null)
         {
             taskListGUI.UpdateTaskData();
@@ -272,7 +272,7 @@ public class TaskManager
 				//飘字
 				if (task.type == Task.TYPE_ACTION) //活动任务
 				{
-					TaskListGUI listGUI = (TaskListGUI)Control.guiManager.FindGUI(251);
+					TaskListGUI listGUI = (TaskListGUI)Control.guiManager.FindGUI(GUIDef.GUI_TaskListGUI);
 					if (listGUI != null)
 					{
 						listGUI.FlyGetRewardString(string.Format("<color=#a0ff00>接受了[</color>{0}<color=#a0ff00>]任务</color>", task.name));
@@ -406,7 +406,7 @@ public class TaskManager
 
                 if (currentTask.type == Task.TYPE_EVERY_DAY || currentTask.type == Task.TYPE_ACTION || currentTask.type == Task.TYPE_ACHIEVEMENT)
                 {
-                    TaskListGUI taskListGUI = (TaskListGUI)Control.guiManager.FindGUI(251);
+                    TaskListGUI taskListGUI = (TaskListGUI)Control.guiManager.FindGUI(GUIDef.GUI_TaskListGUI);
                     if (taskListGUI != null)
                     {
                         taskListGUI.FlyGetRewardString(GetRewardStr(currentTask));

@@ -178,7 +178,7 @@ public class TipsGuildGUI : IGUI
         switch (eventType)
         {
             case 0:
-                Control.guiManager.CloseGUI(21);
+                Control.guiManager.CloseGUI(GUIDef.GUI_TipsGuildGUI);
                 break;
             case 1:
                 {

@@ -1142,7 +1142,7 @@ public class TipsGuildManager
 		{
 			this.isShowAutoFightGuilde = false;
 		}
-		else if (Control.guiManager.FindGUI(1352) != null)
+		else if (Control.guiManager.FindGUI(GUIDef.GUI_AutoFightSetGUI) != null)
 		{
 			this.isShowAutoFightGuilde = false;
 		}

@@ -83,7 +83,7 @@ public class TipsInfoGUI : IGUI
     {
         // Only one notice shows at a time. Building a new one closes the old one under the shared
         // id 11.
-        Control.guiManager.CloseGUI(11);
+        Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
 
         this.isShowLeftTime = isShowLeftTime;
 
@@ -100,7 +100,7 @@ public class TipsInfoGUI : IGUI
 
     public TipsInfoGUI(int type, int time, string content, Color color, bool isShowLeftTime = false)
     {
-        Control.guiManager.CloseGUI(11);
+        Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
 
         this.isShowLeftTime = isShowLeftTime;
 
@@ -114,7 +114,7 @@ public class TipsInfoGUI : IGUI
 
     public TipsInfoGUI(int type, string content)
     {
-        Control.guiManager.CloseGUI(11);
+        Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
 
         this.isShowLeftTime = false;
 
@@ -237,7 +237,7 @@ public class TipsInfoGUI : IGUI
                 // least 3 full seconds have passed.
                 if ((int)((Time.time - startTime)) >= time)
                 {
-                    Control.guiManager.CloseGUI(11);
+                    Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
                     Control.guiManager.isShowTipsInfoGUI = false;
 
                 }

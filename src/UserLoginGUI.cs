@@ -226,7 +226,7 @@ public class UserLoginGUI : IGUI
 
         Control.sceneManager.GetCamera();
         // Window 11 is closed on every accepted click before the event itself is handled.
-        Control.guiManager.CloseGUI(11);
+        Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
         Control.audioManager.PlayUISound("ui/sg_yx_dianji");
         if (eventType == 0) 
         {

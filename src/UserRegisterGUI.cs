@@ -233,7 +233,7 @@ public class UserRegisterGUI : IGUI
             return;
         }
 
-        Control.guiManager.CloseGUI(11);
+        Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
         Control.audioManager.PlayUISound("ui/sg_yx_dianji");
 
         if (eventType == 1) 

@@ -330,10 +330,10 @@ public class VIPDesGUI : IGUI
 		rectSelect = new Rect();
 		
 		// Any click closes window 757 first.
-		Control.guiManager.CloseGUI(757);
+		Control.guiManager.CloseGUI(GUIDef.GUI_RewardInfoGUI);
 		if(eventType == 0)
 		{
-			Control.guiManager.CloseGUI(1301);
+			Control.guiManager.CloseGUI(GUIDef.GUI_VIPDesGUI);
 		}
         else if (eventType == 1)
         {

@@ -106,7 +106,7 @@ public class VIPManager
 		
 		isNeedUpdateVipPermission = false;
 
-		VIPDesGUI vipGUI = (VIPDesGUI)Control.guiManager.FindGUI(1301);
+		VIPDesGUI vipGUI = (VIPDesGUI)Control.guiManager.FindGUI(GUIDef.GUI_VIPDesGUI);
 		if(vipGUI != null)
 		{
 			vipGUI.SetCurShowLevel((int)iPlayerVIPLevel);
@@ -334,14 +334,14 @@ public class VIPManager
 			
 			// Only one reward animation plays; the reward screen takes priority over the VIP
 			// screen.
-			RewardMainGUI vipGUI = (RewardMainGUI)Control.guiManager.FindGUI(751);
+			RewardMainGUI vipGUI = (RewardMainGUI)Control.guiManager.FindGUI(GUIDef.GUI_RewardMainGUI);
 			if(vipGUI != null)
 			{
 				vipGUI.FlyGetReward();
 			}
 			else
 			{
-				VIPDesGUI vipGUI1 = (VIPDesGUI)Control.guiManager.FindGUI(1301);
+				VIPDesGUI vipGUI1 = (VIPDesGUI)Control.guiManager.FindGUI(GUIDef.GUI_VIPDesGUI);
 				if(vipGUI1 != null)
 				{
 					vipGUI1.FlyGetRewardString();

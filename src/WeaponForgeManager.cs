@@ -343,7 +343,7 @@ public class WeaponForgeManager
 			CollectTotalAttributes();
 
 			// 如果界面还在，则重新刷新预览的神兵
-			WeaponForgeGUI gui = Control.guiManager.FindGUI(2151) as WeaponForgeGUI;
+			WeaponForgeGUI gui = Control.guiManager.FindGUI(GUIDef.GUI_WeaponFrogeGUI) as WeaponForgeGUI;
 			if (gui != null)
 			{
 				gui.SetDefaultDisplay();
@@ -544,7 +544,7 @@ public class WeaponForgeManager
 
 			}
 			// 如果主界面正开着，则同时刷新预览模型
-			WeaponForgeGUI gui = Control.guiManager.FindGUI(2151) as WeaponForgeGUI;
+			WeaponForgeGUI gui = Control.guiManager.FindGUI(GUIDef.GUI_WeaponFrogeGUI) as WeaponForgeGUI;
 			if (gui != null)
 			{
 				WeaponForgeManager.SetWeaponToEvent(new PreviewWeaponEvent(gui), weapon_id, weapon_state.curr_intensify);
@@ -867,7 +867,7 @@ public class WeaponForgeManager
 				}
 
 				// 查看其他玩家的神兵，传入缓存数据
-				OtherPlayerWeaponGUI gui = Control.guiManager.FindGUI(121) as OtherPlayerWeaponGUI;
+				OtherPlayerWeaponGUI gui = Control.guiManager.FindGUI(GUIDef.GUI_OtherPlayerWeaponGUI) as OtherPlayerWeaponGUI;
 				if (gui != null)
 				{
 					gui.SetWeaponDatas(weapon_datas);

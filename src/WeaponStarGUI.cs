@@ -53,10 +53,10 @@ public class WeaponStarGUI : IGUI
                 (short)material.curr_num,
                 null);
             // The question window is closed by the same numeric id 2 on either answer.
-            Control.guiManager.CloseGUI(2); 
+            Control.guiManager.CloseGUI(GUIDef.GUI_QuestionGUI); 
         }
         public void ProcessCancel(){
-            Control.guiManager.CloseGUI(2);
+            Control.guiManager.CloseGUI(GUIDef.GUI_QuestionGUI);
         }
     }
     GUIResource guiRes;
