@@ -107,7 +107,7 @@ public class AlphardSystemGUI : IGUI
     //右分页按钮
     private Rect rectRightBtnRect;
     //相关的界面ID
-    private int iRelationGUIID = 1801;
+    private int iRelationGUIID = GUIDef.GUI_AlphardSystemGUI;
 
     //五行属性
     private Rect[] rectWuXingFacotor;

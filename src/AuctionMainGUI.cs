@@ -287,7 +287,7 @@ public class AuctionMainGUI : IGUI
 			handlePackageDrag = new HandlePackageDrag(this, true, true, false);
 			handlePackageDrag.Init(PackageManager.iEnumPackage[1], rowCount, colCount, firstFrame, firstNumRect, rowSpace, columSpace, leftBtnRect, pageNumRect, rightBtnRect);
 		}
-		handlePackageDrag.SetRelationGuiID(203);
+		handlePackageDrag.SetRelationGuiID(GUIDef.GUI_AuctionMainGUI);
 		handlePackageDrag.SetAllPropsIndex(PackageManager.iEnumBigType[0], true);
 	}
 

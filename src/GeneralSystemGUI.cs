@@ -790,7 +790,7 @@ public class GeneralSystemGUI : IGUI
                 this.rightBtnRect,
                 this.firstNameRect);
 
-            this.handlePackageDrag.SetRelationGuiID(126);
+            this.handlePackageDrag.SetRelationGuiID(GUIDef.GUI_GeneralSystemGUI);
            
         }
         this.handlePackageDrag.SetAllPropsIndex(PackageManager.iEnumBigType[0],isShowCurPackage);

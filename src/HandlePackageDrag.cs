@@ -667,7 +667,7 @@ public class HandlePackageDrag
 							if (iGUIID > 0) {
 								// Screen 152 is excluded from the drag handler but still clears
 								// the drag state.
-								if (iGUIID != 152) {
+								if (iGUIID != GUIDef.GUI_WareHouseGUI) {
 									relationGUIDrageEvent.HandleRelationGUIDragEvent(
 										iGUIID,
 										Control.packageManager.MoveProps,

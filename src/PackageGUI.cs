@@ -483,11 +483,11 @@ public class PackageGUI : IGUI
         // The warehouse button is disabled when the related window id is 152 or 170. The shop
         // button is disabled only for 170. Before the first relation is set, both flags are false,
         // so both buttons show grey.
-        if ((this.RelationGUIID == 152) || (this.RelationGUIID == 170))
+        if ((this.RelationGUIID == GUIDef.GUI_WareHouseGUI) || (this.RelationGUIID == GUIDef.GUI_CrystalComposeGUI))
         { isWareHouseBtEnable = false; }
         else { isWareHouseBtEnable = true; }
 
-        if (this.RelationGUIID == 170)
+        if (this.RelationGUIID == GUIDef.GUI_CrystalComposeGUI)
         { isStoreBtEnable = false; }
         else { isStoreBtEnable = true; }
     }

@@ -7,7 +7,7 @@ public class PlayerSkillDataGUI : IGUI
     public const int TAG_NORMAL_PASSIVE = 1;
     public const int TAG_PROFESSION_PASSIVE = 2;
 
-    private const int GUI_ID = 129;
+    private const int GUI_ID = GUIDef.GUI_PlayerSkillDataGUI;
 
     private const int EVENT_CLOSE = 0;
     private const int EVENT_SKILL_LEVEL_UP = 1;

@@ -21,7 +21,7 @@ public class RelationGUIDragEvent {
                 Control.packageManager.StackSWeiZhi = 0;
                 Control.packageManager.StackTWeiZhi = 0;
                 break;
-            case 115:
+            case GUIDef.GUI_PlayerEquipGUI:
                 if (fsgui == null)
                     return;
                 PlayerEquipGUI gui = (PlayerEquipGUI)fsgui.GetGUIByID(GUIDef.GUI_PlayerEquipGUI);
@@ -31,13 +31,13 @@ public class RelationGUIDragEvent {
 
                 break;
             // Found as a top-level window, so it works without the container.
-            case 126:
+            case GUIDef.GUI_GeneralSystemGUI:
                 GeneralSystemGUI generalGUI = (GeneralSystemGUI)Control.guiManager.FindGUI(GUIDef.GUI_GeneralSystemGUI);
                 if (generalGUI != null) {
                     generalGUI.ReceiveDragProps(_moveProps, mouseposition);
                 }
                 break;
-            case 159:
+            case GUIDef.GUI_PropsComposeGUI:
                 if (fsgui == null)
                     return;
                 PropsComposeGUI propsComposeGUI = (PropsComposeGUI)fsgui.GetGUIByID(GUIDef.GUI_PropsComposeGUI);
@@ -45,7 +45,7 @@ public class RelationGUIDragEvent {
                     Control.packageManager.SetPropsDrag(_moveProps.id, false);
                 }
                 break;
-            case 164:
+            case GUIDef.GUI_EquipStrengthenGUI:
                 if (fsgui == null)
                     return;
                 EquipStrengthenGUI strengthenGUI = (EquipStrengthenGUI)fsgui.GetGUIByID(GUIDef.GUI_EquipStrengthenGUI);
@@ -53,7 +53,7 @@ public class RelationGUIDragEvent {
                     Control.packageManager.SetPropsDrag(_moveProps.id, false);
                 }
                 break;
-            case 162:
+            case GUIDef.GUI_EquipInsertStonesGUI:
                 if (fsgui == null)
                     return;
                 EquipInsertStonesGUI insertStonesGUI = (EquipInsertStonesGUI)fsgui.GetGUIByID(GUIDef.GUI_EquipInsertStonesGUI);
@@ -61,7 +61,7 @@ public class RelationGUIDragEvent {
                     Control.packageManager.SetPropsDrag(_moveProps.id, false);
                 }
                 break;
-            case 163:
+            case GUIDef.GUI_EquipRemoveStonesGUI:
                 if (fsgui == null)
                     return;
                 EquipRemoveStonesGUI removeStonesGUI = (EquipRemoveStonesGUI)fsgui.GetGUIByID(GUIDef.GUI_EquipRemoveStonesGUI);
@@ -69,7 +69,7 @@ public class RelationGUIDragEvent {
                     Control.packageManager.SetPropsDrag(_moveProps.id, false);
                 }
                 break;
-            case 160:
+            case GUIDef.GUI_EquipAttrConvertGUI:
                 if (fsgui == null)
                     return;
                 EquipAttrConvertGUI attrConvertGUI = (EquipAttrConvertGUI)fsgui.GetGUIByID(GUIDef.GUI_EquipAttrConvertGUI);
@@ -77,7 +77,7 @@ public class RelationGUIDragEvent {
                     Control.packageManager.SetPropsDrag(_moveProps.id, false);
                 }
                 break;
-            case 168:
+            case GUIDef.GUI_EquipAttrResetGUI:
                 if (fsgui == null)
                     return;
                 EquipAttrResetGUI attrResetGUI = (EquipAttrResetGUI)fsgui.GetGUIByID(GUIDef.GUI_EquipAttrResetGUI);
@@ -85,7 +85,7 @@ public class RelationGUIDragEvent {
                     Control.packageManager.SetPropsDrag(_moveProps.id, false);
                 }
                 break;
-            case 169:
+            case GUIDef.GUI_EquipBreakGUI:
                 if (fsgui == null)
                     return;
                 EquipBreakGUI breakGUI = (EquipBreakGUI)fsgui.GetGUIByID(GUIDef.GUI_EquipBreakGUI);
@@ -93,7 +93,7 @@ public class RelationGUIDragEvent {
                     Control.packageManager.SetPropsDrag(_moveProps.id, false);
                 }
                 break;
-            case 202:
+            case GUIDef.GUI_PlayerBusinessGUI:
                 if (fsgui == null)
                     return;
                 PlayerBusinessGUI businessGUI = (PlayerBusinessGUI)fsgui.GetGUIByID(GUIDef.GUI_PlayerBusinessGUI);
@@ -102,7 +102,7 @@ public class RelationGUIDragEvent {
                 }
                 break;
             //此处为拍卖所
-            case 203:
+            case GUIDef.GUI_AuctionMainGUI:
                 // The auction, skill, 1801 and wing windows are looked up at the top level, not
                 // through the container.
                 AuctionMainGUI auctionMainGUI = (AuctionMainGUI)Control.guiManager.FindGUI(GUIDef.GUI_AuctionMainGUI);
@@ -110,19 +110,19 @@ public class RelationGUIDragEvent {
                     Control.packageManager.SetPropsDrag(_moveProps.id, false);
                 }
                 break;
-            case 167:
+            case GUIDef.GUI_GeneralSkillGUI:
                 GeneralSkillGUI generalSkillGUI = (GeneralSkillGUI)Control.guiManager.FindGUI(GUIDef.GUI_GeneralSkillGUI);
                 if (generalSkillGUI != null && generalSkillGUI.ReceiveDragProps(_moveProps, mouseposition)) {
                     Control.packageManager.SetPropsDrag(_moveProps.id, false);
                 }
                 break;
-            case 1801:
+            case GUIDef.GUI_AlphardSystemGUI:
                 AlphardSystemGUI alphardSystemGUI = (AlphardSystemGUI)Control.guiManager.FindGUI(GUIDef.GUI_AlphardSystemGUI);
                 if (alphardSystemGUI != null) {
                     alphardSystemGUI.ReceiveDragProps(_moveProps, mouseposition);
                 }
                 break;
-            case 170:
+            case GUIDef.GUI_CrystalComposeGUI:
                 if (fsgui == null)
                     return;
                 CrystalComposeGUI crystalComposeGUI = (CrystalComposeGUI)fsgui.GetGUIByID(GUIDef.GUI_CrystalComposeGUI);
@@ -130,7 +130,7 @@ public class RelationGUIDragEvent {
                     Control.packageManager.SetPropsDrag(_moveProps.id, false);
                 }
                 break;
-            case 171:
+            case GUIDef.GUI_FashionComposeGUI:
                 if (fsgui == null)
                     return;
                 FashionComposeGUI fashionComposeGUI = (FashionComposeGUI)fsgui.GetGUIByID(GUIDef.GUI_FashionComposeGUI);
@@ -138,13 +138,13 @@ public class RelationGUIDragEvent {
                     Control.packageManager.SetPropsDrag(_moveProps.id, false);
                 }
                 break;
-            case 2001:
+            case GUIDef.GUI_WingGUI:
                 WingMainGUI wingMainGUI = (WingMainGUI)Control.guiManager.FindGUI(GUIDef.GUI_WingGUI);
                 if (wingMainGUI != null && wingMainGUI.ReceiveDragProps(_moveProps, mouseposition)) {
                     Control.packageManager.SetPropsDrag(_moveProps.id, false);
                 }
                 break;
-            case 172:
+            case GUIDef.GUI_EquipGoldPlatedGUI:
                 if (fsgui == null)
                     return;
                 EquipGoldPlatedGUI equipGoldPlatedGUI = (EquipGoldPlatedGUI)fsgui.GetGUIByID(GUIDef.GUI_EquipGoldPlatedGUI);

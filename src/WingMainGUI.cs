@@ -74,7 +74,7 @@ public class WingMainGUI : IGUI
     /// Must match guiData.id, which is set to 2001 in Init(), so the drag handler links bag drops
     /// to this window.
     /// </summary>
-    private int iRelationGUIID = 2001;
+    private int iRelationGUIID = GUIDef.GUI_WingGUI;
     //背包数据
 
     ModelView modelView;
