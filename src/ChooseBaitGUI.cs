@@ -21,7 +21,7 @@ public class ChooseBaitGUI : IGUI
 		this.guiRes = new GUIResource("ChooseBaitGUI", true, 1, 1);
 		this.guiData = new GuiData();
 		this.guiData.isShow = false;
-		this.guiData.id = 1908;
+		this.guiData.id = GUIDef.GUI_ChooseBaitGUI;
 		this.guiData.x = (int)this.guiRes.ox;
 		this.guiData.y = (int)this.guiRes.oy;
 		this.guiData.width = this.guiRes.width;
