@@ -81,7 +81,7 @@ public class PetTests : IDisposable
             Pet(m, 2, "小黑", level: blackLevel, culture: blackCulture, inborn: blackInborn);
         });
         Assert.True(GameFixture.Frames(60, () => PetManager.isHadGetInfo && GameFixture.Shows("小黑")));
-        return (PetGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI);
+        return (PetGUI)Control.guiManager.FindGUI(GUIDef.GUI_PetGUI);
     }
 
     static void Close()
@@ -118,7 +118,7 @@ public class PetTests : IDisposable
         GameFixture.Server.Expect(4200);
         GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITALLPET, m => m.PutShort(-3));
         Assert.True(GameFixture.ShowsSoon("等级不够"));
-        Assert.Null(Control.guiManager.FindGUI((int)GUIDef.GUI_PetGUI));
+        Assert.Null(Control.guiManager.FindGUI(GUIDef.GUI_PetGUI));
         Assert.False(PetManager.isHadGetInfo);
         Close();
     }
@@ -422,7 +422,7 @@ public class PetTests : IDisposable
         try
         {
             InScene(() => Assert.True(GameFixture.Click("传承")));
-            Assert.True(GameFixture.Frames(30, () => Control.guiManager.FindGUI((int)GUIDef.GUI_PetInheritGUI) != null && GameFixture.Shows("宠物传承")));
+            Assert.True(GameFixture.Frames(30, () => Control.guiManager.FindGUI(GUIDef.GUI_PetInheritGUI) != null && GameFixture.Shows("宠物传承")));
             Assert.True(GameFixture.Shows("小白") && GameFixture.Shows("100"));    // the chosen pet and its normal cost
             // the receiving side's arrow (drawn after the giving side's, which a caption click takes) lists 小黑; chosen, 传承 asks
             LoginFlow.ClickNth("sys1_xiadian_up", 1);

@@ -57,9 +57,9 @@ public class WingTests : IDisposable
         Control.guiManager.OpenGUI(WingMainGUI.Instance());
         GameFixture.Server.Expect(6000);
         InitReply(wings.Length > 0 ? wings : new Action<Message>[] { m => Wing(m, 1, "天使之翼", battle: true), m => Wing(m, 2, "恶魔之翼") });
-        Assert.True(GameFixture.Frames(60, () => WingManager.hadGetInfo && Control.guiManager.FindGUI((int)GUIDef.GUI_WingGUI) != null));
+        Assert.True(GameFixture.Frames(60, () => WingManager.hadGetInfo && Control.guiManager.FindGUI(GUIDef.GUI_WingGUI) != null));
         GameFixture.Frames(3, () => false);
-        return (WingMainGUI)Control.guiManager.FindGUI((int)GUIDef.GUI_WingGUI);
+        return (WingMainGUI)Control.guiManager.FindGUI(GUIDef.GUI_WingGUI);
     }
 
     static void Close()
