@@ -412,9 +412,9 @@ public class LotteryManager : MonoBehaviour
                 return ;
             }
             
-            // Integer division: remain_time / cool_down truncates. For remain 1800, cool_down 3600
-            // and cost 10 it gives 0, which is then raised to 1. A full timer (3600) gives 10. A
-            // cool_down of 0 throws.
+            // remain_time and cool_down are floats, so the share of the cooldown left is kept whole:
+            // for remain 1800, cool_down 3600 and cost 10 it gives 5. A full timer (3600) gives 10.
+            // The cost is at least 1.
             int costValue = (int)(lottery.remain_time / lottery.cool_down * lottery.time_cost_count + 0.5f);
             costValue = Mathf.Max(costValue, 1);
             if(!ChallengeGUI.CheckCost(lottery.time_cost_type, costValue, "无法加速"))
