@@ -49,8 +49,7 @@ public class Downloader : MonoBehaviour
 
         if (workStep == 2)
         {
-            // Step 3 is only reached once an instance exists; if the download returned no bundle,
-            // Processing never leaves step 1 and the loader stays busy.
+            // Step 3 is only reached once an instance exists.
             if (instGameObject != null)
             {
                 workStep = 3;
@@ -188,7 +187,7 @@ public class Downloader : MonoBehaviour
             {
                 
 
-                if (www.error == null)
+                if (www.error == null && www.assetBundle != null)
                 {
                     AssetBundle ab = www.assetBundle;
                     if (ab != null)
@@ -214,8 +213,9 @@ public class Downloader : MonoBehaviour
                 }
                 else
                 {
-                    // A failed download is cached as a null bundle so later requests for the same
-                    // key yield an empty GameObject instead of retrying the download.
+                    // A failed download, or one that yields no bundle, is cached as a null bundle
+                    // so later requests for the same key yield an empty GameObject instead of
+                    // retrying the download.
                     loadedGameObject.Add(strName, null);
                     loadedGameObjectCount.Add(strName, 1);
                     instGameObject = new GameObject();
