@@ -315,9 +315,9 @@ public class AudioManager : MonoBehaviour
 								bgMusicChoose = new List<MusicItem>(bgMusicList);
 
 							int index = 0;
-							// Despite the name, EMUSIC_PLAY_ODER takes a random pick; every other
-							// mode takes the first remaining entry.
-							if (musicPlayMode == EMUSIC_PLAY_MODE.EMUSIC_PLAY_ODER)
+							// EMUSIC_PLAY_RANDOM takes a random pick; every other mode takes the
+							// first remaining entry.
+							if (musicPlayMode == EMUSIC_PLAY_MODE.EMUSIC_PLAY_RANDOM)
 								index = UnityEngine.Random.Range(0, bgMusicChoose.Count);
 							
 							currMusic = new MusicItem(bgMusicChoose[index]);

@@ -84,8 +84,9 @@ public class WorldTests
     /// <summary>A scene reply (SceneManager.SetSceneData): a city (the normal layout, ID_MESSAGE_SCENEDATA) with
     /// the NPC 老兵 (talk, functions 传送 and 仓库, teleport points 1 and 2) at the offset given and, if a point
     /// is named, an open portal event to it at (PortalX, 0, z), or an instance (ID_MESSAGE_TELEPORTINFO) with the
-    /// role itself.</summary>
-    static Message Scene(bool city, int serverScene, string name, float x, float z, float npcX = 0, float npcZ = 0, string portalTo = null)
+    /// role itself; its background music, if given, is played in the mode given.</summary>
+    static Message Scene(bool city, int serverScene, string name, float x, float z, float npcX = 0, float npcZ = 0, string portalTo = null,
+        EMUSIC_PLAY_MODE musicMode = 0, string bgMusic = "")
     {
         Message m = new Message();
         m.PutShort(0);
@@ -94,8 +95,8 @@ public class WorldTests
         m.PutFloat(x); m.PutFloat(0); m.PutFloat(z);
         if (!city) { m.PutFloat(0); m.PutFloat(0); m.PutFloat(0); }
         m.PutInt(256); m.PutInt(256); m.PutFloat(0); m.PutFloat(45); m.PutFloat(10);
-        m.PutByte(0); m.PutShort(0); m.PutShort(-1); m.PutByte(0); m.PutByte(0); m.PutByte(0);
-        m.PutString(""); m.PutString(""); m.PutString("");
+        m.PutByte((byte)musicMode); m.PutShort(0); m.PutShort(-1); m.PutByte(0); m.PutByte(0); m.PutByte(0);
+        m.PutString(""); m.PutString(bgMusic); m.PutString("");
         m.PutShort((short)(city ? 1 : 0));              // npcs
         if (city)
         {
@@ -377,6 +378,28 @@ public class WorldTests
         GameFixture.Frames(100, () => PlayerPos.x >= 35);
         GUIRecord.Release(JoystickX, JoystickY);
         GameFixture.Frames(2, () => false);
+    }
+
+    [Fact]
+    public void ASceneWhoseMusicPlaysInOrderTakesItsTracksInTheListsOrder()
+    {
+        string[] tracks = { "bg/order1", "bg/order2", "bg/order3", "bg/order4", "bg/order5", "bg/order6" };
+        // No track is on the device: each fails to load (AudioManager.loadFailedList, in load order) and the next is taken.
+        var failed = (System.Collections.Generic.List<string>)typeof(AudioManager).GetField("loadFailedList",
+            System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Control.audioManager);
+        try
+        {
+            GameFixture.Server.Clear();
+            GameFixture.Server.Send(MessageStruct.ID_MESSAGE_TELEPORTINFO,
+                Scene(false, 2, "义军军营", 10, 20, musicMode: EMUSIC_PLAY_MODE.EMUSIC_PLAY_ODER, bgMusic: string.Join("|", tracks)));
+            Assert.True(GameFixture.Frames(600, () => InScene(2)));
+            Assert.True(GameFixture.Frames(300, () => System.Linq.Enumerable.All(tracks, failed.Contains)));
+            Assert.Equal(tracks, System.Linq.Enumerable.Distinct(System.Linq.Enumerable.Where(failed, t => Array.IndexOf(tracks, t) >= 0)));
+        }
+        finally
+        {
+            BackToGuide();
+        }
     }
 
     [Fact]
