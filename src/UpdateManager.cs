@@ -9,8 +9,8 @@ using UnityEngine;
 
 public class UpdateManager : MonoBehaviour 
 {
-	public static string URL = "http://203.0.113.6/downloads/clients/";
-	public static string CHANNEL_URL = "http://203.0.113.6/downloads/clients/";
+	public static string URL = "https://203.0.113.6/downloads/clients/";
+	public static string CHANNEL_URL = "https://203.0.113.6/downloads/clients/";
 	public static string IOS_URL = "itms-apps://itunes.apple.com/gb/app/app-name/idAPP_ID?mt=8";
 	public static string CHANNEL = string.Empty;
 	private static int MAX_BYTE = 65536;
