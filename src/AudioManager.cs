@@ -827,7 +827,7 @@ public class AudioManager : MonoBehaviour
             // the clip.
             WWW www = new WWW(fileUrl);
             yield return www;
-            if (www.error == null)
+            if (www.error == null && www.assetBundle != null)
             {
                 AssetBundle ab = www.assetBundle;
 
