@@ -23,8 +23,8 @@ public class Button
     private bool isEnable;
     private bool isClick;
     /// <summary>
-    /// One slot per touch index; only indices 0 and 1 are used, since DrawMobile skips frames with
-    /// more than two touches.
+    /// One slot per finger (Touch.fingerId), so a finger keeps its slot when an earlier finger lifts
+    /// and its touch index drops; DrawMobile clears and shows the slots of fingers 0 and 1.
     /// </summary>
     private bool[] isStartInPos = new bool[10];
     private bool[] isEndInPos = new bool[10];
@@ -210,41 +210,41 @@ public class Button
                 isEndInPos[1] = false;
             }
 
-            // Three or more touches are ignored entirely, which also keeps the index within the
-            // two used slots.
+            // Three or more touches are ignored entirely.
             if (Control.inputManager.GetTouchCount() <= 2)
             {
                 for (int i = 0; i < Control.inputManager.GetTouchCount(); ++i)
                 {
                     Vector2 pos = Control.inputManager.GetTouchPos(i);
                     pos.y = Screen.height - pos.y;
+                    int finger = Control.inputManager.GetTouch(i).fingerId;
 
                     if ( Control.inputManager.GetTouchStatus(i) == TouchPhase.Began )
                     {
                         if (pos.x >= rect.x && pos.x <= rect.x + rect.width && pos.y >= rect.y && pos.y <= rect.y + rect.height)
                         {
-                            isStartInPos[i] = true;
+                            isStartInPos[finger] = true;
                         }
                         else
                         {
-                            isStartInPos[i] = false;
+                            isStartInPos[finger] = false;
                         }
                     }
                     else if (Control.inputManager.GetTouchStatus(i) == TouchPhase.Ended)
                     {
                         if (pos.x >= rect.x && pos.x <= rect.x + rect.width && pos.y >= rect.y && pos.y <= rect.y + rect.height)
                         {
-                            isEndInPos[i] = true;
+                            isEndInPos[finger] = true;
                         }
                         else
                         {
-                            isEndInPos[i] = false;
+                            isEndInPos[finger] = false;
                         }
 
                         // A tap counts only when the same touch began and ended inside the rect.
-                        isPress = isStartInPos[i] && isEndInPos[i];
-                        isStartInPos[i] = false;
-                        isEndInPos[i] = false;
+                        isPress = isStartInPos[finger] && isEndInPos[finger];
+                        isStartInPos[finger] = false;
+                        isEndInPos[finger] = false;
 
                         // Unlike DrawPC, a choice button toggles on every touch end, even when the
                         // touch ended outside the rect.
@@ -265,8 +265,7 @@ public class Button
 
             if (Button.TYPE_NORMAL == type)
             {
-                // Either of the two tracked touches started inside the rect shows the pressed
-                // image.
+                // A touch of finger 0 or 1 that started inside the rect shows the pressed image.
                 if (isStartInPos[0] || isStartInPos[1])
                 {
                     GUI.DrawTexture(rect, downImage);
