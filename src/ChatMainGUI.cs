@@ -266,8 +266,8 @@ public class ChatMainGUI : IGUI
             // 转化为左上坐标系
             mousePos = Input.mousePosition;
             mousePos.y = Screen.height - mousePos.y;
-            // The scroll offset only updates while input is active. Between touches the last
-            // startRenderY is kept.
+            // The scroll offset updates only while the input manager is enabled (GetState is not a
+            // touch); while a network request or a guide step holds input, startRenderY is kept.
             startRenderY = slide.Update(ChatSystemGUI.mainMessageHeights[(short)currShowChannel]);
         }
 
