@@ -189,14 +189,15 @@ public static class GuildManager
 		if(isReq)
 		{
 			// The request goes out only while one of the three core requirements is still at its
-			// -1 sentinel, so repeated calls after a successful load send nothing; isGotBaseParams
-			// is cleared either way and is set again only by a successful reply.
+			// -1 sentinel, so repeated calls after a successful load send nothing and keep the
+			// loaded parameters; isGotBaseParams is cleared only when a request goes out and is set
+			// again only by a successful reply.
 			if(createGuildLvReq == -1 || createGuildGoldReq == -1 || joinGuildLvReq == -1)
 			{
 				msg = new Message(3300);
 				msg.Send();
+				isGotBaseParams = false;
 			}
-			isGotBaseParams = false;
 		}
 		else
 		{
