@@ -60,34 +60,31 @@ public class MentorshipManager
     }
 
     /// <summary>
-    /// The combined list is built once, on first read: the master first, then apprentices, then
-    /// former apprentices. After that the same list is returned.
+    /// The combined list is built afresh on each read, so it follows the current master and
+    /// apprentices: the master first, then apprentices, then former apprentices.
     /// </summary>
     public List<Friend> MentorshipList
     {
         get
         {
-            if (allMentorShip == null)
+            allMentorShip = new List<Friend>();
+
+            if (myMaster != null)
             {
-                allMentorShip = new List<Friend>();
+                Friend master = new Friend(myMaster);
+                allMentorShip.Add(master);
+            }
 
-                if (myMaster != null)
-                {
-                    Friend master = new Friend(myMaster);
-                    allMentorShip.Add(master);
-                }
+            foreach (Mentorship prentice in myPrentice)
+            {
+                Friend m = new Friend(prentice);
+                allMentorShip.Add(m);
+            }
 
-                foreach (Mentorship prentice in myPrentice)
-                {
-                    Friend m = new Friend(prentice);
-                    allMentorShip.Add(m);
-                }
-
-                foreach (Mentorship rebellion in myRebellionl)
-                {
-                    Friend m = new Friend(rebellion);
-                    allMentorShip.Add(m);
-                }
+            foreach (Mentorship rebellion in myRebellionl)
+            {
+                Friend m = new Friend(rebellion);
+                allMentorShip.Add(m);
             }
 
             return allMentorShip;

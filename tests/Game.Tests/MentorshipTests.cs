@@ -109,6 +109,35 @@ public class MentorshipTests
     }
 
     [Fact]
+    public void ATeamInvitesContactListShowsTheApprenticesAsTheyAreNow()
+    {
+        OpenAsMaster((3001, "小徒弟"), (3002, "新徒弟"));
+        ActivityKit.CloseAll();
+        TeamTests.OpenTeamWindow();
+        TeamTests.CreateTeam();
+        Assert.True(GameFixture.Click("邀请"));           // the contact list opens on its first tab, 师徒
+        Assert.True(ActivityKit.Shown("小徒弟") && GameFixture.Shows("新徒弟"));
+
+        // 小徒弟 leaves his master: his row goes from the list.
+        Message m = ActivityKit.Reply(0);
+        m.PutInt(3001); m.PutString("小徒弟");
+        GameFixture.Server.Send(MessageID.MentorshipInitiativeExitReq + 10000, m);
+        Assert.True(GameFixture.Frames(30, () => PlayerManager.mentorshipManager.Prentice.Count == 1));
+        Assert.True(GameFixture.Frames(5, () => !GameFixture.Shows("小徒弟")));
+        Assert.True(GameFixture.Shows("新徒弟"));
+
+        ActivityKit.CloseAll();
+        TeamTests.OpenTeamWindow();
+        GameFixture.Server.Clear();
+        TeamTests.CloseTeamWindow();
+        GameFixture.Server.Expect(2013);
+        GameFixture.Server.Send(12013, ActivityKit.Reply(-3));
+        Assert.True(GameFixture.Frames(30, () => !GroupManager.isInATeam));
+        ActivityKit.CloseAll();
+        PlayerManager.mentorshipManager.FreeData();
+    }
+
+    [Fact]
     public void AnApprenticeChoosesARegisteredMasterAndOnceAcceptedPractisesTheTransferredExperience()
     {
         PlayerManager.mentorshipManager.FreeData();

@@ -12,7 +12,7 @@ public class TeamTests
 {
     const int Scene = 1101;
 
-    static void OpenTeamWindow()
+    internal static void OpenTeamWindow()
     {
         FriendTests.Settle();
         GameFixture.Server.Clear();
@@ -20,7 +20,7 @@ public class TeamTests
         Assert.True(GameFixture.Frames(5, () => GameFixture.Shows("快速加入")));
     }
 
-    static void CreateTeam()
+    internal static void CreateTeam()
     {
         Assert.True(GameFixture.Click("创建组队"));
         Assert.Equal(Scene, GameFixture.Server.Expect(2012).GetInt());
@@ -47,7 +47,7 @@ public class TeamTests
         return ChatSystemGUI.mainMessageLists[ChatMessageChannel.EMSGTYPE_TEAM].Exists(v => v.message != null && v.message.messageText == text);
     }
 
-    static void CloseTeamWindow()
+    internal static void CloseTeamWindow()
     {
         Control.guiManager.CloseGUI(GUIDef.GUI_TipsInfoGUI);
         Assert.True(GameFixture.Click("UI3/sys1_guanbi_up"));
