@@ -104,7 +104,7 @@ public class ResultSyncManager
     }
     /// <summary>
     /// Returns true when a server result already covers this hit. A held result is applied here,
-    /// once, if it has not already been applied. A count mismatch on a held result returns false
+    /// once, if it has not already been applied. A held result with another hit count is skipped
     /// without consuming it.
     /// </summary>
     public bool DoResult(Hit hit, ref List<long> roleList)
@@ -126,7 +126,7 @@ public class ResultSyncManager
             {
                 if (hit.isNeedCheckCount && rs.iHitCount != hit.iCount)
                 {
-                    return false;
+                    continue;
                 }
                 rs.goal = hit.goal;
                 if (!rs.isHadDoData)

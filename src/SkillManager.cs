@@ -1384,7 +1384,7 @@ public class SkillManager : MonoBehaviour {
 			{
 				if(h.isNeedCheckCount && h.iCount != flutter.iHitCount)
 				{
-					return false;
+					continue;
 				}
 				if(h.isHasRes)
 				{
