@@ -1500,7 +1500,7 @@ public class SkillManager : MonoBehaviour {
         if (!allSkills.ContainsKey(id))
             return;
 
-        allSkills[id].fColdTime = time;
+        allSkills[id].fCurColdTime = time;
     }
 
     /// <summary>
@@ -2034,8 +2034,8 @@ public class SkillManager : MonoBehaviour {
                 for (int i = 0; i < length; i++)
                 {
                     // Every listed skill gets the same cooldown less the time since the server
-                    // sent it. Example: 5 sent with 0.4 elapsed sets 4.6. This changes fColdTime,
-                    // the full cooldown, not the running countdown.
+                    // sent it. Example: 5 sent with 0.4 elapsed sets 4.6. This starts the running
+                    // countdown, fCurColdTime; the full cooldown, fColdTime, is kept.
                     ChangeSkillColdTime(msg.GetInt(), time - Utils.GetTimeDiff(sendTime));
                 }
                 break;
