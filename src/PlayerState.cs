@@ -609,13 +609,15 @@ public class PlayerState : MilitaryState
 
     public bool DoWaypoint(Vector3 pos, GameObject target = null,float range = -1)
     {
-        // When mounted, the mount does the pathfinding and the player's agent is not touched. The
-        // path is not remembered in wayPos, so SetCurrMount cannot restart it.
+        // When mounted, the mount does the pathfinding and the player's agent is not touched.
         if (mountState != null)
         {
             if (mountState.DoWaypoint(pos, target, range))
             {
                 isDoingWaypoint = true; 
+                wayPos = pos;
+                wayTarget = target;
+                wayRange = range;
                 SyncWaypoint();
                 stateMachine.ChangeState(new WaypointStatus(this, pos, true, target, range));
                 return true;

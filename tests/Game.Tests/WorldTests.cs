@@ -235,6 +235,40 @@ public class WorldTests
     }
 
     [Fact]
+    public void ARiderTappingAnNpcKeepsRidingToItWhenTheMountIsChangedOnTheWay()
+    {
+        NPCState npc = EnterCity(-3, 5);
+        GameFixture.Server.Clear();
+        Assert.True(GameFixture.Click("sys1_zjm_shangqi_up"));
+        GameFixture.Server.Expect(2310);
+        MountTests.SummonReply(1);
+        try
+        {
+            Assert.True(GameFixture.Frames(60, () => PlayerManager.mountManager.currMountState != null));
+            MountState first = PlayerManager.mountManager.currMountState;
+            Assert.True(GameFixture.ShowsSoon("老兵"));
+            GUIRecord.Entry name = System.Linq.Enumerable.First(GUIRecord.Entries, e => e.Text == "老兵");
+            GUIRecord.Click(name.Rect.x + name.Rect.width / 2, name.Rect.y + name.Rect.height);
+            Host.Frame();
+            Assert.True(GameFixture.Frames(30, () => PlayerManager.playerState.isDoingWaypoint));
+
+            // The server puts the rider on a new mount (another ride reply) while it rides there.
+            MountTests.SummonReply(1);
+            Assert.True(GameFixture.Frames(60, () => PlayerManager.mountManager.currMountState != first));
+            Assert.True(GameFixture.Frames(300, () => Control.guiManager.FindGUI(252) != null));
+            Assert.True((npc.transform.position - PlayerPos).sqrMagnitude <= 9);
+        }
+        finally
+        {
+            Control.guiManager.CloseAllGUI();
+            GameFixture.Frames(2, () => false);
+            MountTests.SummonReply(0);
+            Assert.True(GameFixture.Frames(60, () => PlayerManager.mountManager.currMountState == null));
+            BackToGuide();
+        }
+    }
+
+    [Fact]
     public void AnNpcsTeleportPointSendsTheMoveAndTheRepliesLoadTheNewSceneWithThePlayerInIt()
     {
         NPCState npc = EnterCity(1, 1);
