@@ -624,6 +624,11 @@ public class PlayerState : MilitaryState
             }
             else
             {
+                // A refused destination leaves the agent off again unless a path is running.
+                if (!isDoingWaypoint)
+                {
+                    mountState.StopDoWaypoint();
+                }
                 return false;
             }
         }
@@ -643,6 +648,11 @@ public class PlayerState : MilitaryState
                 SyncWaypoint();
                 stateMachine.ChangeState(new WaypointStatus(this, pos, true, target, range));
                 return true;
+            }
+            // A refused destination leaves the agent off again unless a path is running.
+            if (!isDoingWaypoint)
+            {
+                nma.enabled = false;
             }
         }
         return false;
