@@ -319,7 +319,7 @@ public class MountTests : IDisposable
 
     /// <summary>The ride reply (12310) as HandleSummon reads it: the rider, the mount 1 (赤兔, model
     /// zuoqi) and the Saddle bone the rider sits on.</summary>
-    public static void SummonReply(byte type)
+    internal static void SummonReply(byte type)
     {
         GameFixture.Server.Send(MessageStruct.ID_MESSAGE_RIDING, m =>
         {
