@@ -1060,10 +1060,9 @@ public class TaskManager
 						                                  new Vector2(float.Parse(point_radius[0]), float.Parse(point_radius[1])));
 						if (distance < float.Parse(point_radius[2]))
 						{
-							// The index i sent here is zero-based. CompleteFixedProp sends
-							// tempOrder + 1 instead, and UpdateSubTask reads the order as
-							// one-based, so the two requests do not agree on the base.
-							TansuoZone(true, task.id, i, null);
+							// The order sent is one-based, as CompleteFixedProp sends it and
+							// UpdateSubTask reads it.
+							TansuoZone(true, task.id, i + 1, null);
 						}
 					}
 					//定点使用道具

@@ -10,8 +10,8 @@ using Xunit;
 public class TaskTests
 {
     /// <summary>The task list push (TaskManager.InitTask) with one task: one sub task "kill 2
-    /// monsters" in the scene given with the count given, and one reward of 10 gold.</summary>
-    static Message TaskList(int id, string name, byte type, byte state, short count, int jie = -1, int jiao = -1, int guide = 0, int scene = 1)
+    /// monsters" (or of the kind given, at the point given) in the scene given with the count given.</summary>
+    static Message TaskList(int id, string name, byte type, byte state, short count, int jie = -1, int jiao = -1, int guide = 0, int scene = 1, short kind = 2, string point = "")
     {
         Message m = new Message();
         m.PutShort(0); m.PutShort(5); m.PutShort(1);
@@ -22,8 +22,8 @@ public class TaskTests
         m.PutShort(0); m.PutShort(0); m.PutShort(0);    // props to accept, gained, rewarded
         m.PutShort(0);                                  // value rewards
         m.PutShort(1);
-        m.PutString("击败山贼"); m.PutShort(2); m.PutInt(2001); m.PutString(""); m.PutShort(2); m.PutShort(count);
-        m.PutInt(scene); m.PutString(""); m.PutInt(-1); m.PutString(""); m.PutInt(0);
+        m.PutString("击败山贼"); m.PutShort(kind); m.PutInt(2001); m.PutString(""); m.PutShort(2); m.PutShort(count);
+        m.PutInt(scene); m.PutString(point); m.PutInt(-1); m.PutString(""); m.PutInt(0);
         return m;
     }
 
@@ -34,9 +34,9 @@ public class TaskTests
         return m;
     }
 
-    static Task Load(int id, string name, byte type, byte state, short count, int jie = -1, int jiao = -1, int guide = 0, int scene = 1)
+    static Task Load(int id, string name, byte type, byte state, short count, int jie = -1, int jiao = -1, int guide = 0, int scene = 1, short kind = 2, string point = "")
     {
-        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITROLETASK, TaskList(id, name, type, state, count, jie, jiao, guide, scene));
+        GameFixture.Server.Send(MessageStruct.ID_MESSAGE_INITROLETASK, TaskList(id, name, type, state, count, jie, jiao, guide, scene, kind, point));
         Assert.True(GameFixture.Frames(30, () => Control.taskManager.tasks.ContainsKey(id)));
         return Control.taskManager.tasks[id];
     }
@@ -302,6 +302,28 @@ public class TaskTests
         finally
         {
             Leave(806);
+        }
+    }
+
+    /// <summary>Walking (the joystick held) inside an explore sub task's area, "x|z|radius" around the
+    /// role at the origin, reports that sub task by its order, one-based as the progress push reads it.</summary>
+    [Fact]
+    public void WalkingIntoAnExploreAreaReportsItsSubTaskByItsOrder()
+    {
+        try
+        {
+            EnterCity(CityWithNpc(5, "洛阳", 501, "铁匠", 10, 809), 5);
+            Load(809, "探查山道", Task.TYPE_MAIN, Task.STATE_ACCEPTED, 0, 501, 501, scene: 5, kind: Task.TYPE2_EXPLORE, point: "0|0|3");
+            GameFixture.Server.Clear();
+            GUIRecord.Press(180, 382);
+            Message explore = GameFixture.Server.Expect(MessageInfo3.C2S_TANSUO_ZONE, 30);
+            GUIRecord.Release(180, 382);
+            Assert.Equal(809, explore.GetInt());
+            Assert.Equal(1, explore.GetInt());
+        }
+        finally
+        {
+            Leave(809);
         }
     }
 
