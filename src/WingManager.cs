@@ -747,7 +747,7 @@ public class WingManager
         //请求
         if (isReq)
         {
-            Message req = new Message((short)6001);
+            Message req = new Message((short)6003);
             req.PutLong(guid1);
             req.PutLong(guid2);
             req.Send();
